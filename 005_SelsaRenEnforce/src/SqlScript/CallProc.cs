@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using System.Xml;
+using SelsaRen.Enforce.SqlMetaData;
+
+namespace SelsaRen.Enforce.SqlScript
+{
+  public sealed class CallProc : ExecStatement
+  {
+    public string[] ParametersExpressions => parameters_expressions.ToArray();
+
+    public string[] ParametersValues => parameters_vals.ToArray();
+
+    public bool IsFullyQualified => CheckIsFullyQualified(Procedure);
+
+    public bool IsDeprected
+    {
+      get
+      {
+        // Brackets are stripped and only the last dotted part kept, e.g. [dbo].[sp_x] gives sp_x
+        // for the lookup.
+        var name = Procedure.Replace("[", "").Replace("]", "");
+        var ind = name.LastIndexOf('.');
+        if (ind >= 0)
+        {
+          name = name.Substring(ind + 1);
+        }
+        return SQLScript.DeprecatedList.ContainsIgnoreCase(name);
+      }
+    }
+
+    public bool IsUndocumented
+    {
+      get
+      {
+        var name = Procedure.Replace("[", "").Replace("]", "");
+        var ind = name.LastIndexOf('.');
+        if (ind >= 0)
+        {
+          name = name.Substring(ind + 1);
+        }
+        return SQLScript.UndocumentedList.ContainsIgnoreCase(name);
+      }
+    }
+    private List<string> parameters_expressions = new List<string>();
+    private List<string> parameters_vals = new List<string>();
+
+    public CallProc(StatementBuilder builder) : base(builder)
+    {
+      var objname = builder.stick.SingleStick(".//object_name");
+      if (objname != null)
+      {
+        Procedure = objname.Text();
+        foreach (XmlElement stick in builder.stick.SubSticks(".//execute_parameter"))
+        {
+          // Any parameter sets nameless mode; it becomes named once a parameter's text ends with
+          // its value but is longer, as in @p = 1.
+          if (ProcedureCallMode == ProcedureCallMode.NA)
+          {
+            ProcedureCallMode = ProcedureCallMode.NamelessParameters;
+          }
+          var parm_expr = stick.Text();
+          parameters_expressions.Add(parm_expr);
+          // Value is unquoted here, unlike in ExecStatement, so quoted literals never equal the
+          // full expression.
+          var parm_val = stick.Text("all_expression_except_select").Unquoted();
+          parameters_vals.Add(parm_val);
+          if (ProcedureCallMode != ProcedureCallMode.NamedParameters && parm_expr != parm_val && parm_expr.EndsWith(parm_val))
+          {
+            ProcedureCallMode = ProcedureCallMode.NamedParameters;
+          }
+        }
+      }
+
+      //If Procedure is empty, fill it from the statement itself
+      if (string.IsNullOrWhiteSpace(Procedure))
+      {
+        // Fallback takes the first word after EXEC or EXECUTE as the procedure; e.g. "EXEC dbo.p
+        // 1" gives dbo.p.
+        var vals = builder.stick.Text().NormalizeSpaces();
+        if (vals.StartsWith("EXECUTE ", System.StringComparison.InvariantCultureIgnoreCase))
+        {
+          vals = vals.Substring(8);
+        }
+        else if (vals.StartsWith("EXEC ", System.StringComparison.InvariantCultureIgnoreCase))
+        {
+          vals = vals.Substring(5);
+        }
+        var ind = vals.IndexOf(' ');
+
+        if (ind == -1)
+        {
+          Procedure = vals;
+        }
+        else
+        {
+          Procedure = vals.Substring(0, ind);
+        }
+      }
+    }
+  }
+}

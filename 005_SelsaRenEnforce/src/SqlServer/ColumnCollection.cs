@@ -1,0 +1,125 @@
+using System.Windows.Forms;
+
+using SelsaRen.Enforce.GUIDs;
+using SelsaRen.Enforce.SqlAnalysis;
+using SelsaRen.Enforce.SqlMetaData;
+using SelsaRen.Enforce.SqlMetaData.Errors;
+using SelsaRen.Enforce.SqlMetaData.ChangedRules;
+using APEX = SelsaRen.Common.Scripting;
+using APEXPA = SelsaRen.Common.GrammarParser;
+
+namespace SelsaRen.Enforce.SqlServer
+{
+    /// <summary>
+    /// SMO column collection
+    /// Table or View collection.
+    /// </summary>
+    public sealed class ColumnCollection : SqlObjectsBase<Column>
+    {
+        #region Fields
+        private readonly RuledObjectBase parent;
+        private Column current;
+        #endregion
+
+        #region Constructors
+
+        /// <summary>
+        /// Initializes a new instance of the ColumnCollection collection
+        /// parent is Table or View
+        /// </summary>
+        internal ColumnCollection(TableViewBase t)
+            : this(t, false)
+        { }
+
+        /// <summary>
+        /// Initializes a new instance of the ColumnCollection collection
+        /// parent is Table or View
+        /// </summary>
+        internal ColumnCollection(TableViewBase t, bool populate)
+        {
+            // The owner is set before the loops because each new Column is built with it.
+            this.parent = t;
+            // Without populate the collection starts empty.
+            if (populate)
+            {
+                // Any owner that is not a Table takes the View path.
+                if (t is Table)
+                {
+                    foreach (APEX.Sql2005Column c in (t as Table).ScripterTable.Columns)
+                    {
+                        // The owner's Parent is passed where the other constructor passes the
+                        // Database.
+                        Column col = new Column(c, this.parent, t.Parent);
+                        this.Add(col);
+                    }
+                }
+                else
+                {
+                    foreach (APEX.Sql2005Column c in (t as View).ScripterView.Columns)
+                    {
+                        Column col = new Column(c, this.parent, t.Parent);
+                        this.Add(col);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Initializes a new instance with column collection
+        /// parent is Table or View
+        /// </summary>
+        internal ColumnCollection(APEX.ColumnsCollection columns, RuledObjectBase p, Database db)
+        {
+            this.parent = p;
+            foreach (APEX.Sql2005Column c in columns)
+            {
+                Column col = new Column(c, this.parent, db);
+                this.Add(col);
+            }
+        }
+
+        /// <summary>
+        /// Initializes a new instance with columns 
+        /// parent is Table or View
+        /// </summary>
+        internal ColumnCollection(TableViewBase aTableOrView, IndexedColumnCollection smoColumns)
+        {
+            this.parent = aTableOrView;
+            foreach (IndexedColumn column in smoColumns)
+            {
+                foreach (Column col in aTableOrView.Columns)
+                {
+                    // Index columns are matched to the owner's columns by their ToString text, so
+                    // the result follows index order and holds the owner's existing Column
+                    // objects, not new ones.
+                    if (column.ToString() == col.ToString())
+                    {
+                        this.Add(col);
+                    }
+                }
+            }
+        }
+        #endregion
+
+        #region Properties
+        /// <summary>
+        /// Parent whom this collection belongs to.
+        /// </summary>
+        public RuledObjectBase Parent
+        {
+            get { return this.parent; }
+        }
+
+        /// <summary>
+        /// Current column.
+        /// </summary>
+        public Column ActiveColumn
+        {
+            get { return current; }
+            // The value is not checked against the collection's members, and it stays null until
+            // set.
+            set { current = value; }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,44 @@
+using SelsaRen.Enforce.SqlMetaData;
+namespace SelsaRen.Enforce.SqlServer
+{
+    /// <summary>
+    /// This collection encapsulates the statistics of a table or view.
+    /// </summary>
+    public sealed class StatisticCollection : SqlObjectsBase<Statistic>
+    {
+        /// <summary>
+        /// Either a table or a view, depending on which constructor ran.
+        /// </summary>
+        private readonly RuledObjectBase parent;
+        /// <summary>
+        /// Creates a StatisticCollection by iterating over the statistics of the table.
+        /// </summary>
+        internal StatisticCollection(Table t)
+        {
+            parent = t;
+            // Wraps each scripter statistic of the table, in the scripter's order.
+            foreach (Common.Scripting.SqlStatistics idx in t.ScripterTable.Statistics) 
+            {
+                Add(new Statistic(idx,t));
+            }
+        }
+
+        internal StatisticCollection(View v)
+        {
+            parent = v;
+            foreach (Common.Scripting.SqlStatistics idx in v.ScripterView.Statistics)
+            {
+                Add(new Statistic(idx, v));
+            }
+        }
+
+        /// <summary>
+        /// Gets the parent table or view.
+        /// </summary>
+        public RuledObjectBase Parent
+        {
+            get { return parent; }
+        }
+
+    }
+}
