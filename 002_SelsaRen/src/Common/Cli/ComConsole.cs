@@ -1,0 +1,39 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace SelsaRen.Common.Cli
+{
+    /// <summary>
+    /// Gives a windowed executable a console for command-line mode: on Windows it attaches to the
+    /// console of the parent process (or opens one); elsewhere the standard streams already are
+    /// the console.
+    /// </summary>
+    public static class ComConsole
+    {
+        private const int ATTACH_PARENT_PROCESS = -1;
+
+        [DllImport("kernel32.dll")]
+        private static extern bool AttachConsole(int processId);
+
+        [DllImport("kernel32.dll")]
+        private static extern bool AllocConsole();
+
+        [DllImport("kernel32.dll")]
+        private static extern bool FreeConsole();
+
+        private static bool IsWindows => Environment.OSVersion.Platform == PlatformID.Win32NT;
+
+        /// <summary>Returns false when no console can be had.</summary>
+        public static bool InitializeConsoleMode(string[] args)
+        {
+            return !IsWindows || AttachConsole(ATTACH_PARENT_PROCESS) || AllocConsole();
+        }
+
+        public static void UninitializeConsoleMode()
+        {
+            System.Console.Out.Flush();
+            if (IsWindows)
+                FreeConsole();
+        }
+    }
+}
