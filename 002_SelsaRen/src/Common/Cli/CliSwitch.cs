@@ -61,7 +61,7 @@ namespace SelsaRen.Common.Cli
             text.AppendFormat("  /{0}, /{1}{2}", ShortName, FullName, this is CliBooleanSwitch ? "" : ":<value>");
             text.AppendLine();
             text.Append("        ").Append(Help);
-            if (StringValue != null && !(this is CliBooleanSwitch))
+            if ((Value is string || Value is Enum) && StringValue.Length > 0)
                 text.Append(" (default: ").Append(StringValue).Append(")");
             text.AppendLine();
         }
