@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Text;
 using System.Xml;
 using SelsaRen.Common.Db;
+using SelsaRen.Common.Shared;
 using SelsaRen.Common.UI.Forms;
 using SelsaRen.Enforce.Model.Properties;
 using SelsaRen.Enforce.ScriptingHost;
@@ -930,7 +931,8 @@ namespace SelsaRen.Enforce.Model
             {
                 foreach (SQLScript script in srv.SqlScripts)
                 {
-                    script.CollectionBySqlObjType(aRule.ObjectType.ObjectTypeValue).ForEach(statement => RunRuleVsObject(aRule, statement));
+                    foreach (Statement statement in script.CollectionBySqlObjType(aRule.ObjectType.ObjectTypeValue))
+                        RunRuleVsObject(aRule, statement);
                 }
             }
         }
@@ -3366,7 +3368,7 @@ namespace SelsaRen.Enforce.Model
         /// </summary>
         private static ScriptHost CreateScriptHost(ConditionLanguage language)
         {
-            ScriptHost host = new ScriptHost(language.Language);
+            ScriptHost host = new ScriptHost((ScriptLanguage)language);
             host.ImportedNamespaces.Add("System");
             host.ImportedNamespaces.Add("System.Linq");
             host.ImportedNamespaces.Add("System.Collections");
@@ -3380,7 +3382,7 @@ namespace SelsaRen.Enforce.Model
             host.ImportedNamespaces.Add("SelsaRen.Enforce.SqlServer");
             host.ImportedNamespaces.Add("SelsaRen.Enforce.SqlScript");
             host.ImportedNamespaces.Add("SelsaRen.Enforce.SqlServer.Broker");
-            if (language.Language == ScriptLanguage.VisualBasic)
+            if (language == ConditionLanguage.VbNet)
                 host.ImportedNamespaces.Add("Microsoft.VisualBasic");
             host.ReferencedAssemblies.Add("System.Core.dll");
             host.ReferencedAssemblies.Add("System.Xml.dll");

@@ -3,11 +3,8 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using SelsaRen.Common.Misc;
-using SelsaRen.Common.UI.Emums;
 using SelsaRen.Common.UI.Forms;
-using SelsaRen.Enforce.Model.Dialogs;
 using SelsaRen.Enforce.SqlMetaData;
-using CloseReason = SelsaRen.Common.Misc.CloseReason;
 
 namespace SelsaRen.Enforce.Model
 {

@@ -629,7 +629,7 @@ namespace SelsaRen.Enforce.Model
             _description = ruleRow.rule_desc;
             _advice = ruleRow.rule_advice;
             _condition = ruleRow.rule_script;
-            this.m_ScriptLang = (ConditionLanguage)(ruleRow.rule_script_lang == 0 ? ScriptLanguage.CSharp : ScriptLanguage.Visual_Basic);
+            this.m_ScriptLang = (ConditionLanguage)(ruleRow.rule_script_lang == 0 ? ScriptLanguage.CSharp : ScriptLanguage.VB);
             this._dateCreated = ruleRow.Isrule_date_createdNull() ? DateTime.Now : ruleRow.rule_date_created;
             this._dateUpdated = ruleRow.Isrule_date_updatedNull() ? DateTime.Now : ruleRow.rule_date_updated;
             this._mssql70 = ruleRow.rule_sql7;

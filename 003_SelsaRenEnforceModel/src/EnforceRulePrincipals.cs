@@ -7,8 +7,6 @@ using SelsaRen.Enforce.ScriptingHost;
 using SelsaRen.Enforce.SqlMetaData;
 using SelsaRen.Enforce.SqlScript;
 using SelsaRen.Enforce.SqlServer;
-using DevExpress.XtraEditors;
-using DevExpress.XtraLayout.Items;
 
 namespace SelsaRen.Enforce.Model
 {

@@ -5,6 +5,7 @@ using System.Collections.Specialized;
 
 using SelsaRen.Enforce.SqlServer;
 using SelsaRen.Enforce.SqlMetaData;
+using SelsaRen.Common.Shared;
 
 #endregion
 

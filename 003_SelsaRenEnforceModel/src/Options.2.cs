@@ -1,14 +1,6 @@
-using SelsaRen.Common.DataAccess;
-using SelsaRen.Common.Locking;
 using SelsaRen.Common.Shared;
-using SelsaRen.Common.SqlBuid;
-using SelsaRen.Common.SqlObjectLib;
 using SelsaRen.Common.UI;
 using SelsaRen.Enforce.ScriptingHost;
-using DevExpress.Utils;
-using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraLayout;
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -121,7 +113,7 @@ namespace SelsaRen.Enforce.Model
         /// Script language to use when testing rules
         /// </summary>
         [System.Xml.Serialization.XmlElement]
-        public ScriptLanguageOption ScriptLanguage = new ScriptLanguageOption(SelsaRen.Enforce.ScriptingHost.ScriptLanguage.CSHARP);
+        public ScriptLanguageOption ScriptLanguage = new ScriptLanguageOption(SelsaRen.Enforce.ScriptingHost.ScriptLanguage.CSharp);
 
         /// <summary>
         /// value for the author name
@@ -151,7 +143,7 @@ namespace SelsaRen.Enforce.Model
         /// The logger operation type (Append or Overwrite)
         /// </summary>
         [System.Xml.Serialization.XmlElement]
-        public LoggerOperationTypeOption LogOperationType = new LoggerOperationTypeOption(LoggerOperationType.Append);
+        public LoggerOperationTypeOption LogOperationType = new LoggerOperationTypeOption(LoggerOperationType.AppendToLogFile);
 
         /// <summary>
         /// Log file extension
@@ -453,7 +445,7 @@ namespace SelsaRen.Enforce.Model
             ImportFolder.Initialize(DefaultBaseDocumentFolder);
 
             // Script Language
-            ScriptLanguage.Initialize(SelsaRen.Enforce.ScriptingHost.ScriptLanguage.CSHARP);
+            ScriptLanguage.Initialize(SelsaRen.Enforce.ScriptingHost.ScriptLanguage.CSharp);
 
             // Author name and company name. and Legal name
             AuthorName.Initialize(GetFullUserName());
@@ -469,7 +461,7 @@ namespace SelsaRen.Enforce.Model
             // Rule ID prefix default
             RulePrefix.Initialize(Options.IDPREFIX);
 
-            LogOperationType.Initialize(LoggerOperationType.Append);
+            LogOperationType.Initialize(LoggerOperationType.AppendToLogFile);
             LogFileExtension.Initialize(LOG_FILE_EXTENSION);
             // The field initializer spells the template as a literal, while this call takes it
             // from FileNameTemplate. Changing the default template means changing both places so a

@@ -4,6 +4,7 @@ using System;
 using System.IO;
 using System.Xml.Serialization;
 using System.Collections.Generic;
+using SelsaRen.Common.Shared;
 
 #endregion
 
