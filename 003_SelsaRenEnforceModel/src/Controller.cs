@@ -109,10 +109,10 @@ namespace SelsaRen.Enforce.Model
         /// <summary>
         /// Prepended to every rule condition before it is compiled. With FMTONLY ON, SQL Server
         /// returns only column metadata on that connection and processes no rows. The C# form ends
-        /// with a semicolon and the VB form does not, to match each language's syntax.
+        /// with a semicolon and the VB form with a line break, to match each language's syntax.
         /// </summary>
         private const string SafeDataManipulationC = "ConnectionExtensions.Execute(Enforce.Server.Connection,\"SET FMTONLY ON\");";
-        private const string SafeDataManipulationVB = "ConnectionExtensions.Execute(Enforce.Server.Connection,\"SET FMTONLY ON\")";
+        private const string SafeDataManipulationVB = "ConnectionExtensions.Execute(Enforce.Server.Connection,\"SET FMTONLY ON\")\n";
         private const int MAX_RULE_NAME_LENGTH = 64;
         private Logger logger;
 
@@ -751,6 +751,7 @@ namespace SelsaRen.Enforce.Model
                     else
                         sb.Append("<td>" + getFormattedNumber(pair.Value.ViolationCount) + "/" + getFormattedNumber((double)pair.Value.Impact) + "</td>");
                 }
+                sb.Append("</tr>");
             }
             return sb.ToString();
         }
@@ -769,6 +770,7 @@ namespace SelsaRen.Enforce.Model
                     else
                         sb.Append("<td>" + getFormattedNumber(pair.Value.ViolationCount) + "/" + getFormattedNumber((double)pair.Value.Impact) + "</td>");
                 }
+                sb.Append("</tr>");
             }
             return sb.ToString();
         }
@@ -923,12 +925,13 @@ namespace SelsaRen.Enforce.Model
 
         /// <summary>
         /// Runs each rule against every statement of every loaded script whose type matches the
-        /// rule's object type. Uses whatever script host and active database the caller left set.
+        /// rule's object type, with the rule's script host and the active database the caller left set.
         /// </summary>
         private void RunRulesOnSqlScripts(SelsaRen.Enforce.SqlServer.Server srv, ICollection<EnforceRulePrincipal> theRules)
         {
             foreach (EnforceRulePrincipal aRule in theRules)
             {
+                scriptHost = GetScriptHost(aRule);
                 foreach (SQLScript script in srv.SqlScripts)
                 {
                     foreach (Statement statement in script.CollectionBySqlObjType(aRule.ObjectType.ObjectTypeValue))
@@ -2006,7 +2009,7 @@ namespace SelsaRen.Enforce.Model
 
         /// <summary>
         /// Compiles the condition without running it. A MultiObject rule is compiled against its
-        /// first listed object type. Any exception means not compilable and leaves errors null.
+        /// first listed object type. Any exception means not compilable, with its message as the error.
         /// Otherwise a native return value of 0 means success, and errors holds the compiler's full
         /// list.
         /// </summary>
@@ -2016,15 +2019,16 @@ namespace SelsaRen.Enforce.Model
             errors = null;
             try
             {
-                ScriptHost host = GetScriptHost(aRule);
-                Type ruleType = EnforceApplicationObject.GetEnforceRuleTypeFor(aRule.ObjectTypeValue == SqlObjectTypeScope.MultiObject ? aRule.MultiObjects[0] : aRule.ObjectTypeValue);
+                ScriptHost host = GetScriptHost(aLanguage);
+                Type ruleType = EnforceApplicationObject.GetEnforceRuleTypeFor(anObjTypeValue == SqlObjectTypeScope.MultiObject ? aRule.MultiObjects[0] : anObjTypeValue);
                 CompilerResults results = host.CompileExecutor("MyRule", ruleType, aScript, new object[] { aRule });
                 canCompile = results.NativeCompilerReturnValue == 0;
                 errors = results.Errors;
             }
-            catch
+            catch (Exception ex)
             {
                 canCompile = false;
+                errors = new CompilerErrorCollection { new CompilerError { ErrorText = ex.Message } };
             }
             return canCompile;
         }
@@ -2596,20 +2600,7 @@ namespace SelsaRen.Enforce.Model
             CurrentResultsetItem.Put(m_curRule, m_curItemDatabase, m_curObject, RunResult.Pass, 0, null, string.Empty, m_curRule.Impact);
             m_curRule.Result = CurrentResultsetItem;
             m_localResultSet.Add(item);
-            curRunViolationsCount++;
-            curRunImpactScore += m_curRule.Impact;
-            RunInfoBase runInfo = null;
-            string dbName = string.Empty;
-            if (!m_curRule.IsServerRelated() && m_curItemDatabase != null)
-            {
-                dbName = m_curItemDatabase.Name;
-                if (CurrentResultset.RunInfoNamed.ContainsKey(dbName))
-                    runInfo = CurrentResultset.RunInfoNamed[dbName];
-                else
-                {
-                    runInfo = new DatabaseRunInfo(dbName);
-                    CurrentResultset.RunInfoNamed.Add(dbName, runInfo);
-                }
+        }
                 runInfo.Violations++;
                 runInfo.Impact += m_curRule.Impact;
             }
@@ -2662,7 +2653,7 @@ namespace SelsaRen.Enforce.Model
         public SeverityModel Update(SeverityModel severity, string newName, int newImageIndex, string newDesc, uint newImpact)
         {
             if (newName.Length == 0)
-                throw new ArgumentException("Severity name cannot be empty.");
+                throw new EnforceException("Severity name cannot be empty.", RunResult.Validation);
             if (severity == null)
                 severity = Severities.NewItem;
             bool isNew = severity.ID == NEW_ID;
@@ -2861,6 +2852,7 @@ namespace SelsaRen.Enforce.Model
             if (aRule.Category != null)
                 aRule.Category.UpdateRules();
             Rules.UpdateActiveRules();
+            Project.IsDirty = true;
             SignalRuleChanged(aRule);
         }
 
@@ -3617,7 +3609,7 @@ namespace SelsaRen.Enforce.Model
                     if (stats.Category.Name == anItem.Rule.CategoryName)
                     {
                         stats.ViolationStats[anItem.Severity].ViolationCount++;
-                        stats.ViolationStats[anItem.Severity].Impact = anItem.Impact;
+                        stats.ViolationStats[anItem.Severity].Impact += anItem.Impact;
                         TotalViolsByCat[anItem.Severity].ViolationCount++;
                         TotalViolsByCat[anItem.Severity].Impact += anItem.Impact;
                     }
@@ -3721,7 +3713,7 @@ namespace SelsaRen.Enforce.Model
                     if (stats.Category.Name == anItem.Rule.CategoryName)
                     {
                         stats.ViolationStats[anItem.Severity].ViolationCount++;
-                        stats.ViolationStats[anItem.Severity].Impact = anItem.Impact;
+                        stats.ViolationStats[anItem.Severity].Impact += anItem.Impact;
                         TotalViolsByCat[anItem.Severity].ViolationCount++;
                         TotalViolsByCat[anItem.Severity].Impact += anItem.Impact;
                     }

@@ -123,19 +123,16 @@ namespace SelsaRen.Enforce.Model
             }
             
             /// <summary>
-            /// Restores only the three numbers. AutoIncrement keeps whatever value it already had
-            /// in memory.
+            /// Restores the three numbers and AutoIncrement.
             /// </summary>
             internal void Load(DsRulebase rulebase)
             {
                 major = rulebase.VersionMajor;
                 minor = rulebase.VersionMinor;
                 revision = rulebase.VersionRevision;
+                autoIncrement = rulebase.VersionAutoInc;
             }
             
-            /// <summary>
-            /// Writes AutoIncrement too, although Load does not read it back.
-            /// </summary>
             internal void Save(DsRulebase rulebase)
             {
                 rulebase.VersionMajor = major;

@@ -780,11 +780,11 @@ namespace SelsaRen.Enforce.Model
         {
             set
             {
-                this.m_ResultsetItem.FixSQL = value;
+                this.Result.FixSQL = value;
             }
             get
             {
-                return this.m_ResultsetItem.FixSQL;
+                return this.Result.FixSQL;
             }
         }
 

@@ -96,8 +96,8 @@ namespace SelsaRen.Enforce.Model
                     }
 
                     // Writing an empty line creates the file if needed and checks that it can be
-                    // written. In both override and append modes, existing content is kept here.
-                    using (StreamWriter sw = filer.AppendText())
+                    // written. Override mode empties the file first; append mode keeps it.
+                    using (StreamWriter sw = operationType == LoggerOperationType.OverrideLogFile ? filer.CreateText() : filer.AppendText())
                     {
                         sw.WriteLine();
                         sw.Close();
