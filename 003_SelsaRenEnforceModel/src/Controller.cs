@@ -2601,17 +2601,6 @@ namespace SelsaRen.Enforce.Model
             m_curRule.Result = CurrentResultsetItem;
             m_localResultSet.Add(item);
         }
-                runInfo.Violations++;
-                runInfo.Impact += m_curRule.Impact;
-            }
-            if (runInfo != null && runInfo.Suspended)
-            {
-                if (runInfo.SuspendReason == RunInfoBase.SuspendReasonTypes.Violations)
-                    m_curLogEntries.Add(string.Format(Resources.MaxDBViolationCount, dbName));
-                else
-                    m_curLogEntries.Add(string.Format(Resources.MaxDBImpactScore, dbName));
-            }
-        }
 
         /// <summary>
         /// Writes nothing when logging is off. With the ErrorsAndTraces filter, passed items are
