@@ -33,6 +33,10 @@ namespace SelsaRen.Common.Scripting
                 case Smo.SqlDataType.UserDefinedDataType:
                 case Smo.SqlDataType.UserDefinedType:
                     Sql2005Type type = db.FindType(t.Name, t.Schema);
+                    if (type == null)
+                    {
+                        throw new InvalidOperationException("Cannot find type " + t.Schema + "." + t.Name);
+                    }
                     NativeTypeName = type.NativeType;
                     UserTypeId = type.Id;
                     NativeTypeId = type.IsAssemblyType ? 240 : TypeId(type.NativeType);

@@ -165,7 +165,7 @@ namespace SelsaRen.Common.Scripting
         {
             List<string> batches = new List<string>();
             foreach (ICollection list in new ICollection[] { FileGroupList, PartitionFunctions, PartitionSchemes, Assemblies, Users, Roles,
-                Schemas, XmlSchemaCollections, Defaults, Rules, AliasTypes, FulltextCatalogs, FulltextStopLists, Tables })
+                Schemas, XmlSchemaCollections, Defaults, Rules, DataTypes, FulltextCatalogs, FulltextStopLists, Tables })
             {
                 Add(batches, list);
             }
@@ -181,7 +181,7 @@ namespace SelsaRen.Common.Scripting
                     }
                 }
             }
-            foreach (ICollection list in new ICollection[] { DataTypes, Functions, Views })
+            foreach (ICollection list in new ICollection[] { Functions, Views })
             {
                 Add(batches, list);
             }

@@ -15,7 +15,7 @@ namespace SelsaRen.Common.Scripting
         private readonly string[] memberNames;
         private List<SqlObject> members;
 
-        internal Sql2005Role(Sql2005Database db, Smo.DatabaseRole r) : base("ROLE", r.Name, null)
+        internal Sql2005Role(Sql2005Database db, Smo.DatabaseRole r) : base("USER", r.Name, null)
         {
             this.db = db;
             ObjectClass = SqlObjClass.sbSqlServerRole;
@@ -29,7 +29,7 @@ namespace SelsaRen.Common.Scripting
             ReadExProperties(r, null, null, null, null);
         }
 
-        internal Sql2005Role(Smo.ApplicationRole r) : base("APPLICATION ROLE", r.Name, null)
+        internal Sql2005Role(Smo.ApplicationRole r) : base("USER", r.Name, null)
         {
             ObjectClass = SqlObjClass.sbApplicationRole;
             Id = r.ID;
