@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
-using System.ComponentModel.Design;
 using System.Drawing.Design;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
@@ -58,20 +57,20 @@ namespace SelsaRen.Enforce.Model
     }
 
     /// <summary>
-    /// A text of several lines, edited in a drop-down box.
+    /// A text of several lines, edited in the MultiLineTextEditorForm dialog.
     /// </summary>
     public class MultiLineTextPropertyEditor : UITypeEditor
     {
-        private readonly MultilineStringEditor editor = new MultilineStringEditor();
-
         public override UITypeEditorEditStyle GetEditStyle(ITypeDescriptorContext context)
         {
-            return editor.GetEditStyle(context);
+            return UITypeEditorEditStyle.Modal;
         }
 
         public override object EditValue(ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
-            return editor.EditValue(context, provider, value);
+            IWindowsFormsEditorService edSvc = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+            using (MultiLineTextEditorForm form = new MultiLineTextEditorForm { Value = (string)value })
+                return edSvc.ShowDialog(form) == DialogResult.OK ? form.Value : value;
         }
     }
 
