@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using SelsaRen.Enforce.Model;
 using System.Windows.Forms;
 using System.IO;
-using SelsaRen.Common.MergeDiff;
+using System.Linq;
 using SelsaRen.Enforce.Gui.Properties;
 using SelsaRen.Common.UI;
 using SelsaRen.Common.UI.Forms;
@@ -23,7 +23,7 @@ namespace SelsaRen.Enforce.Gui
         public void ExportRulesDirect()
         {
 
-            List<EnforceRulePrincipal> rulesForExport = dc.Rules.GetCheckedRules();
+            List<EnforceRulePrincipal> rulesForExport = dc.Rules.GetCheckedRules().ToList();
             if (rulesForExport.Count == 0)
             {
                 MetroMessage.Warning(this, GuiStrings.NoSelectedRules);

@@ -16,28 +16,34 @@ namespace SelsaRen.Enforce.Gui
     {
         private readonly MainFormDevX mainForm;
         private readonly GridControl grid = new GridControl { Dock = DockStyle.Fill };
-        private readonly GridView view = new GridView();
-        private readonly GridColumn colCategory, colObjectType, colName;
+        private GridView view;
+        private GridColumn colCategory, colObjectType, colName;
 
         public ExportRulesForm(MainFormDevX main)
         {
             mainForm = main;
             Text = "Export rules";
             Size = new System.Drawing.Size(640, 480);
-            grid.MainView = view;
-            view.GridControl = grid;
-            view.OptionsSelection.MultiSelect = true;
-            RepositoryItemCheckEdit checkEdit = new RepositoryItemCheckEdit();
-            grid.RepositoryItems.Add(checkEdit);
-            view.Columns.Add(new GridColumn { FieldName = "IsChecked", Caption = "", ColumnEdit = checkEdit, Visible = true, VisibleIndex = 0, Width = 30 });
-            colName = new GridColumn { FieldName = "Name", Caption = "Rule", Visible = true, VisibleIndex = 1 };
-            colObjectType = new GridColumn { FieldName = "ObjectType", Caption = "Object type", Visible = true, VisibleIndex = 2 };
-            colCategory = new GridColumn { FieldName = "Category", Caption = "Category", Visible = true, VisibleIndex = 3, GroupIndex = 0 };
-            view.Columns.AddRange(new[] { colName, colObjectType, colCategory });
+            CreateView();
             Button btnExport = new Button { Text = "Export...", Dock = DockStyle.Bottom, DialogResult = DialogResult.OK };
             Controls.Add(grid);
             Controls.Add(btnExport);
             grid.DataSource = new BindingList<EnforceRulePrincipal>(dc.Rules.ToList());
+        }
+
+        /// <summary>A new view of the rules: check, rule, object type, category (grouped).</summary>
+        private void CreateView()
+        {
+            view = new GridView();
+            grid.MainView = view;
+            view.OptionsSelection.MultiSelect = true;
+            RepositoryItemCheckEdit checkEdit = new RepositoryItemCheckEdit();
+            grid.RepositoryItems.Add(checkEdit);
+            GridColumn colChecked = new GridColumn { FieldName = "IsChecked", Caption = "", ColumnEdit = checkEdit, Visible = true, VisibleIndex = 0, Width = 30 };
+            colName = new GridColumn { FieldName = "Name", Caption = "Rule", Visible = true, VisibleIndex = 1 };
+            colObjectType = new GridColumn { FieldName = "ObjectType", Caption = "Object type", Visible = true, VisibleIndex = 2 };
+            colCategory = new GridColumn { FieldName = "Category", Caption = "Category", Visible = true, VisibleIndex = 3, GroupIndex = 0 };
+            view.Columns.AddRange(new[] { colChecked, colName, colObjectType, colCategory });
         }
 
         protected override void OnClosing(CancelEventArgs e)
@@ -49,7 +55,11 @@ namespace SelsaRen.Enforce.Gui
 
         public GridControl GetExportGrid() => grid;
 
-        public void SelectAll() => view.SelectAll();
+        public void SelectAll()
+        {
+            for (int handle = 0; handle < view.DataRowCount; handle++)
+                view.SelectRow(handle);
+        }
 
         public void CheckAll(bool checkState)
         {
@@ -67,9 +77,19 @@ namespace SelsaRen.Enforce.Gui
 
         public void ExpandGroups() => view.ExpandAllGroups();
 
-        public void CollapseGroups() => view.CollapseAllGroups();
+        /// <summary>Closes the groups: a new view starts with them closed.</summary>
+        public void CollapseGroups()
+        {
+            CreateView();
+            grid.DataSource = grid.DataSource;
+        }
 
-        public void GroupByBox() => view.OptionsView.ShowGroupPanel = !view.OptionsView.ShowGroupPanel;
+        /// <summary>Groups by category, or stops grouping.</summary>
+        public void GroupByBox()
+        {
+            colCategory.GroupIndex = colCategory.GroupIndex < 0 ? 0 : -1;
+            view.RefreshData();
+        }
 
         public void ShowColumnChooser() => view.ShowCustomization();
 
@@ -85,6 +105,7 @@ namespace SelsaRen.Enforce.Gui
         {
             view.SortInfo.Clear();
             view.SortInfo.AddRange(new[] { new GridColumnSortInfo(colObjectType, DevExpress.Data.ColumnSortOrder.Ascending), new GridColumnSortInfo(colName, DevExpress.Data.ColumnSortOrder.Ascending) });
+            view.RefreshData();
         }
     }
 }

@@ -271,7 +271,7 @@ namespace SelsaRen.Enforce.Gui
                         }
                         else
                         {
-                            RunRules(usrObjectTypes.CurrentContext, doShowRuleEditor: true);
+                            RunRules(usrObjectTypes.CurrentContext, runAll: true);
                         }
                     }
                     catch (Exception ex)
@@ -309,7 +309,7 @@ namespace SelsaRen.Enforce.Gui
                         }
                         else
                         {
-                            RunRules(usrObjectTypes.CurrentContext, doShowRuleEditor: false);
+                            RunRules(usrObjectTypes.CurrentContext, runAll: false);
                         }
 
                     }

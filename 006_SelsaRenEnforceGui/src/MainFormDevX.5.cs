@@ -146,7 +146,7 @@ namespace SelsaRen.Enforce.Gui
                     if (res == DialogResult.Yes)
                     {
                         importAllRules = true;
-                        dc.State = Controller.EngineState.ImportExport;
+                        dc.State = Controller.EngineState.Running;
 
                         Application.DoEvents();
                         waitingOperation = new WaitingOperation(this);
@@ -270,7 +270,7 @@ namespace SelsaRen.Enforce.Gui
 
             if (importAllRules)
             {
-                dc.State = Controller.EngineState.Normal;
+                dc.State = Controller.EngineState.Idle;
                 usrRules.DataBind();
             }
 

@@ -171,15 +171,14 @@ Please, rerun the application from a writable folder.");
 
                 if (!RaldeBexVersionController.IsProffessionalOrEvaluation())
                 {
-                    if (RaldeBexVersionController.EnforceVersion == RaldeBexVersionController.EnforceActivationVersion.Standard ||
-                        RaldeBexVersionController.EnforceVersion == RaldeBexVersionController.EnforceActivationVersion.Express)
+                    if (RaldeBexVersionController.EnforceVersion == RaldeBexVersionController.EnforceActivationVersion.Standard)
                     {
-                        Common.Misc.Console.WriteLine(String.Format(System.Globalization.CultureInfo.CurrentCulture, GuiStrings.ConsoleUnlicensedEditionMessage, RaldeBexVersionController.EnforceVersion.ToString()));
+                        SelsaRen.Common.Misc.Console.WriteLine(String.Format(System.Globalization.CultureInfo.CurrentCulture, GuiStrings.ConsoleUnlicensedEditionMessage, RaldeBexVersionController.EnforceVersion.ToString()));
                         return (int)ErrorCode.LicenseError;
                     }
                     else
                     {
-                        Common.Misc.Console.WriteLine(GuiStrings.TrialExpired);
+                        SelsaRen.Common.Misc.Console.WriteLine(GuiStrings.TrialExpired);
                         return (int)ErrorCode.TrialExpired;
                     }
                 }
@@ -220,8 +219,8 @@ Please, rerun the application from a writable folder.");
             {
                 if (!IsInGuiMode)
                 {
-                    Common.Misc.Console.WriteLine("The application's folder is read-only.");
-                    Common.Misc.Console.WriteLine("Please, rerun the application from a writable folder");
+                    SelsaRen.Common.Misc.Console.WriteLine("The application's folder is read-only.");
+                    SelsaRen.Common.Misc.Console.WriteLine("Please, rerun the application from a writable folder");
                 }
                 else
                 {

@@ -545,15 +545,15 @@ namespace SelsaRen.Enforce.Gui
 
                 switch (osummary.SuspendReason)
                 {
-                    case RunInfoBase.SuspendReasonTypes.MaximumErrors:
+                    case RunInfoBase.SuspendReasonTypes.Errors:
                         lblAttributionResult.Text = string.Format(GuiStrings.SuspendedReasonMaxErrorsReached, dc.Options.ErrorCount.ConfigValue);
                         break;
                     // ImpactCount and any reason not listed here share the impact-limit message.
-                    case RunInfoBase.SuspendReasonTypes.ImpactCount:
+                    case RunInfoBase.SuspendReasonTypes.Impact:
                     default:
                         lblAttributionResult.Text = string.Format(GuiStrings.SuspendedReasonMaxImpactReached, dc.Options.ImpactCount.ConfigValue);
                         break;
-                    case RunInfoBase.SuspendReasonTypes.MaximumViolations:
+                    case RunInfoBase.SuspendReasonTypes.Violations:
                         lblAttributionResult.Text = string.Format(GuiStrings.SuspendedReasonMaxViolationsReached, dc.Options.ViolationCount.ConfigValue);
                         break;
                 }

@@ -29,7 +29,7 @@ namespace SelsaRen.Enforce.Gui
         /// </summary>
         protected override void OnLoad(EventArgs e)
         {
-            using (var wo = new Common.UI.WaitingOperation(this))
+            using (var wo = new SelsaRen.Common.UI.WaitingOperation(this))
             {
                 base.OnLoad(e);
                 DataBind();

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using SelsaRen.Common.Logging;
 using SelsaRen.Enforce.Properties;
 using SelsaRen.Enforce.Model;
-using Utils = SelsaRen.Enforce.SsmsAddIn.AddinUtils;
 
 namespace SelsaRen.Enforce.Gui
 {
@@ -187,7 +186,7 @@ namespace SelsaRen.Enforce.Gui
         private bool CancelEventHandler()
         {
             executionResult = (int)Enums.RuleRunReturnValue.RULE_RUN_CANCELED;
-            if (dc.State == Controller.EngineState.RunningRules)
+            if (dc.State == Controller.EngineState.Running)
             {
                 dc.Stop();
             }

@@ -65,9 +65,9 @@ namespace SelsaRen.Enforce.Gui.Cli
             if (lawSwitches.OutputFormat.IsApplied)
                 outputFormat = (CliOutputFormat)lawSwitches.OutputFormat.Value;
 
-            // Only the console format (Output) writes to screen; every other format writes a file.
+            // Only the console format (CLI) writes to screen; every other format writes a file.
             // The default outputFormat is used when the switch is absent.
-            outputToFile = outputFormat != CliOutputFormat.Output;
+            outputToFile = outputFormat != CliOutputFormat.CLI;
             if (outputToFile && lawSwitches.OutputName.IsApplied)
             {
                 outputName = (string)lawSwitches.OutputName.Value;
@@ -138,7 +138,7 @@ namespace SelsaRen.Enforce.Gui.Cli
             if (!outputToFile && lawSwitches.OutputName.IsApplied)
                 throw new CliException(5, CliStrings.ValidatingOutputNameAndConsole);
 
-            if (outputScope == CliOutputScope.None)
+            if (outputScope == 0)
                 throw new CliException(7, CliStrings.ValidatingOutputScopeIsNone);
 
             if (!File.Exists((string)cliSwitches.Rulebase.Value))

@@ -31,32 +31,15 @@ namespace SelsaRen.Enforce.Gui.UserControls
         private readonly TabControl tabs = new TabControl { Dock = DockStyle.Fill };
         private readonly TabPage designerPage = new TabPage("Rules");
         private readonly GridControl gridRules = new GridControl { Dock = DockStyle.Fill };
-        private readonly GridView viewRules = new GridView();
-        private readonly GridColumn colCategory, colObjectType, colSeverity, colName;
+        private GridView viewRules;
+        private GridColumn colCategory, colObjectType, colSeverity, colName;
         private MainFormDevX mainForm;
         private SqlObjectType filterType;
         private bool filterIsMainNode;
 
         public RulesListView()
         {
-            RepositoryItemCheckEdit checkEdit = new RepositoryItemCheckEdit();
-            gridRules.RepositoryItems.Add(checkEdit);
-            gridRules.MainView = viewRules;
-            viewRules.GridControl = gridRules;
-            GridColumn colActive = AddColumn("IsActive", "", true);
-            colActive.ColumnEdit = checkEdit;
-            colActive.OptionsColumn.AllowEdit = true;
-            colActive.Width = colActive.MaxWidth = 30;
-            AddColumn("ID", "ID", true).Width = 40;
-            colName = AddColumn("Name", "Rule", true);
-            colObjectType = AddColumn("ObjectType", "Object type", true);
-            colCategory = AddColumn("Category", "Category", true);
-            colSeverity = AddColumn("SeverityValue", "Severity", true);
-            AddColumn("Impact", "Impact", true);
-            colCategory.GroupIndex = 0;
-            viewRules.OptionsSelection.MultiSelect = true;
-            viewRules.FocusedRowChanged += (s, e) => dc.CurrentRule = GetCurrentRule();
-            viewRules.DoubleClick += (s, e) => EditRule();
+            CreateView();
             designerPage.Controls.Add(gridRules);
             tabs.TabPages.Add(designerPage);
             tabs.SelectedIndexChanged += (s, e) =>
@@ -67,9 +50,33 @@ namespace SelsaRen.Enforce.Gui.UserControls
             Controls.Add(tabs);
         }
 
-        private GridColumn AddColumn(string field, string caption, bool visible)
+        /// <summary>A new view of the rules grid: check, ID, rule, object type, category (grouped), severity, impact.</summary>
+        private void CreateView()
         {
-            GridColumn column = new GridColumn { FieldName = field, Caption = caption, Name = field, Visible = visible, VisibleIndex = viewRules.Columns.Count };
+            viewRules = new GridView();
+            gridRules.MainView = viewRules;
+            RepositoryItemCheckEdit checkEdit = new RepositoryItemCheckEdit();
+            gridRules.RepositoryItems.Add(checkEdit);
+            GridColumn colActive = AddColumn("IsActive", "");
+            colActive.ColumnEdit = checkEdit;
+            colActive.OptionsColumn.AllowEdit = true;
+            colActive.Width = colActive.MaxWidth = 30;
+            AddColumn("ID", "ID").Width = 40;
+            colName = AddColumn("Name", "Rule");
+            colObjectType = AddColumn("ObjectType", "Object type");
+            colCategory = AddColumn("Category", "Category");
+            colSeverity = AddColumn("SeverityValue", "Severity");
+            AddColumn("Impact", "Impact");
+            colCategory.GroupIndex = 0;
+            viewRules.OptionsSelection.MultiSelect = true;
+            viewRules.FocusedRowChanged += (s, e) => dc.CurrentRule = GetCurrentRule();
+            viewRules.DoubleClick += (s, e) => EditRule();
+            viewRules.PopupMenuShowing += (s, e) => mainForm.GetcmnuDesigner.ShowPopup(gridRules.PointToScreen(e.Point));
+        }
+
+        private GridColumn AddColumn(string field, string caption)
+        {
+            GridColumn column = new GridColumn { FieldName = field, Caption = caption, Name = field, Visible = true, VisibleIndex = viewRules.Columns.Count };
             column.OptionsColumn.AllowEdit = false;
             viewRules.Columns.Add(column);
             return column;
@@ -218,7 +225,7 @@ namespace SelsaRen.Enforce.Gui.UserControls
             filterType = null;
             DataBind();
             tabs.SelectedTab = designerPage;
-            for (int handle = 0; handle < viewRules.RowCount; handle++)
+            for (int handle = 0; handle < viewRules.DataRowCount; handle++)
                 if (viewRules.GetRow(handle) == rule)
                     viewRules.FocusedRowHandle = handle;
         }
@@ -258,7 +265,8 @@ namespace SelsaRen.Enforce.Gui.UserControls
 
         public void SelectAll()
         {
-            CurrentView.SelectAll();
+            for (int handle = 0; handle < CurrentView.DataRowCount; handle++)
+                CurrentView.SelectRow(handle);
         }
 
         public void ExpandGroups()
@@ -266,20 +274,25 @@ namespace SelsaRen.Enforce.Gui.UserControls
             CurrentView.ExpandAllGroups();
         }
 
+        /// <summary>Closes the groups of the rules grid: a new view starts with them closed.</summary>
         public void CollapseGroups()
         {
-            CurrentView.CollapseAllGroups();
+            CreateView();
+            gridRules.DataSource = gridRules.DataSource;
         }
 
         public void ClearGroups()
         {
-            CurrentView.ClearGrouping();
+            foreach (GridColumn column in CurrentView.Columns)
+                column.GroupIndex = -1;
+            CurrentView.RefreshData();
         }
 
-        /// <summary>Shows or hides the group panel.</summary>
+        /// <summary>Groups the rules by category, or stops grouping them.</summary>
         public void GroupByBox()
         {
-            CurrentView.OptionsView.ShowGroupPanel = !CurrentView.OptionsView.ShowGroupPanel;
+            colCategory.GroupIndex = colCategory.GroupIndex < 0 ? 0 : -1;
+            viewRules.RefreshData();
         }
 
         /// <summary>Groups the rules by category, then object type.</summary>
@@ -295,6 +308,7 @@ namespace SelsaRen.Enforce.Gui.UserControls
         {
             viewRules.SortInfo.Clear();
             viewRules.SortInfo.AddRange(new[] { new GridColumnSortInfo(colSeverity, ColumnSortOrder.Descending), new GridColumnSortInfo(colName, ColumnSortOrder.Ascending) });
+            viewRules.RefreshData();
         }
         #endregion
 
