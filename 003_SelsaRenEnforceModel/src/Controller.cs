@@ -3684,7 +3684,7 @@ namespace SelsaRen.Enforce.Model
                 row.ObjectName = anItem.GridDisplayName;
                 // SQL script statements have no server-side parent, so the script item stands as
                 // its own parent.
-                IRuledObjectBase parent = anItem.SqlObject.SqlObjectType == SqlObjectTypeScope.SqlScript ? anItem.SqlObject : EnforceApplicationObject.GetParentFor(anItem.SqlObject);
+                IRuledObjectBase parent = anItem.SqlObject.SqlObjectType == SqlObjectTypeScope.SQLScript ? anItem.SqlObject : EnforceApplicationObject.GetParentFor(anItem.SqlObject);
                 row.ParentType = parent.SqlObjectType.ToString();
                 row.ParentName = EnforceApplicationObject.GetDisplayName(parent, false);
                 row.Schema = anItem.Owner;

@@ -48,7 +48,7 @@ namespace SelsaRen.Enforce.Model {
                 case SqlObjectTypeScope.AsymmetricKey:
                     retVal = typeof(SelsaRen.Enforce.SqlServer.AsymmetricKey);
                     break;
-                case SqlObjectTypeScope.SqlAssembly:
+                case SqlObjectTypeScope.Assembly:
                     retVal = typeof(SelsaRen.Enforce.SqlServer.SqlAssembly);
                     break;
                 case SqlObjectTypeScope.Certificate:
@@ -60,7 +60,7 @@ namespace SelsaRen.Enforce.Model {
                 case SqlObjectTypeScope.Column:
                     retVal = typeof(SelsaRen.Enforce.SqlServer.Column);
                     break;
-                case SqlObjectTypeScope.ServiceContract:
+                case SqlObjectTypeScope.Contract:
                     retVal = typeof(SelsaRen.Enforce.SqlServer.Broker.ServiceContract);
                     break;
                 case SqlObjectTypeScope.Credential:
@@ -141,10 +141,8 @@ namespace SelsaRen.Enforce.Model {
                 case SqlObjectTypeScope.StoredProcedure:
                     retVal = typeof(SelsaRen.Enforce.SqlServer.StoredProcedure);
                     break;
-                // Both parameter scopes share one metadata type, so nothing here tells a cached
-                // parameter from a plain one.
-                case SqlObjectTypeScope.FunctionCachedParameter:
-                case SqlObjectTypeScope.FunctionParameter:
+                case SqlObjectTypeScope.StoredProcedureParameter:
+                case SqlObjectTypeScope.UserDefinedFunctionParameter:
                     retVal = typeof(SelsaRen.Enforce.SqlServer.Parameter);
                     break;
                 case SqlObjectTypeScope.SymmetricKey:
@@ -165,10 +163,7 @@ namespace SelsaRen.Enforce.Model {
                 case SqlObjectTypeScope.UserDefinedDataType:
                     retVal = typeof(SelsaRen.Enforce.SqlServer.UserDefinedDataType);
                     break;
-                // The UserDefinedType scope maps to the table type class, not to
-                // UserDefinedDataType; keep this in step with the matching case in
-                // GetEnforceRuleTypeFor.
-                case SqlObjectTypeScope.UserDefinedType:
+                case SqlObjectTypeScope.UserDefinedTableType:
                     retVal = typeof(SelsaRen.Enforce.SqlServer.UserDefinedTableType);
                     break;
                 case SqlObjectTypeScope.UserDefinedFunction:
@@ -225,7 +220,7 @@ namespace SelsaRen.Enforce.Model {
                 case SqlObjectTypeScope.ApplicationRole:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlServer.ApplicationRole>);
                     break;
-                case SqlObjectTypeScope.SqlAssembly:
+                case SqlObjectTypeScope.Assembly:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlServer.SqlAssembly>);
                     break;
                 case SqlObjectTypeScope.AsymmetricKey:
@@ -240,7 +235,7 @@ namespace SelsaRen.Enforce.Model {
                 case SqlObjectTypeScope.Column:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlServer.Column>);
                     break;
-                case SqlObjectTypeScope.ServiceContract:
+                case SqlObjectTypeScope.Contract:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlServer.Broker.ServiceContract>);
                     break;
                 case SqlObjectTypeScope.Credential:
@@ -309,8 +304,8 @@ namespace SelsaRen.Enforce.Model {
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlServer.StoredProcedure>);
                     break;
                 // Both parameter scopes share one rule type, in step with GetMetaDataObjectType.
-                case SqlObjectTypeScope.FunctionCachedParameter:
-                case SqlObjectTypeScope.FunctionParameter:
+                case SqlObjectTypeScope.StoredProcedureParameter:
+                case SqlObjectTypeScope.UserDefinedFunctionParameter:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlServer.Parameter>);
                     break;
                 case SqlObjectTypeScope.Table:
@@ -343,9 +338,7 @@ namespace SelsaRen.Enforce.Model {
                 case SqlObjectTypeScope.UserDefinedDataType:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlServer.UserDefinedDataType>);
                     break;
-                // The UserDefinedType scope maps to the table type rule, in step with
-                // GetMetaDataObjectType.
-                case SqlObjectTypeScope.UserDefinedType:
+                case SqlObjectTypeScope.UserDefinedTableType:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlServer.UserDefinedTableType>);
                     break;
                 case SqlObjectTypeScope.UserDefinedFunction:
@@ -419,7 +412,7 @@ namespace SelsaRen.Enforce.Model {
                 case SqlObjectTypeScope.SetStatement:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlScript.SetStatement>);
                     break;
-                case SqlObjectTypeScope.AssignVarExpression:
+                case SqlObjectTypeScope.AssignVarExpr:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlScript.AssignVarExpr>);
                     break;
                 case SqlObjectTypeScope.AlterTable:
@@ -443,9 +436,7 @@ namespace SelsaRen.Enforce.Model {
                 case SqlObjectTypeScope.TryCatchStatement:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlScript.TryCatchStatement>);
                     break;
-                // The BeginEndStatement scope maps to the TransactionStatement rule type, not to a
-                // begin/end block class.
-                case SqlObjectTypeScope.BeginEndStatement:
+                case SqlObjectTypeScope.BeginTransaction:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlScript.TransactionStatement>);
                     break;
                 case SqlObjectTypeScope.RollbackStatement:
@@ -463,19 +454,19 @@ namespace SelsaRen.Enforce.Model {
                 case SqlObjectTypeScope.PrintStatement:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlScript.PrintStatement>);
                     break;
-                case SqlObjectTypeScope.RaiseerrorStatement:
+                case SqlObjectTypeScope.Raiserror:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlScript.RaiserrorStatement>);
                     break;
-                case SqlObjectTypeScope.ReadText:
+                case SqlObjectTypeScope.READTEXT:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlScript.READTEXTStatement>);
                     break;
-                case SqlObjectTypeScope.WriteText:
+                case SqlObjectTypeScope.WRITETEXT:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlScript.WRITETEXTStatement>);
                     break;
-                case SqlObjectTypeScope.UpdateText:
+                case SqlObjectTypeScope.UPDATETEXT:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlScript.UPDATETEXTStatement>);
                     break;
-                case SqlObjectTypeScope.GoToLabel:
+                case SqlObjectTypeScope.GoTo:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlScript.GoToStatement>);
                     break;
                 case SqlObjectTypeScope.SetUserStatement:
@@ -484,7 +475,7 @@ namespace SelsaRen.Enforce.Model {
                 case SqlObjectTypeScope.WaitforStatement:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlScript.WaitforStatement>);
                     break;
-                case SqlObjectTypeScope.DBCCStatement:
+                case SqlObjectTypeScope.DBCC:
                     retVal = typeof(GenericEnforceRule<SelsaRen.Enforce.SqlScript.DBCCStatement>);
                     break;
                 case SqlObjectTypeScope.LabelStatement:

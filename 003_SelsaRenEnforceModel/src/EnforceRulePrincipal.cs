@@ -762,8 +762,8 @@ namespace SelsaRen.Enforce.Model
                 this.ObjectTypeValue == SqlObjectTypeScope.Server ||
                 this.ObjectTypeValue == SqlObjectTypeScope.Service ||
                 this.ObjectTypeValue == SqlObjectTypeScope.Database ||
-                this.ObjectTypeValue == SqlObjectTypeScope.SqlLogin ||
-                this.ObjectTypeValue == SqlObjectTypeScope.ServerTrigger ||
+                this.ObjectTypeValue == SqlObjectTypeScope.Login ||
+                this.ObjectTypeValue == SqlObjectTypeScope.ServerDdlTrigger ||
                 this.ObjectTypeValue == SqlObjectTypeScope.DatabaseMail )
             {
                 return true;

@@ -291,7 +291,7 @@ namespace SelsaRen.Enforce.Model
                 this.advice = Rule.Advice;
 
             // A passed result carries no fix script, so any earlier one is cleared.
-            if (this.evalResult == RunResultScope.Passed)
+            if (this.evalResult == RunResultScope.Pass)
                 this.fixSql = string.Empty;
         }
 

@@ -111,7 +111,7 @@ namespace SelsaRen.Enforce.Model
             {
                 switch (item.EvalResult)
                 {
-                    case RunResultScope.Violation:
+                    case RunResultScope.Fail:
 
                         // Only violations and errors add to the impact score. Skipped and
                         // suspended results add nothing, but their object and rule are still
@@ -369,7 +369,7 @@ namespace SelsaRen.Enforce.Model
                 // is null.
                 if (anObjType == null || anObjType.ObjectTypeValue == item.SqlObject.SqlObjectType)
                 {
-                    if (item.EvalResult == RunResultScope.Violation)
+                    if (item.EvalResult == RunResultScope.Fail)
                         impactCount += item.Impact;
                 }
             }
@@ -387,7 +387,7 @@ namespace SelsaRen.Enforce.Model
             uint impactCount = 0;
             foreach (var item in items)
             {
-                if (item.EvalResult == RunResultScope.Violation && item.Rule.IsServerRelated())
+                if (item.EvalResult == RunResultScope.Fail && item.Rule.IsServerRelated())
                 {
                     impactCount += item.Impact;
                 }
@@ -491,7 +491,7 @@ namespace SelsaRen.Enforce.Model
             {
                 if (RunInfoNamed[databaseName].Suspended)
                 {
-                    return RunResultScope.Violation;
+                    return RunResultScope.Fail;
                 }
             }
             uint impactCount = 0;
@@ -502,7 +502,7 @@ namespace SelsaRen.Enforce.Model
             var stopFailOnSeverity = dc.Severities.GetActiveFailureSeverity();
             foreach (var item in items)
             {
-                if (item.EvalResult == RunResultScope.Violation && !item.Rule.IsServerRelated() && item.Database != null && item.Database.Name == databaseName)
+                if (item.EvalResult == RunResultScope.Fail && !item.Rule.IsServerRelated() && item.Database != null && item.Database.Name == databaseName)
                 {
                     impactCount += item.Impact;
                     // Reference comparison, so the item must hold the same SeverityModel instance
@@ -516,10 +516,10 @@ namespace SelsaRen.Enforce.Model
             }
 
             if (impactCount > dc.Project.Rulebase.FailThreshold)
-                return RunResultScope.Violation;
+                return RunResultScope.Fail;
 
             if (sevCount > maxStopViolations)
-                return RunResultScope.Violation;
+                return RunResultScope.Fail;
 
             return RunResultScope.Success;
         }
@@ -534,7 +534,7 @@ namespace SelsaRen.Enforce.Model
             {
                 if (RunInfoNamed[SQLScript.BRIEF].Suspended)
                 {
-                    return RunResultScope.Violation;
+                    return RunResultScope.Fail;
                 }
             }
             uint impactCount = 0;
@@ -543,7 +543,7 @@ namespace SelsaRen.Enforce.Model
             var stopFailOnSeverity = dc.Severities.GetActiveFailureSeverity();
             foreach (var item in items)
             {
-                if (item.EvalResult == RunResultScope.Violation)
+                if (item.EvalResult == RunResultScope.Fail)
                 {
                     impactCount += item.Impact;
                     if (stopFailOnSeverity != null && item.Severity == stopFailOnSeverity)
@@ -555,10 +555,10 @@ namespace SelsaRen.Enforce.Model
             }
 
             if (impactCount > dc.Project.Rulebase.FailThreshold)
-                return RunResultScope.Violation;
+                return RunResultScope.Fail;
 
             if (sevCount > maxStopViolations)
-                return RunResultScope.Violation;
+                return RunResultScope.Fail;
 
             return RunResultScope.Success;
         }
@@ -575,7 +575,7 @@ namespace SelsaRen.Enforce.Model
             int aCount = 0;
             foreach (var item in items)
             {
-                if (item.EvalResult == RunResultScope.Violation && !item.Rule.IsServerRelated() && item.Database != null && item.Database.Name == databaseName)
+                if (item.EvalResult == RunResultScope.Fail && !item.Rule.IsServerRelated() && item.Database != null && item.Database.Name == databaseName)
                 {
                     aCount++;
                 }
@@ -589,7 +589,7 @@ namespace SelsaRen.Enforce.Model
             int aCount = 0;
             foreach (var item in items)
             {
-                if (item.EvalResult == RunResultScope.Violation)
+                if (item.EvalResult == RunResultScope.Fail)
                 {
                     aCount++;
                 }
@@ -665,7 +665,7 @@ namespace SelsaRen.Enforce.Model
             int aCount = 0;
             foreach (var item in items)
             {
-                if (item.EvalResult == RunResultScope.Violation && item.Rule.IsServerRelated())
+                if (item.EvalResult == RunResultScope.Fail && item.Rule.IsServerRelated())
                 {
                     aCount++;
                 }

@@ -713,7 +713,7 @@ namespace SelsaRen.Enforce.Gui
             // each exported entry.
             foreach (ResultsetItem result in IgnoreRuleFromResultset)
             {
-                if (result.EvalResult == RunResultScope.Ignored)
+                if (result.EvalResult == RunResultScope.Ignore)
                 {
                     temp.Add(result);
                 } 
@@ -868,11 +868,11 @@ namespace SelsaRen.Enforce.Gui
             {
                 if (index >= 0)
                 {
-                    if(IgnoreRuleFromResultset[index].EvalResult == RunResultScope.Ignored)
+                    if(IgnoreRuleFromResultset[index].EvalResult == RunResultScope.Ignore)
                     {
                         // Unignored rows always go back to Failed, whatever state they held before
                         // being ignored.
-                        IgnoreRuleFromResultset[index].EvalResult = RunResultScope.Failed;
+                        IgnoreRuleFromResultset[index].EvalResult = RunResultScope.Fail;
                         RefreshGrid.RefreshData();
                     }
                     ResultsetItem ignoredResultsetItem = IgnoreRuleFromResultset[index];
@@ -938,7 +938,7 @@ namespace SelsaRen.Enforce.Gui
                 if (index >= 0)
                 {
                     ResultsetItem ignoredResultsetItem = IgnoreRuleFromResultset[index];
-                    IgnoreRuleFromResultset[index].EvalResult = RunResultScope.Ignored;
+                    IgnoreRuleFromResultset[index].EvalResult = RunResultScope.Ignore;
                     RefreshGrid.RefreshData();
                     IgnoreResultItem checkedForInsert = KeyValueIgnoredRows.
                                                     FirstOrDefault(r => r.RuleGuid == ignoredResultsetItem.Rule.GUID

@@ -72,7 +72,7 @@ namespace SelsaRen.Enforce.Gui
                         if (IgnoreRuleFromResultset[res.ID].SqlObjectName == SqlObjName)
                         {
 
-                            IgnoreRuleFromResultset[res.ID].EvalResult = RunResultScope.Ignored;
+                            IgnoreRuleFromResultset[res.ID].EvalResult = RunResultScope.Ignore;
                             RefreshGrid.RefreshData();
                             // The name is added once for every matching row, so it can appear many
                             // times here. The Distinct call after the loop collapses these to one
@@ -177,7 +177,7 @@ namespace SelsaRen.Enforce.Gui
                             // matching item.
                             if (string.IsNullOrEmpty(rItem.Position) || rItem.Position == res.GetPositionForItem)
                             {
-                                IgnoreRuleFromResultset[res.ID].EvalResult = RunResultScope.Ignored;
+                                IgnoreRuleFromResultset[res.ID].EvalResult = RunResultScope.Ignore;
                                 // The stored reason is copied into Notes, so a reason given
                                 // earlier shows again each time the ignore list is bound.
                                 IgnoreRuleFromResultset[res.ID].Notes = rItem.Reason;
@@ -196,7 +196,7 @@ namespace SelsaRen.Enforce.Gui
                 {
                     if (obj1 == res.SqlObjectName)
                     {
-                        IgnoreRuleFromResultset[res.ID].EvalResult = RunResultScope.Ignored;
+                        IgnoreRuleFromResultset[res.ID].EvalResult = RunResultScope.Ignore;
                         RefreshGrid.RefreshData();
                     }
                 }
@@ -512,9 +512,9 @@ namespace SelsaRen.Enforce.Gui
                 foreach (ResultsetItem item in dc.CurrentResultset)
                 {
                     if ((htmlOptions.ResultErrors && item.EvalResult == RunResultScope.Error) ||
-                        (htmlOptions.ResultPassed && item.EvalResult == RunResultScope.Passed) ||
-                        (htmlOptions.ResultFailed && item.EvalResult == RunResultScope.Failed) ||
-                        (htmlOptions.ResultIgnored && item.EvalResult == RunResultScope.Ignored))
+                        (htmlOptions.ResultPassed && item.EvalResult == RunResultScope.Pass) ||
+                        (htmlOptions.ResultFailed && item.EvalResult == RunResultScope.Fail) ||
+                        (htmlOptions.ResultIgnored && item.EvalResult == RunResultScope.Ignore))
                     {
                         htmlReportItems.Add(item);
                     }

@@ -39,7 +39,7 @@ namespace SelsaRen.Enforce.Gui
 
             // A multi-object rule uses the type of its first object for the script header and
             // compile base type; this needs at least one entry in MultiObjects.
-            ObjectType = anObjType == dc.ObjectTypes[SqlObjectTypeScope.Multiobject] ? dc.ObjectTypes[aRule.MultiObjects[0]] : anObjType;
+            ObjectType = anObjType == dc.ObjectTypes[SqlObjectTypeScope.MultiObject] ? dc.ObjectTypes[aRule.MultiObjects[0]] : anObjType;
             Rule = aRule;
 
             lastSavedScript = aScript;
@@ -349,7 +349,7 @@ namespace SelsaRen.Enforce.Gui
                     // Rule.
                     Rule.ObjectType = ruleForm.GetRuleDetailsEdit.ObjectType;
 
-                    if (Rule.ObjectType.ObjectTypeValue == SqlObjectTypeScope.Multiobject)
+                    if (Rule.ObjectType.ObjectTypeValue == SqlObjectTypeScope.MultiObject)
                     {
                         ruleForm.GetRuleDetailsEdit.SaveMultiObjects();
                     }

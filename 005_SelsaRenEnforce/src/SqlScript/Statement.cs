@@ -204,26 +204,26 @@ namespace SelsaRen.Enforce.SqlScript
             , { ".//alter_table_statement", new Mapping(typeof(AlterTable),SqlObjectTypeScope.AlterTable) }
             , { ".//drop_statement", new Mapping(typeof(DropStatement),SqlObjectTypeScope.DropStatement) }
             , { ".//set_statement[not(.//set_option_on_off)]", new Mapping(typeof(AssignVarExpr),SqlObjectTypeScope.AssignVarExpr) }
-            , { ".//goto_label_statement", new Mapping(typeof(LabelStatement),SqlObjectTypeScope.Label) }
+            , { ".//goto_label_statement", new Mapping(typeof(LabelStatement),SqlObjectTypeScope.LabelStatement) }
             , { ".//goto_statement", new Mapping(typeof(GoToStatement),SqlObjectTypeScope.GoTo) }
-            , { ".//try_catch_statement", new Mapping(typeof(TryCatchStatement),SqlObjectTypeScope.TryCatch) }
+            , { ".//try_catch_statement", new Mapping(typeof(TryCatchStatement),SqlObjectTypeScope.TryCatchStatement) }
             , { ".//use_statement", new Mapping(typeof(UseStatement),SqlObjectTypeScope.Use) }
-            , { ".//waitfor_statement", new Mapping(typeof(WaitforStatement),SqlObjectTypeScope.Waitfor) }
+            , { ".//waitfor_statement", new Mapping(typeof(WaitforStatement),SqlObjectTypeScope.WaitforStatement) }
             , { ".//comment", new Mapping(typeof(Comment),SqlObjectTypeScope.Comment) }
             , { ".//raiserror_statement", new Mapping(typeof(RaiserrorStatement),SqlObjectTypeScope.Raiserror) }
             , { ".//create_index_statement", new Mapping(typeof(CreateIndex),SqlObjectTypeScope.CreateIndex) }
             , { ".//create_type_statement", new Mapping(typeof(CreateType),SqlObjectTypeScope.CreateType) }
-            , { ".//if_else_statement", new Mapping(typeof(IfElseStatement),SqlObjectTypeScope.IfElse) }
-            , { ".//while_statement", new Mapping(typeof(WhileStatement),SqlObjectTypeScope.While) }
+            , { ".//if_else_statement", new Mapping(typeof(IfElseStatement),SqlObjectTypeScope.IfElseStatement) }
+            , { ".//while_statement", new Mapping(typeof(WhileStatement),SqlObjectTypeScope.WhileStatement) }
             , { ".//declare_cursor_statement | .//declare_cursor_variable_statement", new Mapping(typeof(CursorDeclare),SqlObjectTypeScope.CursorDeclare) }
             , { ".//open_cursor_statement", new Mapping(typeof(CursorOpen),SqlObjectTypeScope.CursorOpen) }
             , { ".//fetch_cursor_statement", new Mapping(typeof(CursorFetch),SqlObjectTypeScope.CursorFetch) }
             , { ".//close_cursor_statement", new Mapping(typeof(CursorClose),SqlObjectTypeScope.CursorClose) }
             , { ".//deallocate_cursor_statement", new Mapping(typeof(CursorDeallocate),SqlObjectTypeScope.CursorDeallocate) }
             , { ".//begin_transaction_statement", new Mapping(typeof(TransactionStatement),SqlObjectTypeScope.BeginTransaction) }
-            , { ".//commit_transaction_statement", new Mapping(typeof(CommitStatement),SqlObjectTypeScope.Commit) }
-            , { ".//rollback_transaction_statement", new Mapping(typeof(RollbackStatement),SqlObjectTypeScope.Rollback) }
-            , { ".//print_statement", new Mapping(typeof(PrintStatement),SqlObjectTypeScope.Print) }
+            , { ".//commit_transaction_statement", new Mapping(typeof(CommitStatement),SqlObjectTypeScope.CommitStatement) }
+            , { ".//rollback_transaction_statement", new Mapping(typeof(RollbackStatement),SqlObjectTypeScope.RollbackStatement) }
+            , { ".//print_statement", new Mapping(typeof(PrintStatement),SqlObjectTypeScope.PrintStatement) }
             , { ".//dbcc_checkalloc_statement", new Mapping(typeof(DBCCStatement),SqlObjectTypeScope.DBCC) }
             , { ".//dbcc_checkcatalog_statement", new Mapping(typeof(DBCCStatement),SqlObjectTypeScope.DBCC) }
             , { ".//dbcc_checkconstraints_statement", new Mapping(typeof(DBCCStatement),SqlObjectTypeScope.DBCC) }
@@ -251,7 +251,7 @@ namespace SelsaRen.Enforce.SqlScript
             , { ".//dbcc_tracestatus_statement", new Mapping(typeof(DBCCStatement),SqlObjectTypeScope.DBCC) }
             , { ".//dbcc_updateusage_statement", new Mapping(typeof(DBCCStatement),SqlObjectTypeScope.DBCC) }
             , { ".//dbcc_concurrencyviolation_statement", new Mapping(typeof(DBCCStatement),SqlObjectTypeScope.DBCC) }
-            , { ".//setuser_statement", new Mapping(typeof(SetUserStatement),SqlObjectTypeScope.SetUser) }
+            , { ".//setuser_statement", new Mapping(typeof(SetUserStatement),SqlObjectTypeScope.SetUserStatement) }
             , { ".//updatetext_statement", new Mapping(typeof(UPDATETEXTStatement), SqlObjectTypeScope.UPDATETEXT) }
             , { ".//writetext_statement", new Mapping(typeof(WRITETEXTStatement), SqlObjectTypeScope.WRITETEXT) }
             , { ".//readtext_statement", new Mapping(typeof(READTEXTStatement), SqlObjectTypeScope.READTEXT) }
@@ -371,7 +371,7 @@ namespace SelsaRen.Enforce.SqlScript
                     return statements.Where(x => x is DDLStatement).ToList();
                 case SqlObjectTypeScope.DMLStatement:
                     return statements.Where(x => x is DMLStatement).ToList();
-                case SqlObjectTypeScope.SqlScript:
+                case SqlObjectTypeScope.SQLScript:
                     // The SqlScript scope yields this statement alone, whatever its children are.
                     return new List<Statement>() { this };
                 default:

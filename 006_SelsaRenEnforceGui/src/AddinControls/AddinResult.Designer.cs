@@ -229,7 +229,7 @@ namespace SelsaRen.Enforce.Gui.AddinControls
 			for (int i = 0; i < this.gridView1.DataRowCount; i++)
 			{
 				var cellValue = this.gridView1.GetRowCellValue(i, "EvalResult");
-				if (cellValue != null && cellValue.Equals(RunResultScope.Ignored))
+				if (cellValue != null && cellValue.Equals(RunResultScope.Ignore))
 				{
 					this.gridView1.SelectRow(i);
 				}

@@ -717,7 +717,7 @@ namespace SelsaRen.Enforce.Gui.Cli
                 RunResultScope runScope = results.GetDatabaseVerdict(database.Name);
                 switch (runScope)
                 {
-                    case RunResultScope.Succeed:
+                    case RunResultScope.Success:
                         countPassed++;
                         break;
                     case RunResultScope.Continue:

@@ -470,7 +470,7 @@ namespace SelsaRen.Enforce.Gui.UserControls
                 object cellValue = gridView1.GetRowCellValue(i, "EvalResult");
 
                 // Ignored results are shown by selecting their rows in the multi-select grid.
-                if (cellValue != null && cellValue.Equals(RunResultScope.Ignored))
+                if (cellValue != null && cellValue.Equals(RunResultScope.Ignore))
                 {
                     gridView1.SelectRow(i);
                 }
