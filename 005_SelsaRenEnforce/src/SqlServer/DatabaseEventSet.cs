@@ -14,11 +14,6 @@ namespace SelsaRen.Enforce.SqlServer
         internal DatabaseEventSet() 
             : base(typeof(DatabaseEventValues))
         {
-            // One bit is allocated per member of DatabaseEventValues. Each property reads the bit
-            // whose index is that enum member's numeric value. This relies on the enum values
-            // running contiguously from 0 to count minus 1. A member whose value is at or beyond
-            // the count would make BitArray.Get throw ArgumentOutOfRangeException.
-            this.m_storage = new BitArray(Enum.GetValues(typeof(DatabaseEventValues)).Length);
         }
 
         /// <summary>
@@ -681,10 +676,5 @@ namespace SelsaRen.Enforce.SqlServer
             get { return m_storage.Get((int)DatabaseEventValues.UpdateStatistics); }
         }
 
-        /// <summary>
-        /// This is readonly, so the array itself is never replaced after construction; only its
-        /// bits could change.
-        /// </summary>
-        private readonly BitArray m_storage;
     }
 }

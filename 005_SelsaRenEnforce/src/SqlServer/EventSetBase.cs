@@ -9,7 +9,7 @@ namespace SelsaRen.Enforce.SqlServer
     /// </summary>
     public abstract class EventSetBase
     {
-        private readonly BitArray m_storage;
+        internal readonly BitArray m_storage;
         private readonly Type baseEnum;
         internal EventSetBase(Type enumType)
         {
@@ -28,7 +28,7 @@ namespace SelsaRen.Enforce.SqlServer
             {
                 // Case-insensitive match on the member name, e.g. "create_table" sets the bit of
                 // CreateTable.
-                int elem = (int)Enum.Parse(baseEnum, eventName, true);
+                int elem = (int)Enum.Parse(baseEnum, eventName.Replace("_", ""), true);
                 m_storage[elem] = true;
             }
             catch (ArgumentException)
