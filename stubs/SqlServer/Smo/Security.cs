@@ -1,0 +1,278 @@
+// Stands in for SMO's logins, roles, credentials, endpoints, keys, assemblies, full-text and partition objects and permissions.
+using System;
+using System.Collections.Generic;
+using System.Data;
+
+namespace Microsoft.SqlServer.Management.Smo
+{
+    /// <summary>A login (CREATE LOGIN, or sa).</summary>
+    public sealed partial class Login : ScriptNameObjectBase
+    {
+        public Server Parent
+        {
+            get { return (Server)parent; }
+        }
+
+        public LoginType LoginType { get; set; }
+        public string DefaultDatabase { get; set; } = "master";
+        public string Language { get; set; } = "us_english";
+        public string LanguageAlias { get; internal set; } = "English";
+        public string AsymmetricKey { get; set; }
+        public string Certificate { get; set; }
+        public string Credential { get; set; }
+        public bool DenyWindowsLogin { get; set; }
+        public bool HasAccess { get; internal set; } = true;
+        public bool IsDisabled { get; internal set; }
+        public bool IsLocked { get; internal set; }
+        public bool IsPasswordExpired { get; internal set; }
+        public bool MustChangePassword { get; internal set; }
+        public bool PasswordExpirationEnabled { get; set; }
+        public bool PasswordPolicyEnforced { get; set; } = true;
+        public byte[] Sid { get; set; }
+
+        public WindowsLoginAccessType WindowsLoginAccessType
+        {
+            get { return LoginType == LoginType.SqlLogin ? WindowsLoginAccessType.NonNTLogin : WindowsLoginAccessType.Grant; }
+        }
+
+        /// <summary>The users that the databases map to this login.</summary>
+        public DatabaseMapping[] EnumDatabaseMappings()
+        {
+            List<DatabaseMapping> mappings = new List<DatabaseMapping>();
+            foreach (Database database in Parent.Databases)
+            {
+                foreach (User user in database.Users)
+                {
+                    if (string.Equals(user.Login, Name, StringComparison.OrdinalIgnoreCase))
+                    {
+                        mappings.Add(new DatabaseMapping(Name, database.Name, user.Name));
+                    }
+                }
+            }
+            return mappings.ToArray();
+        }
+    }
+
+    /// <summary>A login's user in a database.</summary>
+    public sealed partial class DatabaseMapping
+    {
+        public DatabaseMapping(string loginName, string dbName, string userName)
+        {
+            LoginName = loginName;
+            DBName = dbName;
+            UserName = userName;
+        }
+
+        public string LoginName { get; private set; }
+        public string DBName { get; private set; }
+        public string UserName { get; private set; }
+
+        public override string ToString()
+        {
+            return LoginName + "-" + DBName + "-" + UserName;
+        }
+    }
+
+    /// <summary>A server role (a fixed one, or CREATE SERVER ROLE).</summary>
+    public sealed partial class ServerRole : ScriptNameObjectBase
+    {
+        public string Owner { get; set; } = "sa";
+        public bool IsFixedRole { get; internal set; }
+    }
+
+    public sealed partial class Credential : ScriptNameObjectBase
+    {
+        public string Identity { get; set; }
+        public string ProviderName { get; set; }
+        public MappedClassType MappedClassType { get; set; }
+    }
+
+    public sealed partial class Endpoint : ScriptNameObjectBase
+    {
+        public EndpointState EndpointState { get; internal set; }
+        public EndpointType EndpointType { get; set; }
+        public ProtocolType ProtocolType { get; set; }
+        public bool IsAdminEndpoint { get; internal set; }
+        public string Owner { get; set; }
+    }
+
+    public sealed partial class Certificate : ScriptNameObjectBase
+    {
+        public byte[] Sid { get; internal set; }
+        public byte[] Thumbprint { get; internal set; }
+    }
+
+    public sealed partial class SymmetricKey : ScriptNameObjectBase
+    {
+        public bool IsOpen { get; internal set; }
+        public string ProviderName { get; set; }
+    }
+
+    public sealed partial class SqlAssembly : ScriptNameObjectBase
+    {
+        public AssemblySecurityLevel AssemblySecurityLevel { get; set; } = AssemblySecurityLevel.Safe;
+        public string Culture { get; internal set; }
+        public byte[] PublicKey { get; set; }
+        public Version Version { get; internal set; }
+    }
+
+    public sealed partial class FullTextCatalog : ScriptNameObjectBase
+    {
+        public int ErrorLogSize { get; internal set; }
+        public int FullTextIndexSize { get; internal set; }
+        public bool HasFullTextIndexedTables { get; internal set; }
+        public int ItemCount { get; internal set; }
+        public TimeSpan PopulationCompletionAge { get; internal set; }
+        public DateTime PopulationCompletionDate { get; internal set; }
+        public CatalogPopulationStatus PopulationStatus { get; internal set; }
+        public string RootPath { get; set; }
+        public int UniqueKeyCount { get; internal set; }
+    }
+
+    public sealed partial class FullTextStopList : ScriptNameObjectBase
+    {
+        internal readonly DataTable stopWords = new DataTable { Columns = { "stopword", "language" } };
+
+        public DataTable EnumStopWords()
+        {
+            return stopWords.Copy();
+        }
+    }
+
+    public sealed partial class FullTextIndex : SqlSmoObject
+    {
+        internal FullTextIndex()
+        {
+            IndexedColumns = new FullTextIndexColumnCollection(this);
+        }
+
+        public FullTextIndexColumnCollection IndexedColumns { get; private set; }
+        public string CatalogName { get; set; }
+        public string UniqueIndexName { get; set; }
+        public string FilegroupName { get; set; }
+        public ChangeTracking ChangeTracking { get; set; } = ChangeTracking.Automatic;
+        public string StopListName { get; set; }
+        public StopListOption StopListOption { get; set; } = StopListOption.System;
+        public int DocumentsProcessed { get; internal set; }
+        public int ItemCount { get; internal set; }
+        public int NumberOfFailures { get; internal set; }
+        public int PendingChanges { get; internal set; }
+        public IndexPopulationStatus PopulationStatus { get; internal set; }
+    }
+
+    public sealed partial class FullTextIndexColumn : ScriptNameObjectBase
+    {
+        public string Language { get; set; }
+    }
+
+    public sealed partial class PartitionScheme : ScriptNameObjectBase
+    {
+        public string NextUsedFileGroup { get; set; }
+    }
+
+    public sealed partial class PartitionSchemeParameter : ScriptNameObjectBase
+    {
+    }
+
+    /// <summary>A permission granted, denied or revoked.</summary>
+    public partial class PermissionInfo
+    {
+        public string ColumnName { get; internal set; }
+        public string Grantee { get; internal set; }
+        public PrincipalType GranteeType { get; internal set; }
+        public string Grantor { get; internal set; }
+        public PrincipalType GrantorType { get; internal set; }
+        public int ObjectID { get; internal set; }
+        public string ObjectName { get; internal set; }
+        public string ObjectSchema { get; internal set; }
+        public PermissionState PermissionState { get; internal set; }
+
+        public override string ToString()
+        {
+            return PermissionState + " " + Grantee;
+        }
+    }
+
+    public partial class ServerPermissionInfo : PermissionInfo
+    {
+        public ServerPermissionSet PermissionType { get; internal set; }
+    }
+
+    public partial class DatabasePermissionInfo : PermissionInfo
+    {
+        public DatabasePermissionSet PermissionType { get; internal set; }
+    }
+
+    public partial class ObjectPermissionInfo : PermissionInfo
+    {
+        public ObjectPermissionSet PermissionType { get; internal set; }
+    }
+
+    public sealed partial class DatabasePermissionSet
+    {
+    }
+
+    public sealed partial class ObjectPermissionSet
+    {
+    }
+
+    /// <summary>A set of server permissions.</summary>
+    public sealed partial class ServerPermissionSet
+    {
+        public bool AdministerBulkOperations { get; set; }
+        public bool AlterAnyConnection { get; set; }
+        public bool AlterAnyCredential { get; set; }
+        public bool AlterAnyDatabase { get; set; }
+        public bool AlterAnyEndpoint { get; set; }
+        public bool AlterAnyEventNotification { get; set; }
+        public bool AlterAnyLinkedServer { get; set; }
+        public bool AlterAnyLogin { get; set; }
+        public bool AlterResources { get; set; }
+        public bool AlterServerState { get; set; }
+        public bool AlterSettings { get; set; }
+        public bool AlterTrace { get; set; }
+        public bool AuthenticateServer { get; set; }
+        public bool ConnectSql { get; set; }
+        public bool ControlServer { get; set; }
+        public bool CreateAnyDatabase { get; set; }
+        public bool CreateDdlEventNotification { get; set; }
+        public bool CreateEndpoint { get; set; }
+        public bool CreateTraceEventNotification { get; set; }
+        public bool ExternalAccessAssembly { get; set; }
+        public bool Shutdown { get; set; }
+        public bool UnsafeAssembly { get; set; }
+        public bool ViewAnyDatabase { get; set; }
+        public bool ViewAnyDefinition { get; set; }
+        public bool ViewServerState { get; set; }
+    }
+
+    /// <summary>A server configuration option.</summary>
+    public sealed partial class ConfigProperty
+    {
+        public int ConfigValue { get; set; }
+        public bool IsAdvanced { get; internal set; }
+        public bool IsDynamic { get; internal set; }
+        public int Maximum { get; internal set; }
+        public int Minimum { get; internal set; }
+        public int RunValue { get; internal set; }
+    }
+
+    public sealed partial class FullTextIndexColumnCollection : SimpleObjectCollectionBase<FullTextIndexColumn, FullTextIndex>
+    {
+        internal FullTextIndexColumnCollection(FullTextIndex parent) : base(parent) { }
+    }
+
+    public sealed partial class Server
+    {
+        /// <summary>The server permissions granted: the catalog script grants none.</summary>
+        public ServerPermissionInfo[] EnumServerPermissions()
+        {
+            return new ServerPermissionInfo[0];
+        }
+
+        public ServerPermissionInfo[] EnumServerPermissions(string granteeName)
+        {
+            return new ServerPermissionInfo[0];
+        }
+    }
+}
