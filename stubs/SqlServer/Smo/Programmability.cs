@@ -166,10 +166,9 @@ namespace Microsoft.SqlServer.Management.Smo
         public string Text { get; set; }
     }
 
-    /// <summary>A DDL trigger of a database (CREATE TRIGGER ... ON DATABASE).</summary>
-    public sealed partial class DatabaseDdlTrigger : ScriptNameObjectBase
+    /// <summary>A DDL trigger (CREATE TRIGGER ... ON DATABASE | ALL SERVER): its text as written.</summary>
+    public abstract partial class DdlTriggerBase : ScriptNameObjectBase
     {
-        public DatabaseDdlTriggerEventSet DdlTriggerEvents { get; set; }
         public bool IsEnabled { get; set; } = true;
         public bool IsEncrypted { get; set; }
         public bool NotForReplication { get; set; }
@@ -191,8 +190,18 @@ namespace Microsoft.SqlServer.Management.Smo
         }
     }
 
-    /// <summary>The events (CREATE_TABLE, ...) a DDL trigger fires on.</summary>
-    public sealed partial class DatabaseDdlTriggerEventSet
+    public sealed partial class DatabaseDdlTrigger : DdlTriggerBase
+    {
+        public DatabaseDdlTriggerEventSet DdlTriggerEvents { get; set; } = new DatabaseDdlTriggerEventSet();
+    }
+
+    public sealed partial class ServerDdlTrigger : DdlTriggerBase
+    {
+        public ServerDdlTriggerEventSet DdlTriggerEvents { get; set; } = new ServerDdlTriggerEventSet();
+    }
+
+    /// <summary>The events (CREATE_TABLE, DDL_TABLE_EVENTS, ...) a DDL trigger fires on.</summary>
+    public abstract partial class EventSetBase
     {
         internal readonly List<string> events = new List<string>();
 
@@ -200,6 +209,19 @@ namespace Microsoft.SqlServer.Management.Smo
         {
             return string.Join(", ", events);
         }
+    }
+
+    public sealed partial class DatabaseDdlTriggerEventSet : EventSetBase
+    {
+    }
+
+    public sealed partial class ServerDdlTriggerEventSet : EventSetBase
+    {
+    }
+
+    public sealed partial class ServerDdlTriggerCollection : SimpleObjectCollectionBase<ServerDdlTrigger, Server>
+    {
+        internal ServerDdlTriggerCollection(Server parent) : base(parent) { }
     }
 
     public sealed partial class StoredProcedureParameterCollection : SimpleObjectCollectionBase<StoredProcedureParameter, StoredProcedure>

@@ -19,6 +19,7 @@ namespace Microsoft.SqlServer.Management.Smo
         private ServerRoleCollection roles;
         private CredentialCollection credentials;
         private EndpointCollection endpoints;
+        private ServerDdlTriggerCollection triggers;
         private Settings settings;
 
         /// <summary>Where a new SQL Server on Linux keeps its files.</summary>
@@ -86,6 +87,11 @@ namespace Microsoft.SqlServer.Management.Smo
             get { return Loaded().endpoints; }
         }
 
+        public ServerDdlTriggerCollection Triggers
+        {
+            get { return Loaded().triggers; }
+        }
+
         public Settings Settings
         {
             get { return Loaded().settings; }
@@ -110,6 +116,7 @@ namespace Microsoft.SqlServer.Management.Smo
             roles = new ServerRoleCollection(this);
             credentials = new CredentialCollection(this);
             endpoints = new EndpointCollection(this);
+            triggers = new ServerDdlTriggerCollection(this);
             settings = new Settings { parent = this, BackupDirectory = DataPath, DefaultFile = DataPath, DefaultLog = DataPath };
             loaded = true;
             try

@@ -63,6 +63,14 @@ namespace Microsoft.SqlServer.Management.Smo
     /// <summary>A named object that scripts as the statement that created it.</summary>
     public abstract partial class ScriptNameObjectBase : NamedSmoObject, IScriptable
     {
+        private ExtendedPropertyCollection extendedProperties;
+
+        /// <summary>The extended properties (sp_addextendedproperty) of the object.</summary>
+        public ExtendedPropertyCollection ExtendedProperties
+        {
+            get { return extendedProperties ?? (extendedProperties = new ExtendedPropertyCollection(this)); }
+        }
+
         public bool IsSystemObject { get; internal set; }
 
         public DateTime CreateDate
@@ -84,6 +92,17 @@ namespace Microsoft.SqlServer.Management.Smo
             }
             return script;
         }
+    }
+
+    /// <summary>An extended property: a name and a value.</summary>
+    public sealed partial class ExtendedProperty : ScriptNameObjectBase
+    {
+        public object Value { get; set; }
+    }
+
+    public sealed partial class ExtendedPropertyCollection : SimpleObjectCollectionBase<ExtendedProperty, SqlSmoObject>
+    {
+        internal ExtendedPropertyCollection(SqlSmoObject parent) : base(parent) { }
     }
 
     /// <summary>A named object in a schema.</summary>

@@ -110,7 +110,7 @@ namespace SqlServerStandIn
             string[] principals = { "dbo", "guest", "INFORMATION_SCHEMA", "sys" };
             for (int i = 0; i < principals.Length; i++)
             {
-                db.Users.Add(New(new User { Name = principals[i], ID = i + 1, IsSystemObject = true, Login = i == 0 ? "sa" : null, DefaultSchema = "dbo", HasDBAccess = i == 0 }, null));
+                db.Users.Add(New(new User { Name = principals[i], ID = i + 1, IsSystemObject = true, Login = i == 0 ? "sa" : null, DefaultSchema = "dbo", HasDBAccess = i == 0, UserType = i == 0 ? UserType.SqlLogin : UserType.NoLogin }, null));
                 db.Schemas.Add(New(new Schema { Name = principals[i], ID = i + 1, Owner = principals[i], IsSystemObject = true }, null));
             }
             db.Roles.Add(New(new DatabaseRole { Name = "public", ID = 0, Owner = "dbo", IsFixedRole = false }, null));
@@ -323,6 +323,10 @@ namespace SqlServerStandIn
                 SplitText(s, s.Expression, (h, b) => { item.TextHeader = h; item.TextBody = b; });
                 database.Rules.Add(item);
             }
+            else if (statement is ExecuteStatement)
+            {
+                AddExtendedProperty((ExecuteStatement)statement);
+            }
             else if (statement is CreateXmlSchemaCollectionStatement)
             {
                 CreateXmlSchemaCollectionStatement s = (CreateXmlSchemaCollectionStatement)statement;
@@ -444,6 +448,41 @@ namespace SqlServerStandIn
             return type;
         }
 
+        /// <summary>The type of an expression, as far as its form shows it (a column's, a CAST's, a literal's); sql_variant otherwise.</summary>
+        private SmoDataType ExpressionType(ScalarExpression expression, Func<string, Column> columns)
+        {
+            while (expression is ParenthesisExpression)
+            {
+                expression = ((ParenthesisExpression)expression).Expression;
+            }
+            ColumnReferenceExpression reference = expression as ColumnReferenceExpression;
+            Column column = reference == null || reference.MultiPartIdentifier == null ? null : columns(ColumnName(reference));
+            StringLiteral text = expression as StringLiteral;
+            if (column != null && column.DataType != null)
+            {
+                return column.DataType;
+            }
+            if (expression is CastCall || expression is ConvertCall)
+            {
+                return Type(expression is CastCall ? ((CastCall)expression).DataType : ((ConvertCall)expression).DataType);
+            }
+            if (expression is BinaryExpression)
+            {
+                return ExpressionType(((BinaryExpression)expression).FirstExpression, columns);
+            }
+            SmoDataType type = expression is IntegerLiteral ? new SmoDataType(SqlDataType.Int) : expression is NumericLiteral ? new SmoDataType(SqlDataType.Numeric)
+                : text != null ? new SmoDataType(text.IsNational ? SqlDataType.NVarChar : SqlDataType.VarChar) { MaximumLength = Math.Max(1, text.Value.Length) }
+                : new SmoDataType(SqlDataType.Variant) { Name = "sql_variant" };
+            int[] size;
+            if (FixedTypes.TryGetValue(type.Name, out size))
+            {
+                type.MaximumLength = size[0];
+                type.NumericPrecision = size[1];
+                type.NumericScale = size[2];
+            }
+            return type;
+        }
+
         /// <summary>Adds a table definition's columns and constraints (CREATE TABLE, ALTER TABLE ADD, CREATE TYPE AS TABLE).</summary>
         private void AddDefinition(TableViewTableTypeBase owner, TableDefinition definition)
         {
@@ -453,13 +492,16 @@ namespace SqlServerStandIn
                 if (c.DataType != null)
                 {
                     column.DataType = Type(c.DataType);
-                    column.Nullable = column.DataType.Name != "timestamp";
-                    column.Collation = c.Collation != null ? c.Collation.Value : column.DataType.Name.Contains("char") || column.DataType.Name.EndsWith("text") ? database.Collation : "";
+                    UserDefinedDataType uddt = database.UserDefinedDataTypes.Find(column.DataType.Name, column.DataType.Schema ?? "");
+                    column.Nullable = column.DataType.Name != "timestamp" && (uddt == null || uddt.Nullable);
+                    string system = uddt == null ? column.DataType.Name : uddt.SystemType;
+                    column.Collation = c.Collation != null ? c.Collation.Value : system.Contains("char") || system.EndsWith("text") ? database.Collation : "";
                 }
                 if (c.ComputedColumnExpression != null)
                 {
                     column.Computed = true;
                     column.ComputedText = "(" + Text(c.ComputedColumnExpression) + ")";
+                    column.DataType = ExpressionType(c.ComputedColumnExpression, name => owner.Columns[name]);
                 }
                 if (c.IdentityOptions != null)
                 {
@@ -710,16 +752,8 @@ namespace SqlServerStandIn
                             .Select(s => s.Value.Columns[parts.Last().Value]).FirstOrDefault(c => c != null);
                     }
                     string name = scalar.ColumnName != null ? scalar.ColumnName.Value : reference != null ? ColumnName(reference) : "";
-                    Column column = new Column { Name = name, Nullable = true, DataType = source == null ? null : source.DataType };
-                    if (source != null)
-                    {
-                        column.Nullable = source.Nullable;
-                    }
-                    else if (scalar.Expression is CastCall || scalar.Expression is ConvertCall)
-                    {
-                        column.DataType = Type(scalar.Expression is CastCall ? ((CastCall)scalar.Expression).DataType : ((ConvertCall)scalar.Expression).DataType);
-                    }
-                    found.Add(column);
+                    Func<string, Column> lookup = n => sources.Values.Select(v => v.Columns[n]).FirstOrDefault(c => c != null);
+                    found.Add(new Column { Name = name, Nullable = source == null || source.Nullable, DataType = source != null ? source.DataType : ExpressionType(scalar.Expression, lookup), Collation = source == null ? null : source.Collation });
                 }
                 foreach (Column source in found)
                 {
@@ -764,14 +798,71 @@ namespace SqlServerStandIn
                 TableViewBase owner = (TableViewBase)FindTable(s.TriggerObject.Name) ?? FindView(s.TriggerObject.Name);
                 owner.Triggers.Add(trigger);
             }
-            else if (scope == TriggerScope.Database)
+            else
             {
-                DatabaseDdlTrigger trigger = New(new DatabaseDdlTrigger { Name = s.Name.BaseIdentifier.Value, DdlTriggerEvents = new DatabaseDdlTriggerEventSet(), AnsiNullsStatus = ansiNulls, QuotedIdentifierStatus = quotedIdentifier }, s);
+                DdlTriggerBase trigger = scope == TriggerScope.Database ? (DdlTriggerBase)new DatabaseDdlTrigger() : new ServerDdlTrigger();
+                New(trigger, s).Name = s.Name.BaseIdentifier.Value;
+                trigger.AnsiNullsStatus = ansiNulls;
+                trigger.QuotedIdentifierStatus = quotedIdentifier;
                 trigger.IsEncrypted = s.Options.Any(o => o.OptionKind == TriggerOptionKind.Encryption);
-                trigger.DdlTriggerEvents.events.AddRange(s.TriggerActions.Select(a => a.EventTypeGroup == null ? a.TriggerActionType.ToString() : a.EventTypeGroup.ToString()));
                 SplitText(s, s.StatementList, (h, b) => { trigger.TextHeader = h; trigger.TextBody = b; });
-                database.Triggers.Add(trigger);
+                EventSetBase events = trigger is DatabaseDdlTrigger ? (EventSetBase)((DatabaseDdlTrigger)trigger).DdlTriggerEvents : ((ServerDdlTrigger)trigger).DdlTriggerEvents;
+                events.events.AddRange(s.TriggerActions.Select(a => Text(a).ToUpperInvariant()));
+                if (trigger is DatabaseDdlTrigger)
+                {
+                    database.Triggers.Add((DatabaseDdlTrigger)trigger);
+                }
+                else
+                {
+                    server.Triggers.Add((ServerDdlTrigger)trigger);
+                }
             }
+        }
+
+        /// <summary>EXEC sp_addextendedproperty name, value, level0type, level0name, level1type, level1name, level2type, level2name.</summary>
+        private void AddExtendedProperty(ExecuteStatement s)
+        {
+            ExecutableProcedureReference procedure = s.ExecuteSpecification.ExecutableEntity as ExecutableProcedureReference;
+            if (procedure == null || procedure.ProcedureReference.ProcedureReference == null
+                || !procedure.ProcedureReference.ProcedureReference.Name.BaseIdentifier.Value.Equals("sp_addextendedproperty", StringComparison.OrdinalIgnoreCase))
+            {
+                return;
+            }
+            string[] names = { "@name", "@value", "@level0type", "@level0name", "@level1type", "@level1name", "@level2type", "@level2name" };
+            string[] values = new string[names.Length];
+            for (int i = 0; i < procedure.Parameters.Count; i++)
+            {
+                ExecuteParameter parameter = procedure.Parameters[i];
+                Literal literal = parameter.ParameterValue as Literal;
+                values[parameter.Variable == null ? i : Array.FindIndex(names, n => n.Equals(parameter.Variable.Name, StringComparison.OrdinalIgnoreCase))] = literal == null || literal is NullLiteral ? null : literal.Value;
+            }
+            string[] levels = values.Skip(2).Select(v => v == null ? null : v.ToUpperInvariant()).ToArray();
+            ScriptNameObjectBase target = database;
+            if (levels[0] == "SCHEMA" && levels[2] != null)
+            {
+                target = new IEnumerable<ScriptSchemaObjectBase>[] { database.Tables, database.Views, database.StoredProcedures, database.UserDefinedFunctions, database.Synonyms, database.UserDefinedDataTypes, database.UserDefinedTableTypes }
+                    .SelectMany(c => c).FirstOrDefault(o => o.Name.Equals(values[5], StringComparison.OrdinalIgnoreCase) && o.Schema.Equals(values[3], StringComparison.OrdinalIgnoreCase));
+                TableViewTableTypeBase owner = target as TableViewTableTypeBase;
+                if (levels[4] == "COLUMN")
+                {
+                    target = owner != null ? owner.Columns[values[7]] : ((UserDefinedFunction)target).Columns[values[7]];
+                }
+                else if (levels[4] == "PARAMETER")
+                {
+                    target = target is StoredProcedure ? (ScriptNameObjectBase)((StoredProcedure)target).Parameters[values[7]] : ((UserDefinedFunction)target).Parameters[values[7]];
+                }
+                else if (levels[4] != null)
+                {
+                    Table table = target as Table;
+                    target = owner.Indexes[values[7]] ?? (table == null ? null : (ScriptNameObjectBase)table.Checks[values[7]] ?? table.ForeignKeys[values[7]] ?? (ScriptNameObjectBase)table.Triggers[values[7]]
+                        ?? table.Columns.Select(c => c.DefaultConstraint).FirstOrDefault(d => d != null && d.Name.Equals(values[7], StringComparison.OrdinalIgnoreCase)));
+                }
+            }
+            else if (levels[0] != null)
+            {
+                target = levels[0] == "SCHEMA" ? (ScriptNameObjectBase)database.Schemas[values[3]] : levels[0] == "USER" ? database.Users[values[3]] : (ScriptNameObjectBase)database.Triggers[values[3]];
+            }
+            target.ExtendedProperties.Add(New(new ExtendedProperty { Name = values[0], Value = values[1] }, s));
         }
 
         private void AddLogin(CreateLoginStatement s)
