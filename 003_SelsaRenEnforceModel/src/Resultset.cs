@@ -112,7 +112,7 @@ namespace SelsaRen.Enforce.Model
             {
                 switch (item.EvalResult)
                 {
-                    case RunResultScope.Violation:
+                    case RunResultScope.Fail:
 
                         // Only violations and errors add to the impact score. Skipped and
                         // suspended results add nothing, but their object and rule are still
@@ -370,7 +370,7 @@ namespace SelsaRen.Enforce.Model
                 // is null.
                 if (anObjType == null || anObjType.ObjectTypeValue == item.SqlObject.SqlObjectType)
                 {
-                    if (item.EvalResult == RunResultScope.Violation)
+                    if (item.EvalResult == RunResultScope.Fail)
                         impactCount += item.Impact;
                 }
             }
@@ -388,7 +388,7 @@ namespace SelsaRen.Enforce.Model
             uint impactCount = 0;
             foreach (var item in items)
             {
-                if (item.EvalResult == RunResultScope.Violation && item.Rule.IsServerRelated())
+                if (item.EvalResult == RunResultScope.Fail && item.Rule.IsServerRelated())
                 {
                     impactCount += item.Impact;
                 }
@@ -492,7 +492,7 @@ namespace SelsaRen.Enforce.Model
             {
                 if (RunInfoNamed[databaseName].Suspended)
                 {
-                    return RunResultScope.Violation;
+                    return RunResultScope.Fail;
                 }
             }
             uint impactCount = 0;
@@ -503,7 +503,7 @@ namespace SelsaRen.Enforce.Model
             var stopFailOnSeverity = dc.Severities.GetActiveFailureSeverity();
             foreach (var item in items)
             {
-                if (item.EvalResult == RunResultScope.Violation && !item.Rule.IsServerRelated() && item.Database != null && item.Database.Name == databaseName)
+                if (item.EvalResult == RunResultScope.Fail && !item.Rule.IsServerRelated() && item.Database != null && item.Database.Name == databaseName)
                 {
                     impactCount += item.Impact;
                     // Reference comparison, so the item must hold the same SeverityModel instance
@@ -517,10 +517,10 @@ namespace SelsaRen.Enforce.Model
             }
 
             if (impactCount > dc.Project.Rulebase.FailThreshold)
-                return RunResultScope.Violation;
+                return RunResultScope.Fail;
 
             if (sevCount > maxStopViolations)
-                return RunResultScope.Violation;
+                return RunResultScope.Fail;
 
             return RunResultScope.Success;
         }
@@ -535,7 +535,7 @@ namespace SelsaRen.Enforce.Model
             {
                 if (RunInfoNamed[SQLScript.BRIEF].Suspended)
                 {
-                    return RunResultScope.Violation;
+                    return RunResultScope.Fail;
                 }
             }
             uint impactCount = 0;
@@ -544,7 +544,7 @@ namespace SelsaRen.Enforce.Model
             var stopFailOnSeverity = dc.Severities.GetActiveFailureSeverity();
             foreach (var item in items)
             {
-                if (item.EvalResult == RunResultScope.Violation)
+                if (item.EvalResult == RunResultScope.Fail)
                 {
                     impactCount += item.Impact;
                     if (stopFailOnSeverity != null && item.Severity == stopFailOnSeverity)
@@ -556,10 +556,10 @@ namespace SelsaRen.Enforce.Model
             }
 
             if (impactCount > dc.Project.Rulebase.FailThreshold)
-                return RunResultScope.Violation;
+                return RunResultScope.Fail;
 
             if (sevCount > maxStopViolations)
-                return RunResultScope.Violation;
+                return RunResultScope.Fail;
 
             return RunResultScope.Success;
         }
@@ -576,7 +576,7 @@ namespace SelsaRen.Enforce.Model
             int aCount = 0;
             foreach (var item in items)
             {
-                if (item.EvalResult == RunResultScope.Violation && !item.Rule.IsServerRelated() && item.Database != null && item.Database.Name == databaseName)
+                if (item.EvalResult == RunResultScope.Fail && !item.Rule.IsServerRelated() && item.Database != null && item.Database.Name == databaseName)
                 {
                     aCount++;
                 }
@@ -590,7 +590,7 @@ namespace SelsaRen.Enforce.Model
             int aCount = 0;
             foreach (var item in items)
             {
-                if (item.EvalResult == RunResultScope.Violation)
+                if (item.EvalResult == RunResultScope.Fail)
                 {
                     aCount++;
                 }
@@ -666,7 +666,7 @@ namespace SelsaRen.Enforce.Model
             int aCount = 0;
             foreach (var item in items)
             {
-                if (item.EvalResult == RunResultScope.Violation && item.Rule.IsServerRelated())
+                if (item.EvalResult == RunResultScope.Fail && item.Rule.IsServerRelated())
                 {
                     aCount++;
                 }
