@@ -95,6 +95,7 @@ namespace SelsaRen.Enforce.Gui.UserControls
             dc.OnEnforceRule += (s, e) => { if (e.Changed) DataBind(); };
             dc.OnResultsetItem += (s, e) => ResultDetails?.DataBind(dc.CurrentResultsetItem);
             SetTabColors();
+            DataBind();
         }
 
         /// <summary>Back to all rules, without result sets, after another rulebase was opened.</summary>

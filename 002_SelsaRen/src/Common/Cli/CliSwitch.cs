@@ -135,8 +135,8 @@ namespace SelsaRen.Common.Cli
     }
 
     /// <summary>
-    /// A switch whose value is an enum member, named or given by its <see cref="CliAliasAttribute"/>;
-    /// a flags enum takes several, separated by commas.
+    /// A switch whose value is an enum member, named, given by its <see cref="CliAliasAttribute"/> or
+    /// by number; a flags enum takes several, separated by commas.
     /// </summary>
     public class CliEnumSwitch : CliSwitch
     {
@@ -161,9 +161,13 @@ namespace SelsaRen.Common.Cli
                 FieldInfo member = Members.FirstOrDefault(f => string.Equals(f.Name, part, StringComparison.OrdinalIgnoreCase) ||
                     f.GetCustomAttributes(typeof(CliAliasAttribute), false).Cast<CliAliasAttribute>()
                         .Any(a => string.Equals(a.Alias, part, StringComparison.OrdinalIgnoreCase)));
-                if (member == null)
+                long number;
+                if (member != null)
+                    result |= Convert.ToInt64(member.GetValue(null));
+                else if (long.TryParse(part, out number))
+                    result |= number;
+                else
                     throw BadValue(value);
-                result |= Convert.ToInt64(member.GetValue(null));
             }
             Value = Enum.ToObject(m_enumType, result);
         }
