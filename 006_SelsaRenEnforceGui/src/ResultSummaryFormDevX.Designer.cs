@@ -931,10 +931,6 @@ namespace SelsaRen.Enforce.Gui
             this.axPieChartResult.CustomDrawSeriesPoint += new CustomDrawSeriesPointEventHandler(this.resultPieChert_CustomDrawSeriesPoint);
             this.axChartSeverity.CustomDrawSeriesPoint += new CustomDrawSeriesPointEventHandler(this.severityPieChert_CustomDrawSeriesPoint);
             this.axChartCategory.CustomDrawSeriesPoint += new CustomDrawSeriesPointEventHandler(this.categoryPieChert_CustomDrawSeriesPoint);
-            Palette palette = new Palette("AxChartPalette");
-            foreach (Color color in new[] { Color.SteelBlue, Color.IndianRed, Color.SeaGreen, Color.Goldenrod, Color.MediumPurple, Color.Chocolate, Color.CadetBlue, Color.OliveDrab, Color.HotPink, Color.SlateGray })
-                palette.Add(new PaletteEntry(color));
-            this.axChartCategory.PaletteRepository.Add("AxChartPalette", palette);
             this.axChartCategory.PaletteName = "AxChartPalette";
             this.chkShowFuture.Text = "Show this summary after each run";
             this.chkShowFuture.CheckedChanged += new System.EventHandler(this.chkShowFuture_CheckedChanged);
