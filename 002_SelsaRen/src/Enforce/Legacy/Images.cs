@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Resources;
@@ -65,12 +66,10 @@ namespace SelsaRen.Enforce.Legacy
         }
         private void InitImageCollection()
         {
-            // This loop treats the Png16 values as a run from 0 to Count-1 and adds one image per
-            // value in that order. An identifier's position in ImageList16 is therefore its
-            // numeric enum value. If Png16 gets a gap, or a value without a table entry, the cast
-            // produces a key with no icon and every later image shifts by one. It must run after
-            // InitImagesHash, or Count is zero and the collection stays empty.
-            for (int i = 0; i < imgRes16.Count; i++)
+            // This loop adds one image per value from 0 to the highest Png16 value, in that order.
+            // An identifier's position in ImageList16 is therefore its numeric enum value; the
+            // gaps between values get blanks. It must run after InitImagesHash.
+            for (uint i = 0, last = (uint)((Png16[])Enum.GetValues(typeof(Png16))).Max(); i <= last; i++)
             {
                 var png = (Png16) i;
                 try

@@ -1648,7 +1648,7 @@ namespace SelsaRen.Enforce.Legacy.Editors
 			AutoReplaceCollection.Clear();
 			foreach (string key in o.AutoReplaceEntries.Keys)
 			{
-				AutoReplaceCollection.Add(new AutoReplaceEntry(key, o.AutoReplaceEntries[key]));
+				AutoReplaceCollection.Add(new ActiproSoftware.SyntaxEditor.AutoReplaceEntry(key, o.AutoReplaceEntries[key]));
 			}
 		}
 

@@ -219,8 +219,8 @@ namespace SelsaRen.Common.UI.Forms.Editors
 			{
 				if (resolver != null)
 				{
-					resolver.Dispose();
 					resolver.PruneCache();
+					resolver.Dispose();
 					resolver = null;
 				}
 				if (components != null)
