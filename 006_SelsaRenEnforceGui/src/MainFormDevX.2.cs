@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 using SelsaRen.Activation;
 using SelsaRen.Common.Logging;
+using Logger = SelsaRen.Common.Logging.Logger;
 using SelsaRen.Common.Misc;
 using SelsaRen.Common.UI.Classes;
 using SelsaRen.Common.UI.Forms;

@@ -1,5 +1,6 @@
 using SelsaRen.Activation;
 using SelsaRen.Common.Logging;
+using Logger = SelsaRen.Common.Logging.Logger;
 using SelsaRen.Common.Misc;
 using SelsaRen.Common.UI;
 using SelsaRen.Common.UI.Forms;

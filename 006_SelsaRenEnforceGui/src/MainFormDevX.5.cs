@@ -9,7 +9,6 @@ using System.Xml;
 using Microsoft.Win32;
 using System.Text;
 using SelsaRen.Enforce.ScriptingHost;
-using SelsaRen.Enforce.Gui.AsyncOperations;
 using DevExpress.Data.Filtering;
 using DevExpress.Data.Filtering.Helpers;
 using DevExpress.XtraBars;
@@ -28,12 +27,11 @@ using SelsaRen.Enforce.Gui.Utils;
 using SelsaRen.Enforce.Model;
 using SelsaRen.Enforce.SqlMetaData;
 using SelsaRen.Common.Logging;
+using Logger = SelsaRen.Common.Logging.Logger;
 using SelsaRen.Common.Misc;
 using SelsaRen.Common.UI;
 using SelsaRen.Common.UI.Classes;
 using SelsaRen.Common.UI.Forms;
-using SelsaRen.Common.UI.Options;
-using SelsaRen.Common.UI.UserControls;
 
 namespace SelsaRen.Enforce.Gui
 {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using SelsaRen.Enforce;
 using SelsaRen.Enforce.Model;
 using SelsaRen.Enforce.Gui.Utils;
-using SelsaRen.Enforce.LegacyStore.SqlCe;
 using DevExpress.XtraEditors;
 using DevExpress.XtraLayout;
 

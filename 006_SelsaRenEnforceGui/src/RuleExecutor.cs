@@ -3,6 +3,7 @@ using SelsaRen.Enforce.Model;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using SelsaRen.Common.Logging;
+using Logger = SelsaRen.Common.Logging.Logger;
 using SelsaRen.Enforce.Properties;
 using SelsaRen.Enforce.Model;
 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using SelsaRen.Common.Logging;
+using Logger = SelsaRen.Common.Logging.Logger;
 using SelsaRen.Common.UI.Forms;
 using SelsaRen.Common.UI.Forms.Editors;
 using SelsaRen.Enforce.Gui.Properties;
