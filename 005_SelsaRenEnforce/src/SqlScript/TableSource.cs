@@ -114,7 +114,7 @@ namespace SelsaRen.Enforce.SqlScript
             // null.
             if (!string.IsNullOrWhiteSpace(Statement.DatabaseContext))
             {
-                Database db = Statement.Server?.Databases[Statement.DatabaseContext];
+                Database db = Statement.Server?.Databases["[" + Statement.DatabaseContext + "]"];
                 if (db != null)
                 {
                     string qname = QualifiedTableName;

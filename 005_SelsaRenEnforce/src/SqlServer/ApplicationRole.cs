@@ -9,7 +9,7 @@ namespace SelsaRen.Enforce.SqlServer
     /// <summary>
     /// Represents a SQL Server database application role.
     /// </summary>
-    public sealed class ApplicationRole : DatabaseSubObject, IScriptable
+    public sealed class ApplicationRole : DatabaseSubObject, SqlMetaData.IScriptable
     {
         /// <summary>
         /// Initializes a new instance of the ApplicationRole class

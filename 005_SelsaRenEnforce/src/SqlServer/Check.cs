@@ -9,7 +9,7 @@ namespace SelsaRen.Enforce.SqlServer
     /// <summary>
     /// Represents a table SQL Server check constraint.
     /// </summary>
-    public sealed class Check : DatabaseSubObject, IScriptable
+    public sealed class Check : DatabaseSubObject, SqlMetaData.IScriptable
     {
         /// <summary>
         /// Initializes a new instance of the Check class.

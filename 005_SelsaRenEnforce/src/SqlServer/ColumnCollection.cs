@@ -1,12 +1,7 @@
 using System.Windows.Forms;
 
-using SelsaRen.Enforce.GUIDs;
-using SelsaRen.Enforce.SqlAnalysis;
 using SelsaRen.Enforce.SqlMetaData;
-using SelsaRen.Enforce.SqlMetaData.Errors;
-using SelsaRen.Enforce.SqlMetaData.ChangedRules;
 using APEX = SelsaRen.Common.Scripting;
-using APEXPA = SelsaRen.Common.GrammarParser;
 
 namespace SelsaRen.Enforce.SqlServer
 {

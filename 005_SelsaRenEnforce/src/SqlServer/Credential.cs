@@ -8,7 +8,7 @@ namespace SelsaRen.Enforce.SqlServer
     /// <summary>
     /// Represents a Transact-SQL Credential object.
     /// </summary>
-    public sealed class Credential : SqlServerSubObject, IScriptable
+    public sealed class Credential : SqlServerSubObject, SqlMetaData.IScriptable
     {
         /// <summary>
         /// Initializes a new instance of the Credential class.

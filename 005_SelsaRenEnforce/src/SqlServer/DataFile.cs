@@ -72,7 +72,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// </summary>
         public Enforce.SqlMetaData.FileGrowthType GrowthType
         {
-            get { return smoDataFile.GrowthType; }
+            get { return (SqlMetaData.FileGrowthType)smoDataFile.GrowthType; }
         }
 
         /// <summary>

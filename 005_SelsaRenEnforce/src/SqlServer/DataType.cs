@@ -38,7 +38,7 @@ namespace SelsaRen.Enforce.SqlServer
             this.numericPrecision = smoDT.NumericPrecision;
             this.numericScale = smoDT.NumericScale;
             this.schema = smoDT.Schema;
-            this.sqlDataType = smoDT.SqlDataType;
+            this.sqlDataType = (SqlDataType)smoDT.SqlDataType;
 
             switch (smoDT.XmlDocumentConstraint)
             {

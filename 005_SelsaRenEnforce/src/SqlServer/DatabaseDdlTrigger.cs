@@ -8,7 +8,7 @@ namespace SelsaRen.Enforce.SqlServer
 	/// <summary>
 	/// Represents a database DDL Trigger.
 	/// </summary>
-	public sealed class DatabaseDdlTrigger: DatabaseSubObject,IScriptable
+	public sealed class DatabaseDdlTrigger: DatabaseSubObject,SqlMetaData.IScriptable
 	{
 		private readonly AS.Sql2005DDLTrigger scripterTrigger;
 		private DatabaseDdlTriggerEventSet eventSet;

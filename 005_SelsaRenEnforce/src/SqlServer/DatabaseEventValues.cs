@@ -1,5 +1,3 @@
-using System;
-
 namespace SelsaRen.Enforce.SqlServer
 {
     /// <summary>
@@ -29,17 +27,13 @@ namespace SelsaRen.Enforce.SqlServer
     public sealed class DatabaseDdlTriggerEventSet : EventSetBase
     {
         /// <summary>
-        /// Takes each event whose flag of the same name is set in SMO's set.
+        /// Takes the events SMO's set lists, e.g. "CREATE_TABLE, DROP_TABLE".
         /// </summary>
         internal DatabaseDdlTriggerEventSet(Microsoft.SqlServer.Management.Smo.DatabaseDdlTriggerEventSet smoSet)
             : base(typeof(DatabaseEventValues))
         {
-            foreach (DatabaseEventValues value in Enum.GetValues(typeof(DatabaseEventValues)))
-            {
-                System.Reflection.PropertyInfo flag = smoSet.GetType().GetProperty(value.ToString());
-                if (flag != null && (bool)flag.GetValue(smoSet, null))
-                    Storage[(int)value] = true;
-            }
+            foreach (string eventName in smoSet.ToString().Split(','))
+                Parse(eventName.Trim());
         }
     }
 }

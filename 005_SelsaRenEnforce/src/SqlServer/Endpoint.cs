@@ -7,7 +7,7 @@ namespace SelsaRen.Enforce.SqlServer
     /// Server-level endpoint wrapper that reads its properties live from the SMO endpoint and
     /// scripts through SMO rather than the scripter layer.
     /// </summary>
-    public sealed class Endpoint : SqlServerSubObject, IScriptable
+    public sealed class Endpoint : SqlServerSubObject, SqlMetaData.IScriptable
     {
         private readonly Microsoft.SqlServer.Management.Smo.Endpoint smoEndpoint;
 

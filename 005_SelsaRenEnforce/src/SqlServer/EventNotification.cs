@@ -64,7 +64,7 @@ namespace SelsaRen.Enforce.SqlServer
         }
 
         /// <summary>
-        /// Created lazily and cached; the parent passed in decides which extended-property
+        /// Created lazily and cached; the notification itself decides which extended-property
         /// filtering rule applies.
         /// </summary>
         public ExtendedPropertyCollection ExtendedProperties
@@ -73,7 +73,7 @@ namespace SelsaRen.Enforce.SqlServer
             {
                 if (extendedProperties == null)
                 {
-                    extendedProperties = new ExtendedPropertyCollection(scripterEN, parent);
+                    extendedProperties = new ExtendedPropertyCollection(scripterEN, this);
                 }
                 return extendedProperties;
             }

@@ -9,7 +9,7 @@ namespace SelsaRen.Enforce.SqlServer
     /// This object encapsulates a FullTextCatalog on a SQL database.
     ///</summary>
 
-    public sealed class FullTextCatalog : DatabaseSubObject, IScriptable
+    public sealed class FullTextCatalog : DatabaseSubObject, SqlMetaData.IScriptable
     {
         /// <summary>
         /// Scripter-side metadata for this catalog; ID, owner, filegroup, flags and the creation
@@ -112,7 +112,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// </summary>
         public SelsaRen.Enforce.SqlMetaData.CatalogPopulationStatus PopulationStatus
         {
-            get { return SmoFullTextCatalog.PopulationStatus; }
+            get { return (SqlMetaData.CatalogPopulationStatus)SmoFullTextCatalog.PopulationStatus; }
         }
 
         public string RootPath

@@ -7,7 +7,7 @@ namespace SelsaRen.Enforce.SqlServer
     /// <summary>
     /// Full-text index of a table, mixing scripter metadata with live SMO status values.
     /// </summary>
-    public sealed class FullTextIndex : DatabaseSubObject, IScriptable
+    public sealed class FullTextIndex : DatabaseSubObject, SqlMetaData.IScriptable
     {
         private readonly Sql2005FulltextIndex scripterIndex;
         private readonly TableViewBase table;

@@ -205,7 +205,7 @@ namespace SelsaRen.Enforce.SqlServer
 
         public IndexKeyType IndexKeyType
         {
-            get { return this.SmoIndex.IndexKeyType; }
+            get { return (IndexKeyType)this.SmoIndex.IndexKeyType; }
         }
 
         public bool IsClustered
@@ -288,7 +288,7 @@ namespace SelsaRen.Enforce.SqlServer
                 if (!this.Parent.Parent.Parent.IsSql2008OrGreater)
                     return SpatialGeoLevelSize.None;
 
-                return this.SmoIndex.Level1Grid;
+                return (SpatialGeoLevelSize)this.SmoIndex.Level1Grid;
             }
         }
 
@@ -299,7 +299,7 @@ namespace SelsaRen.Enforce.SqlServer
                 if (!this.Parent.Parent.Parent.IsSql2008OrGreater)
                     return SpatialGeoLevelSize.None;
 
-                return this.SmoIndex.Level2Grid;
+                return (SpatialGeoLevelSize)this.SmoIndex.Level2Grid;
             }
         }
 
@@ -310,7 +310,7 @@ namespace SelsaRen.Enforce.SqlServer
                 if (!this.Parent.Parent.Parent.IsSql2008OrGreater)
                     return SpatialGeoLevelSize.None;
 
-                return this.SmoIndex.Level3Grid;
+                return (SpatialGeoLevelSize)this.SmoIndex.Level3Grid;
             }
         }
 
@@ -321,7 +321,7 @@ namespace SelsaRen.Enforce.SqlServer
                 if (!this.Parent.Parent.Parent.IsSql2008OrGreater)
                     return SpatialGeoLevelSize.None;
 
-                return this.SmoIndex.Level4Grid;
+                return (SpatialGeoLevelSize)this.SmoIndex.Level4Grid;
             }
         }
 
@@ -402,7 +402,7 @@ namespace SelsaRen.Enforce.SqlServer
                 if (!this.Parent.Parent.Parent.IsSql2005OrGreater)
                     return SecondaryXmlIndexType.None;
 
-                return this.SmoIndex.SecondaryXmlIndexType;
+                return (SecondaryXmlIndexType)this.SmoIndex.SecondaryXmlIndexType;
             }
         }
 
@@ -423,7 +423,7 @@ namespace SelsaRen.Enforce.SqlServer
                 if (!this.Parent.Parent.Parent.IsSql2008OrGreater)
                     return SpatialIndexType.None;
 
-                return this.SmoIndex.SpatialIndexType; 
+                return (SpatialIndexType)this.SmoIndex.SpatialIndexType; 
             }
         }
         #endregion

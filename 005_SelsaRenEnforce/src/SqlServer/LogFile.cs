@@ -55,7 +55,7 @@ namespace SelsaRen.Enforce.SqlServer
 
 		public FileGrowthType GrowthType
 		{
-			get { return SmoLogFile.GrowthType; }
+			get { return (SqlMetaData.FileGrowthType)SmoLogFile.GrowthType; }
 		}
 
 		public int ID

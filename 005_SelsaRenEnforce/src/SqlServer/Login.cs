@@ -148,7 +148,7 @@ namespace SelsaRen.Enforce.SqlServer
 		/// </summary>
 		public Enforce.SqlMetaData.LoginType LoginType
 		{
-			get { return SmoLogin.LoginType; }
+			get { return (SqlMetaData.LoginType)SmoLogin.LoginType; }
 		}
 
 		/// <summary>
@@ -207,7 +207,7 @@ namespace SelsaRen.Enforce.SqlServer
 		/// </summary>
 		public Enforce.SqlMetaData.WindowsLoginAccessType WindowsLoginAccessType
 		{
-			get { return SmoLogin.WindowsLoginAccessType; }
+			get { return (SqlMetaData.WindowsLoginAccessType)SmoLogin.WindowsLoginAccessType; }
 		}
 
         public override Enforce.SqlMetaData.SqlObjectTypeScope SqlObjectType 

@@ -9,7 +9,7 @@ namespace SelsaRen.Enforce.SqlServer
     /// This object encapsulates a Sql2005PartitionFunction on a SQL database.
     /// </summary>
 
-    public sealed class PartitionFunction : DatabaseSubObject, IScriptable
+    public sealed class PartitionFunction : DatabaseSubObject, SqlMetaData.IScriptable
     {
         /// <summary>
         /// Scripter-side partition function metadata backing every member of this wrapper.

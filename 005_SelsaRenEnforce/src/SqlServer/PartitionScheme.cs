@@ -2,7 +2,7 @@ using System;
 using System.Collections.Specialized;
 using SelsaRen.Common.Scripting;
 using Microsoft.SqlServer.Management.Smo;
-using SelsaRen.Common;
+using SelsaRen.Enforce.SqlMetaData;
 
 namespace SelsaRen.Enforce.SqlServer
 {

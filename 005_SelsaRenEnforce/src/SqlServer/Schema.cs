@@ -7,7 +7,7 @@ namespace SelsaRen.Enforce.SqlServer
     /// <summary>
     /// This object encapsulates a Schema on a SQL database.
     /// </summary>
-    public sealed class Schema : DatabaseSubObject, IScriptable
+    public sealed class Schema : DatabaseSubObject, SqlMetaData.IScriptable
     {
         /// <summary>
         /// Scripter-side schema metadata backing the ID, owner, extended properties and the script.

@@ -9,7 +9,7 @@ namespace SelsaRen.Enforce.SqlServer
     /// <summary>
     /// This object encapsulates a SqlAssembly on a SQL database.
     /// </summary>
-    public sealed class SqlAssembly : DatabaseSubObject, IScriptable
+    public sealed class SqlAssembly : DatabaseSubObject, SqlMetaData.IScriptable
     {
         /// <summary>
         /// Scripter-side assembly metadata; SMO is consulted only for security level, culture,

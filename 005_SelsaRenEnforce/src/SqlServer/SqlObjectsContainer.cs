@@ -68,7 +68,7 @@ namespace SelsaRen.Enforce.SqlServer
         }
         public T this[string name]
         {
-            get { return dbObjects[name]; }
+            get { return dbObjects.Contains(name) ? dbObjects[name] : null; }
         }
         public bool Contains(string key)
         {

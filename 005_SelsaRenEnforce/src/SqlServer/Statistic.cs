@@ -10,7 +10,7 @@ namespace SelsaRen.Enforce.SqlServer
     /// This object encapsulates statistics on a SQL database.
     /// </summary>
 
-    public sealed class Statistic : DatabaseSubObject, IScriptable
+    public sealed class Statistic : DatabaseSubObject, SqlMetaData.IScriptable
     {
         /// <summary>
         /// Scripter-side statistics metadata; SMO is used only for the values the scripter lacks.

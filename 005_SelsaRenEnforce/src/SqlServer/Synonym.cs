@@ -46,7 +46,7 @@ namespace SelsaRen.Enforce.SqlServer
 
         public SynonymBaseType BaseType
         {
-            get { return SmoSynonym.BaseType; }
+            get { return (SynonymBaseType)SmoSynonym.BaseType; }
         }
 
         public DateTime CreateDate
@@ -69,7 +69,7 @@ namespace SelsaRen.Enforce.SqlServer
             {
                 if (extendedProperties == null)
                 {
-                    extendedProperties = new ExtendedPropertyCollection(scripterSynonym, this.Parent);
+                    extendedProperties = new ExtendedPropertyCollection(scripterSynonym, this);
                 }
                 return extendedProperties;
             }

@@ -380,7 +380,7 @@ namespace SelsaRen.Enforce.SqlServer
 				{
 					return SelsaRen.Enforce.SqlServer.LockEscalationType.Disable;
 				}
-				return this.SmoTable.LockEscalation;
+				return (LockEscalationType)this.SmoTable.LockEscalation;
 			}
 		}
 		

@@ -99,7 +99,7 @@ namespace SelsaRen.Enforce.SqlServer
 
         public TriggerExecOrder DeleteOrder
         {
-            get { return SmoTrigger.DeleteOrder; }
+            get { return (TriggerExecOrder)SmoTrigger.DeleteOrder; }
         }
 
         public ExecutionContext ExecutionContext
@@ -112,7 +112,7 @@ namespace SelsaRen.Enforce.SqlServer
 				{
 					return ExecutionContext.Caller;
 				}
-                return SmoTrigger.ExecutionContext;
+                return (ExecutionContext)SmoTrigger.ExecutionContext;
             }
         }
 
@@ -147,7 +147,7 @@ namespace SelsaRen.Enforce.SqlServer
 
         public ImplementationType ImplementationType
         {
-            get { return SmoTrigger.ImplementationType; }
+            get { return (ImplementationType)SmoTrigger.ImplementationType; }
         }
 
         public bool Insert
@@ -157,7 +157,7 @@ namespace SelsaRen.Enforce.SqlServer
 
         public TriggerExecOrder InsertOrder
         {
-            get { return SmoTrigger.InsertOrder; }
+            get { return (TriggerExecOrder)SmoTrigger.InsertOrder; }
         }
 
         public bool InsteadOf
@@ -214,7 +214,7 @@ namespace SelsaRen.Enforce.SqlServer
 
         public TriggerExecOrder UpdateOrder
         {
-            get { return SmoTrigger.UpdateOrder; }
+            get { return (TriggerExecOrder)SmoTrigger.UpdateOrder; }
         }
 
         public string TextBody
