@@ -26,6 +26,11 @@ namespace SelsaRen.Common.Scripting
 
         internal Sql2005DataTypeInfo(Sql2005Database db, Smo.DataType t)
         {
+            if (t == null)
+            {
+                // A computed column whose type is not known.
+                return;
+            }
             Precision = t.NumericPrecision;
             Scale = t.NumericScale;
             switch (t.SqlDataType)

@@ -224,7 +224,7 @@ namespace SelsaRen.Common.Scripting
     }
 
     /// <summary>
-    /// A user-defined function; a table-valued one has columns.
+    /// A user-defined function; a table-valued or inline one has columns.
     /// </summary>
     public class Sql2005Function : SqlObject, ISql2005SchemaScopedObject
     {
@@ -241,7 +241,7 @@ namespace SelsaRen.Common.Scripting
                 parameters.Add(new Sql2005Parameter(db, this, fp));
                 ReadExProperties(fp, "FUNCTION", Name, "PARAMETER", fp.Name);
             }
-            if (f.FunctionType == Smo.UserDefinedFunctionType.Table)
+            if (f.FunctionType != Smo.UserDefinedFunctionType.Scalar)
             {
                 columns.Read(db, this, f.Columns);
             }

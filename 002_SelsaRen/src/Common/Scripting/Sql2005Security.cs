@@ -15,6 +15,7 @@ namespace SelsaRen.Common.Scripting
         private readonly string[] memberNames;
         private List<SqlObject> members;
 
+        // Extended properties of roles are placed at level 0 type USER.
         internal Sql2005Role(Sql2005Database db, Smo.DatabaseRole r) : base("USER", r.Name, null)
         {
             this.db = db;
@@ -22,7 +23,7 @@ namespace SelsaRen.Common.Scripting
             Id = r.ID;
             CreateDate = r.CreateDate;
             Owner = r.Owner;
-            IsSystemObject = r.IsFixedRole || r.ID == 0;
+            IsSystemObject = r.IsFixedRole || r.Name == "public";
             System.Collections.Specialized.StringCollection names = r.EnumMembers();
             memberNames = new string[names.Count];
             names.CopyTo(memberNames, 0);

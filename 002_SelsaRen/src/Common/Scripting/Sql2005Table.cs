@@ -95,6 +95,10 @@ namespace SelsaRen.Common.Scripting
             Smo.Table table = t as Smo.Table;
             if (table == null)
             {
+                foreach (Smo.Check c in ((Smo.UserDefinedTableType)t).Checks)
+                {
+                    checks.Add(new SqlCheckConstraint(this, c));
+                }
                 return;
             }
             Id = table.ID;
@@ -103,7 +107,7 @@ namespace SelsaRen.Common.Scripting
             IsAnsiNullsOn = table.AnsiNullsStatus;
             IsQuotedIdentifierOn = table.QuotedIdentifierStatus;
             IsReplicated = table.Replicated;
-            if (table.IsPartitioned)
+            if (!string.IsNullOrEmpty(table.PartitionScheme))
             {
                 PartitionScheme = db.FindDataSpace(table.PartitionScheme);
             }
@@ -387,7 +391,7 @@ namespace SelsaRen.Common.Scripting
             sb.Append(IsNullable ? " NULL" : " NOT NULL");
             if (DefaultConstraint != null)
             {
-                sb.Append(" CONSTRAINT ").Append(DefaultConstraint.QualifiedName).Append(" DEFAULT ").Append(DefaultConstraint.Body);
+                sb.Append(InTableType ? string.Empty : " CONSTRAINT " + DefaultConstraint.QualifiedName).Append(" DEFAULT ").Append(DefaultConstraint.Body);
             }
         }
 
@@ -472,7 +476,7 @@ namespace SelsaRen.Common.Scripting
 
         internal void ScriptConstraint(StringBuilder sb)
         {
-            sb.Append("CONSTRAINT ").Append(QualifiedName).Append(" CHECK ");
+            sb.Append(InTableType ? string.Empty : "CONSTRAINT " + QualifiedName + " ").Append("CHECK ");
             if (NotForReplication)
             {
                 sb.Append("NOT FOR REPLICATION ");

@@ -134,8 +134,8 @@ namespace SelsaRen.Common.Scripting
         /// </summary>
         internal void ScriptConstraint(StringBuilder sb)
         {
-            sb.Append("CONSTRAINT ").Append(QualifiedName)
-                .Append(keyType == Smo.IndexKeyType.DriPrimaryKey ? " PRIMARY KEY " : " UNIQUE ")
+            sb.Append(InTableType ? string.Empty : "CONSTRAINT " + QualifiedName + " ")
+                .Append(keyType == Smo.IndexKeyType.DriPrimaryKey ? "PRIMARY KEY " : "UNIQUE ")
                 .Append(IsClustered ? "CLUSTERED" : "NONCLUSTERED");
             ScriptColumnsAndOptions(sb);
         }
@@ -182,7 +182,7 @@ namespace SelsaRen.Common.Scripting
             {
                 sb.Append(" WITH (").Append(string.Join(", ", options.ToArray())).Append(')');
             }
-            if (!string.IsNullOrEmpty(FileGroupName))
+            if (!string.IsNullOrEmpty(FileGroupName) && !InTableType)
             {
                 sb.Append(" ON ").Append(SqlObject.Quote(FileGroupName));
             }

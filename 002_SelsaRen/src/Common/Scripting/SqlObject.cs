@@ -181,6 +181,14 @@ namespace SelsaRen.Common.Scripting
         }
 
         /// <summary>
+        /// Whether the parent is a table type, whose constraints have no names and no file groups.
+        /// </summary>
+        internal bool InTableType
+        {
+            get { SqlObject o = Parent as SqlObject; return o != null && o.ObjectClassName == "TYPE"; }
+        }
+
+        /// <summary>
         /// Qualified name of the parent object.
         /// </summary>
         internal string ParentName
