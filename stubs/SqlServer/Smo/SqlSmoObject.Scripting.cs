@@ -1,5 +1,5 @@
-// Stands in for SMO (Microsoft.SqlServer.Management.Smo): extended properties, which the metadata library
-// SelsaRen.Common.Scripting reads from the objects that have them.
+// Stands in for SMO (Microsoft.SqlServer.Management.Smo): the interface of objects with extended properties, through
+// which the metadata library SelsaRen.Common.Scripting reads them.
 namespace Microsoft.SqlServer.Management.Smo
 {
     /// <summary>An object that has extended properties.</summary>
@@ -8,14 +8,7 @@ namespace Microsoft.SqlServer.Management.Smo
         ExtendedPropertyCollection ExtendedProperties { get; }
     }
 
-    /// <summary>A named value attached to an object (sp_addextendedproperty).</summary>
-    public sealed partial class ExtendedProperty : NamedSmoObject
+    public abstract partial class ScriptNameObjectBase : IExtendedProperties
     {
-        public object Value { get; set; }
-    }
-
-    public sealed partial class ExtendedPropertyCollection : SimpleObjectCollectionBase<ExtendedProperty, SqlSmoObject>
-    {
-        internal ExtendedPropertyCollection(SqlSmoObject parent) : base(parent) { }
     }
 }
