@@ -175,6 +175,10 @@ namespace SelsaRen.Common.Scripting
                 {
                     Add(batches, t.Indexes);
                     Add(batches, t.XmlIndexes);
+                    foreach (SqlStatistics s in t.Statistics)
+                    {
+                        Add(batches, s.IsUserCreated ? new object[] { s } : new object[0]);
+                    }
                     if (t.FulltextIndex != null)
                     {
                         Add(batches, new object[] { t.FulltextIndex });

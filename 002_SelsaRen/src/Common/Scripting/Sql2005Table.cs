@@ -572,6 +572,7 @@ namespace SelsaRen.Common.Scripting
         internal SqlStatistics(SqlObject parent, Smo.Statistic s) : base("STATISTICS", s.Name, parent)
         {
             Id = s.ID;
+            IsUserCreated = !s.IsAutoCreated && !s.IsFromIndexCreation;
             FileGroupName = s.FileGroup;
             NoRecompute = s.NoAutomaticRecomputation;
             int keyNo = 0;
@@ -585,6 +586,11 @@ namespace SelsaRen.Common.Scripting
         public string FileGroupName { get; private set; }
         public bool NoRecompute { get; private set; }
         public ICollection Columns { get { return columns; } }
+
+        /// <summary>
+        /// Whether CREATE STATISTICS made the statistics, not an index or the server.
+        /// </summary>
+        internal bool IsUserCreated { get; private set; }
 
         internal override void Script(StringBuilder sb)
         {

@@ -17,7 +17,7 @@ namespace SelsaRen.Common.Scripting
         {
             foreach (Smo.Index i in smoIndexes)
             {
-                SqlIndexedConstraint c = new SqlIndexedConstraint(parent, i);
+                SqlIndexedConstraint c = new SqlIndexedConstraint(parent, i, db.IsSql2008);
                 if (i.IndexKeyType == Smo.IndexKeyType.DriPrimaryKey)
                 {
                     primaryKeys.Add(c);
@@ -60,8 +60,9 @@ namespace SelsaRen.Common.Scripting
         private readonly bool isXmlIndex;
         private readonly string parentXmlIndex;
         private readonly Smo.SecondaryXmlIndexType secondaryXmlIndexType;
+        private readonly string filterDefinition;
 
-        internal SqlIndexedConstraint(SqlObject parent, Smo.Index i)
+        internal SqlIndexedConstraint(SqlObject parent, Smo.Index i, bool isSql2008)
             : base(i.IndexKeyType == Smo.IndexKeyType.None ? "INDEX" : "CONSTRAINT", i.Name, parent)
         {
             Id = i.ID;
@@ -78,6 +79,10 @@ namespace SelsaRen.Common.Scripting
             {
                 parentXmlIndex = i.ParentXmlIndex;
                 secondaryXmlIndexType = i.SecondaryXmlIndexType;
+            }
+            if (isSql2008 && !isXmlIndex)
+            {
+                filterDefinition = i.FilterDefinition;
             }
             int keyNo = 0;
             foreach (Smo.IndexedColumn c in i.IndexedColumns)
@@ -164,6 +169,10 @@ namespace SelsaRen.Common.Scripting
             if (separator == ", ")
             {
                 sb.Append(')');
+            }
+            if (!string.IsNullOrEmpty(filterDefinition))
+            {
+                sb.Append(" WHERE ").Append(filterDefinition);
             }
             List<string> options = new List<string>();
             if (FillFactor > 0)
