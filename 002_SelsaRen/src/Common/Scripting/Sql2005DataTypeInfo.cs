@@ -37,14 +37,16 @@ namespace SelsaRen.Common.Scripting
             {
                 case Smo.SqlDataType.UserDefinedDataType:
                 case Smo.SqlDataType.UserDefinedType:
-                    Sql2005Type type = db.FindType(t.Name, t.Schema);
+                case Smo.SqlDataType.UserDefinedTableType:
+                    bool tableType = t.SqlDataType == Smo.SqlDataType.UserDefinedTableType;
+                    Sql2005Type type = tableType ? (Sql2005Type)db.Find(db.DataTypes, t.Name, t.Schema) : db.FindType(t.Name, t.Schema);
                     if (type == null)
                     {
                         throw new InvalidOperationException("Cannot find type " + t.Schema + "." + t.Name);
                     }
                     NativeTypeName = type.NativeType;
                     UserTypeId = type.Id;
-                    NativeTypeId = type.IsAssemblyType ? 240 : TypeId(type.NativeType);
+                    NativeTypeId = type.IsAssemblyType ? 240 : tableType ? 243 : TypeId(type.NativeType);
                     UserTypeName = type.QualifiedName;
                     MaxLength = type.MaxLength;
                     Precision = type.Precision;
