@@ -32,6 +32,10 @@ namespace Microsoft.SqlServer.Management.Smo
             FullTextCatalogs = new FullTextCatalogCollection(this);
             FullTextStopLists = new FullTextStopListCollection(this);
             PartitionSchemes = new PartitionSchemeCollection(this);
+            PartitionFunctions = new PartitionFunctionCollection(this);
+            AsymmetricKeys = new AsymmetricKeyCollection(this);
+            UserDefinedTypes = new UserDefinedTypeCollection(this);
+            ServiceBroker = new Broker.ServiceBroker { parent = this };
             IsAccessible = true;
         }
 
@@ -99,6 +103,14 @@ namespace Microsoft.SqlServer.Management.Smo
         public FullTextStopListCollection FullTextStopLists { get; private set; }
 
         public PartitionSchemeCollection PartitionSchemes { get; private set; }
+
+        public PartitionFunctionCollection PartitionFunctions { get; private set; }
+
+        public AsymmetricKeyCollection AsymmetricKeys { get; private set; }
+
+        public UserDefinedTypeCollection UserDefinedTypes { get; private set; }
+
+        public Broker.ServiceBroker ServiceBroker { get; private set; }
 
         /// <summary>The permissions granted in the database: the catalog script grants none.</summary>
         public DatabasePermissionInfo[] EnumDatabasePermissions()
@@ -204,7 +216,14 @@ namespace Microsoft.SqlServer.Management.Smo
             Files = new DataFileCollection(this);
         }
 
+        public Database Parent
+        {
+            get { return (Database)parent; }
+        }
+
         public DataFileCollection Files { get; private set; }
+
+        public bool IsFileStream { get; set; }
 
         public bool IsDefault { get; set; }
 
@@ -352,6 +371,21 @@ namespace Microsoft.SqlServer.Management.Smo
     public sealed partial class FullTextStopListCollection : SimpleObjectCollectionBase<FullTextStopList, Database>
     {
         internal FullTextStopListCollection(Database parent) : base(parent) { }
+    }
+
+    public sealed partial class PartitionFunctionCollection : SimpleObjectCollectionBase<PartitionFunction, Database>
+    {
+        internal PartitionFunctionCollection(Database parent) : base(parent) { }
+    }
+
+    public sealed partial class AsymmetricKeyCollection : SimpleObjectCollectionBase<AsymmetricKey, Database>
+    {
+        internal AsymmetricKeyCollection(Database parent) : base(parent) { }
+    }
+
+    public sealed partial class UserDefinedTypeCollection : SchemaCollectionBase<UserDefinedType, Database>
+    {
+        internal UserDefinedTypeCollection(Database parent) : base(parent) { }
     }
 
     public sealed partial class PartitionSchemeCollection : SimpleObjectCollectionBase<PartitionScheme, Database>

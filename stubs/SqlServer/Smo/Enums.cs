@@ -38,6 +38,8 @@ namespace Microsoft.SqlServer.Management.Smo
     public enum PermissionState { Deny = 68, Grant = 71, Revoke = 82, GrantWithGrant = 87 }
     public enum AssemblySecurityLevel { Safe = 1, External = 2, Unrestricted = 3 }
     public enum MappedClassType { None = 0, CryptographicProvider = 1 }
+    public enum AsymmetricKeyEncryptionAlgorithm { CryptographicProviderDefined = -1, Rsa512 = 0, Rsa1024 = 1, Rsa2048 = 2, Rsa3072 = 3, Rsa4096 = 4 }
+    public enum SymmetricKeyEncryptionAlgorithm { CryptographicProviderDefined = -1, RC2 = 0, RC4 = 1, Des = 2, TripleDes = 3, DesX = 4, Aes128 = 5, Aes192 = 6, Aes256 = 7, TripleDes3Key = 8 }
     public enum RangeType { None = -1, Left = 0, Right = 1 }
     public enum PrivateKeyEncryptionType { NoKey = 0, MasterKey = 1, Password = 2, Provider = 3 }
 }

@@ -28,6 +28,9 @@ namespace Microsoft.SqlServer.Management.Smo
         public string Owner { get; set; }
         public ImplementationType ImplementationType { get; set; } = ImplementationType.TransactSql;
         public ExecutionContext ExecutionContext { get; set; } = ExecutionContext.Caller;
+        public string AssemblyName { get; set; }
+        public string ClassName { get; set; }
+        public string MethodName { get; set; }
     }
 
     /// <summary>A user-defined function (CREATE FUNCTION): scalar, inline or table-valued.</summary>
@@ -68,6 +71,9 @@ namespace Microsoft.SqlServer.Management.Smo
         public bool AnsiNullsStatus { get; set; }
         public bool QuotedIdentifierStatus { get; set; }
         public ImplementationType ImplementationType { get; set; } = ImplementationType.TransactSql;
+        public string AssemblyName { get; set; }
+        public string ClassName { get; set; }
+        public string MethodName { get; set; }
     }
 
     /// <summary>A parameter of a procedure or function.</summary>
@@ -153,6 +159,7 @@ namespace Microsoft.SqlServer.Management.Smo
         public bool Nullable { get; set; }
         public bool IsUserDefined { get; set; } = true;
         public short MaxLength { get; internal set; } = -1;
+        public string Collation { get; internal set; }
 
         public bool IsSchemaOwned
         {
@@ -178,6 +185,9 @@ namespace Microsoft.SqlServer.Management.Smo
         public string TextBody { get; set; }
         public bool TextMode { get; set; } = true;
         public ImplementationType ImplementationType { get; set; } = ImplementationType.TransactSql;
+        public string AssemblyName { get; set; }
+        public string ClassName { get; set; }
+        public string MethodName { get; set; }
 
         public string Text
         {

@@ -98,18 +98,38 @@ namespace Microsoft.SqlServer.Management.Smo
 
     public sealed partial class Certificate : ScriptNameObjectBase
     {
+        public bool ActiveForServiceBrokerDialog { get; set; } = true;
+        public DateTime ExpirationDate { get; set; }
+        public DateTime StartDate { get; set; }
+        public string Issuer { get; internal set; }
+        public string Subject { get; set; }
+        public string Serial { get; internal set; }
+        public string Owner { get; set; }
+        public PrivateKeyEncryptionType PrivateKeyEncryptionType { get; internal set; } = PrivateKeyEncryptionType.MasterKey;
         public byte[] Sid { get; internal set; }
         public byte[] Thumbprint { get; internal set; }
     }
 
     public sealed partial class SymmetricKey : ScriptNameObjectBase
     {
+        public SymmetricKeyEncryptionAlgorithm EncryptionAlgorithm { get; internal set; }
+        public Guid KeyGuid { get; internal set; }
+        public int KeyLength { get; internal set; }
+        public string Owner { get; set; }
         public bool IsOpen { get; internal set; }
         public string ProviderName { get; set; }
     }
 
     public sealed partial class SqlAssembly : ScriptNameObjectBase
     {
+        internal SqlAssembly()
+        {
+            SqlAssemblyFiles = new SqlAssemblyFileCollection(this);
+        }
+
+        public SqlAssemblyFileCollection SqlAssemblyFiles { get; private set; }
+        public bool IsVisible { get; set; } = true;
+        public string Owner { get; set; }
         public AssemblySecurityLevel AssemblySecurityLevel { get; set; } = AssemblySecurityLevel.Safe;
         public string Culture { get; internal set; }
         public byte[] PublicKey { get; set; }
@@ -118,6 +138,10 @@ namespace Microsoft.SqlServer.Management.Smo
 
     public sealed partial class FullTextCatalog : ScriptNameObjectBase
     {
+        public string FileGroup { get; set; }
+        public bool IsAccentSensitive { get; set; }
+        public bool IsDefault { get; set; }
+        public string Owner { get; set; }
         public int ErrorLogSize { get; internal set; }
         public int FullTextIndexSize { get; internal set; }
         public bool HasFullTextIndexedTables { get; internal set; }
@@ -131,6 +155,8 @@ namespace Microsoft.SqlServer.Management.Smo
 
     public sealed partial class FullTextStopList : ScriptNameObjectBase
     {
+        public string Owner { get; set; }
+
         internal readonly DataTable stopWords = new DataTable { Columns = { "stopword", "language" } };
 
         public DataTable EnumStopWords()
@@ -150,6 +176,7 @@ namespace Microsoft.SqlServer.Management.Smo
         public string CatalogName { get; set; }
         public string UniqueIndexName { get; set; }
         public string FilegroupName { get; set; }
+        public bool IsEnabled { get; internal set; } = true;
         public ChangeTracking ChangeTracking { get; set; } = ChangeTracking.Automatic;
         public string StopListName { get; set; }
         public StopListOption StopListOption { get; set; } = StopListOption.System;
@@ -162,12 +189,78 @@ namespace Microsoft.SqlServer.Management.Smo
 
     public sealed partial class FullTextIndexColumn : ScriptNameObjectBase
     {
+        public string TypeColumnName { get; set; }
         public string Language { get; set; }
     }
 
     public sealed partial class PartitionScheme : ScriptNameObjectBase
     {
+        internal readonly List<string> fileGroups = new List<string>();
+
+        public string PartitionFunction { get; set; }
+
         public string NextUsedFileGroup { get; set; }
+
+        public System.Collections.Specialized.StringCollection FileGroups
+        {
+            get
+            {
+                System.Collections.Specialized.StringCollection names = new System.Collections.Specialized.StringCollection();
+                names.AddRange(fileGroups.ToArray());
+                return names;
+            }
+        }
+    }
+
+    /// <summary>A partition function (CREATE PARTITION FUNCTION): its parameter type and boundary values.</summary>
+    public sealed partial class PartitionFunction : ScriptNameObjectBase
+    {
+        internal PartitionFunction()
+        {
+            PartitionFunctionParameters = new PartitionFunctionParameterCollection(this);
+        }
+
+        public PartitionFunctionParameterCollection PartitionFunctionParameters { get; private set; }
+        public RangeType RangeType { get; set; }
+        public object[] RangeValues { get; set; }
+
+        public int NumberOfPartitions
+        {
+            get { return RangeValues.Length + 1; }
+        }
+    }
+
+    public sealed partial class PartitionFunctionParameter : ScriptNameObjectBase
+    {
+        public string Collation { get; set; }
+        public int Length { get; set; }
+        public int NumericPrecision { get; set; }
+        public int NumericScale { get; set; }
+    }
+
+    public sealed partial class PartitionFunctionParameterCollection : SimpleObjectCollectionBase<PartitionFunctionParameter, PartitionFunction>
+    {
+        internal PartitionFunctionParameterCollection(PartitionFunction parent) : base(parent) { }
+    }
+
+    public sealed partial class AsymmetricKey : ScriptNameObjectBase
+    {
+        public AsymmetricKeyEncryptionAlgorithm KeyEncryptionAlgorithm { get; internal set; }
+        public int KeyLength { get; internal set; }
+        public string Owner { get; set; }
+        public PrivateKeyEncryptionType PrivateKeyEncryptionType { get; internal set; }
+        public byte[] PublicKey { get; internal set; }
+        public byte[] Sid { get; internal set; }
+        public byte[] Thumbprint { get; internal set; }
+    }
+
+    /// <summary>A CLR type (CREATE TYPE ... EXTERNAL NAME).</summary>
+    public sealed partial class UserDefinedType : ScriptSchemaObjectBase
+    {
+        public string AssemblyName { get; set; }
+        public string ClassName { get; set; }
+        public int MaxLength { get; internal set; }
+        public bool IsNullable { get; internal set; } = true;
     }
 
     public sealed partial class PartitionSchemeParameter : ScriptNameObjectBase
@@ -255,6 +348,15 @@ namespace Microsoft.SqlServer.Management.Smo
         public int Maximum { get; internal set; }
         public int Minimum { get; internal set; }
         public int RunValue { get; internal set; }
+    }
+
+    public sealed partial class SqlAssemblyFile : ScriptNameObjectBase
+    {
+    }
+
+    public sealed partial class SqlAssemblyFileCollection : SimpleObjectCollectionBase<SqlAssemblyFile, SqlAssembly>
+    {
+        internal SqlAssemblyFileCollection(SqlAssembly parent) : base(parent) { }
     }
 
     public sealed partial class FullTextIndexColumnCollection : SimpleObjectCollectionBase<FullTextIndexColumn, FullTextIndex>

@@ -61,7 +61,7 @@ namespace Microsoft.SqlServer.Management.Smo
     }
 
     /// <summary>A named object that scripts as the statement that created it.</summary>
-    public abstract partial class ScriptNameObjectBase : NamedSmoObject, IScriptable
+    public abstract partial class ScriptNameObjectBase : NamedSmoObject, IScriptable, IExtendedProperties
     {
         private ExtendedPropertyCollection extendedProperties;
 
@@ -92,6 +92,12 @@ namespace Microsoft.SqlServer.Management.Smo
             }
             return script;
         }
+    }
+
+    /// <summary>An object with extended properties.</summary>
+    public interface IExtendedProperties
+    {
+        ExtendedPropertyCollection ExtendedProperties { get; }
     }
 
     /// <summary>An extended property: a name and a value.</summary>

@@ -119,6 +119,12 @@ namespace Microsoft.SqlServer.Management.Smo
 
         public string FileStreamPartitionScheme { get; set; }
 
+        public string FileStreamFileGroup { get; set; }
+
+        public string PartitionScheme { get; set; }
+
+        public bool Replicated { get; internal set; }
+
         public string Owner { get; set; }
 
         public bool ChangeTrackingEnabled { get; set; }
@@ -188,6 +194,8 @@ namespace Microsoft.SqlServer.Management.Smo
         public bool Identity { get; set; }
         public long IdentitySeed { get; set; }
         public long IdentityIncrement { get; set; }
+        public decimal IdentitySeedAsDecimal { get; set; }
+        public decimal IdentityIncrementAsDecimal { get; set; }
         public bool Computed { get; set; }
         public string ComputedText { get; set; }
         public bool IsPersisted { get; set; }
@@ -382,6 +390,9 @@ namespace Microsoft.SqlServer.Management.Smo
         public Agent.ActivationOrder InsertOrder { get; set; } = Agent.ActivationOrder.None;
         public Agent.ActivationOrder UpdateOrder { get; set; } = Agent.ActivationOrder.None;
         public Agent.ActivationOrder DeleteOrder { get; set; } = Agent.ActivationOrder.None;
+        public string AssemblyName { get; set; }
+        public string ClassName { get; set; }
+        public string MethodName { get; set; }
     }
 
     public sealed partial class ColumnCollection : SimpleObjectCollectionBase<Column, SqlSmoObject>

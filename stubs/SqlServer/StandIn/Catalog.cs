@@ -211,6 +211,7 @@ namespace SqlServerStandIn
                 procedure.IsEncrypted = s.Options.Any(o => o.OptionKind == ProcedureOptionKind.Encryption);
                 procedure.Recompile = s.Options.Any(o => o.OptionKind == ProcedureOptionKind.Recompile);
                 SplitText(s, s.StatementList, (h, b) => { procedure.TextHeader = h; procedure.TextBody = b; });
+                Clr(s.MethodSpecifier, (a, c, m) => { procedure.ImplementationType = ImplementationType.SqlClr; procedure.AssemblyName = a; procedure.ClassName = c; procedure.MethodName = m; });
                 database.StoredProcedures.Add(procedure);
                 foreach (ProcedureParameter p in s.Parameters)
                 {
@@ -372,6 +373,15 @@ namespace SqlServerStandIn
             set(text.Substring(0, start), text.Substring(start));
         }
 
+        /// <summary>A CLR module's EXTERNAL NAME assembly.class.method.</summary>
+        private static void Clr(MethodSpecifier method, Action<string, string, string> set)
+        {
+            if (method != null)
+            {
+                set(method.AssemblyName.Value, method.ClassName.Value, method.MethodName.Value);
+            }
+        }
+
         /// <summary>A type as the script declares it, with SMO's length, precision and scale.</summary>
         private SmoDataType Type(DataTypeReference reference)
         {
@@ -507,8 +517,10 @@ namespace SqlServerStandIn
                 {
                     column.Identity = true;
                     column.Nullable = false;
-                    column.IdentitySeed = c.IdentityOptions.IdentitySeed == null ? 1 : long.Parse(Text(c.IdentityOptions.IdentitySeed));
-                    column.IdentityIncrement = c.IdentityOptions.IdentityIncrement == null ? 1 : long.Parse(Text(c.IdentityOptions.IdentityIncrement));
+                    column.IdentitySeedAsDecimal = c.IdentityOptions.IdentitySeed == null ? 1 : decimal.Parse(Text(c.IdentityOptions.IdentitySeed));
+                    column.IdentityIncrementAsDecimal = c.IdentityOptions.IdentityIncrement == null ? 1 : decimal.Parse(Text(c.IdentityOptions.IdentityIncrement));
+                    column.IdentitySeed = (long)column.IdentitySeedAsDecimal;
+                    column.IdentityIncrement = (long)column.IdentityIncrementAsDecimal;
                     column.NotForReplication = c.IdentityOptions.IsIdentityNotForReplication;
                 }
                 if (c.StorageOptions != null)
@@ -716,6 +728,7 @@ namespace SqlServerStandIn
                 }
             }
             SplitText(s, body, (h, b) => { function.TextHeader = h; function.TextBody = b; });
+            Clr(s.MethodSpecifier, (a, c, m) => { function.ImplementationType = ImplementationType.SqlClr; function.AssemblyName = a; function.ClassName = c; function.MethodName = m; });
         }
 
         /// <summary>Adds the columns a query returns (a view's or inline function's): names, and the types of the columns they name.</summary>
@@ -795,6 +808,7 @@ namespace SqlServerStandIn
                 trigger.Update = s.TriggerActions.Any(a => a.TriggerActionType == TriggerActionType.Update);
                 trigger.Delete = s.TriggerActions.Any(a => a.TriggerActionType == TriggerActionType.Delete);
                 SplitText(s, s.StatementList, (h, b) => { trigger.TextHeader = h; trigger.TextBody = b; });
+                Clr(s.MethodSpecifier, (a, c, m) => { trigger.ImplementationType = ImplementationType.SqlClr; trigger.AssemblyName = a; trigger.ClassName = c; trigger.MethodName = m; });
                 TableViewBase owner = (TableViewBase)FindTable(s.TriggerObject.Name) ?? FindView(s.TriggerObject.Name);
                 owner.Triggers.Add(trigger);
             }
@@ -806,6 +820,7 @@ namespace SqlServerStandIn
                 trigger.QuotedIdentifierStatus = quotedIdentifier;
                 trigger.IsEncrypted = s.Options.Any(o => o.OptionKind == TriggerOptionKind.Encryption);
                 SplitText(s, s.StatementList, (h, b) => { trigger.TextHeader = h; trigger.TextBody = b; });
+                Clr(s.MethodSpecifier, (a, c, m) => { trigger.ImplementationType = ImplementationType.SqlClr; trigger.AssemblyName = a; trigger.ClassName = c; trigger.MethodName = m; });
                 EventSetBase events = trigger is DatabaseDdlTrigger ? (EventSetBase)((DatabaseDdlTrigger)trigger).DdlTriggerEvents : ((ServerDdlTrigger)trigger).DdlTriggerEvents;
                 events.events.AddRange(s.TriggerActions.Select(a => Text(a).ToUpperInvariant()));
                 if (trigger is DatabaseDdlTrigger)
