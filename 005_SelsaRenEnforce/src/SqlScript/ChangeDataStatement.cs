@@ -22,7 +22,7 @@ namespace SelsaRen.Enforce.SqlScript
         var alias = element.SingleStick(".//table_alias");
         if (alias != null && alias.Text() == name)
         {
-          return new TableSource(this, alias, null, name, null);
+          return new TableSource(this, element, null, name, null);
         }
       }
       return new TableSource(this, target, null, name, null);

@@ -12,7 +12,7 @@ namespace SelsaRen.Enforce.SqlScript
     {
       // Only the procedure form sets Procedure; for other forms Procedure stays null and
       // IsCallProcedure is false.
-      var procedure_stick = builder.stick["execute_statement_as_procedure"];
+      var procedure_stick = builder.stick.Name == "execute_statement_as_procedure" ? builder.stick : builder.stick["execute_statement_as_procedure"];
       if (procedure_stick != null)
       {
         var objname = procedure_stick.SingleStick(".//object_name");

@@ -57,7 +57,7 @@ namespace SelsaRen.Enforce.SqlScript
         /// <summary>
         /// gets owner statement
         /// </summary>
-        public SelectStatement SelectStatement { get { return (SelectStatement)Statement; } }
+        public SelectStatement SelectStatement { get { return Statement as SelectStatement; } }
 
     }
 

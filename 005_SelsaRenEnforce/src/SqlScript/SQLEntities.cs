@@ -592,9 +592,7 @@ namespace SelsaRen.Enforce.SqlScript
                 case "dbcc_checkalloc_statement": return DBCC_COMMAND.CHECKALLOC;
                 case "dbcc_checkcatalog_statement": return DBCC_COMMAND.CHECKCATALOG;
                 case "dbcc_checkconstraints_statement": return DBCC_COMMAND.CHECKCONSTRAINTS;
-                // This case label contains " text", so a node named just dbcc_checkdb_statement
-                // falls to the default branch and is parsed from its text instead.
-                case "dbcc_checkdb_statement text": return DBCC_COMMAND.CHECKDB;
+                case "dbcc_checkdb_statement": return DBCC_COMMAND.CHECKDB;
                 case "dbcc_checkfilegroup_statement": return DBCC_COMMAND.CHECKFILEGROUP;
                 case "dbcc_checkident_statement": return DBCC_COMMAND.CHECKIDENT;
                 case "dbcc_checktable_statement": return DBCC_COMMAND.CHECKTABLE;
@@ -617,9 +615,6 @@ namespace SelsaRen.Enforce.SqlScript
                 case "dbcc_tracestatus_statement": return DBCC_COMMAND.TRACESTATUS;
                 case "dbcc_updateusage_statement": return DBCC_COMMAND.UPDATEUSAGE;
                 case "dbcc_concurrencyviolation_statement": return DBCC_COMMAND.CONCURRENCYVIOLATION;
-                // Unlike ParseCommand, an unknown unified name throws here instead of giving
-                // Unrecognized.
-                case "dbcc_unified_statement": return (DBCC_COMMAND)Enum.Parse(typeof(DBCC_COMMAND), Stick.Text("dbcc_unified_name"), true);
                 default: return ParseCommand(Stick.Text());
             }
         }
@@ -854,7 +849,7 @@ namespace SelsaRen.Enforce.SqlScript
                 // The linked column is the first word of the predicate, e.g. "x" in "x in (...)".
                 // Exists, NotExists and Delivered have no left operand, so no column is added for
                 // them.
-                if (SubQueryKind != SubQueryKind.Delivered && SubQueryKind != SubQueryKind.Exists)
+                if (SubQueryKind != SubQueryKind.Delivered && SubQueryKind != SubQueryKind.Exists && SubQueryKind != SubQueryKind.NotExists)
                     lnk.Add(pred.Substring(0, pred.IndexOf(' ', 1)));
             }
             return lnk.ToArray();
@@ -1061,7 +1056,7 @@ namespace SelsaRen.Enforce.SqlScript
         /// <summary>
         /// SQL Server`s database name
         /// </summary>
-        public string Database { get { return Stick.Text(@"./object_name_base"); } }
+        public string Database { get { return Stick.Text(@"./object_name_base").ParseName(1); } }
 
         public UseStatement(StatementBuilder builder) :
             base(builder) { }

@@ -107,9 +107,9 @@ namespace SelsaRen.Enforce.SqlScript
     private IReadOnlyCollection<SelectedColumn> LazyLoadedSelectedColumns()
     {
       var lst = new List<SelectedColumn>();
-      // Columns are numbered from 1 in document order, counting select bodies at any depth.
+      // Columns are numbered from 1 in document order, counting only this query's own select list.
       var ai = 0;
-      Stick.ForEachSubStick(".//select_body", stick =>
+      Stick.ForEachSubStick("./query_specification/select_list/select_body", stick =>
       {
         lst.Add(new SelectedColumn(this, stick, ++ai));
       });

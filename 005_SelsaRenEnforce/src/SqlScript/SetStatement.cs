@@ -49,8 +49,8 @@ namespace SelsaRen.Enforce.SqlScript
           // the enum member name.
           set_option_on_off_list = set_option_on_off_list.Replace(" ", "_");
         }
-        // Throws if the option text has no matching SetStatementType member.
-        SetStatementType = (SetStatementType)Enum.Parse(typeof(SetStatementType), set_option_on_off_list, true);
+        // An option with no matching SetStatementType member leaves None.
+        Enum.TryParse(set_option_on_off_list, true, out SetStatementType);
       }
       else
       {

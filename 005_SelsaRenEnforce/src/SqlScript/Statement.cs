@@ -296,7 +296,8 @@ namespace SelsaRen.Enforce.SqlScript
                                                     , statementsHolder.SqlScript
                                                     , batch
                                                     , statementsHolder as Statement
-                                                    , SqlObjectTypeScope.None);
+                                                    , SqlObjectTypeScope.None
+                                                    , null);
             foreach (var pair in map)
             {
                 // The shared builder is changed per mapping before cloning, so each clone captures

@@ -19,7 +19,7 @@ namespace SelsaRen.Enforce.SqlScript
         /// FromClause passes null for both.
         /// </summary>
         internal TableSource(Statement stmt, XmlElement stick, StatementsPart parent, string alias, string name) :
-            base(stick, parent)
+            base(stick, (ScriptPart)parent ?? stmt)
         {
             init_alias = alias; init_name = name;
         }

@@ -504,7 +504,9 @@ namespace SelsaRen.Common.GrammarParser
                     }
                     else if (st is SetOnOffStatement)
                     {
-                        Add(e, "set_option_on_off_list", toks[Skip(st.FirstTokenIndex, 1)].Offset, TokenEnd(Skip(last, -1)));
+                        // The first option names the statement's option: SET ANSI_NULLS, QUOTED_IDENTIFIER ON gives ANSI_NULLS.
+                        int comma = FindToken(st, ",");
+                        Add(e, "set_option_on_off_list", toks[Skip(st.FirstTokenIndex, 1)].Offset, TokenEnd(Skip(comma >= 0 ? comma : last, -1)));
                         Token(e, "on_or_off_tag", last);
                     }
                     else if (st is SetTransactionIsolationLevelStatement)
