@@ -229,7 +229,7 @@ namespace SelsaRen.Enforce.SqlScript
                     // 2. If no column has that number the result is "". This branch assumes the
                     // owning statement is a SelectStatement.
                     foreach (var c in (Statement as SelectStatement).SelectedColumns)
-                        if (c.Number == Number)
+                        if (c.Number == Stick.Text(@".//constant/any_number").ToInt())
                             return c.TargetColumnName;
                     return "";
                 default:
