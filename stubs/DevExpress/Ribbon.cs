@@ -407,7 +407,7 @@ namespace DevExpress.XtraBars.Ribbon
         public RibbonStatusBar()
         {
             Dock = DockStyle.Bottom;
-            Height = strip.PreferredSize.Height;
+            Height = 24;
             Controls.Add(strip);
             ItemLinks = new BarItemLinks();
             ItemLinks.Changed += Rebuild;

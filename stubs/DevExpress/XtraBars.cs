@@ -362,7 +362,7 @@ namespace DevExpress.XtraBars
             }
             foreach (BarItemLink link in this)
             {
-                if (link.BeginGroup && target.Count > 0)
+                if (link.BeginGroup && target.Count > 0 && link.Visible && link.Item.Visibility != BarItemVisibility.Never)
                 {
                     target.Add(new ToolStripSeparator());
                 }

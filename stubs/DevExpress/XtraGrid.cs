@@ -44,6 +44,7 @@ namespace DevExpress.XtraGrid
             SelectionMode = DataGridViewSelectionMode.FullRowSelect,
             AllowUserToResizeRows = false,
             BackgroundColor = SystemColors.Window,
+            AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
             BorderStyle = BorderStyle.None
         };
 
@@ -89,10 +90,10 @@ namespace DevExpress.XtraGrid
         }
 
         /// <summary>Editors used by the columns.</summary>
-        public Collection<RepositoryItem> RepositoryItems { get; } = new ItemList<RepositoryItem>();
+        public ItemList<RepositoryItem> RepositoryItems { get; } = new ItemList<RepositoryItem>();
 
         /// <summary>The views of the grid.</summary>
-        public Collection<BaseView> ViewCollection { get; } = new ItemList<BaseView>();
+        public ItemList<BaseView> ViewCollection { get; } = new ItemList<BaseView>();
 
         private void DataSourceChanged(object sender, ListChangedEventArgs e)
         {
@@ -514,7 +515,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int DataRowCount { get { return rows.Count; } }
 
         /// <summary>Number of rows shown, group rows included.</summary>
-        public int RowCount { get { return Table.Rows.Cast<DataGridViewRow>().Count(r => r.Visible); } }
+        public int RowCount { get { return Table.Rows.Count; } }
 
         /// <summary>Number of grouping columns.</summary>
         public int GroupCount { get { return Columns.Count(c => c.GroupIndex >= 0); } }
@@ -525,15 +526,20 @@ namespace DevExpress.XtraGrid.Views.Grid
             get { return focused; }
             set
             {
-                DataGridViewRow row = Table.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (int)r.Tag == value);
-                if (row != null && Table.Columns.Count > 0)
+                DataGridViewRow row = FindRow(value);
+                GridColumn group = Columns.FirstOrDefault(c => c.GroupIndex >= 0);
+                if (row == null && group != null && value >= 0 && value < rows.Count)
                 {
-                    row.Visible = true;
-                    DataGridViewCell cell = row.Cells.Cast<DataGridViewCell>().FirstOrDefault(c => c.Visible);
-                    if (cell != null)
-                    {
-                        Table.CurrentCell = cell;
-                    }
+                    // A row of a closed group opens the group.
+                    expanded.Add(GetRowCellValue(value, group) ?? DBNull.Value);
+                    focused = value;
+                    RefreshData();
+                    return;
+                }
+                DataGridViewCell cell = row?.Cells.Cast<DataGridViewCell>().FirstOrDefault(c => c.Visible);
+                if (cell != null)
+                {
+                    Table.CurrentCell = cell;
                 }
                 FocusChanged();
             }
@@ -574,17 +580,26 @@ namespace DevExpress.XtraGrid.Views.Grid
         /// <summary>Adds the row to the selection.</summary>
         public void SelectRow(int rowHandle)
         {
-            DataGridViewRow row = Table.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (int)r.Tag == rowHandle);
-            if (row != null && row.Visible)
+            DataGridViewRow row = FindRow(rowHandle);
+            if (row != null)
             {
                 row.Selected = true;
             }
         }
 
+        private DataGridViewRow FindRow(int rowHandle)
+        {
+            return Table.Rows.Cast<DataGridViewRow>().FirstOrDefault(r => (int)r.Tag == rowHandle);
+        }
+
         /// <summary>Sizes the columns to their content.</summary>
         public void BestFitColumns()
         {
-            Table.AutoResizeColumns(DataGridViewAutoSizeColumnsMode.AllCells);
+            // Columns fill the grid's width, each in proportion to the width its content needs.
+            foreach (DataGridViewColumn column in Table.Columns)
+            {
+                column.FillWeight = Math.Max(1, column.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true));
+            }
         }
 
         /// <summary>What is at the point, in grid coordinates.</summary>
@@ -677,7 +692,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                         Name = column.Name ?? column.FieldName,
                         HeaderText = column.OptionsColumn.ShowCaption ? column.Caption : "",
                         Tag = column,
-                        Width = column.Width,
+                        FillWeight = column.Width,
                         MinimumWidth = Math.Max(2, column.MinWidth),
                         SortMode = DataGridViewColumnSortMode.Programmatic
                     });
@@ -708,6 +723,10 @@ namespace DevExpress.XtraGrid.Views.Grid
                             t.Rows.Add(header);
                         }
                     }
+                    if (!open)
+                    {
+                        continue;
+                    }
                     DataGridViewRow row = new DataGridViewRow { Tag = i };
                     row.CreateCells(t);
                     for (int c = 0; c < shown.Count; c++)
@@ -715,7 +734,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                         row.Cells[c].Value = GetRowCellValue(i, shown[c]);
                     }
                     t.Rows.Add(row);
-                    row.Visible = open;
                 }
             }
             finally
@@ -723,8 +741,11 @@ namespace DevExpress.XtraGrid.Views.Grid
                 filling = false;
             }
             int keep = focused;
-            focused = int.MinValue;
-            FocusedRowHandle = keep >= 0 && keep < rows.Count ? keep : 0;
+            if (t.Rows.Count > 0)
+            {
+                FocusedRowHandle = FindRow(keep) != null ? keep : (int)t.Rows[0].Tag;
+            }
+            FocusChanged();
         }
 
         private object SortKey(object row, GridColumn column)
@@ -736,7 +757,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         private void FocusChanged()
         {
-            if (filling)
+            if (filling || (Table.CurrentRow == null && Table.Rows.Count > 0))
             {
                 return;
             }
@@ -758,22 +779,27 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
             int handle = (int)Table.Rows[e.RowIndex].Tag;
             GridColumn column = (GridColumn)Table.Columns[e.ColumnIndex].Tag;
+            bool selected = e.State.HasFlag(DataGridViewElementStates.Selected);
+            using (Brush back = new SolidBrush(selected ? e.CellStyle.SelectionBackColor : e.CellStyle.BackColor))
+            {
+                e.Graphics.FillRectangle(back, e.CellBounds);
+            }
+            e.Paint(e.CellBounds, DataGridViewPaintParts.Border);
+            Color fore = selected ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor;
             if (handle < 0)
             {
-                // A group row's text runs across the row.
-                e.PaintBackground(e.CellBounds, true);
-                if (e.ColumnIndex == 0)
-                {
-                    Rectangle bounds = Table.GetRowDisplayRectangle(e.RowIndex, true);
-                    TextRenderer.DrawText(e.Graphics, (string)e.Value, e.CellStyle.Font, Rectangle.FromLTRB(e.CellBounds.Left + 2, bounds.Top, bounds.Right, bounds.Bottom),
-                        e.State.HasFlag(DataGridViewElementStates.Selected) ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
-                }
+                // A group row's text runs across the row from its first cell.
+                Rectangle row = Table.GetRowDisplayRectangle(e.RowIndex, false);
+                Rectangle first = Table.GetCellDisplayRectangle(0, e.RowIndex, false);
+                e.Graphics.SetClip(e.CellBounds);
+                TextRenderer.DrawText(e.Graphics, (string)Table.Rows[e.RowIndex].Cells[0].Value, e.CellStyle.Font,
+                    Rectangle.FromLTRB(first.Left + 2, row.Top, row.Right, row.Bottom), fore, TextFormatFlags.Left | TextFormatFlags.VerticalCenter);
+                e.Graphics.ResetClip();
                 e.Handled = true;
                 return;
             }
             RowCellCustomDrawEventArgs args = new RowCellCustomDrawEventArgs(handle, column, e.Value, e.Value?.ToString() ?? "");
             CustomDrawCell?.Invoke(this, args);
-            e.PaintBackground(e.CellBounds, true);
             Rectangle text = e.CellBounds;
             if (column.ColumnEdit is RepositoryItemCheckEdit && e.Value is bool)
             {
@@ -788,8 +814,7 @@ namespace DevExpress.XtraGrid.Views.Grid
                 e.Graphics.DrawImage(image, text.X + 2, text.Y + (text.Height - 16) / 2, 16, 16);
                 text = Rectangle.FromLTRB(text.Left + 20, text.Top, text.Right, text.Bottom);
             }
-            bool selected = e.State.HasFlag(DataGridViewElementStates.Selected);
-            TextRenderer.DrawText(e.Graphics, args.DisplayText, e.CellStyle.Font, text, selected ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor,
+            TextRenderer.DrawText(e.Graphics, args.DisplayText, e.CellStyle.Font, text, fore,
                 TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
             e.Handled = true;
         }
