@@ -396,7 +396,10 @@ namespace DevExpress.XtraLayout
     public class LayoutControl : ContainerControl, ISupportInitialize, IStyleController
     {
         private readonly List<Tuple<Rectangle, string, bool>> captions = new List<Tuple<Rectangle, string, bool>>();
+        private readonly Dictionary<SplitterItem, Tuple<Rectangle, double>> splitters = new Dictionary<SplitterItem, Tuple<Rectangle, double>>();
         private LayoutControlGroup root;
+        private SplitterItem dragged;
+        private Point dragStart;
 
         /// <summary>A layout control with an empty root group.</summary>
         public LayoutControl()
@@ -499,20 +502,17 @@ namespace DevExpress.XtraLayout
                 return;
             }
             captions.Clear();
+            splitters.Clear();
             Rectangle area = DisplayRectangle;
             if (AutoScroll)
             {
                 Size design = Extent(root.Items.Where(i => i.Visibility != LayoutVisibility.Never).Select(i => i.Bounds));
-                AutoScrollMinSize = new Size(design.Width + Pad(root).Left + Pad(root).Right, design.Height + Pad(root).Top + Pad(root).Bottom);
+                Utils.Padding pad = root.Padding;
+                AutoScrollMinSize = new Size(design.Width + pad.Left + pad.Right, design.Height + pad.Top + pad.Bottom);
                 area = new Rectangle(area.Location, new Size(Math.Max(area.Width, AutoScrollMinSize.Width), Math.Max(area.Height, AutoScrollMinSize.Height)));
             }
             ArrangeGroup(root, area, true);
             Invalidate();
-        }
-
-        private static Utils.Padding Pad(LayoutControlGroup group)
-        {
-            return group.Padding;
         }
 
         private static Size Extent(IEnumerable<Rectangle> rects)
@@ -553,6 +553,14 @@ namespace DevExpress.XtraLayout
                 Rectangle r = rects[item];
                 Rectangle cell = Rectangle.FromLTRB(content.X + mapX(r.Left), content.Y + mapY(r.Top), content.X + mapX(r.Right), content.Y + mapY(r.Bottom));
                 LayoutControlGroup inner = item as LayoutControlGroup;
+                SplitterItem splitter = item as SplitterItem;
+                if (splitter != null && itemShown)
+                {
+                    // Pixels per design unit across the splitter, for dragging.
+                    bool across = r.Height > r.Width;
+                    double scale = across ? (double)content.Width / Math.Max(1, extent.Width) : (double)content.Height / Math.Max(1, extent.Height);
+                    splitters[splitter] = Tuple.Create(cell, scale);
+                }
                 if (inner != null)
                 {
                     ArrangeGroup(inner, cell, itemShown);
@@ -677,6 +685,57 @@ namespace DevExpress.XtraLayout
                 }
                 return x + (int)Math.Round(moved);
             };
+        }
+
+        /// <summary>A press on a splitter starts dragging it.</summary>
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            dragged = e.Button == MouseButtons.Left ? SplitterAt(e.Location) : null;
+            dragStart = e.Location;
+        }
+
+        /// <summary>Shows the splitter cursor over a splitter.</summary>
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            SplitterItem splitter = dragged ?? SplitterAt(e.Location);
+            Cursor = splitter == null ? Cursors.Default : splitter.Size.Height > splitter.Size.Width ? Cursors.VSplit : Cursors.HSplit;
+        }
+
+        /// <summary>Dropping a splitter moves it; the items on its two sides grow and shrink by as much.</summary>
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            SplitterItem splitter = dragged;
+            dragged = null;
+            if (splitter == null || splitter.Parent == null)
+            {
+                return;
+            }
+            bool across = splitter.Size.Height > splitter.Size.Width;
+            int delta = (int)Math.Round((across ? e.X - dragStart.X : e.Y - dragStart.Y) / splitters[splitter].Item2);
+            Rectangle s = splitter.Bounds;
+            Func<Rectangle, bool> beside = r => across ? r.Top < s.Bottom && r.Bottom > s.Top : r.Left < s.Right && r.Right > s.Left;
+            List<BaseLayoutItem> before = splitter.Parent.Items.Where(i => beside(i.Bounds) && (across ? i.Bounds.Right == s.Left : i.Bounds.Bottom == s.Top)).ToList();
+            List<BaseLayoutItem> after = splitter.Parent.Items.Where(i => beside(i.Bounds) && (across ? i.Bounds.Left == s.Right : i.Bounds.Top == s.Bottom)).ToList();
+            int room = 10;
+            delta = Math.Max(delta, -before.Select(i => across ? i.Size.Width : i.Size.Height).DefaultIfEmpty(0).Min() + room);
+            delta = Math.Min(delta, after.Select(i => across ? i.Size.Width : i.Size.Height).DefaultIfEmpty(0).Min() - room);
+            Size grow = across ? new Size(delta, 0) : new Size(0, delta);
+            before.ForEach(i => i.Size += grow);
+            after.ForEach(i =>
+            {
+                i.Location += grow;
+                i.Size -= grow;
+            });
+            splitter.Location += grow;
+            PerformLayout();
+        }
+
+        private SplitterItem SplitterAt(Point point)
+        {
+            return splitters.FirstOrDefault(s => s.Value.Item1.Contains(point)).Key;
         }
 
         /// <summary>Draws item captions and group borders.</summary>
