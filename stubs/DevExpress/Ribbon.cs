@@ -242,8 +242,7 @@ namespace DevExpress.XtraBars.Ribbon
         /// <summary>The ribbon's pages.</summary>
         public RibbonPageCollection Pages { get; }
 
-        /// <summary>The page shown.</summary>
-        public RibbonPage SelectedPage
+        internal RibbonPage SelectedPage
         {
             get { return selectedPage; }
             set

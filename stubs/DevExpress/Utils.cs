@@ -12,7 +12,7 @@ namespace DevExpress.Utils
     public enum Locations { Default, Left, Top, Right, Bottom }
 
     /// <summary>A list of images of one size, read by index.</summary>
-    public class ImageCollection : System.ComponentModel.Component
+    public class ImageCollection
     {
         private readonly List<Image> images = new List<Image>();
 

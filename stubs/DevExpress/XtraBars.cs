@@ -24,18 +24,13 @@ namespace DevExpress.XtraBars
     /// <summary>The clicked item and link.</summary>
     public class ItemClickEventArgs : EventArgs
     {
-        /// <summary>Arguments for a click on the item through the link.</summary>
-        public ItemClickEventArgs(BarItem item, BarItemLink link)
+        internal ItemClickEventArgs(BarItem item)
         {
             Item = item;
-            Link = link;
         }
 
         /// <summary>The item clicked.</summary>
         public BarItem Item { get; }
-
-        /// <summary>The link clicked, if any.</summary>
-        public BarItemLink Link { get; }
     }
 
     /// <summary>Images of a bar item.</summary>
@@ -182,7 +177,7 @@ namespace DevExpress.XtraBars
         /// <summary>Runs the item's click: the item's handlers, then its manager's.</summary>
         internal virtual void PerformClick(BarItemLink link)
         {
-            ItemClickEventArgs e = new ItemClickEventArgs(this, link);
+            ItemClickEventArgs e = new ItemClickEventArgs(this);
             ItemClick?.Invoke(this, e);
             Manager?.OnItemClick(e);
         }
@@ -296,11 +291,9 @@ namespace DevExpress.XtraBars
             BeginGroup = beginGroup;
         }
 
-        /// <summary>The item linked.</summary>
-        public BarItem Item { get; }
+        internal BarItem Item { get; }
 
-        /// <summary>Whether a separator stands before the link.</summary>
-        public bool BeginGroup { get; set; }
+        internal bool BeginGroup { get; }
 
         /// <summary>The link's text: the item's unless set here.</summary>
         public string Caption

@@ -26,14 +26,10 @@ namespace DevExpress.XtraCharts
     /// <summary>A point's label about to be drawn; its text can be changed.</summary>
     public class CustomDrawSeriesPointEventArgs : EventArgs
     {
-        internal CustomDrawSeriesPointEventArgs(SeriesPoint point, string labelText)
+        internal CustomDrawSeriesPointEventArgs(string labelText)
         {
-            SeriesPoint = point;
             LabelText = labelText;
         }
-
-        /// <summary>The point drawn.</summary>
-        public SeriesPoint SeriesPoint { get; }
 
         /// <summary>The label's text.</summary>
         public string LabelText { get; set; }
@@ -93,11 +89,7 @@ namespace DevExpress.XtraCharts
         /// <summary>An empty palette.</summary>
         public Palette(string name)
         {
-            Name = name;
         }
-
-        /// <summary>The palette's name.</summary>
-        public string Name { get; }
     }
 
     /// <summary>Palettes by name.</summary>
@@ -115,11 +107,9 @@ namespace DevExpress.XtraCharts
             Values = values;
         }
 
-        /// <summary>The argument.</summary>
-        public object Argument { get; }
+        internal object Argument { get; }
 
-        /// <summary>The values.</summary>
-        public double[] Values { get; }
+        internal double[] Values { get; }
     }
 
     /// <summary>Label settings of a series.</summary>
@@ -142,11 +132,7 @@ namespace DevExpress.XtraCharts
         /// <summary>A named series of the kind.</summary>
         public Series(string name, ViewType viewType)
         {
-            Name = name;
         }
-
-        /// <summary>The series' name.</summary>
-        public string Name { get; }
 
         /// <summary>Tooltip of a point: {A} is its argument, {V} its value.</summary>
         public string ToolTipPointPattern { get; set; }
@@ -283,7 +269,7 @@ namespace DevExpress.XtraCharts
                 path.AddPie(pie, start, Math.Max(sweep, 0.1f));
                 slices.Add(Tuple.Create(path, Format(series.ToolTipPointPattern ?? "{A}: {V}", point)));
 
-                CustomDrawSeriesPointEventArgs args = new CustomDrawSeriesPointEventArgs(point, Format("{V}", point));
+                CustomDrawSeriesPointEventArgs args = new CustomDrawSeriesPointEventArgs(Format("{V}", point));
                 CustomDrawSeriesPoint?.Invoke(this, args);
                 double middle = (start + sweep / 2) * Math.PI / 180;
                 PointF edge = new PointF(pie.X + diameter / 2f + (float)Math.Cos(middle) * diameter / 2f, pie.Y + diameter / 2f + (float)Math.Sin(middle) * diameter / 2f);

@@ -450,8 +450,7 @@ namespace DevExpress.Utils.Drawing
             Graphics = graphics;
         }
 
-        /// <summary>The graphics.</summary>
-        public Graphics Graphics { get; private set; }
+        internal Graphics Graphics { get; private set; }
 
         /// <summary>Releases the graphics.</summary>
         public void Dispose()

@@ -287,18 +287,13 @@ namespace DevExpress.XtraGrid.Views.Base
     /// <summary>Handles custom cell drawing.</summary>
     public delegate void RowCellCustomDrawEventHandler(object sender, RowCellCustomDrawEventArgs e);
 
-    /// <summary>The rows that lost and got the focus.</summary>
+    /// <summary>The row that got the focus.</summary>
     public class FocusedRowChangedEventArgs : EventArgs
     {
-        /// <summary>Arguments for a focus move.</summary>
-        public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle)
+        internal FocusedRowChangedEventArgs(int focusedRowHandle)
         {
-            PrevFocusedRowHandle = prevFocusedRowHandle;
             FocusedRowHandle = focusedRowHandle;
         }
-
-        /// <summary>The row that had the focus.</summary>
-        public int PrevFocusedRowHandle { get; }
 
         /// <summary>The row that has the focus.</summary>
         public int FocusedRowHandle { get; }
@@ -764,9 +759,8 @@ namespace DevExpress.XtraGrid.Views.Grid
             int handle = Table.CurrentRow == null ? int.MinValue : (int)Table.CurrentRow.Tag;
             if (handle != focused)
             {
-                int previous = focused;
                 focused = handle;
-                FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(previous, handle));
+                FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(handle));
             }
         }
 

@@ -27,8 +27,7 @@ namespace DevExpress.XtraTreeList
     /// <summary>A node event.</summary>
     public class NodeEventArgs : EventArgs
     {
-        /// <summary>Arguments for the node.</summary>
-        public NodeEventArgs(TreeListNode node)
+        internal NodeEventArgs(TreeListNode node)
         {
             Node = node;
         }
@@ -101,7 +100,7 @@ namespace DevExpress.XtraTreeList
     }
 
     /// <summary>Top-level nodes.</summary>
-    public class TreeListNodes : IEnumerable<TreeListNode>
+    public class TreeListNodes
     {
         private readonly TreeNodeCollection nodes;
 
@@ -112,20 +111,6 @@ namespace DevExpress.XtraTreeList
 
         /// <summary>The node at the index.</summary>
         public TreeListNode this[int index] { get { return (TreeListNode)nodes[index].Tag; } }
-
-        /// <summary>Number of nodes.</summary>
-        public int Count { get { return nodes.Count; } }
-
-        /// <summary>The nodes in order.</summary>
-        public IEnumerator<TreeListNode> GetEnumerator()
-        {
-            return nodes.Cast<TreeNode>().Select(n => (TreeListNode)n.Tag).GetEnumerator();
-        }
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
     }
 
     /// <summary>A tree of nodes with a value per column.</summary>
