@@ -7,7 +7,7 @@ namespace SelsaRen.Enforce.Model
     /// <summary>
     /// A kind of object a rule checks. Its ID is the value of its scope.
     /// </summary>
-    public class SqlObjectType : ModelObject
+    public partial class SqlObjectType : ModelObject
     {
         private SqlObjectTypeScope objectTypeValue;
         private EnforceRulePrincipals rules;

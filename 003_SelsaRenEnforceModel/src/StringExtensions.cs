@@ -5,7 +5,7 @@ namespace SelsaRen.Enforce.Model
     /// <summary>
     /// String helpers of the result items.
     /// </summary>
-    internal static class StringExtensions
+    public static class StringExtensions
     {
         /// <summary>
         /// True when the text holds any of the words, whatever their case.

@@ -2,6 +2,7 @@ using SelsaRen.Activation;
 using SelsaRen.Common.Logging;
 using Logger = SelsaRen.Common.Logging.Logger;
 using SelsaRen.Common.Misc;
+using SelsaRen.Common.Shared;
 using SelsaRen.Common.UI;
 using SelsaRen.Common.UI.Forms;
 using SelsaRen.Enforce.Gui.Properties;
@@ -318,7 +319,7 @@ namespace SelsaRen.Enforce.Gui
         {
             bool result = true;
             //Nothing to do
-            if (dc.Options.LogOperationType.RunningValue == LoggerOperationType.Off)
+            if (dc.Options.LogOperationType.RunningValue == LoggerOperationType.Disable)
                 return result;
             String filename = dc.Logger.GetFilename();
 
@@ -369,7 +370,7 @@ namespace SelsaRen.Enforce.Gui
             {
                 // In single-file mode the log file is created and deleted once before the run, so
                 // that path or permission errors show up now and not in the middle of the run.
-                if (dc.Options.LogOperationType.RunningValue == LoggerOperationType.SingleFile)
+                if (dc.Options.LogOperationType.RunningValue == LoggerOperationType.OverrideLogFile)
                 {
                     using (StreamWriter sw = File.CreateText(filename))
                     {

@@ -1,5 +1,6 @@
 using SelsaRen.Common.Cli;
 using SelsaRen.Common.Db;
+using Database = SelsaRen.Enforce.SqlServer.Database;
 using SelsaRen.Enforce.Gui.Properties;
 using SelsaRen.Enforce.Model;
 using SelsaRen.Enforce.SqlMetaData;

@@ -47,7 +47,7 @@ namespace SelsaRen.Enforce.Gui.Utils
 
         #region Internal
 
-        static Image imageError = Images.Instance[Png16.Error];
+        static Image imageError = Images.Instance[Png16.FAIL];
         static Image imageOK = GetImage(GuiHelper.CMD_OK);
         static Image imageCancel = GetImage(GuiHelper.CMD_CANCEL);
         static Image imageIgnore = GetImage(GuiHelper.IGNORE_RESULT);
@@ -180,15 +180,15 @@ namespace SelsaRen.Enforce.Gui.Utils
             switch (key)
             {
                 case GuiHelper.RULE_EDIT_CONDITION:
-                    image = Images.Instance[Png16.EditCondition];
+                    image = Images.Instance[Png16.CONDITION];
                 break;
 
                 case GuiHelper.RULEBASE:
-                    image = Images.Instance[Png16.Rulebase];
+                    image = Images.Instance[Png16.RULEBASE];
                     break;
 
                 case GuiHelper.OPEN_SQL_SCRIPT:
-                    image = Images.Instance[Png16.OpenScript];
+                    image = Images.Instance[Png16.OPEN_TEMPLATE_FILE];
                     break;
 
                 case GuiHelper.LOGO:
@@ -198,23 +198,23 @@ namespace SelsaRen.Enforce.Gui.Utils
                 break;
 
                 case GuiHelper.CMD_OK:
-                    image = Images.Instance[Png16.Ok];
+                    image = Images.Instance[Png16.PASS];
                     break;
 
                 case GuiHelper.CMD_CANCEL:
-                    image = Images.Instance[Png16.Cancel];
+                    image = Images.Instance[Png16.WINDOW_CLOSE];
                     break;
 
                 case GuiHelper.IGNORE_RESULT:
-                    image = Images.Instance[Png16.Ignore];
+                    image = Images.Instance[Png16.IGNORED_RESULT];
                     break;
 
                 case GuiHelper.EDIT_RESULT:
-                    image = Images.Instance[Png16.Edit];
+                    image = Images.Instance[Png16.TABLE_EDIT];
                     break;
 
                 case GuiHelper.IGNORE_OBJECT:
-                    image = Images.Instance[Png16.IgnoreObject];
+                    image = Images.Instance[Png16.OBJECT_TABLE_LOCK];
                     break;
 
                 case GuiHelper.UNIGNORE_RESULT:
@@ -243,7 +243,7 @@ namespace SelsaRen.Enforce.Gui.Utils
 
 
                 case GuiHelper.CATEGORIES:                    
-                    image = Images.Instance[Png16.Categories];
+                    image = Images.Instance[Png16.CATEGORIES];
                     break;
 
                 case GuiHelper.RULE_EXPORT:
@@ -255,79 +255,79 @@ namespace SelsaRen.Enforce.Gui.Utils
                     break;
 
                 case GuiHelper.VIEW_OBJECT_TYPE:
-                    image = Images.Instance[Png16.Grid];
+                    image = Images.Instance[Png16.RESULTS_GRID];
                     break;
 
                 case GuiHelper.PROJECT:
-                    image = Images.Instance[Png16.Project];
+                    image = Images.Instance[Png16.PROJECT];
                     break;
 
                 case GuiHelper.PROJECT_NEW:
-                    image = Images.Instance[Png16.ProjectNew];
+                    image = Images.Instance[Png16.PROJECT_NEW];
                     break;
 
                 case GuiHelper.PROJECT_EDIT:
-                    image = Images.Instance[Png16.ProjectEdit];
+                    image = Images.Instance[Png16.PROJECT_EDIT];
                     break;
 
                 case GuiHelper.PROJECT_SAVE:
-                    image = Images.Instance[Png16.ProjectSave];
+                    image = Images.Instance[Png16.SAVE];
                     break;
 
                 case GuiHelper.REPORT_XML:
-                    image = Images.Instance[Png16.FileXml];
+                    image = Images.Instance[Png16.XML];
                     break;
 
                 case GuiHelper.REPORT_HTML:
-                    image = Images.Instance[Png16.FileHtml];
+                    image = Images.Instance[Png16.HTML];
                     break;
 
 
                 case GuiHelper.REPORT_TRACE_LOG:
-                    image = Images.Instance[Png16.Log];
+                    image = Images.Instance[Png16.LOG_HISTORY];
                     break;
 
                 case GuiHelper.VIEW_DDL:
-                    image = Images.Instance[Png16.Script];
+                    image = Images.Instance[Png16.SCRIPT];
                     break;
 
                 case GuiHelper.LOG_ENABLE:
-                    image = Images.Instance[Png16.Log];
+                    image = Images.Instance[Png16.LOG_HISTORY];
                     break;
 
                 case GuiHelper.LOG_OPEN_FOLDER:
-                    image = Images.Instance[Png16.FolderOpen];
+                    image = Images.Instance[Png16.FOLDER_OPEN];
                     break;
 
                 case GuiHelper.SEVERITIES:
-                    image = Images.Instance[Png16.Severities];
+                    image = Images.Instance[Png16.SEVERITY_RED];
                     break;
 
                 case GuiHelper.CONNECT:
-                    image = Images.Instance[Png16.Server];
+                    image = Images.Instance[Png16.SERVER];
                     break;
 
                 case GuiHelper.USER:
-                    image = Images.Instance[Png16.User];
+                    image = Images.Instance[Png16.OBJECT_USER];
                     break;
 
                 // DATABASE and VIEW_SELECT_DB share one image, and so do the CHECK_ALL and
                 // UNCHECK_ALL pairs below.
                 case GuiHelper.DATABASE:
                 case GuiHelper.VIEW_SELECT_DB:
-                    image = Images.Instance[Png16.Database];
+                    image = Images.Instance[Png16.DATABASE];
                     break;
 
                 case GuiHelper.TABLE:
-                    image = Images.Instance[Png16.Table];
+                    image = Images.Instance[Png16.OBJECT_TABLE];
                     break;
 
                 case GuiHelper.OPTIONS:
-                    image = Images.Instance[Png16.Options];
+                    image = Images.Instance[Png16.OPTIONS];
                     break;
 
                 case GuiHelper.RUN_RULE:
-                    image = Images.Instance[Png16.Run];
+                    image = Images.Instance[Png16.RUN];
                     break;
 
                 case GuiHelper.RUN_ALL:
@@ -335,27 +335,27 @@ namespace SelsaRen.Enforce.Gui.Utils
                     break;
 
                 case GuiHelper.RUN_OBJECT_TYPE:
-                    image = Images.Instance[Png16.Run];
+                    image = Images.Instance[Png16.RUN];
                     break;
 
                 case GuiHelper.RUN_STOP:
-                    image = Images.Instance[Png16.Stop];
+                    image = Images.Instance[Png16.STOP];
                     break;
 
                 case GuiHelper.REFRESH:
-                    image = Images.Instance[Png16.Refresh];
+                    image = Images.Instance[Png16.REFRESH];
                     break;
 
                 case GuiHelper.CSHARP:
-                    image = Images.Instance[Png16.FileCSharp];
+                    image = Images.Instance[Png16.CSHARP];
                     break;
 
                 case GuiHelper.VBNET:
-                    image = Images.Instance[Png16.FileVb];
+                    image = Images.Instance[Png16.VB];
                     break;
 
                 case GuiHelper.SERVER:
-                    image = Images.Instance[Png16.Server];
+                    image = Images.Instance[Png16.SERVER];
                 break;
 
                 case GuiHelper.SELECT_ALL:
@@ -364,72 +364,72 @@ namespace SelsaRen.Enforce.Gui.Utils
 
                 case GuiHelper.OBJECT_TYPE_CHECK_ALL:
                 case GuiHelper.CHECK_ALL:
-                    image = Images.Instance[Png16.CheckAll];
+                    image = Images.Instance[Png16.CHECK_ALL];
                     break;
 
                 case GuiHelper.CHECK_SELECTED:
-                    image = Images.Instance[Png16.CheckSelected];
+                    image = Images.Instance[Png16.CHECK_SELECTED];
                     break;
 
                 case GuiHelper.UNCHECK_SELECTED:
-                    image = Images.Instance[Png16.UncheckSelected];
+                    image = Images.Instance[Png16.UNCHECK_SELECTED];
                     break;
 
                 case GuiHelper.OBJECT_TYPE_UNCHECK_ALL:
                 case GuiHelper.UNCHECK_ALL:
-                    image = Images.Instance[Png16.UncheckAll];
+                    image = Images.Instance[Png16.UNCHECK_ALL];
                     break;
 
                 case GuiHelper.EXPAND_GROUPS:
-                    image = Images.Instance[Png16.ExpandAll];
+                    image = Images.Instance[Png16.GRID_GROUP_EXPAND];
                     break;
 
                 case GuiHelper.COLLAPSE_GROUPS:
-                    image = Images.Instance[Png16.CollapseAll];
+                    image = Images.Instance[Png16.GRID_GROUP_COLLAPSE];
                     break;
 
                 case GuiHelper.FILTER_ROW:
-                    image = Images.Instance[Png16.Filter];
+                    image = Images.Instance[Png16.FILTER_NORMAL];
                     break;
 
                 case GuiHelper.GROUP_BY:
-                    image = Images.Instance[Png16.GroupBy];
+                    image = Images.Instance[Png16.GRID_GROUP];
                     break;
 
                 case GuiHelper.SHOW_TIP:
-                    image = Images.Instance[Png16.Tip];
+                    image = Images.Instance[Png16.TOOLTIP];
                     break;
 
                 case GuiHelper.ACTIVATE_PRODUCT:
-                    image = Images.Instance[Png16.Key];
+                    image = Images.Instance[Png16.SETTINGS];
                     break;
 
                 case GuiHelper.APEX_NEWS_ADONET:
-                    image = Images.Instance[Png16.FileHtml];
+                    image = Images.Instance[Png16.HTML];
                     break;
 
                 case GuiHelper.APEX_NEWS_SQLCLIENT:
-                    image = Images.Instance[Png16.FileHtml];
+                    image = Images.Instance[Png16.HTML];
                     break;
 
                 case GuiHelper.APEX_NEWS_SQLPROGRAMMING:
-                    image = Images.Instance[Png16.FileHtml];
+                    image = Images.Instance[Png16.HTML];
                     break;
 
                 case GuiHelper.APEX_NEWS_SQLSERVER:
-                    image = Images.Instance[Png16.FileHtml];
+                    image = Images.Instance[Png16.HTML];
                     break;
 
                 case GuiHelper.APEX_NEWS_SQLTOOLS:
-                    image = Images.Instance[Png16.FileHtml];
+                    image = Images.Instance[Png16.HTML];
                     break;
 
                 case GuiHelper.APEX_WEB:
-                    image = Images.Instance[Png16.FileHtml];
+                    image = Images.Instance[Png16.HTML];
                     break;
 
                 case GuiHelper.APEX_SUPPORT:
-                    image = Images.Instance[Png16.FileHtml];
+                    image = Images.Instance[Png16.HTML];
                     break;
 
                 case GuiHelper.RESULTSET_CLOSE:

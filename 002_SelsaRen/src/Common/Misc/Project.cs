@@ -19,6 +19,13 @@ namespace SelsaRen.Common.Misc
         /// </summary>
         public event Action<string> FileOpen;
 
+        public delegate void FileActionEvent(string filename);
+
+        /// <summary>
+        /// Raised with the file name once the project is saved.
+        /// </summary>
+        public event FileActionEvent FileSave;
+
         protected Project()
         {
             xe = doc.CreateElement("project");
@@ -68,6 +75,8 @@ namespace SelsaRen.Common.Misc
             IsExists = true;
             IsNew = false;
             IsDirty = false;
+            if (FileSave != null)
+                FileSave(fileName);
         }
 
         protected virtual void DoSave(string fileName)
