@@ -21,6 +21,15 @@ namespace SelsaRen.Common.Scripting
             return " AS EXTERNAL NAME " + SqlObject.Quote(assembly) + "." + SqlObject.Quote(className)
                 + (method == null ? string.Empty : "." + SqlObject.Quote(method));
         }
+
+        /// <summary>
+        /// A parameter list: @a int, @b nvarchar(50) OUTPUT.
+        /// </summary>
+        internal static string Parameters(List<Sql2005Parameter> parameters)
+        {
+            List<string> list = parameters.ConvertAll(p => p.Name + " " + p.TypeText + (p.IsOutput ? " OUTPUT" : string.Empty));
+            return string.Join(", ", list.ToArray());
+        }
     }
 
     /// <summary>
@@ -181,6 +190,9 @@ namespace SelsaRen.Common.Scripting
             MaxLength = type.MaxLength;
             Precision = type.Precision;
             Scale = type.Scale;
+            TypeText = type.Text + (p.DataType.SqlDataType == Smo.SqlDataType.UserDefinedTableType ? " READONLY" : string.Empty);
+            Smo.StoredProcedureParameter sp = p as Smo.StoredProcedureParameter;
+            IsOutput = sp != null && sp.IsOutputParameter;
         }
 
         public string NativeTypeName { get; private set; }
@@ -190,6 +202,8 @@ namespace SelsaRen.Common.Scripting
         public int MaxLength { get; private set; }
         public int Precision { get; private set; }
         public int Scale { get; private set; }
+        internal string TypeText { get; private set; }
+        internal bool IsOutput { get; private set; }
     }
 
     /// <summary>
@@ -210,7 +224,7 @@ namespace SelsaRen.Common.Scripting
                 ReadExProperties(sp, "PROCEDURE", Name, "PARAMETER", sp.Name);
             }
             definition = p.ImplementationType == Smo.ImplementationType.SqlClr
-                ? "CREATE PROCEDURE " + QualifiedName + Sql2005Module.ExternalName(p.AssemblyName, p.ClassName, p.MethodName)
+                ? "CREATE PROCEDURE " + QualifiedName + " " + Sql2005Module.Parameters(parameters) + Sql2005Module.ExternalName(p.AssemblyName, p.ClassName, p.MethodName)
                 : Sql2005Module.Definition(p.TextHeader, p.TextBody);
             ReadExProperties(p, "PROCEDURE", Name, null, null);
         }
@@ -245,7 +259,25 @@ namespace SelsaRen.Common.Scripting
             {
                 columns.Read(db, this, f.Columns);
             }
-            definition = Sql2005Module.Definition(f.TextHeader, f.TextBody);
+            if (f.ImplementationType == Smo.ImplementationType.SqlClr)
+            {
+                StringBuilder sb = new StringBuilder("CREATE FUNCTION " + QualifiedName + " (" + Sql2005Module.Parameters(parameters) + ") RETURNS ");
+                if (f.FunctionType == Smo.UserDefinedFunctionType.Scalar)
+                {
+                    sb.Append(new Sql2005DataTypeInfo(db, f.DataType).Text);
+                }
+                else
+                {
+                    sb.Append("TABLE (");
+                    columns.Script(sb);
+                    sb.Append(")");
+                }
+                definition = sb.Append(Sql2005Module.ExternalName(f.AssemblyName, f.ClassName, f.MethodName)).ToString();
+            }
+            else
+            {
+                definition = Sql2005Module.Definition(f.TextHeader, f.TextBody);
+            }
             ReadExProperties(f, "FUNCTION", Name, null, null);
         }
 
