@@ -1,3 +1,4 @@
+using System.Data.SqlClient;
 using Microsoft.SqlServer.Management.Common;
 using Smo = Microsoft.SqlServer.Management.Smo;
 
@@ -17,9 +18,13 @@ namespace SelsaRen.Enforce.SqlServer
         private ServerDdlTriggerCollection triggers;
         private Settings settings;
 
+        /// <summary>
+        /// SMO has a connection of its own: the SET FMTONLY ON that rules leave on Connection would
+        /// empty its catalog reads.
+        /// </summary>
         internal Smo.Server SmoServer
         {
-            get { return smoServer ?? (smoServer = new Smo.Server(new ServerConnection(connection))); }
+            get { return smoServer ?? (smoServer = new Smo.Server(new ServerConnection(new SqlConnection(connectionInfo.ConnectionString)))); }
         }
 
         /// <summary>
