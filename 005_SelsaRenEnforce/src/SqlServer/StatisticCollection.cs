@@ -17,7 +17,7 @@ namespace SelsaRen.Enforce.SqlServer
         {
             parent = t;
             // Wraps each scripter statistic of the table, in the scripter's order.
-            foreach (Common.Scripting.SqlStatistics idx in t.ScripterTable.Statistics) 
+            foreach (SelsaRen.Common.Scripting.SqlStatistics idx in t.ScripterTable.Statistics) 
             {
                 Add(new Statistic(idx,t));
             }
@@ -26,7 +26,7 @@ namespace SelsaRen.Enforce.SqlServer
         internal StatisticCollection(View v)
         {
             parent = v;
-            foreach (Common.Scripting.SqlStatistics idx in v.ScripterView.Statistics)
+            foreach (SelsaRen.Common.Scripting.SqlStatistics idx in v.ScripterView.Statistics)
             {
                 Add(new Statistic(idx, v));
             }

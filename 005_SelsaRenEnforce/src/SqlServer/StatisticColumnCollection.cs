@@ -8,7 +8,7 @@ namespace SelsaRen.Enforce.SqlServer
         {
             parent = s;
             // One wrapper per referenced column, added in the scripter's order.
-            foreach (Common.Scripting.SqlReferenceColumn sc in s.ScripterStatistic.Columns) 
+            foreach (SelsaRen.Common.Scripting.SqlReferenceColumn sc in s.ScripterStatistic.Columns) 
             {
                 Add(new StatisticColumn(sc, Parent));
             }
