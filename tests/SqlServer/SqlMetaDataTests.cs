@@ -6,6 +6,7 @@ using Xunit;
 
 namespace SelsaRen.Enforce.Tests.SqlServer
 {
+    [Collection("SQL Server stand-in")]
     public class SqlMetaDataTests : IClassFixture<StandInFixture>
     {
         private readonly Server server;

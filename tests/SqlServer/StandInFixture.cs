@@ -4,7 +4,11 @@ using SqlServerStandIn;
 
 namespace SelsaRen.Enforce.Tests.SqlServer
 {
-    /// <summary>The SQL Server stand-in, started in-process on a free loopback port over a catalog script written to a temp folder.</summary>
+    /// <summary>
+    /// The SQL Server stand-in, started in-process on a free loopback port over a catalog script written to a temp folder,
+    /// which ENFORCE_SQLSERVER_DIR then names. The variable is process-wide: test classes that set it share the collection
+    /// "SQL Server stand-in", so that they do not run at the same time.
+    /// </summary>
     public sealed class StandInFixture : IDisposable
     {
         public const string Catalog = @"
