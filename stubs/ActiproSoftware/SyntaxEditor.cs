@@ -90,8 +90,8 @@ namespace ActiproSoftware.SyntaxEditor
         /// <summary>False removes the TextBox's own context menu.</summary>
         public bool DefaultContextMenuEnabled
         {
-            get { return ContextMenu == null; }
-            set { ContextMenu = value ? null : new ContextMenu(); }
+            get { return ContextMenuStrip == null; }
+            set { ContextMenuStrip = value ? null : new ContextMenuStrip(); }
         }
 
         public ScrollBarType ScrollBarType
