@@ -35,6 +35,7 @@ namespace ActiproSoftware.SyntaxEditor
             Multiline = true;
             AcceptsTab = true;
             WordWrap = false;
+            MaxLength = Int32.MaxValue;
             ScrollBars = ScrollBars.Both;
             Font = new Font(FontFamily.GenericMonospace, 10F);
             SelectedView = new EditorView(this);

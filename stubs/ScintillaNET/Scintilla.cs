@@ -16,6 +16,7 @@ namespace ScintillaNET
         {
             Multiline = true;
             WordWrap = false;
+            MaxLength = Int32.MaxValue;
             AcceptsTab = true;
             ScrollBars = ScrollBars.Both;
             Lexing = new Lexing();
