@@ -101,7 +101,10 @@ namespace ActiproSoftware.SyntaxEditor
             set { ScrollBars = (ScrollBars)value; }
         }
 
-        /// <summary>The renderer's text-area fill becomes the background.</summary>
+        /// <summary>
+        /// The renderer's text-area fill becomes the background, and the language's first (default)
+        /// highlighting style the text colour.
+        /// </summary>
         public ISyntaxEditorRenderer Renderer
         {
             get { return renderer; }
@@ -110,6 +113,7 @@ namespace ActiproSoftware.SyntaxEditor
                 renderer = value;
                 var fill = renderer == null ? null : renderer.TextAreaBackgroundFill as SolidColorBackgroundFill;
                 BackColor = fill != null ? fill.Color : SystemColors.Window;
+                ForeColor = Document.Language.HighlightingStyles[0].ForeColor;
             }
         }
         private ISyntaxEditorRenderer renderer;
