@@ -7,6 +7,7 @@ using DevExpress.XtraBars;
 using SelsaRen.Common.UI.Controls;
 using SelsaRen.Common.UI.Forms;
 using SelsaRen.Common.UI.Forms.Editors;
+using SelsaRen.Enforce.Legacy;
 using Xunit;
 
 namespace SelsaRen.Enforce.Tests.Editors
@@ -104,6 +105,15 @@ namespace SelsaRen.Enforce.Tests.Editors
                 Assert.Equal(15, form.Editor.Caret.Offset);
                 form.Close();
             }
+        }
+
+        [Fact]
+        public void ImageList16_HasTheSlotOfEveryPng16Value()
+        {
+            var images = Images.Instance.ImageList16.Images;
+
+            Assert.Equal(1 + (int)System.Enum.GetValues(typeof(Png16)).Cast<Png16>().Max(), images.Count);
+            Assert.Equal(16, images[(int)Png16.RUN].Width);
         }
 
         [Fact]
