@@ -1,5 +1,6 @@
 // Stands in for SMO's Database and its principals, schemas and files, over the stand-in's catalog.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Microsoft.SqlServer.Management.Smo
 {
@@ -112,10 +113,17 @@ namespace Microsoft.SqlServer.Management.Smo
 
         public Broker.ServiceBroker ServiceBroker { get; private set; }
 
-        /// <summary>The permissions granted in the database: the catalog script grants none.</summary>
+        /// <summary>The database's permissions and those on its objects, as the catalog script grants or denies them.</summary>
+        internal readonly List<PermissionInfo> permissions = new List<PermissionInfo>();
+
         public DatabasePermissionInfo[] EnumDatabasePermissions()
         {
-            return new DatabasePermissionInfo[0];
+            return EnumDatabasePermissions(null);
+        }
+
+        public DatabasePermissionInfo[] EnumDatabasePermissions(string granteeName)
+        {
+            return PermissionInfo.Filter(permissions.OfType<DatabasePermissionInfo>(), granteeName, p => true);
         }
     }
 

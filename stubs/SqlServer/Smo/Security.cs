@@ -270,6 +270,9 @@ namespace Microsoft.SqlServer.Management.Smo
     /// <summary>A permission granted, denied or revoked.</summary>
     public partial class PermissionInfo
     {
+        /// <summary>What a REVOKE matches: permission, object, column and grantee.</summary>
+        internal string key;
+
         public string ColumnName { get; internal set; }
         public string Grantee { get; internal set; }
         public PrincipalType GranteeType { get; internal set; }
@@ -283,6 +286,20 @@ namespace Microsoft.SqlServer.Management.Smo
         public override string ToString()
         {
             return PermissionState + " " + Grantee;
+        }
+
+        /// <summary>The permissions of a grantee (all if null) that the filter keeps.</summary>
+        internal static T[] Filter<T>(IEnumerable<T> permissions, string granteeName, Func<T, bool> filter) where T : PermissionInfo
+        {
+            List<T> result = new List<T>();
+            foreach (T permission in permissions)
+            {
+                if ((granteeName == null || string.Equals(permission.Grantee, granteeName, StringComparison.OrdinalIgnoreCase)) && filter(permission))
+                {
+                    result.Add(permission);
+                }
+            }
+            return result.ToArray();
         }
     }
 
@@ -301,12 +318,91 @@ namespace Microsoft.SqlServer.Management.Smo
         public ObjectPermissionSet PermissionType { get; internal set; }
     }
 
+    /// <summary>A set of database permissions.</summary>
     public sealed partial class DatabasePermissionSet
     {
+        public bool Alter { get; set; }
+        public bool AlterAnyApplicationRole { get; set; }
+        public bool AlterAnyAssembly { get; set; }
+        public bool AlterAnyAsymmetricKey { get; set; }
+        public bool AlterAnyCertificate { get; set; }
+        public bool AlterAnyContract { get; set; }
+        public bool AlterAnyDatabaseAudit { get; set; }
+        public bool AlterAnyDatabaseDdlTrigger { get; set; }
+        public bool AlterAnyDatabaseEventNotification { get; set; }
+        public bool AlterAnyDataspace { get; set; }
+        public bool AlterAnyFulltextCatalog { get; set; }
+        public bool AlterAnyMessageType { get; set; }
+        public bool AlterAnyRemoteServiceBinding { get; set; }
+        public bool AlterAnyRole { get; set; }
+        public bool AlterAnyRoute { get; set; }
+        public bool AlterAnySchema { get; set; }
+        public bool AlterAnyService { get; set; }
+        public bool AlterAnySymmetricKey { get; set; }
+        public bool AlterAnyUser { get; set; }
+        public bool Authenticate { get; set; }
+        public bool BackupDatabase { get; set; }
+        public bool BackupLog { get; set; }
+        public bool Checkpoint { get; set; }
+        public bool Connect { get; set; }
+        public bool ConnectReplication { get; set; }
+        public bool Control { get; set; }
+        public bool CreateAggregate { get; set; }
+        public bool CreateAssembly { get; set; }
+        public bool CreateAsymmetricKey { get; set; }
+        public bool CreateCertificate { get; set; }
+        public bool CreateContract { get; set; }
+        public bool CreateDatabase { get; set; }
+        public bool CreateDatabaseDdlEventNotification { get; set; }
+        public bool CreateDefault { get; set; }
+        public bool CreateFulltextCatalog { get; set; }
+        public bool CreateFunction { get; set; }
+        public bool CreateMessageType { get; set; }
+        public bool CreateProcedure { get; set; }
+        public bool CreateQueue { get; set; }
+        public bool CreateRemoteServiceBinding { get; set; }
+        public bool CreateRole { get; set; }
+        public bool CreateRoute { get; set; }
+        public bool CreateRule { get; set; }
+        public bool CreateSchema { get; set; }
+        public bool CreateService { get; set; }
+        public bool CreateSymmetricKey { get; set; }
+        public bool CreateSynonym { get; set; }
+        public bool CreateTable { get; set; }
+        public bool CreateType { get; set; }
+        public bool CreateView { get; set; }
+        public bool CreateXmlSchemaCollection { get; set; }
+        public bool Delete { get; set; }
+        public bool Execute { get; set; }
+        public bool Insert { get; set; }
+        public bool References { get; set; }
+        public bool Select { get; set; }
+        public bool Showplan { get; set; }
+        public bool SubscribeQueryNotifications { get; set; }
+        public bool TakeOwnership { get; set; }
+        public bool Update { get; set; }
+        public bool ViewDatabaseState { get; set; }
+        public bool ViewDefinition { get; set; }
     }
 
+    /// <summary>A set of permissions on an object.</summary>
     public sealed partial class ObjectPermissionSet
     {
+        public bool Alter { get; set; }
+        public bool Connect { get; set; }
+        public bool Control { get; set; }
+        public bool Delete { get; set; }
+        public bool Execute { get; set; }
+        public bool Impersonate { get; set; }
+        public bool Insert { get; set; }
+        public bool Receive { get; set; }
+        public bool References { get; set; }
+        public bool Select { get; set; }
+        public bool Send { get; set; }
+        public bool TakeOwnership { get; set; }
+        public bool Update { get; set; }
+        public bool ViewDefinition { get; set; }
+        public bool ViewChangeTracking { get; set; }
     }
 
     /// <summary>A set of server permissions.</summary>
@@ -366,15 +462,17 @@ namespace Microsoft.SqlServer.Management.Smo
 
     public sealed partial class Server
     {
-        /// <summary>The server permissions granted: the catalog script grants none.</summary>
+        /// <summary>The server permissions the catalog script grants or denies (GRANT ... TO login).</summary>
+        internal readonly List<ServerPermissionInfo> permissions = new List<ServerPermissionInfo>();
+
         public ServerPermissionInfo[] EnumServerPermissions()
         {
-            return new ServerPermissionInfo[0];
+            return EnumServerPermissions(null);
         }
 
         public ServerPermissionInfo[] EnumServerPermissions(string granteeName)
         {
-            return new ServerPermissionInfo[0];
+            return PermissionInfo.Filter(Loaded().permissions, granteeName, p => true);
         }
     }
 }

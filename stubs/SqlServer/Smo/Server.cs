@@ -97,7 +97,7 @@ namespace Microsoft.SqlServer.Management.Smo
             get { return Loaded().settings; }
         }
 
-        private Server Loaded()
+        internal Server Loaded()
         {
             if (!loaded)
             {

@@ -1,4 +1,6 @@
 // Stands in for SMO's tables, views and their parts (columns, indexes, constraints, statistics, triggers), over the stand-in's catalog.
+using System.Linq;
+
 namespace Microsoft.SqlServer.Management.Smo
 {
     /// <summary>A table, view or table type: columns and indexes.</summary>
@@ -77,22 +79,24 @@ namespace Microsoft.SqlServer.Management.Smo
 
         public ObjectPermissionInfo[] EnumColumnPermissions()
         {
-            return new ObjectPermissionInfo[0];
+            return EnumColumnPermissions(null);
         }
 
+        /// <summary>The permissions the catalog script grants or denies on the columns.</summary>
         public ObjectPermissionInfo[] EnumColumnPermissions(string granteeName)
         {
-            return new ObjectPermissionInfo[0];
+            return PermissionInfo.Filter(Parent.permissions.OfType<ObjectPermissionInfo>(), granteeName, p => p.ObjectID == ID && p.ColumnName != null);
         }
 
         public ObjectPermissionInfo[] EnumObjectPermissions()
         {
-            return new ObjectPermissionInfo[0];
+            return EnumObjectPermissions(null);
         }
 
+        /// <summary>The permissions the catalog script grants or denies on the object.</summary>
         public ObjectPermissionInfo[] EnumObjectPermissions(string granteeName)
         {
-            return new ObjectPermissionInfo[0];
+            return PermissionInfo.Filter(Parent.permissions.OfType<ObjectPermissionInfo>(), granteeName, p => p.ObjectID == ID && p.ColumnName == null);
         }
     }
 

@@ -8,6 +8,7 @@ using Microsoft.SqlServer.TransactSql.ScriptDom;
 using Index = Microsoft.SqlServer.Management.Smo.Index;
 using SmoView = Microsoft.SqlServer.Management.Smo.View;
 using SmoDataType = Microsoft.SqlServer.Management.Smo.DataType;
+using Broker = Microsoft.SqlServer.Management.Smo.Broker;
 
 namespace SqlServerStandIn
 {
@@ -265,7 +266,11 @@ namespace SqlServerStandIn
                 CreateRoleStatement s = (CreateRoleStatement)statement;
                 database.Roles.Add(New(new DatabaseRole { Name = s.Name.Value, Owner = s.Owner == null ? "dbo" : s.Owner.Value }, s));
             }
-            else if (statement is AlterRoleStatement && ((AlterRoleStatement)statement).Action is AddMemberAlterRoleAction)
+            else if (statement is SecurityStatement)
+            {
+                AddPermissions((SecurityStatement)statement);
+            }
+            else if (statement is AlterRoleStatement && !(statement is AlterServerRoleStatement) && ((AlterRoleStatement)statement).Action is AddMemberAlterRoleAction)
             {
                 AlterRoleStatement s = (AlterRoleStatement)statement;
                 database.Roles[s.Name.Value].members.Add(((AddMemberAlterRoleAction)s.Action).Member.Value);
@@ -328,6 +333,65 @@ namespace SqlServerStandIn
             {
                 AddExtendedProperty((ExecuteStatement)statement);
             }
+            else if (!AddStorageObject(statement) && !AddSecurityObject(statement))
+            {
+                AddBrokerObject(statement);
+            }
+        }
+
+        /// <summary>Partition functions and schemes, full-text catalogs, stoplists and indexes, assemblies and CLR types.</summary>
+        private bool AddStorageObject(TSqlStatement statement)
+        {
+            if (statement is CreatePartitionFunctionStatement)
+            {
+                CreatePartitionFunctionStatement s = (CreatePartitionFunctionStatement)statement;
+                PartitionFunction function = New(new PartitionFunction { Name = s.Name.Value, RangeType = s.Range == PartitionFunctionRange.Right ? RangeType.Right : RangeType.Left }, s);
+                function.RangeValues = s.BoundaryValues.Select(v => (object)(v is Literal ? ((Literal)v).Value : Text(v))).ToArray();
+                SmoDataType type = Type(s.ParameterType.DataType);
+                function.PartitionFunctionParameters.Add(New(new PartitionFunctionParameter { Name = type.Name, ID = 1, Length = type.MaximumLength, NumericPrecision = type.NumericPrecision, NumericScale = type.NumericScale, Collation = Value(s.ParameterType.Collation) }, null));
+                database.PartitionFunctions.Add(function);
+            }
+            else if (statement is CreatePartitionSchemeStatement)
+            {
+                CreatePartitionSchemeStatement s = (CreatePartitionSchemeStatement)statement;
+                PartitionScheme scheme = New(new PartitionScheme { Name = s.Name.Value, PartitionFunction = s.PartitionFunction.Value }, s);
+                scheme.fileGroups.AddRange(s.FileGroups.Select(f => f.Identifier != null ? f.Identifier.Value : f.Value));
+                database.PartitionSchemes.Add(scheme);
+            }
+            else if (statement is CreateFullTextCatalogStatement)
+            {
+                CreateFullTextCatalogStatement s = (CreateFullTextCatalogStatement)statement;
+                database.FullTextCatalogs.Add(New(new FullTextCatalog { Name = s.Name.Value, FileGroup = Value(s.FileGroup), IsDefault = s.IsDefault, Owner = Value(s.Owner) ?? "dbo", IsAccentSensitive = !s.Options.OfType<OnOffFullTextCatalogOption>().Any(o => o.OptionState == OptionState.Off) }, s));
+            }
+            else if (statement is CreateFullTextStopListStatement)
+            {
+                CreateFullTextStopListStatement s = (CreateFullTextStopListStatement)statement;
+                database.FullTextStopLists.Add(New(new FullTextStopList { Name = s.Name.Value, Owner = Value(s.Owner) ?? "dbo" }, s));
+            }
+            else if (statement is CreateFullTextIndexStatement)
+            {
+                CreateFullTextIndexStatement s = (CreateFullTextIndexStatement)statement;
+                TableViewBase owner = (TableViewBase)FindTable(s.OnName) ?? FindView(s.OnName);
+                FullTextCatalog catalog = database.FullTextCatalogs.FirstOrDefault(c => c.IsDefault);
+                FullTextIndex index = New(new FullTextIndex { parent = owner, UniqueIndexName = s.KeyIndexName.Value, CatalogName = s.CatalogAndFileGroup != null && s.CatalogAndFileGroup.CatalogName != null ? s.CatalogAndFileGroup.CatalogName.Value : catalog == null ? null : catalog.Name }, s);
+                index.FilegroupName = s.CatalogAndFileGroup == null ? "PRIMARY" : Value(s.CatalogAndFileGroup.FileGroupName) ?? "PRIMARY";
+                foreach (Microsoft.SqlServer.TransactSql.ScriptDom.FullTextIndexColumn c in s.FullTextIndexColumns)
+                {
+                    index.IndexedColumns.Add(New(new Microsoft.SqlServer.Management.Smo.FullTextIndexColumn { Name = c.Name.Value, TypeColumnName = Value(c.TypeColumn), Language = c.LanguageTerm == null ? null : c.LanguageTerm.Value }, null));
+                    owner.Columns[c.Name.Value].IsFullTextIndexed = true;
+                }
+                owner.FullTextIndex = index;
+            }
+            else if (statement is CreateAssemblyStatement)
+            {
+                CreateAssemblyStatement s = (CreateAssemblyStatement)statement;
+                PermissionSetAssemblyOption permissions = s.Options.OfType<PermissionSetAssemblyOption>().FirstOrDefault();
+                SqlAssembly assembly = New(new SqlAssembly { Name = s.Name.Value, Owner = Value(s.Owner) ?? "dbo" }, s);
+                assembly.AssemblySecurityLevel = permissions == null || permissions.PermissionSetOption == PermissionSetOption.Safe ? AssemblySecurityLevel.Safe
+                    : permissions.PermissionSetOption == PermissionSetOption.ExternalAccess ? AssemblySecurityLevel.External : AssemblySecurityLevel.Unrestricted;
+                assembly.SqlAssemblyFiles.Add(New(new SqlAssemblyFile { Name = s.Parameters.OfType<StringLiteral>().Select(l => l.Value).FirstOrDefault() ?? s.Name.Value, ID = 1 }, null));
+                database.Assemblies.Add(assembly);
+            }
             else if (statement is CreateXmlSchemaCollectionStatement)
             {
                 CreateXmlSchemaCollectionStatement s = (CreateXmlSchemaCollectionStatement)statement;
@@ -336,6 +400,150 @@ namespace SqlServerStandIn
                 StringLiteral literal = s.Expression as StringLiteral;
                 item.Text = literal == null ? Text(s.Expression) : literal.Value;
                 database.XmlSchemaCollections.Add(item);
+            }
+            else if (statement is CreateTypeUdtStatement)
+            {
+                CreateTypeUdtStatement s = (CreateTypeUdtStatement)statement;
+                UserDefinedType type = New(new UserDefinedType { AssemblyName = s.AssemblyName.Name.Value, ClassName = Value(s.AssemblyName.ClassName) }, s);
+                Name(type, s.Name);
+                database.UserDefinedTypes.Add(type);
+            }
+            else
+            {
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>Certificates, keys and credentials.</summary>
+        private bool AddSecurityObject(TSqlStatement statement)
+        {
+            if (statement is CreateCertificateStatement)
+            {
+                CreateCertificateStatement s = (CreateCertificateStatement)statement;
+                Certificate certificate = New(new Certificate { Name = s.Name.Value, Owner = Value(s.Owner) ?? "dbo", ActiveForServiceBrokerDialog = s.ActiveForBeginDialog != OptionState.Off, StartDate = created.Date }, s);
+                foreach (CertificateOption option in s.CertificateOptions)
+                {
+                    if (option.Kind == CertificateOptionKinds.Subject)
+                    {
+                        certificate.Subject = certificate.Issuer = option.Value.Value;
+                    }
+                    else if (option.Kind == CertificateOptionKinds.StartDate)
+                    {
+                        certificate.StartDate = Date(option.Value.Value);
+                    }
+                    else
+                    {
+                        certificate.ExpirationDate = Date(option.Value.Value);
+                    }
+                }
+                if (certificate.ExpirationDate == DateTime.MinValue)
+                {
+                    certificate.ExpirationDate = certificate.StartDate.AddYears(1);
+                }
+                certificate.PrivateKeyEncryptionType = s.EncryptionPassword != null ? PrivateKeyEncryptionType.Password : PrivateKeyEncryptionType.MasterKey;
+                database.Certificates.Add(certificate);
+            }
+            else if (statement is CreateSymmetricKeyStatement)
+            {
+                CreateSymmetricKeyStatement s = (CreateSymmetricKeyStatement)statement;
+                AlgorithmKeyOption algorithm = s.KeyOptions.OfType<AlgorithmKeyOption>().FirstOrDefault();
+                SymmetricKeyEncryptionAlgorithm value;
+                SymmetricKey key = New(new SymmetricKey { Name = s.Name.Value, Owner = Value(s.Owner) ?? "dbo", KeyGuid = Guid.NewGuid(), ProviderName = Value(s.Provider) }, s);
+                key.EncryptionAlgorithm = algorithm != null && Enum.TryParse(algorithm.Algorithm.ToString(), out value) ? value : SymmetricKeyEncryptionAlgorithm.CryptographicProviderDefined;
+                string name = key.EncryptionAlgorithm.ToString();
+                key.KeyLength = name.StartsWith("Aes") ? int.Parse(name.Substring(3)) : name.StartsWith("Des") ? 64 : name.StartsWith("TripleDes") ? 192 : 128;
+                database.SymmetricKeys.Add(key);
+            }
+            else if (statement is CreateAsymmetricKeyStatement)
+            {
+                CreateAsymmetricKeyStatement s = (CreateAsymmetricKeyStatement)statement;
+                AsymmetricKeyEncryptionAlgorithm value;
+                AsymmetricKey key = New(new AsymmetricKey { Name = s.Name.Value, Owner = Value(s.Owner) ?? "dbo", PrivateKeyEncryptionType = s.Password != null ? PrivateKeyEncryptionType.Password : PrivateKeyEncryptionType.MasterKey }, s);
+                key.KeyEncryptionAlgorithm = Enum.TryParse(s.EncryptionAlgorithm.ToString(), out value) ? value : AsymmetricKeyEncryptionAlgorithm.CryptographicProviderDefined;
+                key.KeyLength = key.KeyEncryptionAlgorithm.ToString().StartsWith("Rsa") ? int.Parse(key.KeyEncryptionAlgorithm.ToString().Substring(3)) : 0;
+                database.AsymmetricKeys.Add(key);
+            }
+            else if (statement is CreateCredentialStatement)
+            {
+                CreateCredentialStatement s = (CreateCredentialStatement)statement;
+                server.Credentials.Add(New(new Credential { Name = s.Name.Value, Identity = s.Identity.Value, ProviderName = Value(s.CryptographicProviderName), MappedClassType = s.CryptographicProviderName == null ? MappedClassType.None : MappedClassType.CryptographicProvider }, s));
+            }
+            else
+            {
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>A date as T-SQL writes one: yyyymmdd, or ISO.</summary>
+        private static DateTime Date(string value)
+        {
+            DateTime date;
+            return DateTime.TryParseExact(value, "yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date)
+                ? date : DateTime.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Service Broker message types, contracts, queues, services and routes.</summary>
+        private void AddBrokerObject(TSqlStatement statement)
+        {
+            Broker.ServiceBroker broker = database.ServiceBroker;
+            if (statement is CreateMessageTypeStatement)
+            {
+                CreateMessageTypeStatement s = (CreateMessageTypeStatement)statement;
+                Broker.MessageType type = New(new Broker.MessageType { Name = s.Name.Value, Owner = Value(s.Owner) ?? "dbo" }, s);
+                type.MessageTypeValidation = s.ValidationMethod == MessageValidationMethod.Empty ? Broker.MessageTypeValidation.Empty : s.ValidationMethod == MessageValidationMethod.WellFormedXml ? Broker.MessageTypeValidation.Xml
+                    : s.ValidationMethod == MessageValidationMethod.ValidXml ? Broker.MessageTypeValidation.XmlSchemaCollection : Broker.MessageTypeValidation.None;
+                if (s.XmlSchemaCollectionName != null)
+                {
+                    type.ValidationXmlSchemaCollection = s.XmlSchemaCollectionName.BaseIdentifier.Value;
+                    type.ValidationXmlSchemaCollectionSchema = Value(s.XmlSchemaCollectionName.SchemaIdentifier) ?? "dbo";
+                }
+                broker.MessageTypes.Add(type);
+            }
+            else if (statement is CreateContractStatement)
+            {
+                CreateContractStatement s = (CreateContractStatement)statement;
+                Broker.ServiceContract contract = New(new Broker.ServiceContract { Name = s.Name.Value, Owner = Value(s.Owner) ?? "dbo" }, s);
+                foreach (ContractMessage message in s.Messages)
+                {
+                    contract.MessageTypeMappings.Add(new Broker.MessageTypeMapping { Name = message.Name.Value, MessageSource = message.SentBy == MessageSender.Initiator ? Broker.MessageSource.Initiator : message.SentBy == MessageSender.Target ? Broker.MessageSource.Target : Broker.MessageSource.InitiatorAndTarget });
+                }
+                broker.ServiceContracts.Add(contract);
+            }
+            else if (statement is CreateQueueStatement)
+            {
+                CreateQueueStatement s = (CreateQueueStatement)statement;
+                Broker.ServiceQueue queue = New(new Broker.ServiceQueue(), s);
+                Name(queue, s.Name);
+                broker.Queues.Add(queue);
+            }
+            else if (statement is CreateServiceStatement)
+            {
+                CreateServiceStatement s = (CreateServiceStatement)statement;
+                Broker.BrokerService service = New(new Broker.BrokerService { Name = s.Name.Value, Owner = Value(s.Owner) ?? "dbo", QueueName = s.QueueName.BaseIdentifier.Value, QueueSchema = Value(s.QueueName.SchemaIdentifier) ?? "dbo" }, s);
+                foreach (Microsoft.SqlServer.TransactSql.ScriptDom.ServiceContract contract in s.ServiceContracts)
+                {
+                    service.ServiceContractMappings.Add(new Broker.ServiceContractMapping { Name = contract.Name.Value });
+                }
+                broker.Services.Add(service);
+            }
+            else if (statement is CreateRouteStatement)
+            {
+                CreateRouteStatement s = (CreateRouteStatement)statement;
+                Broker.ServiceRoute route = New(new Broker.ServiceRoute { Name = s.Name.Value, Owner = Value(s.Owner) ?? "dbo" }, s);
+                foreach (RouteOption option in s.RouteOptions)
+                {
+                    string value = option.Literal.Value;
+                    switch (option.OptionKind)
+                    {
+                        case RouteOptionKind.Address: route.Address = value; break;
+                        case RouteOptionKind.BrokerInstance: route.BrokerInstance = value; break;
+                        case RouteOptionKind.MirrorAddress: route.MirrorAddress = value; break;
+                        case RouteOptionKind.ServiceName: route.RemoteService = value; break;
+                    }
+                }
+                broker.Routes.Add(route);
             }
         }
 
@@ -878,6 +1086,77 @@ namespace SqlServerStandIn
                 target = levels[0] == "SCHEMA" ? (ScriptNameObjectBase)database.Schemas[values[3]] : levels[0] == "USER" ? database.Users[values[3]] : (ScriptNameObjectBase)database.Triggers[values[3]];
             }
             target.ExtendedProperties.Add(New(new ExtendedProperty { Name = values[0], Value = values[1] }, s));
+        }
+
+        /// <summary>GRANT, DENY and REVOKE of permissions on the server, the database, or an object (or its columns).</summary>
+        private void AddPermissions(SecurityStatement s)
+        {
+            PermissionState state = s is DenyStatement ? PermissionState.Deny : s is RevokeStatement ? PermissionState.Revoke
+                : ((GrantStatement)s).WithGrantOption ? PermissionState.GrantWithGrant : PermissionState.Grant;
+            SecurityTargetObject target = s.SecurityTargetObject;
+            ScriptSchemaObjectBase item = null;
+            if (target != null && target.ObjectName != null && (target.ObjectKind == SecurityObjectKind.NotSpecified || target.ObjectKind == SecurityObjectKind.Object))
+            {
+                IList<Identifier> parts = target.ObjectName.MultiPartIdentifier.Identifiers;
+                string schema = parts.Count > 1 ? parts[parts.Count - 2].Value : "dbo";
+                item = new IEnumerable<ScriptSchemaObjectBase>[] { database.Tables, database.Views, database.StoredProcedures, database.UserDefinedFunctions, database.Synonyms }
+                    .SelectMany(c => c).FirstOrDefault(o => o.Name.Equals(parts.Last().Value, StringComparison.OrdinalIgnoreCase) && o.Schema.Equals(schema, StringComparison.OrdinalIgnoreCase));
+            }
+            foreach (SecurityPrincipal principal in s.Principals)
+            {
+                string grantee = principal.Identifier == null ? "public" : principal.Identifier.Value;
+                foreach (Permission permission in s.Permissions)
+                {
+                    string name = string.Concat(permission.Identifiers.Select(i => i.Value.Substring(0, 1).ToUpperInvariant() + i.Value.Substring(1).ToLowerInvariant()));
+                    IList<Identifier> columns = permission.Columns.Count > 0 ? permission.Columns : target == null ? new List<Identifier>() : target.Columns;
+                    foreach (string column in columns.Count == 0 ? new string[] { null } : columns.Select(c => c.Value))
+                    {
+                        bool onServer = target == null && typeof(DatabasePermissionSet).GetProperty(name) == null;
+                        PermissionInfo info = item != null ? new ObjectPermissionInfo { PermissionType = Permissions<ObjectPermissionSet>(name), ObjectID = item.ID, ObjectName = item.Name, ObjectSchema = item.Schema, ColumnName = column }
+                            : target != null ? null : onServer ? new ServerPermissionInfo { PermissionType = Permissions<ServerPermissionSet>(name) } : (PermissionInfo)new DatabasePermissionInfo { PermissionType = Permissions<DatabasePermissionSet>(name) };
+                        if (info == null || info.GetType().GetProperty("PermissionType").GetValue(info, null) == null)
+                        {
+                            continue;
+                        }
+                        info.key = name + "|" + info.ObjectID + "|" + column + "|" + grantee.ToUpperInvariant();
+                        info.Grantee = grantee;
+                        info.GranteeType = onServer ? (server.Roles.Contains(grantee) ? Microsoft.SqlServer.Management.Smo.PrincipalType.ServerRole : Microsoft.SqlServer.Management.Smo.PrincipalType.Login)
+                            : database.Roles.Contains(grantee) ? Microsoft.SqlServer.Management.Smo.PrincipalType.DatabaseRole
+                            : database.ApplicationRoles.Contains(grantee) ? Microsoft.SqlServer.Management.Smo.PrincipalType.ApplicationRole : Microsoft.SqlServer.Management.Smo.PrincipalType.User;
+                        info.Grantor = onServer ? "sa" : "dbo";
+                        info.GrantorType = onServer ? Microsoft.SqlServer.Management.Smo.PrincipalType.Login : Microsoft.SqlServer.Management.Smo.PrincipalType.User;
+                        info.PermissionState = state;
+                        if (onServer)
+                        {
+                            server.permissions.RemoveAll(p => p.key == info.key);
+                            if (state != PermissionState.Revoke)
+                            {
+                                server.permissions.Add((ServerPermissionInfo)info);
+                            }
+                        }
+                        else
+                        {
+                            database.permissions.RemoveAll(p => p.key == info.key);
+                            if (state != PermissionState.Revoke)
+                            {
+                                database.permissions.Add(info);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>A permission set holding the one permission of that name (SELECT, VIEW DEFINITION, ...), or null if the set has none such.</summary>
+        private static T Permissions<T>(string name) where T : class, new()
+        {
+            System.Reflection.PropertyInfo flag = typeof(T).GetProperty(name);
+            T set = flag == null ? null : new T();
+            if (set != null)
+            {
+                flag.SetValue(set, true, null);
+            }
+            return set;
         }
 
         private void AddLogin(CreateLoginStatement s)
