@@ -114,7 +114,8 @@ namespace SqlServerStandIn
                 db.Users.Add(New(new User { Name = principals[i], ID = i + 1, IsSystemObject = true, Login = i == 0 ? "sa" : null, DefaultSchema = "dbo", HasDBAccess = i == 0, UserType = i == 0 ? UserType.SqlLogin : UserType.NoLogin }, null));
                 db.Schemas.Add(New(new Schema { Name = principals[i], ID = i + 1, Owner = principals[i], IsSystemObject = true }, null));
             }
-            db.Roles.Add(New(new DatabaseRole { Name = "public", ID = 0, Owner = "dbo", IsFixedRole = false }, null));
+            db.Roles.Add(New(new DatabaseRole { Name = "public", Owner = "dbo" }, null));
+            db.Roles["public"].ID = 0;
             string[] roles = { "db_owner", "db_accessadmin", "db_securityadmin", "db_ddladmin", "db_backupoperator", "db_datareader", "db_datawriter", "db_denydatareader", "db_denydatawriter" };
             for (int i = 0; i < roles.Length; i++)
             {
@@ -346,7 +347,7 @@ namespace SqlServerStandIn
             {
                 CreatePartitionFunctionStatement s = (CreatePartitionFunctionStatement)statement;
                 PartitionFunction function = New(new PartitionFunction { Name = s.Name.Value, RangeType = s.Range == PartitionFunctionRange.Right ? RangeType.Right : RangeType.Left }, s);
-                function.RangeValues = s.BoundaryValues.Select(v => (object)(v is Literal ? ((Literal)v).Value : Text(v))).ToArray();
+                function.RangeValues = s.BoundaryValues.Select(v => v is IntegerLiteral ? (object)int.Parse(((Literal)v).Value) : v is NumericLiteral ? decimal.Parse(((Literal)v).Value, System.Globalization.CultureInfo.InvariantCulture) : v is Literal ? ((Literal)v).Value : Text(v)).ToArray();
                 SmoDataType type = Type(s.ParameterType.DataType);
                 function.PartitionFunctionParameters.Add(New(new PartitionFunctionParameter { Name = type.Name, ID = 1, Length = type.MaximumLength, NumericPrecision = type.NumericPrecision, NumericScale = type.NumericScale, Collation = Value(s.ParameterType.Collation) }, null));
                 database.PartitionFunctions.Add(function);
