@@ -157,10 +157,19 @@ namespace Microsoft.SqlServer.Management.Smo
                 && (schema == null || string.Equals(((ScriptSchemaObjectBase)(object)o).Schema, schema, StringComparison.OrdinalIgnoreCase)));
         }
 
+        /// <summary>Adds the item, in place of one of the same name (ALTER, CREATE OR ALTER).</summary>
         internal void Add(TObject item)
         {
             item.parent = Parent;
-            items.Add(item);
+            int index = items.FindIndex(o => string.Equals(o.ToString(), item.ToString(), StringComparison.OrdinalIgnoreCase));
+            if (index < 0)
+            {
+                items.Add(item);
+            }
+            else
+            {
+                items[index] = item;
+            }
         }
 
         public void CopyTo(Array array, int index)

@@ -139,7 +139,8 @@ namespace SqlServerStandIn
             }
             else if (statement is UseStatement)
             {
-                database = server.Databases[((UseStatement)statement).DatabaseName.Value];
+                string name = ((UseStatement)statement).DatabaseName.Value;
+                database = server.Databases[name] ?? throw new InvalidDataException("Database '" + name + "' does not exist (USE, line " + statement.StartLine + ").");
             }
             else if (statement is PredicateSetStatement)
             {
