@@ -47,6 +47,8 @@ namespace Microsoft.SqlServer.Management.Smo
 
         public bool IsAccessible { get; internal set; }
 
+        public bool IsMirroringEnabled { get; internal set; }
+
         /// <summary>Whether the login is the database's owner (dbo): the stand-in's logins own every database.</summary>
         public bool DboLogin
         {
