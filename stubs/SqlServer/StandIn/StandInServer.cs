@@ -323,24 +323,30 @@ namespace SqlServerStandIn
                     : string.Equals(Encoding.Unicode.GetString(message, position + 2, nameLength * 2), "sp_executesql", StringComparison.OrdinalIgnoreCase);
                 position += (nameLength == 0xFFFF ? 4 : 2 + nameLength * 2) + 2;
                 position += 1 + message[position] * 2 + 1;
-                if (!executeSql || message[position] != 0xE7)
+                byte type = message[position];
+                if (!executeSql || (type != 0xE7 && type != 0x63))
                 {
                     Error(CannotRunError, 16, "The SQL Server stand-in cannot run this procedure call.");
                 }
                 else
                 {
-                    bool plp = BitConverter.ToUInt16(message, position + 1) == 0xFFFF;
-                    position += 8;
+                    bool plp = type == 0xE7 && BitConverter.ToUInt16(message, position + 1) == 0xFFFF;
                     StringBuilder text = new StringBuilder();
-                    if (plp)
+                    if (type == 0x63)
                     {
-                        for (position += 8; BitConverter.ToInt32(message, position) > 0; position += 4 + BitConverter.ToInt32(message, position))
+                        position += 10;
+                        text.Append(Encoding.Unicode.GetString(message, position + 4, BitConverter.ToInt32(message, position)));
+                    }
+                    else if (plp)
+                    {
+                        for (position += 16; BitConverter.ToInt32(message, position) > 0; position += 4 + BitConverter.ToInt32(message, position))
                         {
                             text.Append(Encoding.Unicode.GetString(message, position + 4, BitConverter.ToInt32(message, position)));
                         }
                     }
                     else
                     {
+                        position += 8;
                         text.Append(Encoding.Unicode.GetString(message, position + 2, BitConverter.ToUInt16(message, position)));
                     }
                     Execute(text.ToString(), 0xFF);
