@@ -395,8 +395,8 @@ namespace SqlServerStandIn
                 SetOnOffStatement set = statement as SetOnOffStatement;
                 if (set is PredicateSetStatement || set is SetStatisticsStatement)
                 {
-                    string flags = set is PredicateSetStatement ? ((PredicateSetStatement)set).Options.ToString() : "Statistics" + ((SetStatisticsStatement)set).Options;
-                    foreach (string name in flags.Split(',').Select(n => n.Trim()))
+                    string flags = set is PredicateSetStatement ? ((PredicateSetStatement)set).Options.ToString() : ((SetStatisticsStatement)set).Options.ToString();
+                    foreach (string name in flags.Split(',').Select(n => (set is SetStatisticsStatement ? "Statistics" : "") + n.Trim()))
                     {
                         if (set.IsOn)
                         {
