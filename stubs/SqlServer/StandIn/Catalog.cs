@@ -333,7 +333,7 @@ namespace SqlServerStandIn
             }
             else if (statement is ExecuteStatement)
             {
-                AddExtendedProperty((ExecuteStatement)statement);
+                AddProcedureCall((ExecuteStatement)statement);
             }
             else if (!AddStorageObject(statement) && !AddSecurityObject(statement))
             {
@@ -1044,16 +1044,21 @@ namespace SqlServerStandIn
             }
         }
 
-        /// <summary>EXEC sp_addextendedproperty name, value, level0type, level0name, level1type, level1name, level2type, level2name.</summary>
-        private void AddExtendedProperty(ExecuteStatement s)
+        /// <summary>
+        /// The system procedures that state catalog facts: sp_addextendedproperty, sp_bindefault, sp_bindrule, sp_addrolemember
+        /// (parameters by position or by name).
+        /// </summary>
+        private void AddProcedureCall(ExecuteStatement s)
         {
             ExecutableProcedureReference procedure = s.ExecuteSpecification.ExecutableEntity as ExecutableProcedureReference;
-            if (procedure == null || procedure.ProcedureReference.ProcedureReference == null
-                || !procedure.ProcedureReference.ProcedureReference.Name.BaseIdentifier.Value.Equals("sp_addextendedproperty", StringComparison.OrdinalIgnoreCase))
+            string name = procedure == null || procedure.ProcedureReference.ProcedureReference == null ? "" : procedure.ProcedureReference.ProcedureReference.Name.BaseIdentifier.Value.ToLowerInvariant();
+            string[] names = name == "sp_addextendedproperty" ? new[] { "@name", "@value", "@level0type", "@level0name", "@level1type", "@level1name", "@level2type", "@level2name" }
+                : name == "sp_bindefault" ? new[] { "@defname", "@objname" } : name == "sp_bindrule" ? new[] { "@rulename", "@objname" }
+                : name == "sp_addrolemember" ? new[] { "@rolename", "@membername" } : null;
+            if (names == null)
             {
                 return;
             }
-            string[] names = { "@name", "@value", "@level0type", "@level0name", "@level1type", "@level1name", "@level2type", "@level2name" };
             string[] values = new string[names.Length];
             for (int i = 0; i < procedure.Parameters.Count; i++)
             {
@@ -1061,6 +1066,54 @@ namespace SqlServerStandIn
                 Literal literal = parameter.ParameterValue as Literal;
                 values[parameter.Variable == null ? i : Array.FindIndex(names, n => n.Equals(parameter.Variable.Name, StringComparison.OrdinalIgnoreCase))] = literal == null || literal is NullLiteral ? null : literal.Value;
             }
+            if (name == "sp_addrolemember")
+            {
+                database.Roles[values[0]].members.Add(values[1]);
+            }
+            else if (name != "sp_addextendedproperty")
+            {
+                Bind(name == "sp_bindefault", values[0], values[1]);
+            }
+            else
+            {
+                AddExtendedProperty(s, values);
+            }
+        }
+
+        /// <summary>Binds a default or rule ([schema.]name) to a column (table.column, schema.table.column) or an alias type.</summary>
+        private void Bind(bool isDefault, string boundName, string objectName)
+        {
+            string[] bound = boundName.Replace("[", "").Replace("]", "").Split('.');
+            string[] parts = objectName.Replace("[", "").Replace("]", "").Split('.');
+            string schema = bound.Length > 1 ? bound[0] : "dbo";
+            Table table = parts.Length > 1 ? database.Tables.Find(parts[parts.Length - 2], parts.Length > 2 ? parts[0] : "dbo") : null;
+            Column column = table == null ? null : table.Columns[parts.Last()];
+            UserDefinedDataType type = table == null ? database.UserDefinedDataTypes.Find(parts.Last(), parts.Length > 1 ? parts[0] : "dbo") : null;
+            if (isDefault && column != null)
+            {
+                column.Default = bound.Last();
+                column.DefaultSchema = schema;
+            }
+            else if (column != null)
+            {
+                column.Rule = bound.Last();
+                column.RuleSchema = schema;
+            }
+            else if (isDefault)
+            {
+                type.Default = bound.Last();
+                type.DefaultSchema = schema;
+            }
+            else
+            {
+                type.Rule = bound.Last();
+                type.RuleSchema = schema;
+            }
+        }
+
+        /// <summary>EXEC sp_addextendedproperty name, value, level0type, level0name, level1type, level1name, level2type, level2name.</summary>
+        private void AddExtendedProperty(ExecuteStatement s, string[] values)
+        {
             string[] levels = values.Skip(2).Select(v => v == null ? null : v.ToUpperInvariant()).ToArray();
             ScriptNameObjectBase target = database;
             if (levels[0] == "SCHEMA" && levels[2] != null)
