@@ -239,9 +239,10 @@ namespace DevExpress.XtraLayout
         /// <summary>Image beside the caption.</summary>
         public Image Image { get; set; }
 
-        internal bool FixedWidth { get { return SizeConstraintsType == SizeConstraintsType.Custom && MaxSize.Width > 0; } }
+        // A splitter keeps its thickness.
+        internal bool FixedWidth { get { return SizeConstraintsType == SizeConstraintsType.Custom && MaxSize.Width > 0 || this is SplitterItem && Size.Height > Size.Width; } }
 
-        internal bool FixedHeight { get { return SizeConstraintsType == SizeConstraintsType.Custom && MaxSize.Height > 0; } }
+        internal bool FixedHeight { get { return SizeConstraintsType == SizeConstraintsType.Custom && MaxSize.Height > 0 || this is SplitterItem && Size.Width > Size.Height; } }
 
         internal ContentAlignment? Alignment { get { return controlAlignment; } }
     }
