@@ -35,6 +35,7 @@ namespace ActiproSoftware.SyntaxEditor
             Multiline = true;
             AcceptsTab = true;
             WordWrap = false;
+            MaxLength = Int32.MaxValue;
             ScrollBars = ScrollBars.Both;
             Font = new Font(FontFamily.GenericMonospace, 10F);
             SelectedView = new EditorView(this);
@@ -90,8 +91,8 @@ namespace ActiproSoftware.SyntaxEditor
         /// <summary>False removes the TextBox's own context menu.</summary>
         public bool DefaultContextMenuEnabled
         {
-            get { return ContextMenu == null; }
-            set { ContextMenu = value ? null : new ContextMenu(); }
+            get { return ContextMenuStrip == null; }
+            set { ContextMenuStrip = value ? null : new ContextMenuStrip(); }
         }
 
         public ScrollBarType ScrollBarType
@@ -100,7 +101,10 @@ namespace ActiproSoftware.SyntaxEditor
             set { ScrollBars = (ScrollBars)value; }
         }
 
-        /// <summary>The renderer's text-area fill becomes the background.</summary>
+        /// <summary>
+        /// The renderer's text-area fill becomes the background, and the language's first (default)
+        /// highlighting style the text colour.
+        /// </summary>
         public ISyntaxEditorRenderer Renderer
         {
             get { return renderer; }
@@ -109,6 +113,7 @@ namespace ActiproSoftware.SyntaxEditor
                 renderer = value;
                 var fill = renderer == null ? null : renderer.TextAreaBackgroundFill as SolidColorBackgroundFill;
                 BackColor = fill != null ? fill.Color : SystemColors.Window;
+                ForeColor = Document.Language.HighlightingStyles[0].ForeColor;
             }
         }
         private ISyntaxEditorRenderer renderer;
