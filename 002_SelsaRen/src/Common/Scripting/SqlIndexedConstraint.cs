@@ -17,7 +17,7 @@ namespace SelsaRen.Common.Scripting
         {
             foreach (Smo.Index i in smoIndexes)
             {
-                SqlIndexedConstraint c = new SqlIndexedConstraint(parent, i);
+                SqlIndexedConstraint c = new SqlIndexedConstraint(parent, i, db.IsSql2008);
                 if (i.IndexKeyType == Smo.IndexKeyType.DriPrimaryKey)
                 {
                     primaryKeys.Add(c);
@@ -60,8 +60,9 @@ namespace SelsaRen.Common.Scripting
         private readonly bool isXmlIndex;
         private readonly string parentXmlIndex;
         private readonly Smo.SecondaryXmlIndexType secondaryXmlIndexType;
+        private readonly string filterDefinition;
 
-        internal SqlIndexedConstraint(SqlObject parent, Smo.Index i)
+        internal SqlIndexedConstraint(SqlObject parent, Smo.Index i, bool isSql2008)
             : base(i.IndexKeyType == Smo.IndexKeyType.None ? "INDEX" : "CONSTRAINT", i.Name, parent)
         {
             Id = i.ID;
@@ -78,6 +79,10 @@ namespace SelsaRen.Common.Scripting
             {
                 parentXmlIndex = i.ParentXmlIndex;
                 secondaryXmlIndexType = i.SecondaryXmlIndexType;
+            }
+            if (isSql2008 && !isXmlIndex)
+            {
+                filterDefinition = i.FilterDefinition;
             }
             int keyNo = 0;
             foreach (Smo.IndexedColumn c in i.IndexedColumns)
@@ -134,8 +139,8 @@ namespace SelsaRen.Common.Scripting
         /// </summary>
         internal void ScriptConstraint(StringBuilder sb)
         {
-            sb.Append("CONSTRAINT ").Append(QualifiedName)
-                .Append(keyType == Smo.IndexKeyType.DriPrimaryKey ? " PRIMARY KEY " : " UNIQUE ")
+            sb.Append(InTableType ? string.Empty : "CONSTRAINT " + QualifiedName + " ")
+                .Append(keyType == Smo.IndexKeyType.DriPrimaryKey ? "PRIMARY KEY " : "UNIQUE ")
                 .Append(IsClustered ? "CLUSTERED" : "NONCLUSTERED");
             ScriptColumnsAndOptions(sb);
         }
@@ -165,6 +170,10 @@ namespace SelsaRen.Common.Scripting
             {
                 sb.Append(')');
             }
+            if (!string.IsNullOrEmpty(filterDefinition))
+            {
+                sb.Append(" WHERE ").Append(filterDefinition);
+            }
             List<string> options = new List<string>();
             if (FillFactor > 0)
             {
@@ -182,7 +191,7 @@ namespace SelsaRen.Common.Scripting
             {
                 sb.Append(" WITH (").Append(string.Join(", ", options.ToArray())).Append(')');
             }
-            if (!string.IsNullOrEmpty(FileGroupName))
+            if (!string.IsNullOrEmpty(FileGroupName) && !InTableType)
             {
                 sb.Append(" ON ").Append(SqlObject.Quote(FileGroupName));
             }
