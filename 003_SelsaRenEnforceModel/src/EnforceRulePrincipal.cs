@@ -891,7 +891,7 @@ namespace SelsaRen.Enforce.Model
         {
             if (OnViolation != null)
             {
-                OnViolation(this, new ViolateEventArgs(this.Result == null ? null : this.Result.Notes));
+                OnViolation(this, new ViolateEventArgs(string.IsNullOrEmpty(message) ? (this.Result == null ? null : this.Result.Notes) : message));
             }
         }
 
