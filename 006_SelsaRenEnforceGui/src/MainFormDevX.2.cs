@@ -7,6 +7,7 @@ using System.Linq;
 using System.Windows.Forms;
 using SelsaRen.Activation;
 using SelsaRen.Common.Logging;
+using Logger = SelsaRen.Common.Logging.Logger;
 using SelsaRen.Common.Misc;
 using SelsaRen.Common.UI.Classes;
 using SelsaRen.Common.UI.Forms;
@@ -271,7 +272,7 @@ namespace SelsaRen.Enforce.Gui
                         }
                         else
                         {
-                            RunRules(usrObjectTypes.CurrentContext, doShowRuleEditor: true);
+                            RunRules(usrObjectTypes.CurrentContext, runAll: true);
                         }
                     }
                     catch (Exception ex)
@@ -309,7 +310,7 @@ namespace SelsaRen.Enforce.Gui
                         }
                         else
                         {
-                            RunRules(usrObjectTypes.CurrentContext, doShowRuleEditor: false);
+                            RunRules(usrObjectTypes.CurrentContext, runAll: false);
                         }
 
                     }

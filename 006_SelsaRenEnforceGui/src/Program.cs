@@ -10,12 +10,10 @@ using System.Xml;
 using SelsaRen.Activation;
 using SelsaRen.Common;
 using SelsaRen.Common.Logging;
+using Logger = SelsaRen.Common.Logging.Logger;
 using SelsaRen.Common.Misc;
-using SelsaRen.Common.Res;
 using SelsaRen.Common.UI;
 using SelsaRen.Common.UI.Forms;
-using SelsaRen.Enforce.Gui.Forms;
-using SelsaRen.Enforce.Gui.Forms.Options;
 using SelsaRen.Enforce.Gui.Properties;
 using SelsaRen.Enforce.Gui.Utils;
 using SelsaRen.Enforce.Model;
@@ -171,15 +169,14 @@ Please, rerun the application from a writable folder.");
 
                 if (!RaldeBexVersionController.IsProffessionalOrEvaluation())
                 {
-                    if (RaldeBexVersionController.EnforceVersion == RaldeBexVersionController.EnforceActivationVersion.Standard ||
-                        RaldeBexVersionController.EnforceVersion == RaldeBexVersionController.EnforceActivationVersion.Express)
+                    if (RaldeBexVersionController.EnforceVersion == RaldeBexVersionController.EnforceActivationVersion.Standard)
                     {
-                        Common.Misc.Console.WriteLine(String.Format(System.Globalization.CultureInfo.CurrentCulture, GuiStrings.ConsoleUnlicensedEditionMessage, RaldeBexVersionController.EnforceVersion.ToString()));
+                        SelsaRen.Common.Misc.Console.WriteLine(String.Format(System.Globalization.CultureInfo.CurrentCulture, GuiStrings.ConsoleUnlicensedEditionMessage, RaldeBexVersionController.EnforceVersion.ToString()));
                         return (int)ErrorCode.LicenseError;
                     }
                     else
                     {
-                        Common.Misc.Console.WriteLine(GuiStrings.TrialExpired);
+                        SelsaRen.Common.Misc.Console.WriteLine(GuiStrings.TrialExpired);
                         return (int)ErrorCode.TrialExpired;
                     }
                 }
@@ -220,8 +217,8 @@ Please, rerun the application from a writable folder.");
             {
                 if (!IsInGuiMode)
                 {
-                    Common.Misc.Console.WriteLine("The application's folder is read-only.");
-                    Common.Misc.Console.WriteLine("Please, rerun the application from a writable folder");
+                    SelsaRen.Common.Misc.Console.WriteLine("The application's folder is read-only.");
+                    SelsaRen.Common.Misc.Console.WriteLine("Please, rerun the application from a writable folder");
                 }
                 else
                 {
