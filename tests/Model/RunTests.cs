@@ -29,8 +29,11 @@ CREATE TABLE dbo.tblOrders (OrderID int NOT NULL, CustomerID int NOT NULL)
 GO
 CREATE TABLE dbo.Notes (NoteID int NOT NULL, Body nvarchar(max) NULL)
 GO
+CREATE VIEW dbo.AllOrders AS SELECT * FROM dbo.tblOrders
+GO
 ";
         private const string PrefixRule = "if (ActiveObject.Name.StartsWith(\"tbl\")) { FixSQL = \"EXEC sp_rename 'dbo.\" + ActiveObject.Name + \"', '\" + ActiveObject.Name.Substring(3) + \"'\"; RaiseViolation(\"Prefix tbl\"); }";
+        private const string StarRule = "if (ActiveObject.Definition.Contains(\"*\")) RaiseViolation(\"SELECT *\");";
         private const string ThrowingRule = "if (ActiveObject.Name == \"Notes\") throw new InvalidOperationException(\"boom\");";
 
         private readonly ModelFixture fixture;
@@ -141,6 +144,31 @@ GO
             Assert.Contains("EXEC sp_rename 'dbo.tblOrders', 'Orders'", File.ReadAllText(fix));
             Assert.False(passedWritten);
             Assert.False(File.Exists(fix + ".none"));
+        }
+
+        [Fact]
+        public void StatementRule_RunsOnTheStatementsOfTheDatabaseScript()
+        {
+            Controller dc = ModelFixture.NewRulebase(("No SELECT *", SqlObjectTypeScope.SelectStatement, StarRule));
+
+            Resultset rs = Run(dc, c => c.Server.OpenQueryText(c.Server.Databases["[Sales]"].rawScript));
+
+            ResultsetItem item = Assert.Single(rs.GetAllResults());
+            Assert.Equal(RunResultScope.Fail, item.EvalResult);
+            Assert.Equal("SELECT *", item.ErrorMessage);
+            Assert.IsType<SqlScript.SelectStatement>(item.SqlObject);
+        }
+
+        [Fact]
+        public void StatementRule_RunsOnTheStatementsOfAScriptFile()
+        {
+            Controller dc = ModelFixture.NewRulebase(("No SELECT *", SqlObjectTypeScope.SelectStatement, StarRule));
+            string file = Path.Combine(folder, "queries.sql");
+            File.WriteAllText(file, "SELECT * FROM dbo.Customers\nGO\nSELECT Name FROM dbo.Customers\nGO\n");
+
+            Resultset rs = Run(dc, c => c.Server.OpenSqlScript(file));
+
+            Assert.Equal(new[] { RunResultScope.Fail, RunResultScope.Pass }, rs.GetAllResults().OrderBy(i => ((SqlScript.Statement)i.SqlObject).Line).Select(i => i.EvalResult).ToArray());
         }
     }
 }
