@@ -131,6 +131,8 @@ GO
             string report = File.ReadAllText(html);
             Assert.DoesNotContain("[[", report);
             Assert.Contains("Database Sales", report);
+            Assert.Contains("Violations by category", report);
+            Assert.Contains("Violations by object type", report);
             Assert.Contains("No tbl prefix", report);
             Assert.Contains("tblOrders", report);
             XmlDocument doc = new XmlDocument();
