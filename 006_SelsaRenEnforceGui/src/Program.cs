@@ -91,6 +91,7 @@ namespace SelsaRen.Enforce.Gui
                     StartupProjectName = arguments[0];
                 }
             }
+            GuiHelper.IsGUIMode = IsInGuiMode;
 
             if (IsInGuiMode)
             {

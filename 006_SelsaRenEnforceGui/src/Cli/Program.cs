@@ -51,6 +51,9 @@ namespace SelsaRen.Enforce.Gui.Cli
             if (!lawSwitches.Rulebase.IsApplied)
                 throw new CliException(5, CliStrings.ValidatingRulebaseMissing);
 
+            if (!lawSwitches.Database.IsApplied)
+                throw new CliException(5, CliStrings.ValidatingDatabaseMissing);
+
             // Username and Password must be given together: XOR is true when exactly one is
             // applied.
             if (lawSwitches.Username.IsApplied ^ lawSwitches.Password.IsApplied)
@@ -323,11 +326,12 @@ namespace SelsaRen.Enforce.Gui.Cli
         /// </summary>
         private void SetActiveURules()
         {
-            String RunParam = cliSwitches.RunChecked.StringValue;
+            String RunParam = cliSwitches.RunChecked.StringValue ?? string.Empty;
 
             // Removing RulePrefix lets IDs be given with or without the prefix; every occurrence
             // is removed, not just a leading one.
-            RunParam = RunParam.Replace(dc.Options.RulePrefix.RunningValue, "");
+            if (!string.IsNullOrEmpty(dc.Options.RulePrefix.RunningValue))
+                RunParam = RunParam.Replace(dc.Options.RulePrefix.RunningValue, "");
 
             if (string.IsNullOrEmpty(RunParam))
                 return;
@@ -583,7 +587,7 @@ namespace SelsaRen.Enforce.Gui.Cli
                     text.Append(GetTableWord(results.GetImpactScoreByDatabase(db.Name).ToString("N0"), 15));
                     // The three earlier columns take 26+15+15 characters. The verdict column gets
                     // the rest of the line, minus one more.
-                    text.Append(GetTableWord(results.GetRunResultByDatabase(db.Name), lineWidth - 55));
+                    text.AppendLine(GetTableWord(results.GetRunResultByDatabase(db.Name), lineWidth - 55));
                 }
             }
 
@@ -610,13 +614,14 @@ namespace SelsaRen.Enforce.Gui.Cli
             StringBuilder text = new StringBuilder();
 
             int countOutputRows = 0;
-            // Any call without a database name, or any run on a script, gets the "Script Details"
-            // header. This reads Script.Value, so it depends on that switch value being usable as
-            // a string.
+            // Any run on a script gets the "Script Details" header; a database run's call without a
+            // database name lists the server's rules.
             if (!string.IsNullOrEmpty(databaseName) && !cliSwitches.Script.IsApplied)
                 text.AppendLine(string.Format("{0} Database Details:", databaseName));
-            else
+            else if (cliSwitches.Script.IsApplied)
                 text.AppendLine(string.Format("Script Details {0}:", Path.GetFileName(cliSwitches.Script.Value.ToString())));
+            else
+                text.AppendLine(string.Format("{0} Server Details:", results.Server.Name));
 
             text.AppendLine(" ");
             text.AppendLine("ID  Status Category Severity Obj.Type Obj.Name Owner Impact Rule Name".PadRight(lineWidth).Remove(lineWidth - 1));

@@ -57,6 +57,7 @@ namespace SelsaRen.Enforce.Gui.Properties
         internal static string HelpSpecificRulesChecked => ResourceManager.GetString("HelpSpecificRulesChecked", Culture);
         internal static string HelpSpecificScript => ResourceManager.GetString("HelpSpecificScript", Culture);
         internal static string RunAllRules => ResourceManager.GetString("RunAllRules", Culture);
+        internal static string ValidatingDatabaseMissing => ResourceManager.GetString("ValidatingDatabaseMissing", Culture);
         internal static string ValidatingDbNotFound => ResourceManager.GetString("ValidatingDbNotFound", Culture);
         internal static string ValidatingNotDBOMember => ResourceManager.GetString("ValidatingNotDBOMember", Culture);
         internal static string ValidatingOutputNameAndConsole => ResourceManager.GetString("ValidatingOutputNameAndConsole", Culture);
