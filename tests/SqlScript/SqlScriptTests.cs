@@ -10,7 +10,7 @@ using Xunit;
 namespace SelsaRen.Enforce.Tests.SqlScript
 {
     /// <summary>
-    /// The SQL Server stand-in with databases Shop and Stock, and the Server connected to it (database Shop).
+    /// The SQL Server stand-in with databases Shop (table dbo.T) and Stock, and the Server connected to it (database Shop).
     /// </summary>
     public sealed class StandInServerFixture : IDisposable
     {
@@ -21,7 +21,7 @@ namespace SelsaRen.Enforce.Tests.SqlScript
         public StandInServerFixture()
         {
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "scripts.sql"), "CREATE DATABASE Shop\nGO\nCREATE DATABASE Stock\nGO\n");
+            File.WriteAllText(Path.Combine(folder, "scripts.sql"), "CREATE DATABASE Shop\nGO\nUSE Shop\nGO\nCREATE TABLE dbo.T (a int)\nGO\nCREATE DATABASE Stock\nGO\n");
             Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", folder);
             standIn = StandInServer.Start("scripts", 0);
             Server = Server.GetServer("Data Source=127.0.0.1," + standIn.Port + ";Initial Catalog=Shop;User ID=sa;Password=sa;Pooling=false");
@@ -34,6 +34,7 @@ namespace SelsaRen.Enforce.Tests.SqlScript
         }
     }
 
+    [Collection("SQL Server stand-in")]
     public class SqlScriptTests : IClassFixture<StandInServerFixture>
     {
         private readonly Server server;
@@ -191,6 +192,8 @@ namespace SelsaRen.Enforce.Tests.SqlScript
             var selects = script.Statements.OfType<SelectStatement>().ToList();
             Assert.Equal("Shop", selects[0].DatabaseContext);
             Assert.Equal("Stock", selects[1].DatabaseContext);
+            Assert.Equal("[dbo].[T]", selects[0].TablesList.Single().TabledDBObject.QualifiedName);
+            Assert.Null(selects[1].TablesList.Single().TabledDBObject);
             Assert.Equal("done", Single<GoToStatement>(script).ToLabel.Name);
         }
 
