@@ -41,8 +41,12 @@ namespace SelsaRen.Enforce.Tests.Cli
             rulebase = Path.Combine(folder, "checks.axrb");
         }
 
+        /// <summary>The run's output scope and ignore folder stay in the options: back to defaults.</summary>
         public void Dispose()
         {
+            Options options = Controller.Instance.Options;
+            foreach (OptionBase option in new OptionBase[] { options.DisplayResultErrors, options.DisplayResultFailed, options.DisplayResultPassed, options.DisplayResultIgnored, options.IgnoredRulesFolder })
+                option.ResetToConfigValue();
             Environment.CurrentDirectory = currentDirectory;
             server.Stop();
         }
