@@ -200,7 +200,7 @@ namespace SelsaRen.Enforce.Tests.Cli
             Console.SetOut(output);
             try
             {
-                Assert.ThrowsAny<Exception>(() => new EnforceConsole().Process(new[] { server, "/database:Sales", "/rulebase:" + rulebase, "/verbose" }));
+                Assert.Throws<System.Data.SqlClient.SqlException>(() => new EnforceConsole().Process(new[] { server, "/database:Sales", "/rulebase:" + rulebase, "/verbose" }));
             }
             finally
             {

@@ -207,8 +207,7 @@ namespace SelsaRen.Enforce.Gui.Cli
             CurrentSession session = new CurrentSession((string)cliSwitches.Server.Value, string.Empty,
                 !cliSwitches.Username.IsApplied, (string)cliSwitches.Username.Value, (string)cliSwitches.Password.Value);
 
-            // Reads dbNames[0], so it needs at least one database name even when the Database
-            // switch was not applied.
+            // Reads dbNames[0]; ValidateSwitches makes the Database switch required.
             WriteVerboseLine("\t Connecting to [" + cliSwitches.Server.Value + "].[" + dbNames[0] + "]");
             dc.ConnectToServer(session);
             WriteVerboseLine("\t Connection successful");
@@ -363,9 +362,8 @@ namespace SelsaRen.Enforce.Gui.Cli
                 LRules.Add(LRule);
             }
 
-            // Without a script, the query text comes from the first selected database. This needs
-            // at least one database selected, which happens only when the Database switch is
-            // applied.
+            // Without a script, the query text comes from the first selected database, the one
+            // the required Database switch names.
             if (cliSwitches.Script.IsApplied)
                 dc.Server.OpenSqlScript((string)cliSwitches.Script.Value);
             else
