@@ -120,6 +120,10 @@ namespace SelsaRen.Common.GrammarParser
                     return;
 
                 // ---- search conditions
+                case SearchedWhenClause w:
+                    Condition(p, w.WhenExpression, w);
+                    Walk(p, w.ThenExpression, w);
+                    return;
                 case BooleanNotExpression n when n.Expression is ExistsPredicate:
                     Kids(Add(p, "predicate", n), n);
                     return;
@@ -463,10 +467,7 @@ namespace SelsaRen.Common.GrammarParser
                     return;
                 case DbccStatement db:
                     string command = db.Command.ToString().ToLower().Replace("showstatistics", "show_statistics");
-                    if (dbccCommands.Contains(command))
-                        Add(p, "dbcc_" + command + "_statement", db);
-                    else
-                        Token(Add(p, "dbcc_unified_statement", db), "dbcc_unified_name", Skip(db.FirstTokenIndex, 1));
+                    Add(p, dbccCommands.Contains(command) ? "dbcc_" + command + "_statement" : "dbcc_unified_statement", db);
                     return;
 
                 // ---- cursors

@@ -142,7 +142,7 @@ namespace SelsaRen.Common.GrammarParser
                     toks = script.ScriptTokenStream;
                     foreach (var b in script.Batches)
                         foreach (var st in b.Statements)
-                            Walk(batch, st, b);
+                            WalkStatement(batch, st, b);
                     return;
                 }
                 first = first ?? errors;
@@ -174,6 +174,24 @@ namespace SelsaRen.Common.GrammarParser
             }
             if (next < end)
                 ParseRange(batch, next, end);
+        }
+
+        /// <summary>
+        /// A statement whose tree cannot be made becomes an error element, so that the rest of the script is kept.
+        /// </summary>
+        private void WalkStatement(XmlElement batch, TSqlStatement statement, TSqlBatch owner)
+        {
+            int count = batch.ChildNodes.Count;
+            try
+            {
+                Walk(batch, statement, owner);
+            }
+            catch (Exception e)
+            {
+                while (batch.ChildNodes.Count > count)
+                    batch.RemoveChild(batch.LastChild);
+                Add(batch, "error", statement).SetAttribute("message", e.Message);
+            }
         }
 
         private void SetPosition(XmlElement el, int start, int end)
