@@ -71,12 +71,12 @@ namespace SelsaRen.Enforce.SqlScript
 
         /// <summary>
         /// The script's statements are those of its batches (every statement knows its batch), with the batches
-        /// themselves.
+        /// themselves: the holder's own search runs over a childless copy of the root, and finds nothing.
         /// </summary>
         internal SQLScript(Server server, XmlElement stick)
-            : base(new StatementBuilder(server, null, null, null, SqlObjectTypeScope.SQLScript, stick))
+            : base(new StatementBuilder(server, null, null, null, SqlObjectTypeScope.SQLScript, (XmlElement)stick.CloneNode(false)))
         {
-            statements.Clear();
+            Stick = stick;
             foreach (XmlElement batch_stick in stick.SubSticks("./batch"))
             {
                 var batch = new Batch(new StatementBuilder(server, this, null, this, SqlObjectTypeScope.SQLBatch, batch_stick));
