@@ -121,6 +121,18 @@ namespace SelsaRen.Enforce.Tests.SqlScript
         }
 
         [Fact]
+        public void DeclarationGivesVariablesWithInitialValueAssignmentAndUses()
+        {
+            var script = Open("DECLARE @n int = 5, @s varchar(10);\nSET @s = 'x';\nSELECT a FROM dbo.T WHERE b = @s;");
+            var variables = Single<Declaration>(script).Variables.ToList();
+            Assert.Equal(new[] { "@n:int:True:5", "@s:varchar(10):False:" }, variables.Select(v => v.Name + ":" + v.Type + ":" + v.Inited + ":" + v.InitValue));
+            Assert.Equal("1:21", variables[1].Line + ":" + variables[1].CharNumber);
+            Assert.IsType<AssignVarExpr>(variables[1].Assignment);
+            Assert.IsType<SelectStatement>(variables[1].Appearances.Single());
+            Assert.Empty(variables[0].Appearances);
+        }
+
+        [Fact]
         public void CursorDeclarationFindsItsOpenFetchesCloseDeallocateAndLoop()
         {
             var script = Open("DECLARE @id int;\nDECLARE c CURSOR LOCAL FAST_FORWARD FOR SELECT id FROM dbo.T;\nOPEN c;\n" +
