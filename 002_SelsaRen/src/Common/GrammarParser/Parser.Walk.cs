@@ -474,12 +474,12 @@ namespace SelsaRen.Common.GrammarParser
                 case DeclareCursorStatement dc:
                     e = Add(p, "declare_cursor_statement", dc);
                     Add(e, "object_name_base", dc.Name);
-                    // Left-recursive, as the grammar builds lists: the innermost list holds the first option alone.
-                    var options = dc.CursorDefinition.Options;
-                    var host1 = e;
-                    for (int n = options.Count - 1; n >= 0; n--)
-                        host1 = Add(host1, "cursor_option_list", options[0], options[n]);
-                    Walk(e, dc.CursorDefinition.Select, dc.CursorDefinition);
+                    Cursor(e, dc.CursorDefinition);
+                    return;
+                case SetVariableStatement sv when sv.CursorDefinition != null:
+                    e = Add(p, "declare_cursor_variable_statement", sv);
+                    Add(e, "object_name_base", sv.Variable);
+                    Cursor(e, sv.CursorDefinition);
                     return;
                 case CursorStatement cs:
                     e = Add(p, cs is OpenCursorStatement ? "open_cursor_statement" : cs is CloseCursorStatement ? "close_cursor_statement"
@@ -518,6 +518,18 @@ namespace SelsaRen.Common.GrammarParser
                     return;
             }
             Kids(p, f);
+        }
+
+        /// <summary>
+        /// Cursor options, left-recursive as the grammar builds lists (the innermost list holds the first option
+        /// alone), and the cursor's query.
+        /// </summary>
+        private void Cursor(XmlElement p, CursorDefinition definition)
+        {
+            var host = p;
+            for (int n = definition.Options.Count - 1; n >= 0; n--)
+                host = Add(host, "cursor_option_list", definition.Options[0], definition.Options[n]);
+            Walk(p, definition.Select, definition);
         }
 
         private static readonly string[] dbccCommands =
