@@ -117,6 +117,8 @@ namespace SelsaRen.Enforce.Tests.Model
         {
             Controller dc = ModelFixture.NewRulebase(("Rule A", SqlObjectTypeScope.Table, ""), ("Rule B", SqlObjectTypeScope.View, "int i = 0;"));
             string file = Path.Combine(fixture.Folder, "export.xml");
+            dc.Rules["Rule A"].SeverityValue = dc.Severities["Low"];
+            dc.Rules["Rule A"].Save();
 
             int count = dc.ExportRules(new List<EnforceRulePrincipal> { dc.Rules["Rule B"] }, file);
 
