@@ -3433,7 +3433,6 @@ namespace SelsaRen.Enforce.Model
                 foreach (SeverityModel sev in Controller.Instance.Severities)
                 {
                     ViolationsBySeverity.Add(sev, 0);
-                    ImpactTotal += sev.Impact;
                 }
             }
 
@@ -3572,6 +3571,7 @@ namespace SelsaRen.Enforce.Model
                 {
                     ViolationsBySeverity[anItem.Severity] = ViolationsBySeverity[anItem.Severity] + 1;
                     ViolationsNumberTotal++;
+                    ImpactTotal += anItem.Severity.Impact;
                     ViolationsSeverityTotalsTotal += anItem.Rule.Impact;
                 }
             }
@@ -3690,6 +3690,7 @@ namespace SelsaRen.Enforce.Model
                 {
                     ViolationsBySeverity[anItem.Severity] = ViolationsBySeverity[anItem.Severity] + 1;
                     ViolationsNumberTotal++;
+                    ImpactTotal += anItem.Severity.Impact;
                     ViolationsSeverityTotalsTotal += anItem.Rule.Impact;
                 }
             }

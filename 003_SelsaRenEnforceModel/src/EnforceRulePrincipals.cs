@@ -699,11 +699,11 @@ namespace SelsaRen.Enforce.Model
                         gridDisplayName = (this.SubObject as ScriptPart).Definition;
                         return gridDisplayName;
                     }
-                    // Without an application sub-object the name falls back to the statement's
-                    // first identifier; this path reads the SQL object as a Statement.
-                    if ((appObj == null) && statement.Identifiers.Length != 0)
+                    // A statement is named by its first identifier; other objects, the server
+                    // included, through the application object.
+                    if ((statement != null) && statement.Identifiers.Length != 0)
                         gridDisplayName = this.ObjectOrOwner(true, statement.Identifiers[0]);
-                    else if ((appObj == null) && statement.Identifiers.Length == 0)
+                    else if ((statement != null) && statement.Identifiers.Length == 0)
                         gridDisplayName = "n/a";                    
                     else
                         gridDisplayName =
@@ -828,8 +828,9 @@ namespace SelsaRen.Enforce.Model
         //[owner].[tableName].[someField]
         private string ObjectOrOwner(bool oName, String identifier)
         {
-            // Brackets are split away and empty pieces dropped. Example: "[dbo].[Orders].[Id]"
-            // gives dbo, Orders, Id, so index 0 is the owner and index 2 the object name.
+            // Brackets are split away and empty pieces dropped; the dots stay. Example:
+            // "[dbo].[Orders].[Id]" gives dbo . Orders . Id, so index 0 is the owner and index 2
+            // the table.
             var objNameOwner = identifier.Split(new Char[] { '[', ']' }, StringSplitOptions.RemoveEmptyEntries);
 
             // A single unbracketed or one-part name counts as an object name but not as an owner;

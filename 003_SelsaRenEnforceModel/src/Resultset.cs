@@ -820,9 +820,7 @@ namespace SelsaRen.Enforce.Model
                         var ignoreResult = new IgnoreResultItem();
                         ignoreResult.RuleGuid = Guid.Parse(node.SelectSingleNode("RuleGuid").InnerText);
                         ignoreResult.ObjectName = node.SelectSingleNode("ObjectName").InnerText;
-                        // InnerText is never null, so a missing Reason node throws here instead of
-                        // falling back to empty.
-                        ignoreResult.Reason = node.SelectSingleNode("Reason").InnerText ?? string.Empty;
+                        ignoreResult.Reason = node.SelectSingleNode("Reason")?.InnerText ?? string.Empty;
                         if (node.SelectSingleNode("Position") != null)
                         {
                             ignoreResult.Position = node.SelectSingleNode("Position").InnerText;

@@ -82,17 +82,19 @@ GO
         [Fact]
         public void RunRules_GivesOneResultPerRuleAndObject_WithStatisticsAndVerdict()
         {
-            Controller dc = ModelFixture.NewRulebase(("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule), ("Throws", SqlObjectTypeScope.Table, ThrowingRule));
+            Controller dc = ModelFixture.NewRulebase(("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule), ("Throws", SqlObjectTypeScope.Table, ThrowingRule),
+                ("Server named", SqlObjectTypeScope.Server, "if (ActiveObject.Name.Length == 0) RaiseViolation(\"No name\");"));
             dc.Rulebase.FailThreshold = 5;
 
             Resultset rs = Run(dc, c =>
             {
-                Enforce.SqlServer.Table customers = c.Server.Databases["[Sales]"].Tables.Cast<Enforce.SqlServer.Table>().Single(t => t.Name == "Customers");
-                File.WriteAllText(Path.Combine(folder, "Sales.xml"), "<IgnoredResultset><IgnoredResult><RuleGuid>" + c.Rules["No tbl prefix"].GUID +
-                    "</RuleGuid><ObjectName>" + EnforceApplicationObject.GetDisplayName(customers) + "</ObjectName><Reason>Legacy name</Reason></IgnoredResult></IgnoredResultset>");
+                Func<string, string, string> ignored = (rule, table) => "<IgnoredResult><RuleGuid>" + c.Rules[rule].GUID + "</RuleGuid><ObjectName>" +
+                    EnforceApplicationObject.GetDisplayName(c.Server.Databases["[Sales]"].Tables.Cast<Enforce.SqlServer.Table>().Single(t => t.Name == table)) + "</ObjectName>";
+                File.WriteAllText(Path.Combine(folder, "Sales.xml"), "<IgnoredResultset>" + ignored("No tbl prefix", "Customers") + "<Reason>Legacy name</Reason></IgnoredResult>" +
+                    ignored("Throws", "tblOrders") + "</IgnoredResult></IgnoredResultset>");
             });
 
-            Assert.Equal(6, rs.GetAllResults().Count);
+            Assert.Equal(7, rs.GetAllResults().Count);
             ResultsetItem failed = Item(rs, "No tbl prefix", "tblOrders");
             Assert.Equal(RunResultScope.Fail, failed.EvalResult);
             Assert.Equal("Prefix tbl", failed.ErrorMessage);
@@ -102,7 +104,12 @@ GO
             ResultsetItem error = Item(rs, "Throws", "Notes");
             Assert.Equal(RunResultScope.Error, error.EvalResult);
             Assert.Equal("boom", error.ErrorMessage);
-            Assert.Equal(RunResultScope.Pass, Item(rs, "Throws", "tblOrders").EvalResult);
+            // An ignored result without a reason has empty notes.
+            Assert.Equal(RunResultScope.Ignore, Item(rs, "Throws", "tblOrders").EvalResult);
+            Assert.Equal("", Item(rs, "Throws", "tblOrders").Notes);
+            // A server item is named without being read as a statement.
+            Assert.Equal(RunResultScope.Pass, rs.GetAllResults().Single(i => i.Rule.Name == "Server named").EvalResult);
+            Assert.Equal("", rs.GetAllResults().Single(i => i.Rule.Name == "Server named").GridDisplayName);
             Assert.Equal(1u, rs.ViolationCount);
             Assert.Equal(1u, rs.ErrorCount);
             Assert.Equal(20u, rs.ImpactScore);
@@ -133,6 +140,8 @@ GO
             Assert.Contains("Database Sales", report);
             Assert.Contains("Violations by category", report);
             Assert.Contains("Violations by object type", report);
+            // The severity table's total impact is that of the one violation (severity High, 10).
+            Assert.Contains("<th>Total</th><th>1</th><th>10</th>", report);
             Assert.Contains("No tbl prefix", report);
             Assert.Contains("tblOrders", report);
             XmlDocument doc = new XmlDocument();

@@ -233,6 +233,17 @@ namespace SelsaRen.Enforce.Tests.SqlScript
         }
 
         [Fact]
+        public void RaiserrorWaitforAndSetuserGiveTheirArguments()
+        {
+            var script = Open("RAISERROR(@msg, 16, 1);\nRAISERROR('Failed %d', 10, 2, 5);\nWAITFOR DELAY '00:00:05';\nSETUSER 'bob';\nSETUSER");
+            Assert.Equal(new[] { ":16:1", "'Failed %d':10:2" }, script.Statements.OfType<RaiserrorStatement>().Select(r => r.Message + ":" + r.Severity + ":" + r.State));
+            var waitfor = Single<WaitforStatement>(script);
+            Assert.Equal(WaitforKind.Delay, waitfor.WaitforKind);
+            Assert.Equal("'00:00:05'", waitfor.TimeValue);
+            Assert.Equal(new[] { "'bob'", "" }, script.Statements.OfType<SetUserStatement>().Select(s => s.ToLogin));
+        }
+
+        [Fact]
         public void BatchTheServerCannotPlanHasNoCost()
         {
             var select = Single<SelectStatement>(Open("SELECT a FROM dbo.T"));

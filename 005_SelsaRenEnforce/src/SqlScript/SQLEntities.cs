@@ -725,7 +725,7 @@ namespace SelsaRen.Enforce.SqlScript
         /// <summary>
         /// Database username
         /// </summary>
-        public string ToLogin { get { return Stick.Text().NormalizeSpaces().Substring(8); } }
+        public string ToLogin { get { return Stick.Text().NormalizeSpaces().Substring(7).Trim(' ', ';'); } }
 
         /// <summary>
         /// Statement constructor
@@ -999,15 +999,15 @@ namespace SelsaRen.Enforce.SqlScript
         /// <summary>
         /// A user-defined message to be sent to the client
         /// </summary>
-        public string Message { get { return Stick.Text(".//expression/constant"); } }
+        public string Message { get { return Stick.Text("./expression[1]/constant"); } }
         /// <summary>
         /// Error severity level
         /// </summary>
-        public int Severity { get { return Stick.Text(".//expression/constant", 2).ToInt().Value; } }
+        public int Severity { get { return Stick.Text("./expression", 2).ToInt().Value; } }
         /// <summary>
         /// Error state level
         /// </summary>
-        public int State { get { return Stick.Text(".//expression/constant", 3).ToInt().Value; } }
+        public int State { get { return Stick.Text("./expression", 3).ToInt().Value; } }
 
         public RaiserrorStatement(StatementBuilder builder) :
             base(builder) { }
@@ -1026,7 +1026,7 @@ namespace SelsaRen.Enforce.SqlScript
         /// <summary>
         /// Delay or time value
         /// </summary>
-        public string TimeValue { get { return Stick.Text().Word(3, ':'); } }
+        public string TimeValue { get { return Stick.Text().Word(3).TrimEnd(';'); } }
 
         public WaitforStatement(StatementBuilder builder) : base(builder) { }
 

@@ -42,11 +42,11 @@ namespace SelsaRen.Enforce.SqlMetaData
         }
 
         /// <summary>
-        /// The n-th (1-based) part separated by white space, and by extraSep when given; "" if there is none.
+        /// The n-th (1-based) part separated by white space; "" if there is none.
         /// </summary>
-        public static string Word(this string s, int n, char extraSep = ' ')
+        public static string Word(this string s, int n)
         {
-            var words = (s ?? "").Split(new[] { ' ', '\t', '\r', '\n', extraSep }, StringSplitOptions.RemoveEmptyEntries);
+            var words = (s ?? "").Split(new[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
             return n >= 1 && n <= words.Length ? words[n - 1] : "";
         }
 
