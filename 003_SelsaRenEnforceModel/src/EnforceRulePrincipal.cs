@@ -764,6 +764,9 @@ namespace SelsaRen.Enforce.Model
                 this.ObjectTypeValue == SqlObjectTypeScope.Database ||
                 this.ObjectTypeValue == SqlObjectTypeScope.Login ||
                 this.ObjectTypeValue == SqlObjectTypeScope.ServerDdlTrigger ||
+                this.ObjectTypeValue == SqlObjectTypeScope.ServerRole ||
+                this.ObjectTypeValue == SqlObjectTypeScope.Endpoint ||
+                this.ObjectTypeValue == SqlObjectTypeScope.Credential ||
                 this.ObjectTypeValue == SqlObjectTypeScope.DatabaseMail )
             {
                 return true;

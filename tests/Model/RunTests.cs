@@ -82,8 +82,9 @@ GO
         [Fact]
         public void RunRules_GivesOneResultPerRuleAndObject_WithStatisticsAndVerdict()
         {
-            Controller dc = ModelFixture.NewRulebase(("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule), ("Throws", SqlObjectTypeScope.Table, ThrowingRule),
-                ("Server named", SqlObjectTypeScope.Server, "if (ActiveObject.Name.Length == 0) RaiseViolation(\"No name\");"));
+            const string Named = "if (ActiveObject.Name.Length == 0) RaiseViolation(\"No name\");";
+            Controller dc = ModelFixture.NewRulebase(("Role named", SqlObjectTypeScope.ServerRole, Named), ("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule),
+                ("Throws", SqlObjectTypeScope.Table, ThrowingRule), ("Server named", SqlObjectTypeScope.Server, Named));
             dc.Rulebase.FailThreshold = 5;
 
             Resultset rs = Run(dc, c =>
@@ -94,7 +95,7 @@ GO
                     ignored("Throws", "tblOrders") + "</IgnoredResult></IgnoredResultset>");
             });
 
-            Assert.Equal(7, rs.GetAllResults().Count);
+            Assert.Equal(6, rs.GetAllResults().Count(i => i.SqlObject is Enforce.SqlServer.Table));
             ResultsetItem failed = Item(rs, "No tbl prefix", "tblOrders");
             Assert.Equal(RunResultScope.Fail, failed.EvalResult);
             Assert.Equal("Prefix tbl", failed.ErrorMessage);
@@ -107,8 +108,10 @@ GO
             // An ignored result without a reason has empty notes.
             Assert.Equal(RunResultScope.Ignore, Item(rs, "Throws", "tblOrders").EvalResult);
             Assert.Equal("", Item(rs, "Throws", "tblOrders").Notes);
-            // A server item is named without being read as a statement.
-            Assert.Equal(RunResultScope.Pass, rs.GetAllResults().Single(i => i.Rule.Name == "Server named").EvalResult);
+            // Server-level rules run outside any database; the server item is named without being
+            // read as a statement.
+            Assert.All(rs.GetAllResults().Where(i => i.Rule.Name.EndsWith("named")), i => Assert.Equal(RunResultScope.Pass + ":", i.EvalResult + ":" + i.Database));
+            Assert.NotEmpty(rs.GetAllResults().Where(i => i.Rule.Name == "Role named"));
             Assert.Equal("", rs.GetAllResults().Single(i => i.Rule.Name == "Server named").GridDisplayName);
             Assert.Equal(1u, rs.ViolationCount);
             Assert.Equal(1u, rs.ErrorCount);
