@@ -915,6 +915,7 @@ namespace SelsaRen.Enforce.Gui
             // SwitchControls still runs either way.
             if (isOpened)
             {
+                HideMainControls(false);
                 usrRules.Reset();
                 UpdateLastOpenedProjectsInMenu();
                 dc.SaveOptions();

@@ -134,10 +134,6 @@ namespace SelsaRen.Enforce.Gui
 		{
 			using (new WaitingOperation(this))
 			{
-				// The form is hidden before base.OnLoad so that Load handlers and the layout
-				// restore do not paint intermediate states. It is shown again only after the
-				// handlers are attached.
-				Visible = false;
 				base.OnLoad(e);
 
 				// The saved layout is restored before any control is initialized. The visibility

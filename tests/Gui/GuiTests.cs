@@ -79,7 +79,7 @@ namespace SelsaRen.Enforce.Tests.Gui
             Assert.Contains(message, text);
         }
 
-        /// <summary>Behind the licence check: the window shows the loaded rulebase's rules and object types.</summary>
+        /// <summary>Behind the licence check: the window shows the opened rulebase's rules and object types.</summary>
         [Fact]
         public void MainFormShowsTheRulebase()
         {
@@ -87,7 +87,9 @@ namespace SelsaRen.Enforce.Tests.Gui
                 ("Column names", SqlObjectTypeScope.Column, "return true;"));
             string file = Path.Combine(fixture.Folder, "gui.axrb");
             dc.Project.Save(file);
-            Assert.True(dc.LoadProject(file));
+            dc.StartNewProject();
+            // The rulebase opens as the program opens one given at the start.
+            typeof(MainFormDevX).Assembly.GetType("SelsaRen.Enforce.Gui.Program").GetField("StartupProjectName").SetValue(null, file);
             using (MainFormDevX form = new MainFormDevX())
             {
                 form.Show();
