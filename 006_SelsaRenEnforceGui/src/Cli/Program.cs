@@ -323,7 +323,7 @@ namespace SelsaRen.Enforce.Gui.Cli
         /// </summary>
         private void SetActiveURules()
         {
-            String RunParam = cliSwitches.RunChecked.StringValue;
+            String RunParam = cliSwitches.RunChecked.StringValue ?? string.Empty;
 
             // Removing RulePrefix lets IDs be given with or without the prefix; every occurrence
             // is removed, not just a leading one.
@@ -616,7 +616,7 @@ namespace SelsaRen.Enforce.Gui.Cli
             if (!string.IsNullOrEmpty(databaseName) && !cliSwitches.Script.IsApplied)
                 text.AppendLine(string.Format("{0} Database Details:", databaseName));
             else
-                text.AppendLine(string.Format("Script Details {0}:", Path.GetFileName(cliSwitches.Script.Value.ToString())));
+                text.AppendLine(string.Format("Script Details {0}:", Path.GetFileName(cliSwitches.Script.StringValue)));
 
             text.AppendLine(" ");
             text.AppendLine("ID  Status Category Severity Obj.Type Obj.Name Owner Impact Rule Name".PadRight(lineWidth).Remove(lineWidth - 1));
