@@ -11,6 +11,7 @@ using SelsaRen.Enforce.Gui.UserControls;
 using SelsaRen.Enforce.Model;
 using SelsaRen.Enforce.SqlMetaData;
 using SelsaRen.Enforce.Tests.Model;
+using SqlServerStandIn;
 using Xunit;
 
 namespace SelsaRen.Enforce.Tests.Gui
@@ -77,6 +78,36 @@ namespace SelsaRen.Enforce.Tests.Gui
             string text = Capture(() => new EnforceConsole().Process(args), out int code);
             Assert.Equal(expected, code);
             Assert.Contains(message, text);
+        }
+
+        /// <summary>
+        /// Behind the licence check: a run of a rulebase on a database of the SQL Server stand-in
+        /// writes the HTML report of the violations; their impact (2 x 10) passes the rulebase's
+        /// threshold (10), so the run ends with the failed verdict's code.
+        /// </summary>
+        [Fact]
+        public void ConsoleRunsTheRulebaseOnADatabase()
+        {
+            File.WriteAllText(Path.Combine(fixture.Folder, "cli.sql"), "CREATE DATABASE Shop\nGO\nUSE Shop\nGO\n" +
+                "CREATE TABLE dbo.tOrders (ID int NOT NULL)\nGO\nCREATE TABLE dbo.Customers (ID int NOT NULL)\nGO\nCREATE TABLE dbo.Products (ID int NOT NULL)\nGO\n");
+            Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", fixture.Folder);
+            StandInServer standIn = StandInServer.Start("cli", 0);
+            try
+            {
+                Controller dc = ModelFixture.NewRulebase(("Table names start with t", SqlObjectTypeScope.Table,
+                    "if (ActiveObject.Name.StartsWith(\"t\")) PassCriteria(); else RaiseViolation(ActiveObject.Name);"));
+                string file = Path.Combine(fixture.Folder, "cli.axrb"), report = Path.Combine(fixture.Folder, "cli.html");
+                dc.Project.Save(file);
+                string text = Capture(() => new EnforceConsole().Process(new[] { "/s:127.0.0.1," + standIn.Port, "/d:Shop", "/u:sa", "/p:sa",
+                    "/rb:" + file, "/ot:h", "/on:" + report }), out int code);
+                Assert.Equal(102, code);
+                Assert.Contains("Customers", File.ReadAllText(report));
+                Assert.DoesNotContain("tOrders", File.ReadAllText(report));
+            }
+            finally
+            {
+                standIn.Stop();
+            }
         }
 
         /// <summary>Behind the licence check: the window shows the opened rulebase's rules and object types.</summary>

@@ -204,9 +204,9 @@ namespace SelsaRen.Enforce.Gui.UserControls
 
         private void dc_OnEnforceRule(object sender, EnforceRuleEventArgs e)
         {
-            // The root is skipped because its tag is not a SqlObjectType and the direct cast would
-            // throw.
-            if (e.Changed && !treeListExplorer.IsRootNode(treeListExplorer.FocusedNode))
+            // No focused node (a new tree) and the root are skipped: the root's tag is not a
+            // SqlObjectType and the direct cast would throw.
+            if (e.Changed && treeListExplorer.FocusedNode != null && !treeListExplorer.IsRootNode(treeListExplorer.FocusedNode))
             {
                 var focusedNode = treeListExplorer.FocusedNode;
                 // Only the focused node's label is refreshed, so counts on other nodes stay as
