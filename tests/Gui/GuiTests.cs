@@ -83,7 +83,8 @@ namespace SelsaRen.Enforce.Tests.Gui
         /// <summary>
         /// Behind the licence check: a run of a rulebase on a database of the SQL Server stand-in
         /// writes the HTML report of the violations; their impact (2 x 10) passes the rulebase's
-        /// threshold (10), so the run ends with the failed verdict's code.
+        /// threshold (10), so the run ends with the failed verdict's code. Every output scope is
+        /// asked for, as the run sets the shared options' result filters from it.
         /// </summary>
         [Fact]
         public void ConsoleRunsTheRulebaseOnADatabase()
@@ -99,10 +100,10 @@ namespace SelsaRen.Enforce.Tests.Gui
                 string file = Path.Combine(fixture.Folder, "cli.axrb"), report = Path.Combine(fixture.Folder, "cli.html");
                 dc.Project.Save(file);
                 string text = Capture(() => new EnforceConsole().Process(new[] { "/s:127.0.0.1," + standIn.Port, "/d:Shop", "/u:sa", "/p:sa",
-                    "/rb:" + file, "/ot:h", "/on:" + report }), out int code);
+                    "/rb:" + file, "/ot:h", "/on:" + report, "/os:p,f,e,i" }), out int code);
                 Assert.Equal(102, code);
                 Assert.Contains("Customers", File.ReadAllText(report));
-                Assert.DoesNotContain("tOrders", File.ReadAllText(report));
+                Assert.Contains("Products", File.ReadAllText(report));
             }
             finally
             {
