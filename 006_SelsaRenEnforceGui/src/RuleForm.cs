@@ -464,7 +464,6 @@ namespace SelsaRen.Enforce.Gui
             this.ClientSize = new Size(538, 372);
             this.Controls.Add(this.layoutControl1);
             this.FormBorderStyle = FormBorderStyle.FixedSingle;
-            this.Icon = ((Icon)(resources.GetObject("$this.Icon")));
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
             this.KeyPreview = true;
