@@ -273,7 +273,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlGroup1.TextVisible = false;
             this.layoutControlGroup1.Size = new Size(380, 300);
             this.layoutWrapper1.Size = new Size(380, 300);
-            this.tabNavigationPage1_Flow.Controls.Add(this.layoutWrapper1);
+            this.tabNavigationPage3_Flow.Controls.Add(this.layoutWrapper1);
             // 
             // layoutWrapper3
             // 
@@ -285,7 +285,7 @@ namespace SelsaRen.Enforce.Gui
             this.SourceLayoutWrapper.TextVisible = false;
             this.SourceLayoutWrapper.Size = new Size(380, 300);
             this.layoutWrapper3.Size = new Size(380, 300);
-            this.tabNavigationPage1_Flow.Controls.Add(this.layoutWrapper3);
+            this.tabNavigationPage3_Flow.Controls.Add(this.layoutWrapper3);
             // 
             // layoutWrapper2
             // 
@@ -297,7 +297,7 @@ namespace SelsaRen.Enforce.Gui
             this.CategoryLayoutWrapper.TextVisible = false;
             this.CategoryLayoutWrapper.Size = new Size(380, 300);
             this.layoutWrapper2.Size = new Size(380, 300);
-            this.tabNavigationPage1_Flow.Controls.Add(this.layoutWrapper2);
+            this.tabNavigationPage3_Flow.Controls.Add(this.layoutWrapper2);
             // 
             // SeverityLayoutWrapper
             // 
@@ -309,7 +309,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlGroup2.TextVisible = false;
             this.layoutControlGroup2.Size = new Size(380, 300);
             this.SeverityLayoutWrapper.Size = new Size(380, 300);
-            this.tabNavigationPage1_Flow.Controls.Add(this.SeverityLayoutWrapper);
+            this.tabNavigationPage3_Flow.Controls.Add(this.SeverityLayoutWrapper);
             // 
             // ResultLayoutWrapper
             // 
@@ -325,6 +325,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem1.Size = new Size(360, 24);
             this.Root.Items.Add(this.layoutControlItem1);
             this.lblFail.Name = "lblFail";
+            this.lblFail.Text = "Fail:";
             this.ResultLayoutWrapper.Controls.Add(this.lblFail);
             this.layoutControlItem2.Control = this.lblFail;
             this.layoutControlItem2.TextVisible = false;
@@ -346,6 +347,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem4.Size = new Size(360, 160);
             this.Root.Items.Add(this.layoutControlItem4);
             this.lblPass.Name = "lblPass";
+            this.lblPass.Text = "Pass:";
             this.ResultLayoutWrapper.Controls.Add(this.lblPass);
             this.layoutControlItem8.Control = this.lblPass;
             this.layoutControlItem8.TextVisible = false;
@@ -353,6 +355,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem8.Size = new Size(360, 24);
             this.Root.Items.Add(this.layoutControlItem8);
             this.lblError.Name = "lblError";
+            this.lblError.Text = "Error:";
             this.ResultLayoutWrapper.Controls.Add(this.lblError);
             this.layoutControlItem9.Control = this.lblError;
             this.layoutControlItem9.TextVisible = false;
@@ -360,6 +363,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem9.Size = new Size(360, 24);
             this.Root.Items.Add(this.layoutControlItem9);
             this.lblIgnore.Name = "lblIgnore";
+            this.lblIgnore.Text = "Ignore:";
             this.ResultLayoutWrapper.Controls.Add(this.lblIgnore);
             this.layoutControlItem7.Control = this.lblIgnore;
             this.layoutControlItem7.TextVisible = false;
@@ -409,6 +413,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem15.Size = new Size(360, 24);
             this.Root.Items.Add(this.layoutControlItem15);
             this.lblLow.Name = "lblLow";
+            this.lblLow.Text = "Low:";
             this.ResultLayoutWrapper.Controls.Add(this.lblLow);
             this.layoutControlItem16.Control = this.lblLow;
             this.layoutControlItem16.TextVisible = false;
@@ -416,6 +421,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem16.Size = new Size(360, 24);
             this.Root.Items.Add(this.layoutControlItem16);
             this.lblMedium.Name = "lblMedium";
+            this.lblMedium.Text = "Medium:";
             this.ResultLayoutWrapper.Controls.Add(this.lblMedium);
             this.layoutControlItem17.Control = this.lblMedium;
             this.layoutControlItem17.TextVisible = false;
@@ -423,6 +429,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem17.Size = new Size(360, 24);
             this.Root.Items.Add(this.layoutControlItem17);
             this.lblHigh.Name = "lblHigh";
+            this.lblHigh.Text = "High:";
             this.ResultLayoutWrapper.Controls.Add(this.lblHigh);
             this.layoutControlItem18.Control = this.lblHigh;
             this.layoutControlItem18.TextVisible = false;
@@ -498,6 +505,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutWrapper6.Size = new Size(380, 300);
             this.layoutWrapper6.AllowCustomization = false;
             this.lblSource.Name = "lblSource";
+            this.lblSource.Text = "Source:";
             this.layoutWrapper6.Controls.Add(this.lblSource);
             this.lblLowResultControlItem.Control = this.lblSource;
             this.lblLowResultControlItem.TextVisible = false;
@@ -505,6 +513,7 @@ namespace SelsaRen.Enforce.Gui
             this.lblLowResultControlItem.Size = new Size(360, 24);
             this.layoutControlGroup4.Items.Add(this.lblLowResultControlItem);
             this.lblDabase.Name = "lblDabase";
+            this.lblDabase.Text = "Database:";
             this.layoutWrapper6.Controls.Add(this.lblDabase);
             this.lblMediumResultControlItem.Control = this.lblDabase;
             this.lblMediumResultControlItem.TextVisible = false;
@@ -512,6 +521,7 @@ namespace SelsaRen.Enforce.Gui
             this.lblMediumResultControlItem.Size = new Size(360, 24);
             this.layoutControlGroup4.Items.Add(this.lblMediumResultControlItem);
             this.lblServer.Name = "lblServer";
+            this.lblServer.Text = "Server:";
             this.layoutWrapper6.Controls.Add(this.lblServer);
             this.lblHighResultControlItem.Control = this.lblServer;
             this.lblHighResultControlItem.TextVisible = false;
@@ -519,6 +529,7 @@ namespace SelsaRen.Enforce.Gui
             this.lblHighResultControlItem.Size = new Size(360, 24);
             this.layoutControlGroup4.Items.Add(this.lblHighResultControlItem);
             this.lblRulebase.Name = "lblRulebase";
+            this.lblRulebase.Text = "Rulebase:";
             this.layoutWrapper6.Controls.Add(this.lblRulebase);
             this.layoutControlItem30.Control = this.lblRulebase;
             this.layoutControlItem30.TextVisible = false;
@@ -526,6 +537,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem30.Size = new Size(360, 24);
             this.layoutControlGroup4.Items.Add(this.layoutControlItem30);
             this.lblSummary.Name = "lblSummary";
+            this.lblSummary.Text = "Summary:";
             this.layoutWrapper6.Controls.Add(this.lblSummary);
             this.layoutControlItem21.Control = this.lblSummary;
             this.layoutControlItem21.TextVisible = false;
@@ -533,6 +545,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem21.Size = new Size(360, 24);
             this.layoutControlGroup4.Items.Add(this.layoutControlItem21);
             this.lblImpactScore.Name = "lblImpactScore";
+            this.lblImpactScore.Text = "Impact score:";
             this.layoutWrapper6.Controls.Add(this.lblImpactScore);
             this.layoutControlItem31.Control = this.lblImpactScore;
             this.layoutControlItem31.TextVisible = false;
@@ -547,6 +560,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem32.Size = new Size(360, 24);
             this.layoutControlGroup4.Items.Add(this.layoutControlItem32);
             this.lblAttribution.Name = "lblAttribution";
+            this.lblAttribution.Text = "Attribution:";
             this.layoutWrapper6.Controls.Add(this.lblAttribution);
             this.layoutControlItem33.Control = this.lblAttribution;
             this.layoutControlItem33.TextVisible = false;
@@ -575,6 +589,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem36.Size = new Size(360, 24);
             this.layoutControlGroup4.Items.Add(this.layoutControlItem36);
             this.lblResultScore.Name = "lblResultScore";
+            this.lblResultScore.Text = "Result score:";
             this.layoutWrapper6.Controls.Add(this.lblResultScore);
             this.layoutControlItem37.Control = this.lblResultScore;
             this.layoutControlItem37.TextVisible = false;
@@ -617,6 +632,7 @@ namespace SelsaRen.Enforce.Gui
             this.attributionControlItemResult.Size = new Size(360, 24);
             this.layoutControlGroup4.Items.Add(this.attributionControlItemResult);
             this.lblJob.Name = "lblJob";
+            this.lblJob.Text = "Job:";
             this.layoutWrapper6.Controls.Add(this.lblJob);
             this.layoutControlItem43.Control = this.lblJob;
             this.layoutControlItem43.TextVisible = false;
@@ -624,6 +640,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem43.Size = new Size(360, 24);
             this.layoutControlGroup4.Items.Add(this.layoutControlItem43);
             this.lblObjectProcessed.Name = "lblObjectProcessed";
+            this.lblObjectProcessed.Text = "Object processed:";
             this.layoutWrapper6.Controls.Add(this.lblObjectProcessed);
             this.layoutControlItem44.Control = this.lblObjectProcessed;
             this.layoutControlItem44.TextVisible = false;
@@ -631,6 +648,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem44.Size = new Size(360, 24);
             this.layoutControlGroup4.Items.Add(this.layoutControlItem44);
             this.lblRuleProcessed.Name = "lblRuleProcessed";
+            this.lblRuleProcessed.Text = "Rule processed:";
             this.layoutWrapper6.Controls.Add(this.lblRuleProcessed);
             this.layoutControlItem45.Control = this.lblRuleProcessed;
             this.layoutControlItem45.TextVisible = false;
@@ -638,6 +656,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem45.Size = new Size(360, 24);
             this.layoutControlGroup4.Items.Add(this.layoutControlItem45);
             this.lblDuration.Name = "lblDuration";
+            this.lblDuration.Text = "Duration:";
             this.layoutWrapper6.Controls.Add(this.lblDuration);
             this.layoutControlItem46.Control = this.lblDuration;
             this.layoutControlItem46.TextVisible = false;
@@ -645,6 +664,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem46.Size = new Size(360, 24);
             this.layoutControlGroup4.Items.Add(this.layoutControlItem46);
             this.lblRulebasePF.Name = "lblRulebasePF";
+            this.lblRulebasePF.Text = "Rulebase pf:";
             this.layoutWrapper6.Controls.Add(this.lblRulebasePF);
             this.layoutControlItem47.Control = this.lblRulebasePF;
             this.layoutControlItem47.TextVisible = false;
@@ -662,7 +682,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlGroup4.TextVisible = false;
             this.layoutControlGroup4.Size = new Size(380, 552);
             this.layoutWrapper6.Size = new Size(380, 552);
-            this.tabNavigationPage2_Flow.Controls.Add(this.layoutWrapper6);
+            this.tabNavigationPage1_Flow.Controls.Add(this.layoutWrapper6);
             // 
             // layoutWrapper7
             // 
@@ -688,7 +708,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlGroup5.TextVisible = false;
             this.layoutControlGroup5.Size = new Size(380, 300);
             this.layoutWrapper7.Size = new Size(380, 300);
-            this.tabNavigationPage2_Flow.Controls.Add(this.layoutWrapper7);
+            this.tabNavigationPage1_Flow.Controls.Add(this.layoutWrapper7);
             // 
             // layoutWrapper5
             // 
@@ -789,6 +809,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlGroup13.Size = new Size(360, 24);
             this.layoutControlGroup6.Items.Add(this.layoutControlGroup13);
             this.lblBError.Name = "lblBError";
+            this.lblBError.Text = "Error rules:";
             this.layoutWrapper8.Controls.Add(this.lblBError);
             this.layoutControlItem51.Control = this.lblBError;
             this.layoutControlItem51.TextVisible = false;
@@ -803,6 +824,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem22.Size = new Size(360, 24);
             this.layoutControlGroup6.Items.Add(this.layoutControlItem22);
             this.lblBIgnore.Name = "lblBIgnore";
+            this.lblBIgnore.Text = "Ignore rules:";
             this.layoutWrapper8.Controls.Add(this.lblBIgnore);
             this.layoutControlItem23.Control = this.lblBIgnore;
             this.layoutControlItem23.TextVisible = false;
@@ -817,6 +839,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem42.Size = new Size(360, 24);
             this.layoutControlGroup6.Items.Add(this.layoutControlItem42);
             this.lblBPass.Name = "lblBPass";
+            this.lblBPass.Text = "Pass rules:";
             this.layoutWrapper8.Controls.Add(this.lblBPass);
             this.layoutControlItem53.Control = this.lblBPass;
             this.layoutControlItem53.TextVisible = false;
@@ -831,6 +854,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem38.Size = new Size(360, 24);
             this.layoutControlGroup6.Items.Add(this.layoutControlItem38);
             this.lblBFail.Name = "lblBFail";
+            this.lblBFail.Text = "Fail rules:";
             this.layoutWrapper8.Controls.Add(this.lblBFail);
             this.layoutControlItem27.Control = this.lblBFail;
             this.layoutControlItem27.TextVisible = false;
@@ -845,6 +869,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlItem28.Size = new Size(360, 24);
             this.layoutControlGroup6.Items.Add(this.layoutControlItem28);
             this.lblBTotal.Name = "lblBTotal";
+            this.lblBTotal.Text = "Total rules:";
             this.layoutWrapper8.Controls.Add(this.lblBTotal);
             this.layoutControlItem29.Control = this.lblBTotal;
             this.layoutControlItem29.TextVisible = false;
@@ -862,7 +887,7 @@ namespace SelsaRen.Enforce.Gui
             this.layoutControlGroup6.TextVisible = false;
             this.layoutControlGroup6.Size = new Size(380, 480);
             this.layoutWrapper8.Size = new Size(380, 480);
-            this.tabNavigationPage3_Flow.Controls.Add(this.layoutWrapper8);
+            this.tabNavigationPage1_Flow.Controls.Add(this.layoutWrapper8);
             // 
             // layoutWrapper4
             // 
@@ -931,6 +956,7 @@ namespace SelsaRen.Enforce.Gui
             this.axPieChartResult.CustomDrawSeriesPoint += new CustomDrawSeriesPointEventHandler(this.resultPieChert_CustomDrawSeriesPoint);
             this.axChartSeverity.CustomDrawSeriesPoint += new CustomDrawSeriesPointEventHandler(this.severityPieChert_CustomDrawSeriesPoint);
             this.axChartCategory.CustomDrawSeriesPoint += new CustomDrawSeriesPointEventHandler(this.categoryPieChert_CustomDrawSeriesPoint);
+            foreach (Color color in new[] { Color.SteelBlue, Color.IndianRed, Color.SeaGreen, Color.Goldenrod, Color.MediumPurple, Color.Chocolate, Color.CadetBlue, Color.OliveDrab, Color.HotPink, Color.SlateGray })
             this.axChartCategory.PaletteName = "AxChartPalette";
             this.chkShowFuture.Text = "Show this summary after each run";
             this.chkShowFuture.CheckedChanged += new System.EventHandler(this.chkShowFuture_CheckedChanged);
