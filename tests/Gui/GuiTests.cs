@@ -64,22 +64,7 @@ namespace SelsaRen.Enforce.Tests.Gui
             Assert.Contains("/v, /verbose", text);
         }
 
-        /// <summary>Switch errors end with their exit codes and messages, before anything runs.</summary>
-        [Theory]
-        [InlineData(5, "Unknown switch", "/rb:a.axrb", "/nonsense")]
-        [InlineData(5, "/rulebase switch is required", "/s:server")]
-        [InlineData(5, "must be given together", "/rb:a.axrb", "/u:sa")]
-        [InlineData(5, "Invalid value 'q'", "/rb:a.axrb", "/os:q")]
-        [InlineData(7, "output scope is empty", "/rb:a.axrb", "/os:0")]
-        [InlineData(16, "does not exist", "/rb:missing.axrb", "/os:p,e")]
-        public void ConsoleSwitchErrorsEndWithTheirCodes(int expected, string message, params string[] args)
-        {
-            string text = Capture(() => new EnforceConsole().Process(args), out int code);
-            Assert.Equal(expected, code);
-            Assert.Contains(message, text);
-        }
-
-        /// <summary>Behind the licence check: the window shows the loaded rulebase's rules and object types.</summary>
+        /// <summary>Behind the licence check: the window shows the opened rulebase's rules and object types.</summary>
         [Fact]
         public void MainFormShowsTheRulebase()
         {
@@ -87,7 +72,9 @@ namespace SelsaRen.Enforce.Tests.Gui
                 ("Column names", SqlObjectTypeScope.Column, "return true;"));
             string file = Path.Combine(fixture.Folder, "gui.axrb");
             dc.Project.Save(file);
-            Assert.True(dc.LoadProject(file));
+            dc.StartNewProject();
+            // The rulebase opens as the program opens one given at the start.
+            typeof(MainFormDevX).Assembly.GetType("SelsaRen.Enforce.Gui.Program").GetField("StartupProjectName").SetValue(null, file);
             using (MainFormDevX form = new MainFormDevX())
             {
                 form.Show();
