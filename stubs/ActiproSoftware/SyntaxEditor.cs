@@ -35,6 +35,7 @@ namespace ActiproSoftware.SyntaxEditor
             Multiline = true;
             AcceptsTab = true;
             WordWrap = false;
+            MaxLength = Int32.MaxValue;
             ScrollBars = ScrollBars.Both;
             Font = new Font(FontFamily.GenericMonospace, 10F);
             SelectedView = new EditorView(this);
@@ -90,8 +91,8 @@ namespace ActiproSoftware.SyntaxEditor
         /// <summary>False removes the TextBox's own context menu.</summary>
         public bool DefaultContextMenuEnabled
         {
-            get { return ContextMenu == null; }
-            set { ContextMenu = value ? null : new ContextMenu(); }
+            get { return ContextMenuStrip == null; }
+            set { ContextMenuStrip = value ? null : new ContextMenuStrip(); }
         }
 
         public ScrollBarType ScrollBarType
