@@ -19,7 +19,7 @@ namespace SelsaRen.Enforce.Gui.AddinControls
 	public class AddinResult : EnforceUserControl
 	{
 		#region Variables
-		internal SelsaRen.Enforce.Gui.AddinForms.AddinMainForm mainform;
+		internal SelsaRen.Enforce.Gui.AddinForms.AddinResultForm mainform;
 		private System.ComponentModel.IContainer components;
 		private DevExpress.XtraGrid.GridControl gexRun;
 		private DevExpress.XtraGrid.Views.Grid.GridView gridView1;
@@ -52,7 +52,7 @@ namespace SelsaRen.Enforce.Gui.AddinControls
 			this.InitializeComponent();
 		}
 
-		public AddinResult(SelsaRen.Enforce.Gui.AddinForms.AddinMainForm main)
+		public AddinResult(SelsaRen.Enforce.Gui.AddinForms.AddinResultForm main)
 		{
 			this.InitializeComponent();
 			this.mainform = main;

@@ -10,11 +10,8 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using DevExpress.XtraGrid.Views.Grid;
 using SelsaRen.Enforce.Gui.Utils;
-using SelsaRen.Enforce.Gui.Settings;
-using SelsaRen.Enforce.Gui.Dialogs;
 using SelsaRen.Enforce.Model;
 using SelsaRen.Common.UI.Forms;
-using SelsaRen.Enforce.Auditor;
 using SelsaRen.Enforce.SqlMetaData;
 using System.Drawing.Imaging;
 
@@ -25,7 +22,7 @@ namespace SelsaRen.Enforce.Gui.AddinForms
     /// ResultsetItem, KeyValueIgnoredRows for rule/object/position entries, and ObjectForIgnore for
     /// whole objects. After each change the grid is refreshed and the XML file rewritten.
     /// </summary>
-    public class AddinResultForm : DevExpress.XtraEditors.XtraForm
+    public partial class AddinResultForm : DevExpress.XtraEditors.XtraForm
     {
         /// <summary>
         /// The field name is kept as spelled; it backs IsNewResultset, which starts false and is
@@ -141,15 +138,26 @@ namespace SelsaRen.Enforce.Gui.AddinForms
         /// <param name="item"></param>
         private void ExecuteCommand(DevExpress.XtraBars.BarItem item)
         {
-            // Dispatch is by item.Name, while the designer puts "ignore_result" in Tag, not Name.
-            // Only names equal to these strings reach a handler.
+            // Dispatch is by item.Name; AddinResult renames the ignore item "ignore_result" or
+            // "edit_result" before the popup shows.
             switch(item.Name)
             {
                case "ignore_result":
+               case "edit_result":
                     IgnoreResult(true);
                     break;
+               case "barIgnoreObjects":
+                    IgnoreResult(false);
+                    break;
                case "unignore_result":
+               case "barUnignore":
                     UnignoreSelectedRows(true);
+                    break;
+               case "barResultSummary":
+                    addinResult1.ShowSummaryResults();
+                    break;
+               case "barExpandGroup":
+                    RefreshGrid.ExpandAllGroups();
                     break;
                default:
                     break;
@@ -594,7 +602,7 @@ namespace SelsaRen.Enforce.Gui.AddinForms
         {
             this.components = new System.ComponentModel.Container();
             this.layoutWrapper1 = new SelsaRen.Enforce.Gui.Utils.LayoutWrapper();
-            this.addinResult1 = new SelsaRen.Enforce.Gui.AddinControls.AddinResult();
+            this.addinResult1 = new SelsaRen.Enforce.Gui.AddinControls.AddinResult(this);
             this.layoutControlGroup1 = new DevExpress.XtraLayout.LayoutControlGroup();
             this.layoutControlItem1 = new DevExpress.XtraLayout.LayoutControlItem();
             this.barManager1 = new DevExpress.XtraBars.BarManager(this.components);
@@ -678,6 +686,7 @@ namespace SelsaRen.Enforce.Gui.AddinForms
             this.barUnignore,
             this.barLinkContainerItem1});
             this.barManager1.MaxItemId = 10;
+            this.barManager1.ItemClick += (sender, e) => ExecuteCommand(e.Item);
             // 
             // barDockControlTop
             // 
