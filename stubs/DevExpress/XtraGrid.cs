@@ -146,7 +146,7 @@ namespace DevExpress.XtraGrid.Columns
         public string Caption { get; set; }
 
         /// <summary>The field shown.</summary>
-        public string FieldName { get; set; }
+        public string FieldName { get; set; } = "";
 
         /// <summary>The column's name.</summary>
         public string Name { get; set; }

@@ -58,7 +58,8 @@ namespace SelsaRen.Enforce.Integration
         {
             try
             {
-                string rulebase = Path.Combine(Path.GetDirectoryName(typeof(AddinIntegrator).Assembly.Location), EnforceProject.RULEBASES_FOLDER, RulebaseFileName);
+                // CodeBase, not Location: a shadow copy of the assembly has no rulebase beside it.
+                string rulebase = Path.Combine(Path.GetDirectoryName(new Uri(typeof(AddinIntegrator).Assembly.CodeBase).LocalPath), EnforceProject.RULEBASES_FOLDER, RulebaseFileName);
                 if (!dc.LoadProject(rulebase, true, true))
                 {
                     AddinMessages.Instance.Warning(null, "The rulebase " + rulebase + " could not be loaded.");
