@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using SelsaRen.Common.Extensibility;
 using SelsaRen.Common.Extensibility.Enums;
@@ -32,13 +34,14 @@ GO
 CREATE VIEW dbo.AllNotes AS SELECT * FROM dbo.Notes
 GO
 ";
+        private readonly string folder;
         private readonly StandInServer server;
         private readonly string session;
         private readonly Wrapper addin;
 
         public AddinTests(ModelFixture fixture)
         {
-            string folder = Path.Combine(fixture.Folder, Guid.NewGuid().ToString("N"));
+            folder = Path.Combine(fixture.Folder, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "addin.sql"), Catalog);
             Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", folder);
@@ -53,18 +56,18 @@ GO
 
         public void Dispose()
         {
+            foreach (Form form in Application.OpenForms.OfType<AddinResultForm>().ToList())
+                form.Close();
             server.Stop();
         }
 
-        /// <summary>The results shown by the result form that the click opened.</summary>
-        private Resultset Run(string queryText)
+        /// <summary>The result form that the click opened.</summary>
+        private AddinResultForm Run(string queryText)
         {
             SsmsHost.Program.RunRules(addin, session, queryText);
-            using (AddinResultForm form = Application.OpenForms.OfType<AddinResultForm>().Single())
-            {
-                Assert.True(form.Visible);
-                return form.IgnoreRuleFromResultset;
-            }
+            AddinResultForm form = Application.OpenForms.OfType<AddinResultForm>().Single();
+            Assert.True(form.Visible);
+            return form;
         }
 
         [Fact]
@@ -89,7 +92,7 @@ GO
         [Fact]
         public void RunOnDatabaseNode_ShowsTheResultsOfTheDatabase()
         {
-            Resultset results = Run(null);
+            Resultset results = Run(null).IgnoreRuleFromResultset;
 
             Assert.Same(Controller.Instance.CurrentResultset, results);
             Assert.Equal("Sales", Controller.Instance.Server.Databases.Selected[0].Name);
@@ -102,11 +105,27 @@ GO
         [Fact]
         public void RunOnQueryText_ShowsTheResultsOfItsStatements()
         {
-            Resultset results = Run("SELECT * FROM dbo.Customers;\nSELECT Name FROM dbo.Customers;");
+            Resultset results = Run("SELECT * FROM dbo.Customers;\nSELECT Name FROM dbo.Customers;").IgnoreRuleFromResultset;
 
             Assert.All(results.GetAllResults(), i => Assert.Equal("Avoid SELECT *", i.Rule.Name));
             Assert.Equal(new[] { RunResultScope.Fail, RunResultScope.Pass },
                 results.GetAllResults().OrderBy(i => ((SqlScript.Statement)i.SqlObject).Line).Select(i => i.EvalResult).ToArray());
+        }
+
+        /// <summary>The result form's "Ignore objects" command ignores every result of the selected row's object and saves the ignore file.</summary>
+        [Fact]
+        public void IgnoreObjectsCommand_IgnoresTheObjectsResults_AndSavesThem()
+        {
+            AddinResultForm form = Run(null);
+            ResultsetItem heap = form.IgnoreRuleFromResultset.GetAllResults().Single(i => i.Rule.Name == "Tables have a clustered index" && i.SqlObjectName == "Notes");
+            form.RowsForIgnoreUnignore = new List<int> { heap.ID };
+            object item = typeof(AddinResultForm).GetField("barIgnoreObjects", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+
+            typeof(AddinResultForm).GetMethod("ExecuteCommand", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new[] { item });
+
+            Assert.Equal(RunResultScope.IgnoredByUser, heap.EvalResult);
+            Assert.Equal(new[] { "Notes" }, form.ObjectForIgnore);
+            Assert.Contains("<objectName>Notes</objectName>", File.ReadAllText(Path.Combine(folder, "IgnoredRules.xml")));
         }
     }
 }
