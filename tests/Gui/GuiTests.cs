@@ -11,6 +11,7 @@ using SelsaRen.Enforce.Gui.UserControls;
 using SelsaRen.Enforce.Model;
 using SelsaRen.Enforce.SqlMetaData;
 using SelsaRen.Enforce.Tests.Model;
+using SqlServerStandIn;
 using Xunit;
 
 namespace SelsaRen.Enforce.Tests.Gui
@@ -79,7 +80,38 @@ namespace SelsaRen.Enforce.Tests.Gui
             Assert.Contains(message, text);
         }
 
-        /// <summary>Behind the licence check: the window shows the loaded rulebase's rules and object types.</summary>
+        /// <summary>
+        /// Behind the licence check: a run of a rulebase on a database of the SQL Server stand-in
+        /// writes the HTML report of the violations; their impact (2 x 10) passes the rulebase's
+        /// threshold (10), so the run ends with the failed verdict's code. Every output scope is
+        /// asked for, as the run sets the shared options' result filters from it.
+        /// </summary>
+        [Fact]
+        public void ConsoleRunsTheRulebaseOnADatabase()
+        {
+            File.WriteAllText(Path.Combine(fixture.Folder, "cli.sql"), "CREATE DATABASE Shop\nGO\nUSE Shop\nGO\n" +
+                "CREATE TABLE dbo.tOrders (ID int NOT NULL)\nGO\nCREATE TABLE dbo.Customers (ID int NOT NULL)\nGO\nCREATE TABLE dbo.Products (ID int NOT NULL)\nGO\n");
+            Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", fixture.Folder);
+            StandInServer standIn = StandInServer.Start("cli", 0);
+            try
+            {
+                Controller dc = ModelFixture.NewRulebase(("Table names start with t", SqlObjectTypeScope.Table,
+                    "if (ActiveObject.Name.StartsWith(\"t\")) PassCriteria(); else RaiseViolation(ActiveObject.Name);"));
+                string file = Path.Combine(fixture.Folder, "cli.axrb"), report = Path.Combine(fixture.Folder, "cli.html");
+                dc.Project.Save(file);
+                string text = Capture(() => new EnforceConsole().Process(new[] { "/s:127.0.0.1," + standIn.Port, "/d:Shop", "/u:sa", "/p:sa",
+                    "/rb:" + file, "/ot:h", "/on:" + report, "/os:p,f,e,i" }), out int code);
+                Assert.Equal(102, code);
+                Assert.Contains("Customers", File.ReadAllText(report));
+                Assert.Contains("Products", File.ReadAllText(report));
+            }
+            finally
+            {
+                standIn.Stop();
+            }
+        }
+
+        /// <summary>Behind the licence check: the window shows the opened rulebase's rules and object types.</summary>
         [Fact]
         public void MainFormShowsTheRulebase()
         {
@@ -87,7 +119,9 @@ namespace SelsaRen.Enforce.Tests.Gui
                 ("Column names", SqlObjectTypeScope.Column, "return true;"));
             string file = Path.Combine(fixture.Folder, "gui.axrb");
             dc.Project.Save(file);
-            Assert.True(dc.LoadProject(file));
+            dc.StartNewProject();
+            // The rulebase opens as the program opens one given at the start.
+            typeof(MainFormDevX).Assembly.GetType("SelsaRen.Enforce.Gui.Program").GetField("StartupProjectName").SetValue(null, file);
             using (MainFormDevX form = new MainFormDevX())
             {
                 form.Show();

@@ -131,6 +131,8 @@ GO
             string report = File.ReadAllText(html);
             Assert.DoesNotContain("[[", report);
             Assert.Contains("Database Sales", report);
+            Assert.Contains("Violations by category", report);
+            Assert.Contains("Violations by object type", report);
             Assert.Contains("No tbl prefix", report);
             Assert.Contains("tblOrders", report);
             XmlDocument doc = new XmlDocument();
@@ -156,7 +158,7 @@ GO
             ResultsetItem item = Assert.Single(rs.GetAllResults());
             Assert.Equal(RunResultScope.Fail, item.EvalResult);
             Assert.Equal("SELECT *", item.ErrorMessage);
-            Assert.IsType<SqlScript.SelectStatement>(item.SqlObject);
+            Assert.IsType<Enforce.SqlScript.SelectStatement>(item.SqlObject);
         }
 
         [Fact]
@@ -168,7 +170,7 @@ GO
 
             Resultset rs = Run(dc, c => c.Server.OpenSqlScript(file));
 
-            Assert.Equal(new[] { RunResultScope.Fail, RunResultScope.Pass }, rs.GetAllResults().OrderBy(i => ((SqlScript.Statement)i.SqlObject).Line).Select(i => i.EvalResult).ToArray());
+            Assert.Equal(new[] { RunResultScope.Fail, RunResultScope.Pass }, rs.GetAllResults().OrderBy(i => ((Enforce.SqlScript.Statement)i.SqlObject).Line).Select(i => i.EvalResult).ToArray());
         }
     }
 }

@@ -10,7 +10,7 @@ using Xunit;
 namespace SelsaRen.Enforce.Tests.SqlScript
 {
     /// <summary>
-    /// The SQL Server stand-in with databases Shop and Stock, and the Server connected to it (database Shop).
+    /// The SQL Server stand-in with databases Shop (table dbo.T) and Stock, and the Server connected to it (database Shop).
     /// </summary>
     public sealed class StandInServerFixture : IDisposable
     {
@@ -21,7 +21,7 @@ namespace SelsaRen.Enforce.Tests.SqlScript
         public StandInServerFixture()
         {
             Directory.CreateDirectory(folder);
-            File.WriteAllText(Path.Combine(folder, "scripts.sql"), "CREATE DATABASE Shop\nGO\nCREATE DATABASE Stock\nGO\n");
+            File.WriteAllText(Path.Combine(folder, "scripts.sql"), "CREATE DATABASE Shop\nGO\nUSE Shop\nGO\nCREATE TABLE dbo.T (a int)\nGO\nCREATE DATABASE Stock\nGO\n");
             Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", folder);
             standIn = StandInServer.Start("scripts", 0);
             Server = Server.GetServer("Data Source=127.0.0.1," + standIn.Port + ";Initial Catalog=Shop;User ID=sa;Password=sa;Pooling=false");
@@ -34,6 +34,7 @@ namespace SelsaRen.Enforce.Tests.SqlScript
         }
     }
 
+    [Collection("SQL Server stand-in")]
     public class SqlScriptTests : IClassFixture<StandInServerFixture>
     {
         private readonly Server server;
@@ -120,6 +121,18 @@ namespace SelsaRen.Enforce.Tests.SqlScript
         }
 
         [Fact]
+        public void DeclarationGivesVariablesWithInitialValueAssignmentAndUses()
+        {
+            var script = Open("DECLARE @n int = 5, @s varchar(10);\nSET @s = 'x';\nSELECT a FROM dbo.T WHERE b = @s;");
+            var variables = Single<Declaration>(script).Variables.ToList();
+            Assert.Equal(new[] { "@n:int:True:5", "@s:varchar(10):False:" }, variables.Select(v => v.Name + ":" + v.Type + ":" + v.Inited + ":" + v.InitValue));
+            Assert.Equal("1:21", variables[1].Line + ":" + variables[1].CharNumber);
+            Assert.IsType<AssignVarExpr>(variables[1].Assignment);
+            Assert.IsType<SelectStatement>(variables[1].Appearances.Single());
+            Assert.Empty(variables[0].Appearances);
+        }
+
+        [Fact]
         public void CursorDeclarationFindsItsOpenFetchesCloseDeallocateAndLoop()
         {
             var script = Open("DECLARE @id int;\nDECLARE c CURSOR LOCAL FAST_FORWARD FOR SELECT id FROM dbo.T;\nOPEN c;\n" +
@@ -191,6 +204,8 @@ namespace SelsaRen.Enforce.Tests.SqlScript
             var selects = script.Statements.OfType<SelectStatement>().ToList();
             Assert.Equal("Shop", selects[0].DatabaseContext);
             Assert.Equal("Stock", selects[1].DatabaseContext);
+            Assert.Equal("[dbo].[T]", selects[0].TablesList.Single().TabledDBObject.QualifiedName);
+            Assert.Null(selects[1].TablesList.Single().TabledDBObject);
             Assert.Equal("done", Single<GoToStatement>(script).ToLabel.Name);
         }
 
