@@ -109,7 +109,7 @@ GO
 
             Assert.All(results.GetAllResults(), i => Assert.Equal("Avoid SELECT *", i.Rule.Name));
             Assert.Equal(new[] { RunResultScope.Fail, RunResultScope.Pass },
-                results.GetAllResults().OrderBy(i => ((SqlScript.Statement)i.SqlObject).Line).Select(i => i.EvalResult).ToArray());
+                results.GetAllResults().OrderBy(i => ((Enforce.SqlScript.Statement)i.SqlObject).Line).Select(i => i.EvalResult).ToArray());
         }
 
         /// <summary>The result form's "Ignore objects" command ignores every result of the selected row's object and saves the ignore file.</summary>
