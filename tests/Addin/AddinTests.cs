@@ -58,6 +58,8 @@ GO
         {
             foreach (Form form in Application.OpenForms.OfType<AddinResultForm>().ToList())
                 form.Close();
+            // The Controller is shared: its next user starts without these result sets.
+            Controller.Instance.Resultsets.Clear();
             server.Stop();
         }
 
