@@ -1,5 +1,6 @@
 // Stands in for SMO's Database and its principals, schemas and files, over the stand-in's catalog.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Microsoft.SqlServer.Management.Smo
 {
@@ -45,6 +46,8 @@ namespace Microsoft.SqlServer.Management.Smo
         }
 
         public bool IsAccessible { get; internal set; }
+
+        public bool IsMirroringEnabled { get; internal set; }
 
         /// <summary>Whether the login is the database's owner (dbo): the stand-in's logins own every database.</summary>
         public bool DboLogin
@@ -112,10 +115,17 @@ namespace Microsoft.SqlServer.Management.Smo
 
         public Broker.ServiceBroker ServiceBroker { get; private set; }
 
-        /// <summary>The permissions granted in the database: the catalog script grants none.</summary>
+        /// <summary>The database's permissions and those on its objects, as the catalog script grants or denies them.</summary>
+        internal readonly List<PermissionInfo> permissions = new List<PermissionInfo>();
+
         public DatabasePermissionInfo[] EnumDatabasePermissions()
         {
-            return new DatabasePermissionInfo[0];
+            return EnumDatabasePermissions(null);
+        }
+
+        public DatabasePermissionInfo[] EnumDatabasePermissions(string granteeName)
+        {
+            return PermissionInfo.Filter(permissions.OfType<DatabasePermissionInfo>(), granteeName, p => true);
         }
     }
 
