@@ -172,17 +172,12 @@ namespace SelsaRen.Enforce.Gui
                     {
                         dc.Project.FileName = saveFileName;
                         dc.Project.Save();
-                        // The full file path is stored here, not only its folder.
-                        initialDirectory = saveFileName;
+                        initialDirectory = Path.GetDirectoryName(saveFileName);
                     }
                 }
-                else if (File.Exists(dc.Project.FileName))
+                else
                 {
-                    if (MetroMessage.Question(this, "File \"" + Path.GetFileName(dc.Project.FileName) + "\" already exists\r\n\r\nDo you want to overwrite?",
-                        MessageBoxButtons.YesNo) == DialogResult.Yes)
-                    {
-                        dc.Project.Save();
-                    }
+                    dc.Project.Save();
                 }
             }
             catch (Exception e)

@@ -205,7 +205,7 @@ namespace SelsaRen.Enforce.Gui
 
 		/// <summary>
 		/// On Cancel the close is aborted before base.OnClosing runs, so the form stays open. On No
-		/// the unsaved rule set is dropped silently. On Yes ShowProjectSave(true) runs, and the
+		/// the unsaved rule set is dropped silently. On Yes ShowProjectSave(false) runs, and the
 		/// close continues even though its outcome is not checked here.
 		/// </summary>
 		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
@@ -224,7 +224,7 @@ namespace SelsaRen.Enforce.Gui
 				{
 					using (new WaitingOperation(this))
 					{
-						ShowProjectSave(true);
+						ShowProjectSave(false);
 					}
 				}
 			}

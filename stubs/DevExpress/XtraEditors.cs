@@ -14,6 +14,27 @@ namespace DevExpress.XtraEditors
     /// <summary>A form.</summary>
     public class XtraForm : Form
     {
+        private bool loading;
+
+        /// <summary>The form loads here; while it does, Visible changes are let go (Mono waits forever to map a form that is being shown).</summary>
+        protected override void OnCreateControl()
+        {
+            loading = true;
+            try
+            {
+                base.OnCreateControl();
+            }
+            finally
+            {
+                loading = false;
+            }
+        }
+
+        protected override void SetVisibleCore(bool value)
+        {
+            if (!loading)
+                base.SetVisibleCore(value);
+        }
     }
 
     /// <summary>A user control.</summary>
