@@ -139,8 +139,7 @@ namespace SelsaRen.Enforce.Gui
             }
 
             // At least one server version must be chosen. The 2000 flags and the flag between 2008
-            // and 2012 are always passed as false to Update below, so there is no checkbox for
-            // them here.
+            // and 2012 have no checkbox here; Update below keeps the rule's own values.
             if (!(this.usrRule.Version2005 || this.usrRule.Version2008 || this.usrRule.Version2012 || usrRule.Version2014 || usrRule.Version2016 || this.usrRule.VersionvNext))
             {
                 MetroMessage.Warning(this,
@@ -168,11 +167,11 @@ namespace SelsaRen.Enforce.Gui
                         this.usrRule.Advice,
                         this.usrRule.Condition,
                         this.usrRule.Language,
-                        false,
-                        false,
+                        this.Rule.MSSQL7,
+                        this.Rule.MSSQL2000,
                         this.usrRule.Version2005,
                         this.usrRule.Version2008,
-                        false,
+                        this.Rule.MSSQL2008R2,
                         this.usrRule.Version2012,
                         this.usrRule.Version2014,
                         this.usrRule.Version2016,
@@ -444,6 +443,7 @@ namespace SelsaRen.Enforce.Gui
             this.usrRule.Name = "usrRule";
             this.usrRule.Size = new Size(520, 328);
             this.usrRule.TabIndex = 5;
+            this.usrRule.OnDirtyChanged += new EventHandler(this.usrRule_OnDirtyChanged);
             // 
             // layoutControlItem3
             // 
