@@ -215,6 +215,7 @@ namespace SelsaRen.Enforce.Gui
             Compile();
 
             // Warnings alone do not block saving; only errors set hasErrors.
+            Saved = false;
             if (hasErrors)
             {
                 return;
@@ -371,9 +372,12 @@ namespace SelsaRen.Enforce.Gui
                     return;
                 }
 
-                // Save here compiles the script, but the run still goes ahead when the compile has
-                // errors.
+                // Save here compiles the script; a compile with errors stops the run.
                 Save();
+                if (!Saved)
+                {
+                    return;
+                }
 
                 rules.Add(Rule);
 

@@ -191,6 +191,11 @@ namespace DevExpress.XtraTreeList
                 node.SetValue(i, values[i]);
             }
             (parentNode == null ? tree.Nodes : parentNode.TreeNode.Nodes).Add(node.TreeNode);
+            // As in a tree list, a list with nodes always has one focused: the first, to begin with.
+            if (tree.SelectedNode == null)
+            {
+                tree.SelectedNode = node.TreeNode;
+            }
             return node;
         }
 

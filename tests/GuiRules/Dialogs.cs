@@ -23,6 +23,12 @@ namespace SelsaRen.Enforce.Tests.GuiRules
         {
             timer.Tick += Tick;
             timer.Start();
+            Application.ThreadException += ThreadException;
+        }
+
+        private void ThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
+        {
+            Unexpected.Add(e.Exception.ToString());
         }
 
         public bool Done => answers.Count == 0 && Unexpected.Count == 0;
@@ -59,13 +65,21 @@ namespace SelsaRen.Enforce.Tests.GuiRules
 
         private void Tick(object sender, EventArgs e)
         {
+            if (Unexpected.Count > 0)
+            {
+                foreach (Form open in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                    open.DialogResult = DialogResult.Cancel;
+                return;
+            }
             Form modal = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible && !seen.Contains(f));
             if (modal == null)
                 return;
             seen.Add(modal);
             if (answers.Count > 0)
             {
-                answers.Dequeue()(modal);
+                // Run after the tick: a window that the answer opens gets its own tick.
+                Action<Form> answer = answers.Dequeue();
+                modal.BeginInvoke((Action)(() => answer(modal)));
                 return;
             }
             Unexpected.Add(modal.GetType().Name + ": " + (modal is Form && modal.GetType().Name == "MessageBoxForm" ? Get(modal, "msgbox_text") : modal.Text));
@@ -75,6 +89,7 @@ namespace SelsaRen.Enforce.Tests.GuiRules
         public void Dispose()
         {
             timer.Dispose();
+            Application.ThreadException -= ThreadException;
         }
 
         /// <summary>A field of the object or of its bases, by name.</summary>

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Views.Grid;
+using SelsaRen.Common.UI.Forms;
 using SelsaRen.Enforce.Gui;
 using SelsaRen.Enforce.Gui.UserControls;
 using SelsaRen.Enforce.Model;
@@ -35,7 +36,8 @@ namespace SelsaRen.Enforce.Tests.GuiRules
         {
             if (form != null)
             {
-                Controller.Instance.Project.IsDirty = false;
+                if (Controller.Instance.Project.IsDirty)
+                    dialogs.Answer(DialogResult.No);
                 form.Close();
                 form.Dispose();
             }
@@ -94,6 +96,139 @@ namespace SelsaRen.Enforce.Tests.GuiRules
                 foreach (Control grandChild in Controls(child))
                     yield return grandChild;
             }
+        }
+
+        /// <summary>Fills the rule editor's fields given, then OK; the editor asks to save, and Yes saves.</summary>
+        private void EditInRuleForm(string name, string severity, uint impact)
+        {
+            dialogs.Form(f =>
+            {
+                object details = f.GetType().GetProperty("GetRuleDetailsEdit").GetValue(f);
+                ((TextBox)Dialogs.Get(details, "txtName")).Text = name;
+                ComboBox categories = (ComboBox)Dialogs.Get(details, "cmbCategory");
+                categories.SelectedItem = categories.Items[0];
+                ComboBox severities = (ComboBox)Dialogs.Get(details, "cmbSeverity");
+                severities.SelectedItem = severities.Items.Cast<SeverityModel>().First(s => s.Name == severity);
+                ((NumericUpDown)Dialogs.Get(details, "numImpact")).Value = impact;
+                ((CheckBox)Dialogs.Get(details, "chk2016")).Checked = true;
+                Click(f, "OK");
+            }).Answer(DialogResult.Yes);
+        }
+
+        private void Focus(string ruleName)
+        {
+            Grid.FocusedRowHandle = Array.IndexOf(GridRuleNames, ruleName);
+            Grid.SelectRow(Grid.FocusedRowHandle);
+        }
+
+        /// <summary>
+        /// The explorer filters the grid by object type; add a rule of that type, clone and edit
+        /// it (the editor keeps the versions it has no box for), uncheck it from the grid and the
+        /// type's rules from the explorer's menu, select all, group, delete.
+        /// </summary>
+        [Fact]
+        public void RulesAreAddedClonedEditedCheckedAndDeleted()
+        {
+            Controller dc = Open(("Table names", SqlObjectTypeScope.Table, "return true;"), ("Column names", SqlObjectTypeScope.Column, "return true;"));
+            DevExpress.XtraTreeList.TreeList tree = (DevExpress.XtraTreeList.TreeList)Dialogs.Get(Dialogs.Get(form, "usrObjectTypes"), "treeListExplorer");
+            tree.FocusedNode = new[] { tree.Nodes[0].FirstNode, tree.Nodes[0].LastNode }.First(n => n.GetDisplayText(0).StartsWith("Table"));
+            Application.DoEvents();
+            Assert.Equal(new[] { "Table names" }, GridRuleNames);
+
+            EditInRuleForm("Table keys", "Low", 3);
+            Execute("rule_new_objtype1");
+            EnforceRulePrincipal added = dc.Rules.GetByName("Table keys");
+            Assert.Equal(dc.ObjectTypes[SqlObjectTypeScope.Table], added.ObjectType);
+            Assert.Equal("Low", added.SeverityValue.Name);
+            Assert.Contains("Table keys", GridRuleNames);
+
+            Focus("Table names");
+            EditInRuleForm("Table names 2", "High", 7);
+            Execute("rule_clone2");
+            Assert.NotNull(dc.Rules.GetByName("Table names"));
+            EnforceRulePrincipal clone = dc.Rules.GetByName("Table names 2");
+            Assert.Equal(7u, clone.Impact);
+
+            Focus("Table names");
+            EditInRuleForm("Table names", "Low", 9);
+            Execute("rule_edit1");
+            EnforceRulePrincipal edited = dc.Rules.GetByName("Table names");
+            Assert.Equal("Low", edited.SeverityValue.Name);
+            Assert.Equal(9u, edited.Impact);
+            Assert.True(edited.MSSQL2000 && edited.MSSQL2008R2);
+
+            Focus("Table names 2");
+            Execute("uncheck_selected1");
+            Assert.False(clone.IsActive);
+            Assert.True(edited.IsActive);
+            Execute("ctx_uncheck_all1");
+            Assert.False(edited.IsActive || added.IsActive);
+            Assert.True(dc.Rules.GetByName("Column names").IsActive);
+
+            Execute("select_all2");
+            Assert.Equal(3, Grid.GetSelectedRows().Length);
+            Execute("group_by2");
+            Assert.Equal(0, Grid.GroupCount);
+            Execute("group_by2");
+            Assert.Equal(1, Grid.GroupCount);
+
+            Focus("Table keys");
+            dialogs.Answer(DialogResult.Yes);
+            Execute("rule_del1");
+            Assert.Null(dc.Rules.GetByName("Table keys"));
+            Assert.Equal(new[] { "Table names", "Table names 2" }, GridRuleNames.OrderBy(n => n));
+        }
+
+        /// <summary>Clicks the condition editor's command, as its menu does.</summary>
+        private static void Command(Form editor, string name)
+        {
+            BarItem item = ((BarManager)Dialogs.Get(editor, "barManager1")).Items[name];
+            item.GetType().GetMethod("PerformClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(BarItemLink) }, null)
+                .Invoke(item, new object[] { null });
+        }
+
+        /// <summary>
+        /// From the rule editor, the condition editor shows the controller's header, marks a
+        /// compile error on its line and keeps the editor open; a condition that compiles is saved
+        /// back to the rule. The controller's condition-edit event opens the script viewer.
+        /// </summary>
+        [Fact]
+        public void ConditionIsCompiledAndSavedBackToTheRule()
+        {
+            Controller dc = Open(("Table names", SqlObjectTypeScope.Table, "return true;"));
+            Focus("Table names");
+            string header = null, afterBadSave = null;
+            int errorOffset = -1;
+            dialogs.Form(ruleForm =>
+            {
+                Click(ruleForm, "Edit condition...");
+                ruleForm.BeginInvoke((Action)(() => Click(ruleForm, "OK")));
+            }).Form(editor =>
+            {
+                header = (string)editor.GetType().GetProperty("HeaderText").GetValue(editor);
+                editor.GetType().GetProperty("ScriptText").SetValue(editor, "bool ok = true;\nreturn ok && Nonsense;");
+                Command(editor, "cmdSave");
+                var layer = ((ActiproSoftware.SyntaxEditor.SyntaxEditor)Dialogs.Get(editor, "editor")).Document.SpanIndicatorLayers[ActiproSoftware.SyntaxEditor.CompilerErrorSpanIndicator.DefaultName];
+                errorOffset = layer.GetRange(0).StartOffset;
+                afterBadSave = (string)editor.GetType().GetProperty("SavedScriptText").GetValue(editor);
+                editor.GetType().GetProperty("ScriptText").SetValue(editor, "if (ActiveObject.Name.Length == 0) RaiseViolation();");
+                Command(editor, "cmdSave");
+                editor.Close();
+            }).Answer(DialogResult.OK).Answer(DialogResult.Yes);
+            Execute("rule_edit1");
+            Assert.Equal(dc.GetScriptHeader(dc.ObjectTypes[SqlObjectTypeScope.Table], ConditionLanguage.CSharp), header);
+            Assert.Contains(dialogs.Messages, m => m.Contains("ompil"));
+            Assert.Equal("return true;", afterBadSave);
+            Assert.InRange(errorOffset, "bool ok = true;\n".Length, 40);
+            Assert.Equal("if (ActiveObject.Name.Length == 0) RaiseViolation();", dc.Rules.GetByName("Table names").Condition);
+
+            dialogs.Form(viewer =>
+            {
+                ((ScriptShower)viewer).ScriptText = "RaiseViolation();";
+                Click(viewer, "OK");
+            });
+            Execute("rule_edit_condition1");
+            Assert.Equal("RaiseViolation();", dc.Rules.GetByName("Table names").Condition);
         }
 
         /// <summary>

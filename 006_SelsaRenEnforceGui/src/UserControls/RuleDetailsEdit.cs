@@ -22,6 +22,7 @@ namespace SelsaRen.Enforce.Gui.UserControls
         private readonly TextBox txtDescription = new TextBox { Multiline = true, Height = 40 };
         private readonly TextBox txtAdvice = new TextBox { Multiline = true, Height = 40 };
         private readonly TextBox txtCondition = new TextBox { Multiline = true, Height = 80, ScrollBars = ScrollBars.Both, WordWrap = false };
+        private readonly Button btnCondition = new Button { Text = "Edit condition..." };
         private readonly ComboBox cmbLanguage = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
         private readonly CheckBox chk2005 = new CheckBox { Text = "2005" }, chk2008 = new CheckBox { Text = "2008" },
             chk2012 = new CheckBox { Text = "2012" }, chk2014 = new CheckBox { Text = "2014" },
@@ -46,12 +47,24 @@ namespace SelsaRen.Enforce.Gui.UserControls
             AddRow(table, "Advice", txtAdvice);
             AddRow(table, "Language", cmbLanguage);
             AddRow(table, "Condition", txtCondition);
+            AddRow(table, "", btnCondition);
             AddRow(table, "SQL Server", versions);
             AddRow(table, "Multi-object types", lstMultiObjects);
             Controls.Add(table);
             foreach (SqlObjectTypeScope scope in Enum.GetValues(typeof(SqlObjectTypeScope)))
                 lstMultiObjects.Items.Add(scope);
             lstMultiObjects.ItemCheck += (s, e) => Dirty = true;
+            btnCondition.Click += (s, e) => EditCondition();
+        }
+
+        /// <summary>Opens the condition editor; the condition it saves comes back here.</summary>
+        private void EditCondition()
+        {
+            using (ScriptEditorForm editor = new ScriptEditorForm(Condition, ObjectType, Language, rule))
+            {
+                if (editor.ShowDialog(FindForm()) == DialogResult.OK)
+                    Condition = editor.SavedScriptText;
+            }
         }
 
         private void AddRow(TableLayoutPanel table, string caption, Control control)
