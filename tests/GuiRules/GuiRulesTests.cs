@@ -231,6 +231,60 @@ namespace SelsaRen.Enforce.Tests.GuiRules
             Assert.Equal("RaiseViolation();", dc.Rules.GetByName("Table names").Condition);
         }
 
+        /// <summary>Picks the list's item of that name in a categories or severities dialog.</summary>
+        private static void Pick(Form dialog, string name)
+        {
+            ListBox list = (ListBox)Dialogs.Get(dialog, "lstItems");
+            list.SelectedItem = list.Items.Cast<object>().First(i => (string)i.GetType().GetProperty("Name").GetValue(i) == name);
+        }
+
+        private static void SaveAs(Form dialog, string name)
+        {
+            ((TextBox)Dialogs.Get(dialog, "txtName")).Text = name;
+            Click(dialog, "Save");
+        }
+
+        /// <summary>
+        /// The categories and severities dialogs add, rename and delete, and refuse a name that
+        /// is empty or taken.
+        /// </summary>
+        [Fact]
+        public void CategoriesAndSeveritiesAreAddedRenamedAndDeleted()
+        {
+            Controller dc = Open(("Table names", SqlObjectTypeScope.Table, "RaiseViolation();"));
+            dialogs.Form(f =>
+            {
+                Click(f, "New");
+                SaveAs(f, "Security");
+                Click(f, "New");
+                SaveAs(f, "Style");
+                Click(f, "New");
+                SaveAs(f, "Naming");
+                Pick(f, "Style");
+                SaveAs(f, "Layout");
+                Pick(f, "Security");
+                Click(f, "Delete");
+                Click(f, "Close");
+            }).Answer(DialogResult.OK).Answer(DialogResult.Yes);
+            Execute("barCategories");
+            Assert.Equal(new[] { "Layout", "Naming" }, dc.Categories.Select(c => c.Name).OrderBy(n => n));
+            Assert.Contains(dialogs.Messages, m => m.Contains("already exists"));
+
+            dialogs.Form(f =>
+            {
+                Pick(f, "Low");
+                SaveAs(f, "");
+                SaveAs(f, "Minor");
+                Pick(f, "High");
+                Click(f, "Delete");
+                Click(f, "Close");
+            }).Answer(DialogResult.OK).Answer(DialogResult.Yes);
+            Execute("severities2");
+            Assert.Equal(new[] { "Minor" }, dc.Severities.Select(s => s.Name));
+            Assert.Contains(dialogs.Messages, m => m.Contains("cannot be empty"));
+            Assert.Null(dc.Rules.GetByName("Table names").SeverityValue);
+        }
+
         /// <summary>
         /// Open, edit the properties, Save (no overwrite question), Save As, New (behind its
         /// edition gate), and close with unsaved changes: Yes saves to the rulebase's own file.
