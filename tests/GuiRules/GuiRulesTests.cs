@@ -30,6 +30,22 @@ namespace SelsaRen.Enforce.Tests.GuiRules
         {
             Directory.CreateDirectory(folder);
             Directory.CreateDirectory(FileSystem.Instance.AppLocalAppData);
+            DropHandlersOfClosedWindows();
+        }
+
+        /// <summary>The windows of earlier tests are gone, but the one controller still calls their handlers: those go.</summary>
+        private static void DropHandlersOfClosedWindows()
+        {
+            foreach (FieldInfo field in typeof(Controller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                Delegate handlers = (Delegate)field.GetValue(Controller.Instance);
+                foreach (Delegate handler in handlers?.GetInvocationList() ?? new Delegate[0])
+                {
+                    if ((handler.Target as Control)?.IsDisposed == true)
+                        handlers = Delegate.Remove(handlers, handler);
+                }
+                field.SetValue(Controller.Instance, handlers);
+            }
         }
 
         public void Dispose()
