@@ -31,9 +31,12 @@ namespace SelsaRen.Enforce.Tests.GuiRules
             Directory.CreateDirectory(folder);
             Directory.CreateDirectory(FileSystem.Instance.AppLocalAppData);
             DropHandlersOfClosedWindows();
+            // As at the program's start: no server (earlier tests may leave the controller on a stand-in that has stopped), no result sets.
+            typeof(Controller).GetField("server", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Controller.Instance, null);
+            Controller.Instance.Resultsets.Clear();
         }
 
-        /// <summary>The windows of earlier tests are gone, but the one controller still calls their handlers: those go.</summary>
+        /// <summary>A closed window is gone, but the one controller still calls its handlers: those go.</summary>
         private static void DropHandlersOfClosedWindows()
         {
             foreach (FieldInfo field in typeof(Controller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
@@ -56,6 +59,7 @@ namespace SelsaRen.Enforce.Tests.GuiRules
                     dialogs.Answer(DialogResult.No);
                 form.Close();
                 form.Dispose();
+                DropHandlersOfClosedWindows();
             }
             dialogs.Dispose();
             Directory.Delete(folder, true);
