@@ -617,7 +617,7 @@ namespace SelsaRen.Enforce.Gui.Cli
             if (!string.IsNullOrEmpty(databaseName) && !cliSwitches.Script.IsApplied)
                 text.AppendLine(string.Format("{0} Database Details:", databaseName));
             else if (cliSwitches.Script.IsApplied)
-                text.AppendLine(string.Format("Script Details {0}:", Path.GetFileName(cliSwitches.Script.Value.ToString())));
+                text.AppendLine(string.Format("Script Details {0}:", Path.GetFileName(cliSwitches.Script.StringValue)));
             else
                 text.AppendLine(string.Format("{0} Server Details:", results.Server.Name));
 
