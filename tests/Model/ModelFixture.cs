@@ -5,10 +5,6 @@ using SelsaRen.Enforce.Model;
 using SelsaRen.Enforce.SqlMetaData;
 using Xunit;
 
-// The engine's run context (Controller.Instance, Enforce.Server, ENFORCE_SQLSERVER_DIR) is one per
-// process, so test classes run one after another.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace SelsaRen.Enforce.Tests.Model
 {
     /// <summary>

@@ -158,7 +158,7 @@ GO
             ResultsetItem item = Assert.Single(rs.GetAllResults());
             Assert.Equal(RunResultScope.Fail, item.EvalResult);
             Assert.Equal("SELECT *", item.ErrorMessage);
-            Assert.IsType<SqlScript.SelectStatement>(item.SqlObject);
+            Assert.IsType<Enforce.SqlScript.SelectStatement>(item.SqlObject);
         }
 
         [Fact]
@@ -170,7 +170,7 @@ GO
 
             Resultset rs = Run(dc, c => c.Server.OpenSqlScript(file));
 
-            Assert.Equal(new[] { RunResultScope.Fail, RunResultScope.Pass }, rs.GetAllResults().OrderBy(i => ((SqlScript.Statement)i.SqlObject).Line).Select(i => i.EvalResult).ToArray());
+            Assert.Equal(new[] { RunResultScope.Fail, RunResultScope.Pass }, rs.GetAllResults().OrderBy(i => ((Enforce.SqlScript.Statement)i.SqlObject).Line).Select(i => i.EvalResult).ToArray());
         }
     }
 }
