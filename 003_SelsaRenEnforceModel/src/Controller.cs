@@ -942,7 +942,7 @@ namespace SelsaRen.Enforce.Model
 
         /// <summary>
         /// For each rule supported by the server version, adds up the statements in the script that
-        /// match the rule's object type, and stores that rule's share in ObjectsCount. Returns -1
+        /// match the rule's object type, and adds that rule's share to ObjectsCount. Returns -1
         /// when stopped. The count reported to listeners is local to this script.
         /// </summary>
         public int GetResultItemsCountOnSqlScript(SQLScript scrpt, List<EnforceRulePrincipal> theRules)
@@ -961,7 +961,7 @@ namespace SelsaRen.Enforce.Model
                 {
                     count += scrpt.CollectionBySqlObjType(rule.ObjectType.ObjectTypeValue).Count;
                     SignalResultCountChanged(count, rule);
-                    rule.ObjectsCount = count - previousCount;
+                    rule.ObjectsCount += count - previousCount;
                 }
             }
             return count;

@@ -6,6 +6,7 @@ namespace SelsaRen.Enforce.Gui
     using SelsaRen.Common.UI;
     using SelsaRen.Common.UI.Controls;
     using SelsaRen.Common.UI.Forms;
+    using SelsaRen.Enforce.Properties;
 
     /// <summary>
     /// Progress bar shown while rules are executed
@@ -71,9 +72,8 @@ namespace SelsaRen.Enforce.Gui
             if (task == ProgressType.RuleExecute)
             {
                 // Hands this object to the executor so it can report progress and check for
-                // cancellation.
-                ruleExecGlob.ShowEventHandler(this);
-                return true;
+                // cancellation. Only a run that ends OK closes the dialog with OK.
+                return ruleExecGlob.ShowEventHandler(this) == (int)Enums.RuleRunReturnValue.RULE_RUN_OK;
             }
             return false;
         }
@@ -86,6 +86,7 @@ namespace SelsaRen.Enforce.Gui
         public void CancelWork()
         {
             stopProcess = true;
+            ruleExecGlob.CancelEventHandler();
         }
 
         /// <summary>

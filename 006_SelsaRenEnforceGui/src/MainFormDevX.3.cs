@@ -297,9 +297,9 @@ namespace SelsaRen.Enforce.Gui
 
                 case (int)DialogResult.Abort:
                 case (int)DialogResult.Cancel:
-                    // An ID of -1 means no resultset was created for this run. In that case there
+                    // An unchanged ID means no resultset was created for this run. In that case there
                     // is nothing to remove and the ID counter must not be reduced.
-                    if (dc.CurrentResultsetID != -1)
+                    if (dc.CurrentResultsetID != executor.OldResultsetID)
                     {
                         dc.Resultsets.Remove(dc.CurrentResultsetID);
                         dc.CurrentResultsetID = executor.OldResultsetID;

@@ -80,6 +80,8 @@ namespace SelsaRen.Enforce.Gui
             List<EnforceRulePrincipal> temp_rules;
 
             progBar = bar;
+            // Save the old result set id
+            oldResultsetID = dc.CurrentResultsetID;
             // Cleared so labels from an earlier run are not carried over.
             progBar.reportingSteps.Clear();
 
@@ -158,12 +160,10 @@ namespace SelsaRen.Enforce.Gui
             {
                 // Exceptions from this block reach the caller, but only after the handlers are
                 // detached.
+                currentRule = null;
                 dc.OnBeforeRunRule += new EventHandler<ResultsetItemEventArgs>(dc_OnBeforeRunRule);
                 dc.OnAfterRunRule += new EventHandler<ResultsetItemEventArgs>(dc_OnAfterRunRule);
 
-                // Save the old result set id
-                oldResultsetID = dc.CurrentResultsetID;
-                    
                 // Create new result set, and run rules
                 dc.AddNewResultset(theCount);
                 dc.RunRules(theRules);
@@ -184,7 +184,7 @@ namespace SelsaRen.Enforce.Gui
         /// The canceled result is recorded first. The engine is stopped only while it is running
         /// rules. This always returns true.
         /// </summary>
-        private bool CancelEventHandler()
+        internal bool CancelEventHandler()
         {
             executionResult = (int)Enums.RuleRunReturnValue.RULE_RUN_CANCELED;
             if (dc.State == Controller.EngineState.Running)
@@ -197,7 +197,11 @@ namespace SelsaRen.Enforce.Gui
 
         private void dc_OnBeforeRunRule(object sender, ResultsetItemEventArgs e)
         {
-            // Runs once per rule. The counter counts down from the number of step labels.
+            // Raised once per rule and object: steps once per rule name. The counter counts down from
+            // the number of step labels.
+            if (currentRule != null && currentRule.Name == e.Rule.Name)
+                return;
+            currentRule = e.Rule;
             progBar.ProgressUpdate.StartStep(counter);
             progBar.ProgressUpdate.SetProgress(-1);
             counter--;

@@ -556,7 +556,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public object GetRowCellValue(int rowHandle, string fieldName)
         {
             object row = GetRow(rowHandle);
-            PropertyDescriptor property = properties?.Find(fieldName, false);
+            PropertyDescriptor property = fieldName == null ? null : properties?.Find(fieldName, false);
             return row == null || property == null ? null : property.GetValue(row);
         }
 
