@@ -360,7 +360,7 @@ namespace SelsaRen.Enforce.Gui
 				string currentServer = string.Format("{0} ({1}.{2})", dc.Server.Name, dc.Server.Information.Version.Major, dc.Server.Information.Version.Minor);
 				statusSever.Caption = " " + currentServer.Replace("[", "").Replace("]", "");
 				statusSever.Glyph = Icons.SqlServerConnected.Status();
-				statusSever.Visibility = BarItemVisibility.Never;
+				statusSever.Visibility = BarItemVisibility.Always;
 			}
 			else
 			{

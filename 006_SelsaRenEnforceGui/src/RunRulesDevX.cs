@@ -11,7 +11,7 @@ namespace SelsaRen.Enforce.Gui
 {
     /// <summary>
     /// Connect dialog before rules run: server, authentication, login, password, database and an
-    /// optional SQL script. OK connects and selects the database.
+    /// optional SQL script. OK connects and selects the database; without one the dialog stays open.
     /// </summary>
     public class RunRulesDevX : EnforceForm
     {
@@ -56,6 +56,9 @@ namespace SelsaRen.Enforce.Gui
             {
                 using (new SelsaRen.Common.UI.WaitingOperation(this))
                     dc.ConnectToServer(new CurrentSession(GetServerName(), GetDatabaseName(), cmbAuthentication.SelectedIndex == 0, GetLoginName(), GetPassword()));
+                // Rules run on the selected database, scripts too (their statements are checked in its context).
+                if (dc.Server.Databases.Selected.Count == 0)
+                    throw new ArgumentException("Database '" + GetDatabaseName() + "' is not on the server.");
             }
             catch (Exception ex)
             {

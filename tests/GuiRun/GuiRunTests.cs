@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraTreeList;
 using SelsaRen.Common.UI.Forms;
 using SelsaRen.Enforce.Gui;
 using SelsaRen.Enforce.Gui.UserControls;
@@ -55,7 +56,7 @@ GO
             dc.Project.Save(Path.Combine(folder, "checks.axrb"));
             dc.Options.IgnoredRulesFolder.RunningValue = folder;
             dc.Options.LogFolder.RunningValue = Path.Combine(folder, "logs");
-            dc.Options.ShowResultSummary.RunningValue = false;
+            dc.Options.ShowResultSummary.ConfigValue = dc.Options.ShowResultSummary.RunningValue = false;
             new System.Threading.Thread(() => { System.Threading.Thread.Sleep(20000); File.WriteAllText("/tmp/guirun_diag.txt", string.Join("\n", Application.OpenForms.Cast<Form>().Select(f => f.GetType() + " " + f.Text + " " + f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f) + string.Join("|", f.Controls.Cast<Control>().Select(c => c.Text))))); }) { IsBackground = true }.Start();
             // Shown maximized: a normal window under Xvfb waits forever for the map of OnLoad's second Show.
             form = new MainFormDevX { WindowState = FormWindowState.Maximized };
@@ -126,22 +127,41 @@ GO
             get { return (GridView)Field(Rules.CurrentRunControl, "gridView1"); }
         }
 
+        /// <summary>
+        /// The checked rules, then a type's checked rules, each open a tab of results with their icons and positions; a
+        /// row fills the details. A cancelled run stops the controller and keeps the earlier result sets.
+        /// </summary>
         [Fact]
-        public void RunRules_AllOneAndCancelled_OpenResultTabsWithDetails()
+        public void RunRules_CheckedTypeAndCancelled_OpenResultTabsWithDetails()
         {
             Connect();
-            Step("click");
             Click("barRun");
-            Step("clicked");
 
-            Assert.NotNull(Rules.CurrentRunControl);
+            Assert.Equal(BarItemVisibility.Always, ((BarItem)Field(form, "statusSever")).Visibility);
             Assert.Equal(3, Results.DataRowCount);
             Results.FocusedRowHandle = Enumerable.Range(0, 3).Single(h => ((ResultsetItem)Results.GetRow(h)).GridDisplayName.Contains("tblOrders"));
-            Application.DoEvents();
             string details = ((Control)Field(form, "usrResult")).Controls[0].Text;
             Assert.Contains("No tbl prefix", details);
             Assert.Contains("tblOrders", details);
-            int first = dc.CurrentResultsetID;
+            Assert.Contains("Result: Fail", details);
+            string position = null;
+            Results.CustomDrawCell += (s, e) =>
+            {
+                if (e.Column.Caption == "Line:col" && e.RowHandle == Results.FocusedRowHandle)
+                    position = e.DisplayText;
+            };
+            Control grid = ((Control)Field(Rules.CurrentRunControl, "gexRun")).Controls.OfType<DataGridView>().Single();
+            grid.DrawToBitmap(new System.Drawing.Bitmap(grid.Width, grid.Height), grid.ClientRectangle);
+            Assert.Matches(@"^\d+:\d+$", position);
+            Assert.NotNull(((DevExpress.XtraEditors.Repository.RepositoryItemTextEdit)Field(Rules.CurrentRunControl, "repositoryItemTextEdit1")).ContextImage);
+
+            TreeList tree = (TreeList)Field(Field(form, "usrObjectTypes"), "treeListExplorer");
+            tree.FocusedNode = new[] { tree.Nodes[0].FirstNode, tree.Nodes[0].LastNode }.Single(n => ((SqlObjectType)n.Tag).ObjectTypeValue == SqlObjectTypeScope.Table);
+            Connect();
+            Click("run_checked_objtype_rules1");
+            Assert.Equal(2, dc.Resultsets.Count);
+            Assert.Equal(3, Results.DataRowCount);
+            int second = dc.CurrentResultsetID;
 
             dc.CurrentRule = dc.Rules["Slow"];
             Connect();
@@ -149,8 +169,8 @@ GO
             Click("run_rule1");
 
             Assert.True((int)AppDomain.CurrentDomain.GetData("slow") < 3);
-            Assert.Equal(first, dc.CurrentResultsetID);
-            Assert.Single(dc.Resultsets);
+            Assert.Equal(second, dc.CurrentResultsetID);
+            Assert.Equal(2, dc.Resultsets.Count);
         }
     }
 }
