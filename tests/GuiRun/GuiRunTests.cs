@@ -172,5 +172,31 @@ GO
             Assert.Equal(second, dc.CurrentResultsetID);
             Assert.Equal(2, dc.Resultsets.Count);
         }
+
+        /// <summary>
+        /// After a run the summary shows the result, severity and category charts, the shares, the verdict and the
+        /// impact; unticking "show after each run" saves the option.
+        /// </summary>
+        [Fact]
+        public void ResultSummary_ShowsChartsVerdictAndImpact_AndSavesItsOption()
+        {
+            dc.Options.ShowResultSummary.ConfigValue = dc.Options.ShowResultSummary.RunningValue = true;
+            string[] labels = null;
+            int[] points = null;
+            WhenShown<ResultSummaryFormDevX>(f =>
+            {
+                labels = new[] { "lblPassResult", "lblFailResult", "lblHighResult", "lblResultScore", "lblImpactScoreResult" }.Select(n => ((Control)Field(f, n)).Text).ToArray();
+                points = new[] { "axPieChartResult", "axChartSeverity", "axChartCategory" }.Select(n => ((DevExpress.XtraCharts.ChartControl)Field(f, n)).Series[0].Points.Count).ToArray();
+                ((CheckBox)Field(f, "chkShowFuture")).Checked = false;
+                f.Close();
+            });
+            Connect();
+            Click("barRun");
+
+            Assert.Equal(new[] { "33.3%", "66.7%", "100.0%", "Fail", "20" }, labels);
+            Assert.Equal(new[] { 2, 1, 1 }, points);
+            Assert.False(dc.Options.ShowResultSummary.ConfigValue);
+            Assert.Matches(@"<ShowResultSummary>\s*<ConfigValue>false<", File.ReadAllText(Options.Filename));
+        }
     }
 }
