@@ -198,5 +198,64 @@ GO
             Assert.False(dc.Options.ShowResultSummary.ConfigValue);
             Assert.Matches(@"<ShowResultSummary>\s*<ConfigValue>false<", File.ReadAllText(Options.Filename));
         }
+
+        /// <summary>Right-clicks the row of the object in the current results, as the user does before an ignore command.</summary>
+        private void RightClick(string objectName)
+        {
+            int handle = Enumerable.Range(0, Results.DataRowCount).Single(h => ((ResultsetItem)Results.GetRow(h)).GridDisplayName.Contains(objectName));
+            DataGridView table = ((Control)Field(Rules.CurrentRunControl, "gexRun")).Controls.OfType<DataGridView>().Single();
+            Results.FocusedRowHandle = handle;
+            System.Drawing.Rectangle cell = table.GetCellDisplayRectangle(1, table.Rows.Cast<DataGridViewRow>().Single(r => (int)r.Tag == handle).Index, false);
+            Results.GetType().GetMethod("TableMouseUp", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(Results, new object[] { table, new MouseEventArgs(MouseButtons.Right, 1, cell.X + 4, cell.Y + 4, 0) });
+        }
+
+        private void IgnoreWithReason(string command, string reason)
+        {
+            WhenShown<IgnoreFormDevX>(f =>
+            {
+                f.GetIgnoreControl.GetMemoEdit.Text = reason;
+                f.AcceptButton.PerformClick();
+            });
+            Click(command);
+        }
+
+        private RunResultScope Result(string objectName)
+        {
+            return Enumerable.Range(0, Results.DataRowCount).Select(h => (ResultsetItem)Results.GetRow(h)).Single(i => i.GridDisplayName.Contains(objectName)).EvalResult;
+        }
+
+        /// <summary>
+        /// Ignoring a result, editing its reason, ignoring an object and unignoring write the database's ignore file,
+        /// which the next run reads back.
+        /// </summary>
+        [Fact]
+        public void Ignore_ResultObjectReasonAndUnignore_WriteTheIgnoreFileThatTheNextRunReads()
+        {
+            string file = Path.Combine(folder, "Sales.xml");
+            Connect();
+            Click("barRun");
+
+            RightClick("tblOrders");
+            IgnoreWithReason("ignore_result", "Legacy");
+            Assert.Equal(RunResultScope.Ignore, Result("tblOrders"));
+            Assert.Contains("<Reason>Legacy</Reason>", File.ReadAllText(file));
+            RightClick("tblOrders");
+            IgnoreWithReason("edit_result", "Legacy name");
+            Assert.Contains("<Reason>Legacy name</Reason>", File.ReadAllText(file));
+            RightClick("tblNotes");
+            Click("ignore_object");
+            Assert.Equal(RunResultScope.Ignore, Result("tblNotes"));
+            Assert.Contains("<IgnoredObject>", File.ReadAllText(file));
+            RightClick("tblOrders");
+            Click("unignore_result");
+            Assert.Equal(RunResultScope.Fail, Result("tblOrders"));
+            Assert.DoesNotContain("<IgnoredResult>", File.ReadAllText(file));
+
+            Connect();
+            Click("barRun");
+            Assert.Equal(RunResultScope.Ignore, Result("tblNotes"));
+            Assert.Equal(RunResultScope.Fail, Result("tblOrders"));
+        }
     }
 }
