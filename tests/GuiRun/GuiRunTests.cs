@@ -43,6 +43,7 @@ GO
         private readonly StandInServer server;
         private readonly Controller dc;
         private readonly MainFormDevX form;
+        private readonly int earlier;
 
         public GuiRunTests(ModelFixture fixture)
         {
@@ -51,28 +52,42 @@ GO
             File.WriteAllText(Path.Combine(folder, "guirun.sql"), Catalog);
             Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", folder);
             server = StandInServer.Start("guirun", 0);
+            DropClosedWindows();
             dc = ModelFixture.NewRulebase(("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule), ("Slow", SqlObjectTypeScope.Table, SlowRule));
             dc.Update(dc.Rules["Slow"], false, true);
             dc.Project.Save(Path.Combine(folder, "checks.axrb"));
             dc.Options.IgnoredRulesFolder.RunningValue = folder;
             dc.Options.LogFolder.RunningValue = Path.Combine(folder, "logs");
             dc.Options.ShowResultSummary.ConfigValue = dc.Options.ShowResultSummary.RunningValue = false;
-            new System.Threading.Thread(() => { System.Threading.Thread.Sleep(20000); File.WriteAllText("/tmp/guirun_diag.txt", string.Join("\n", Application.OpenForms.Cast<Form>().Select(f => f.GetType() + " " + f.Text + " " + f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(f) + string.Join("|", f.Controls.Cast<Control>().Select(c => c.Text))))); }) { IsBackground = true }.Start();
             // Shown maximized: a normal window under Xvfb waits forever for the map of OnLoad's second Show.
+            earlier = dc.Resultsets.Count;
             form = new MainFormDevX { WindowState = FormWindowState.Maximized };
-            Step("show");
             form.Show();
-            Step("shown");
             Application.DoEvents();
         }
 
         public void Dispose()
         {
             form.Dispose();
+            DropClosedWindows();
             server.Stop();
         }
 
-        private static void Step(string s) { File.AppendAllText("/tmp/guirun_steps.txt", DateTime.Now.ToString("HH:mm:ss.fff ") + s + "\n"); }
+        /// <summary>
+        /// The windows' controls listen to the one Controller for the program's life: the handlers of windows that
+        /// tests have closed are taken off it.
+        /// </summary>
+        private static void DropClosedWindows()
+        {
+            foreach (FieldInfo field in typeof(Controller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                Delegate handlers = (Delegate)field.GetValue(Controller.Instance);
+                foreach (Delegate handler in handlers?.GetInvocationList() ?? new Delegate[0])
+                    if ((handler.Target as Control)?.IsDisposed == true)
+                        handlers = Delegate.Remove(handlers, handler);
+                field.SetValue(Controller.Instance, handlers);
+            }
+        }
 
         private static object Field(object owner, string name)
         {
@@ -87,18 +102,16 @@ GO
         }
 
         /// <summary>Runs the action on the next dialog of that type once it is shown.</summary>
-        private static void WhenShown<T>(Action<T> action) where T : Form
+        private static void WhenShown<T>(Action<T> action, string typeName = null) where T : Form
         {
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
             {
-                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (typeName == null || f.GetType().Name == typeName));
                 if (dialog == null)
                     return;
                 timer.Dispose();
-                Step("dialog " + typeof(T));
                 action(dialog);
-                Step("dialog done " + typeof(T));
             };
             timer.Start();
         }
@@ -159,7 +172,7 @@ GO
             tree.FocusedNode = new[] { tree.Nodes[0].FirstNode, tree.Nodes[0].LastNode }.Single(n => ((SqlObjectType)n.Tag).ObjectTypeValue == SqlObjectTypeScope.Table);
             Connect();
             Click("run_checked_objtype_rules1");
-            Assert.Equal(2, dc.Resultsets.Count);
+            Assert.Equal(earlier + 2, dc.Resultsets.Count);
             Assert.Equal(3, Results.DataRowCount);
             int second = dc.CurrentResultsetID;
 
@@ -170,7 +183,7 @@ GO
 
             Assert.True((int)AppDomain.CurrentDomain.GetData("slow") < 3);
             Assert.Equal(second, dc.CurrentResultsetID);
-            Assert.Equal(2, dc.Resultsets.Count);
+            Assert.Equal(earlier + 2, dc.Resultsets.Count);
         }
 
         /// <summary>
@@ -256,6 +269,45 @@ GO
             Click("barRun");
             Assert.Equal(RunResultScope.Ignore, Result("tblNotes"));
             Assert.Equal(RunResultScope.Fail, Result("tblOrders"));
+        }
+
+        /// <summary>Clicks the command and answers Yes to the question it asks.</summary>
+        private void ClickYes(string command)
+        {
+            WhenShown<Form>(f => f.Controls.OfType<Button>().Single(b => b.Text == "Yes").PerformClick(), "MessageBoxForm");
+            Click(command);
+        }
+
+        /// <summary>The DDL of a result's object opens positioned on it; result tabs close one, all but this, and all.</summary>
+        [Fact]
+        public void ViewDdl_ShowsTheObjectInItsScript_AndResultTabsClose()
+        {
+            for (int run = 0; run < 3; run++)
+            {
+                Connect();
+                Click("barRun");
+            }
+            Results.FocusedRowHandle = Enumerable.Range(0, 3).Single(h => ((ResultsetItem)Results.GetRow(h)).GridDisplayName.Contains("tblOrders"));
+            string script = null, selected = null;
+            WhenShown<ScriptShower>(f =>
+            {
+                SelsaRen.Common.UI.Controls.SqlEditor editor = (SelsaRen.Common.UI.Controls.SqlEditor)f.Controls[0];
+                script = editor.Text;
+                selected = editor.Document.SelectedText;
+                f.Close();
+            });
+            Click("view_ddl1");
+
+            Assert.Contains("CREATE TABLE", script);
+            Assert.Equal("tblOrders", selected);
+            ClickYes("resultset_close2");
+            Assert.Equal(earlier + 2, dc.Resultsets.Count);
+            ClickYes("resultset_close_all_except_this1");
+            Assert.Equal(earlier + 1, dc.Resultsets.Count);
+            Assert.NotNull(dc.CurrentResultset);
+            ClickYes("resultset_close_all2");
+            Assert.Equal(earlier, dc.Resultsets.Count);
+            Assert.Null(Rules.CurrentRunControl);
         }
     }
 }

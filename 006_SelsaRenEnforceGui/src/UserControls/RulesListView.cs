@@ -367,6 +367,9 @@ namespace SelsaRen.Enforce.Gui.UserControls
 
         private void Close(TabPage page)
         {
+            // The tab before takes the selection first, so its result set becomes current.
+            if (tabs.SelectedTab == page)
+                tabs.SelectedIndex = tabs.TabPages.IndexOf(page) - 1;
             dc.Resultsets.Remove((int)page.Tag);
             tabs.TabPages.Remove(page);
             page.Dispose();
