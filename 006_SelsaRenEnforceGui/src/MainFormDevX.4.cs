@@ -277,7 +277,7 @@ namespace SelsaRen.Enforce.Gui
             b.Replace("%server%", dc.Server != null ? dc.Server.Name : "Server");
             b.Replace("%database%",
                 dc.Server != null ? dc.Server.Databases.Selected[0].Name : "Database");
-            b.Replace("%rulebase%", dc.Options.ProjectName == null ? "Rulebase" : dc.Options.ProjectName);
+            b.Replace("%rulebase%", dc.Project.ProjectName.Replace(".axrb", ""));
 
             return b.ToString();
         }
@@ -345,7 +345,7 @@ namespace SelsaRen.Enforce.Gui
             currentSession.TrustedConnection = dc.CurrentResultset.Server.LoginSecure;
             currentSession.Login = dc.CurrentResultset.Server.TrueLogin;
             currentSession.Password = dc.CurrentResultset.Server.Password;
-            var customApplicationDataFolder = this.CurrentSessionLastExportFolder + "\\Export\\";
+            var customApplicationDataFolder = this.CurrentSessionLastRulesetExportFolder;
             if (!System.IO.Directory.Exists(customApplicationDataFolder))
                 System.IO.Directory.CreateDirectory(customApplicationDataFolder);
 
@@ -548,9 +548,10 @@ namespace SelsaRen.Enforce.Gui
             List<ResultsetItem> reportItems = dc.Options.ResultExportSelectedFixSql.ConfigValue
                 ? (List<ResultsetItem>)usrRules.GetCheckedResultsetItems()
                 : (List<ResultsetItem>)usrRules.GetCurrentResultsetItems();
-            // The export folder value is joined directly to the file name, so it must already end
-            // with a path separator.
-            string targetFilepath = $"{dc.Options.ExportFolder.ConfigValue}FixSQL.sql";
+            string targetFilepath = DialogHelper.ShowSaveFileDialog(this, "Export fix SQL to file", "SQL (*.sql)|*.sql|All files (*.*)|*.*",
+                "FixSQL.sql", CurrentSessionLastRulesetExportFolder);
+            if (string.IsNullOrEmpty(targetFilepath))
+                return;
 
             try
             {

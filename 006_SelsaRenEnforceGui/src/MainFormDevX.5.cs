@@ -43,7 +43,8 @@ namespace SelsaRen.Enforce.Gui
         internal void ShowRulesImport()
         {
             //switch to last import folder because openfiledialog won't work in wait mode
-            Environment.CurrentDirectory = CurrentSessionLastImportFolder;
+            if (Directory.Exists(CurrentSessionLastImportFolder))
+                Environment.CurrentDirectory = CurrentSessionLastImportFolder;
 
             string filename = DialogHelper.ShowOpenFileDialog(this, GuiStrings.OpenRulebaseForImport, "XML (*.xml)|*.xml|All files (*.*)|*.*", string.Empty, CurrentSessionLastImportFolder);
 

@@ -188,7 +188,7 @@ namespace SelsaRen.Enforce.Gui
 				CurrentSessionLastExportFolder = dc.Options.ExportFolder.RunningValue;
 				CurrentSessionLastImportFolder = dc.Options.ImportFolder.RunningValue;
 
-				CurrentSessionLastRulesetExportFolder = dc.Options.RulebasesFolder.ConfigValue;
+				CurrentSessionLastRulesetExportFolder = CurrentSessionLastExportFolder + "\\Export\\";
 				EnforceApplicationObject.ShowDefaultSchemaQualification = dc.Options.ShowDefaultQualification.ConfigValue;
 			}
 
