@@ -14,6 +14,7 @@ using SelsaRen.Enforce.Gui.UserControls;
 using SelsaRen.Enforce.Gui.Utils;
 using SelsaRen.Enforce.Model;
 using SelsaRen.Enforce.SqlMetaData;
+using SelsaRen.Enforce.Tests.GuiRules;
 using SelsaRen.Enforce.Tests.Model;
 using SqlServerStandIn;
 using Xunit;
@@ -23,7 +24,7 @@ namespace SelsaRen.Enforce.Tests.GuiReports
     /// <summary>
     /// The main window's reports, exports, imports and other commands, behind the licence check:
     /// a rulebase checked against Sales on the SQL Server stand-in, the window driven through its
-    /// command handler, its dialogs answered by <see cref="Modals"/>.
+    /// command handler, its dialogs answered by <see cref="Dialogs"/>.
     /// </summary>
     [Collection("WinForms")]
     public class GuiReportsTests : IDisposable
@@ -34,13 +35,12 @@ namespace SelsaRen.Enforce.Tests.GuiReports
         private readonly StandInServer server;
         private readonly Controller dc;
         private readonly MainFormDevX form;
+        private readonly Dialogs dialogs = new Dialogs();
 
         public GuiReportsTests()
         {
             Directory.CreateDirectory(folder);
-            Environment.SetEnvironmentVariable("HOME", folder);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(folder, "data"));
-            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Path.Combine(folder, "docs"));
+            Directory.CreateDirectory(FileSystem.Instance.AppLocalAppData);
             File.WriteAllText(Path.Combine(folder, "reports.sql"), "CREATE DATABASE Sales\nGO\nUSE Sales\nGO\n" +
                 "CREATE TABLE dbo.Customers (CustomerID int NOT NULL)\nGO\nCREATE TABLE dbo.tblOrders (OrderID int NOT NULL)\nGO\n");
             Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", folder);
@@ -48,6 +48,9 @@ namespace SelsaRen.Enforce.Tests.GuiReports
             dc = ModelFixture.NewRulebase(("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule), ("Named", SqlObjectTypeScope.Table, "return;"));
             dc.Project.Save(Path.Combine(folder, "checks.axrb"));
             Assert.True(dc.LoadProject(Path.Combine(folder, "checks.axrb")));
+            dc.Options.ExportFolder.RunningValue = dc.Options.ImportFolder.RunningValue = folder;
+            dc.Options.LogFolder.RunningValue = Path.Combine(folder, "logs");
+            dc.Options.ShowResultSummary.RunningValue = false;
             form = new MainFormDevX();
             // Under Mono's X11 driver, a form that hides and shows itself in OnLoad waits for
             // ever for its own mapping unless its window exists before it is shown.
@@ -59,40 +62,51 @@ namespace SelsaRen.Enforce.Tests.GuiReports
         public void Dispose()
         {
             RaldeBexVersionController.ReloadActivation();
+            dc.Project.IsDirty = false;
             form.Dispose();
+            dialogs.Dispose();
             server.Stop();
             Directory.Delete(folder, true);
         }
 
-        private string ConnectionServer => "127.0.0.1," + server.Port;
-
+        /// <summary>Runs the command of the bar item, as a click on it does; every dialog it opened was expected and answered.</summary>
         private void Execute(string item)
         {
-            typeof(MainFormDevX).GetMethod("ExecuteCommand", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new[] { Field(form, item) });
+            typeof(MainFormDevX).GetMethod("ExecuteCommand", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new[] { Dialogs.Get(form, item) });
+            Application.DoEvents();
+            Assert.Empty(dialogs.Unexpected);
+            Assert.True(dialogs.Done, "a dialog that was expected did not open");
         }
 
-        private Modals Command(string item, params Action<Form>[] answers)
+        /// <summary>The next form is noted in the messages, then set by the action and closed with the result.</summary>
+        private Dialogs Form(Action<Form> set, DialogResult result = DialogResult.OK)
         {
-            Modals modals = new Modals(answers);
-            using (modals)
-                Execute(item);
-            return modals;
+            return dialogs.Form(f =>
+            {
+                dialogs.Messages.Add(f.Text + "|" + string.Join("|", Descendants(f).Select(c => c.Text)));
+                set(f);
+                f.DialogResult = result;
+            });
         }
 
-        private static object Field(object owner, string name)
+        private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
         {
-            return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+            foreach (Control control in parent.Controls)
+            {
+                yield return control;
+                foreach (Control child in Descendants(control))
+                    yield return child;
+            }
         }
 
-        /// <summary>Runs the active rules on Sales, with trace logs in the test folder, and shows the result set as a run does.</summary>
+        /// <summary>Runs the active rules on Sales and shows the result set, as a run does.</summary>
         private void RunRules()
         {
-            dc.Options.LogFolder.RunningValue = Path.Combine(folder, "logs");
-            dc.ConnectToServer(new CurrentSession(ConnectionServer, "Sales", false, "sa", "x"));
+            dc.ConnectToServer(new CurrentSession("127.0.0.1," + server.Port, "Sales", false, "sa", "x"));
             var rules = dc.ActiveRules.ToList();
             dc.AddNewResultset(dc.GetResultItemsCount(rules));
             dc.RunRules(dc.SeparateMulties(rules));
-            ((RulesListView)Field(form, "usrRules")).DisplayResultset();
+            ((RulesListView)Dialogs.Get(form, "usrRules")).DisplayResultset();
         }
 
         [Fact]
@@ -100,17 +114,24 @@ namespace SelsaRen.Enforce.Tests.GuiReports
         {
             RunRules();
             // The refused licence is Trial: the edition gate stops the report with its notice.
-            Assert.Contains("not available in the Trial edition", Command("barHTMLReport", Modals.Close).Texts.Single());
+            Form(f => { }, DialogResult.Cancel);
+            Execute("barHTMLReport");
+            Assert.Contains("not available in the Trial edition", dialogs.Messages.Last());
             // Behind the gate: the edition the reports ask for.
             RaldeBexVersionController.EnforceVersion = RaldeBexVersionController.EnforceActivationVersion.Standard;
             string reports = Path.Combine(folder, "reports");
             Directory.CreateDirectory(reports);
 
-            Command("barHTMLReport", Modals.Set<RadioButton>("rbFilter", r => r.Checked = true, Modals.Set<CheckBox>("chkPassed", c => c.Checked = false, Modals.Ok)),
-                Modals.File(Path.Combine(reports, "report.html")), Modals.No);
-            Command("barExportXML", Modals.Ok, Modals.File("results.xml"), Modals.No);
-            Command("barExportFixSQL", Modals.Ok, Modals.File("fix.sql"), Modals.Close);
-            Modals log = Command("barOpenTraceLog");
+            Form(f => { ((RadioButton)Dialogs.Get(f, "rbFilter")).Checked = true; ((CheckBox)Dialogs.Get(f, "chkPassed")).Checked = false; })
+                .File(Path.Combine(reports, "report.html")).Answer(DialogResult.No);
+            Execute("barHTMLReport");
+            // The dialogs start in the folder chosen last: a bare file name lands there.
+            Form(f => { }).File("results.xml").Answer(DialogResult.No);
+            Execute("barExportXML");
+            Form(f => { }).File("fix.sql").Form(f => f.Close());
+            Execute("barExportFixSQL");
+            dialogs.Answer(DialogResult.OK).Answer(DialogResult.OK);
+            Execute("barOpenTraceLog");
 
             string html = File.ReadAllText(Path.Combine(reports, "report.html"));
             Assert.Contains("tblOrders", html);
@@ -119,7 +140,7 @@ namespace SelsaRen.Enforce.Tests.GuiReports
             xml.Load(Path.Combine(reports, "results.xml"));
             Assert.Equal(4, xml.SelectNodes("/resultset/resultsetItem").Count);
             Assert.Contains("EXEC sp_rename 'dbo.tblOrders', 'Orders'", File.ReadAllText(Path.Combine(reports, "fix.sql")));
-            Assert.DoesNotContain("nothing was recorded", log.Texts.First());
+            Assert.DoesNotContain("nothing was recorded", dialogs.Messages[dialogs.Messages.Count - 2]);
         }
     }
 }
