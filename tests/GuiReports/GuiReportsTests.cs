@@ -33,8 +33,8 @@ namespace SelsaRen.Enforce.Tests.GuiReports
 
         private readonly string folder = Path.Combine(Path.GetTempPath(), "enforce-guireports-" + Guid.NewGuid().ToString("N"));
         private readonly StandInServer server;
-        private readonly Controller dc;
-        private readonly MainFormDevX form;
+        private Controller dc;
+        private MainFormDevX form;
         private readonly Dialogs dialogs = new Dialogs();
 
         public GuiReportsTests()
@@ -45,6 +45,11 @@ namespace SelsaRen.Enforce.Tests.GuiReports
                 "CREATE TABLE dbo.Customers (CustomerID int NOT NULL)\nGO\nCREATE TABLE dbo.tblOrders (OrderID int NOT NULL)\nGO\n");
             Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", folder);
             server = StandInServer.Start("reports", 0);
+        }
+
+        /// <summary>The rulebase checks.axrb, with the prefix rule and a passing one on tables, open in the window.</summary>
+        private void Open()
+        {
             dc = ModelFixture.NewRulebase(("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule), ("Named", SqlObjectTypeScope.Table, "return;"));
             dc.Project.Save(Path.Combine(folder, "checks.axrb"));
             Assert.True(dc.LoadProject(Path.Combine(folder, "checks.axrb")));
@@ -63,6 +68,7 @@ namespace SelsaRen.Enforce.Tests.GuiReports
         {
             RaldeBexVersionController.ReloadActivation();
             dc.Project.IsDirty = false;
+            form.Close();
             form.Dispose();
             dialogs.Dispose();
             server.Stop();
@@ -78,15 +84,27 @@ namespace SelsaRen.Enforce.Tests.GuiReports
             Assert.True(dialogs.Done, "a dialog that was expected did not open");
         }
 
-        /// <summary>The next form is noted in the messages, then set by the action and closed with the result.</summary>
+        /// <summary>The next form is noted in the messages, set by the action and closed with the result.</summary>
         private Dialogs Form(Action<Form> set, DialogResult result = DialogResult.OK)
         {
             return dialogs.Form(f =>
             {
                 dialogs.Messages.Add(f.Text + "|" + string.Join("|", Descendants(f).Select(c => c.Text)));
                 set(f);
-                f.DialogResult = result;
+                // Posted: a form whose closing opens a dialog must not hold the timer's tick.
+                f.BeginInvoke((Action)(() => f.DialogResult = result));
             });
+        }
+
+        /// <summary>The next file dialog gets the path and its Save or Open button, posted like <see cref="Form"/>'s close.</summary>
+        private Dialogs FileName(string path)
+        {
+            return dialogs.Form(f => f.BeginInvoke((Action)(() =>
+            {
+                object dialog = Dialogs.Get(f, "owner");
+                ((ComboBox)Dialogs.Get(dialog, "fileNameComboBox")).Text = path;
+                ((Button)Dialogs.Get(dialog, "openSaveButton")).PerformClick();
+            })));
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
@@ -112,6 +130,7 @@ namespace SelsaRen.Enforce.Tests.GuiReports
         [Fact]
         public void ReportsExportTheResults_ToTheFolderLastChosen_AndOpenTheTraceLog()
         {
+            Open();
             RunRules();
             // The refused licence is Trial: the edition gate stops the report with its notice.
             Form(f => { }, DialogResult.Cancel);
@@ -141,6 +160,71 @@ namespace SelsaRen.Enforce.Tests.GuiReports
             Assert.Equal(4, xml.SelectNodes("/resultset/resultsetItem").Count);
             Assert.Contains("EXEC sp_rename 'dbo.tblOrders', 'Orders'", File.ReadAllText(Path.Combine(reports, "fix.sql")));
             Assert.DoesNotContain("nothing was recorded", dialogs.Messages[dialogs.Messages.Count - 2]);
+        }
+
+        [Fact]
+        public void RulesExportedToAFile_ImportBack_AndRulesOfAnotherRulebaseImport()
+        {
+            Controller other = ModelFixture.NewRulebase(("Column names", SqlObjectTypeScope.Column, "return;"));
+            other.Project.Save(Path.Combine(folder, "other.axrb"));
+            Open();
+            string rules = Path.Combine(folder, "rules.xml");
+            dc.Rules["No tbl prefix"].IsChecked = true;
+            dialogs.File(rules).Answer(DialogResult.OK);
+            Execute("barExmportRule");
+            Assert.Contains("1 rule(s) exported", dialogs.Messages.Last());
+
+            dc.Rules["No tbl prefix"].Name = "Renamed";
+            dialogs.File(rules);
+            Form(f => { }).Form(f => { dialogs.Messages.Add(Descendants(f).OfType<TextBox>().Single().Text); f.Close(); });
+            Execute("barImportRule");
+            Assert.Contains("Overwritten rules: 1", dialogs.Messages.Last());
+            Assert.Equal(PrefixRule, dc.Rules["No tbl prefix"].Condition);
+
+            dialogs.File(Path.Combine(folder, "other.axrb"));
+            Form(f => Assert.Equal("New", Descendants(f).OfType<ListView>().Single().Items[0].SubItems[2].Text));
+            Execute("barImportRulebase");
+            Assert.Equal(SqlObjectTypeScope.Column, dc.Rules["Column names"].ObjectType.ObjectTypeValue);
+            Assert.Equal(3, dc.Rules.Count);
+        }
+
+        [Fact]
+        public void SaveAsBatch_WritesTheCommandLine_ThatTheCommandLineRuns()
+        {
+            Open();
+            // A failed prefix rule fails the database, which the command line ends with code 102.
+            dc.Rulebase.FailThreshold = 5;
+            dc.Project.Save(dc.Project.FileName);
+            string batch = Path.Combine(folder, "checks.bat");
+            // The batch file's save dialog opens on the desktop folder, which must exist.
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", folder);
+            Form(f =>
+            {
+                ((TextBox)Dialogs.Get(f, "txtServer")).Text = "127.0.0.1," + server.Port;
+                ((TextBox)Dialogs.Get(f, "txtLogin")).Text = "sa";
+                ((TextBox)Dialogs.Get(f, "txtPassword")).Text = "x";
+                ((TextBox)Dialogs.Get(f, "txtDatabase")).Text = "Sales";
+            });
+            Form(f => { });
+            FileName(batch);
+            Execute("barSaveAsBatch");
+
+            // cmd.exe's reading: words, with the quotes of each removed; the first is the program.
+            string[] args = Regex.Matches(File.ReadAllText(batch), "(?:[^\\s\"]+|\"[^\"]*\")+").Cast<Match>()
+                .Select(m => m.Value.Replace("\"", "")).Skip(1).ToArray();
+            Assert.Contains("/run_checked_rules:" + dc.Rules["No tbl prefix"].IDPrefix + dc.Rules["No tbl prefix"].ID + "." + dc.Rules["Named"].IDPrefix + dc.Rules["Named"].ID, args);
+            TextWriter console = Console.Out;
+            Console.SetOut(new StringWriter());
+            int code;
+            try
+            {
+                code = new EnforceConsole().Process(args);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Equal(102, code);
         }
     }
 }
