@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -44,6 +45,8 @@ namespace SelsaRen.Enforce.Tests.GuiReports
             File.WriteAllText(Path.Combine(folder, "reports.sql"), "CREATE DATABASE Sales\nGO\nUSE Sales\nGO\n" +
                 "CREATE TABLE dbo.Customers (CustomerID int NOT NULL)\nGO\nCREATE TABLE dbo.tblOrders (OrderID int NOT NULL)\nGO\n");
             Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", folder);
+            // Save dialogs given no folder open on the desktop folder, which must exist.
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", folder);
             server = StandInServer.Start("reports", 0);
         }
 
@@ -196,8 +199,6 @@ namespace SelsaRen.Enforce.Tests.GuiReports
             dc.Rulebase.FailThreshold = 5;
             dc.Project.Save(dc.Project.FileName);
             string batch = Path.Combine(folder, "checks.bat");
-            // The batch file's save dialog opens on the desktop folder, which must exist.
-            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", folder);
             Form(f =>
             {
                 ((TextBox)Dialogs.Get(f, "txtServer")).Text = "127.0.0.1," + server.Port;
@@ -225,6 +226,63 @@ namespace SelsaRen.Enforce.Tests.GuiReports
                 Console.SetOut(console);
             }
             Assert.Equal(102, code);
+        }
+
+        [Fact]
+        public void Options_AreSavedAndApplied()
+        {
+            Open();
+            Form(f =>
+            {
+                TableLayoutPanel table = Descendants(f).OfType<TableLayoutPanel>().Single();
+                Control label = table.Controls.Cast<Control>().Single(c => c.Text == "ShowDefaultQualification");
+                ((CheckBox)table.Controls[table.Controls.IndexOf(label) + 1]).Checked = true;
+            });
+            try
+            {
+                Execute("barOptions");
+                Assert.True(Options.GetLastOptions().ShowDefaultQualification.ConfigValue);
+                Assert.True(EnforceApplicationObject.ShowDefaultSchemaQualification);
+            }
+            finally
+            {
+                dc.Options.ShowDefaultQualification.ConfigValue = EnforceApplicationObject.ShowDefaultSchemaQualification = false;
+                dc.SaveOptions();
+            }
+        }
+
+        [Fact]
+        public void HelpOpensItsAddresses_TheLicenceAndUpdateServersRefuse_AndLogsArePacked()
+        {
+            Open();
+            // Mono opens help addresses with the program that MONO_HELP_VIEWER names: here one that notes them.
+            string viewer = Path.Combine(folder, "viewer.sh"), opened = Path.Combine(folder, "opened.txt");
+            File.WriteAllText(viewer, "#!/bin/sh\necho \"$@\" >> " + opened + "\n");
+            Process.Start("chmod", "+x " + viewer).WaitForExit();
+            Environment.SetEnvironmentVariable("MONO_HELP_VIEWER", viewer);
+            foreach (string item in new[] { "barHelp", "barSupportCenter", "barProductPage", "barContactUs" })
+                Execute(item);
+            for (int i = 0; i < 100 && (!File.Exists(opened) || File.ReadAllLines(opened).Length < 4); i++)
+                Thread.Sleep(50);
+            Assert.Equal(new[] { "https://help.vendor.example/enforce/", "https://support.vendor.example/", "https://www.vendor.example/enforce", "http://www.vendor.example/contact" },
+                File.ReadAllLines(opened));
+
+            foreach (string item in new[] { "barAbout", "barActivate", "barGetUpdates" })
+            {
+                dialogs.Answer(DialogResult.OK);
+                Execute(item);
+            }
+            Assert.Contains("Licence: EvaluationExpired", dialogs.Messages[0]);
+            Assert.Contains("refused the activation", dialogs.Messages[1]);
+            Assert.Contains("cannot be reached", dialogs.Messages[2]);
+
+            SelsaRen.Common.Logging.Logger.LogFolder = Path.Combine(folder, "log");
+            SelsaRen.Common.Logging.Logger.LogFileName = "enforce.log";
+            SelsaRen.Common.Logging.Logger.Info("Checked Sales");
+            FileName(Path.Combine(folder, "logs.zip"));
+            Execute("barSendLogs");
+            using (ZipArchive zip = ZipFile.OpenRead(Path.Combine(folder, "logs.zip")))
+                Assert.Equal("enforce.log", zip.Entries.Single().Name);
         }
     }
 }
