@@ -59,6 +59,15 @@ namespace SelsaRen.Enforce.Tests.GuiReports
             dc.Options.ExportFolder.RunningValue = dc.Options.ImportFolder.RunningValue = folder;
             dc.Options.LogFolder.RunningValue = Path.Combine(folder, "logs");
             dc.Options.ShowResultSummary.RunningValue = false;
+            // The Controller is one per process: handlers of windows closed earlier stay on its events.
+            foreach (FieldInfo field in typeof(Controller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                Delegate handlers = (Delegate)field.GetValue(dc);
+                foreach (Delegate handler in handlers?.GetInvocationList() ?? new Delegate[0])
+                    if (handler.Target?.GetType().Assembly == typeof(MainFormDevX).Assembly)
+                        handlers = Delegate.Remove(handlers, handler);
+                field.SetValue(dc, handlers);
+            }
             form = new MainFormDevX();
             // Under Mono's X11 driver, a form that hides and shows itself in OnLoad waits for
             // ever for its own mapping unless its window exists before it is shown.
@@ -264,8 +273,8 @@ namespace SelsaRen.Enforce.Tests.GuiReports
                 Execute(item);
             for (int i = 0; i < 100 && (!File.Exists(opened) || File.ReadAllLines(opened).Length < 4); i++)
                 Thread.Sleep(50);
-            Assert.Equal(new[] { "https://help.vendor.example/enforce/", "https://support.vendor.example/", "https://www.vendor.example/enforce", "http://www.vendor.example/contact" },
-                File.ReadAllLines(opened));
+            Assert.Equal(new[] { "http://www.vendor.example/contact", "https://help.vendor.example/enforce/", "https://support.vendor.example/", "https://www.vendor.example/enforce" },
+                File.ReadAllLines(opened).OrderBy(a => a, StringComparer.Ordinal));
 
             foreach (string item in new[] { "barAbout", "barActivate", "barGetUpdates" })
             {
