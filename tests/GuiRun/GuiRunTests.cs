@@ -53,8 +53,10 @@ GO
             Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", folder);
             server = StandInServer.Start("guirun", 0);
             DropClosedWindows();
-            dc = ModelFixture.NewRulebase(("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule), ("Slow", SqlObjectTypeScope.Table, SlowRule));
+            dc = ModelFixture.NewRulebase(("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule), ("Slow", SqlObjectTypeScope.Table, SlowRule),
+                ("View", SqlObjectTypeScope.View, ""));
             dc.Update(dc.Rules["Slow"], false, true);
+            dc.Update(dc.Rules["View"], false, true);
             dc.Project.Save(Path.Combine(folder, "checks.axrb"));
             dc.Options.IgnoredRulesFolder.RunningValue = folder;
             dc.Options.LogFolder.RunningValue = Path.Combine(folder, "logs");
@@ -142,7 +144,8 @@ GO
 
         /// <summary>
         /// The checked rules, then a type's checked rules, each open a tab of results with their icons and positions; a
-        /// row fills the details. A cancelled run stops the controller and keeps the earlier result sets.
+        /// row fills the details. A run with no objects and a cancelled run (which stops the controller) keep the
+        /// earlier result sets.
         /// </summary>
         [Fact]
         public void RunRules_CheckedTypeAndCancelled_OpenResultTabsWithDetails()
@@ -175,6 +178,13 @@ GO
             Assert.Equal(earlier + 2, dc.Resultsets.Count);
             Assert.Equal(3, Results.DataRowCount);
             int second = dc.CurrentResultsetID;
+
+            dc.CurrentRule = dc.Rules["View"];
+            Connect();
+            WhenShown<Form>(f => f.Controls.OfType<Button>().Single().PerformClick(), "MessageBoxForm");
+            Click("run_rule1");
+            Assert.Equal(second, dc.CurrentResultsetID);
+            Assert.Equal(3, ((TabControl)Field(Rules, "tabs")).TabPages.Count);
 
             dc.CurrentRule = dc.Rules["Slow"];
             Connect();
