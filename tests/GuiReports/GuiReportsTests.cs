@@ -82,6 +82,7 @@ namespace SelsaRen.Enforce.Tests.GuiReports
             dc.Project.IsDirty = false;
             form.Close();
             form.Dispose();
+            dc.Resultsets.Clear();
             dialogs.Dispose();
             server.Stop();
             Directory.Delete(folder, true);
