@@ -53,21 +53,13 @@ namespace SelsaRen.Enforce.Tests.GuiReports
         /// <summary>The rulebase checks.axrb, with the prefix rule and a passing one on tables, open in the window.</summary>
         private void Open()
         {
+            DropWindowHandlers();
             dc = ModelFixture.NewRulebase(("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule), ("Named", SqlObjectTypeScope.Table, "return;"));
             dc.Project.Save(Path.Combine(folder, "checks.axrb"));
             Assert.True(dc.LoadProject(Path.Combine(folder, "checks.axrb")));
             dc.Options.ExportFolder.RunningValue = dc.Options.ImportFolder.RunningValue = folder;
             dc.Options.LogFolder.RunningValue = Path.Combine(folder, "logs");
             dc.Options.ShowResultSummary.RunningValue = false;
-            // The Controller is one per process: handlers of windows closed earlier stay on its events.
-            foreach (FieldInfo field in typeof(Controller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            {
-                Delegate handlers = (Delegate)field.GetValue(dc);
-                foreach (Delegate handler in handlers?.GetInvocationList() ?? new Delegate[0])
-                    if (handler.Target?.GetType().Assembly == typeof(MainFormDevX).Assembly)
-                        handlers = Delegate.Remove(handlers, handler);
-                field.SetValue(dc, handlers);
-            }
             form = new MainFormDevX();
             // Under Mono's X11 driver, a form that hides and shows itself in OnLoad waits for
             // ever for its own mapping unless its window exists before it is shown.
@@ -83,9 +75,27 @@ namespace SelsaRen.Enforce.Tests.GuiReports
             form.Close();
             form.Dispose();
             dc.Resultsets.Clear();
+            DropWindowHandlers();
             dialogs.Dispose();
             server.Stop();
             Directory.Delete(folder, true);
+        }
+
+        /// <summary>
+        /// The Controller is one per process: the handlers of windows closed earlier stay on its
+        /// events. Takes them off.
+        /// </summary>
+        private static void DropWindowHandlers()
+        {
+            Controller dc = Controller.Instance;
+            foreach (FieldInfo field in typeof(Controller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                Delegate handlers = (Delegate)field.GetValue(dc);
+                foreach (Delegate handler in handlers?.GetInvocationList() ?? new Delegate[0])
+                    if (handler.Target?.GetType().Assembly == typeof(MainFormDevX).Assembly)
+                        handlers = Delegate.Remove(handlers, handler);
+                field.SetValue(dc, handlers);
+            }
         }
 
         /// <summary>Runs the command of the bar item, as a click on it does; every dialog it opened was expected and answered.</summary>
