@@ -172,17 +172,12 @@ namespace SelsaRen.Enforce.Gui
                     {
                         dc.Project.FileName = saveFileName;
                         dc.Project.Save();
-                        // The full file path is stored here, not only its folder.
-                        initialDirectory = saveFileName;
+                        initialDirectory = Path.GetDirectoryName(saveFileName);
                     }
                 }
-                else if (File.Exists(dc.Project.FileName))
+                else
                 {
-                    if (MetroMessage.Question(this, "File \"" + Path.GetFileName(dc.Project.FileName) + "\" already exists\r\n\r\nDo you want to overwrite?",
-                        MessageBoxButtons.YesNo) == DialogResult.Yes)
-                    {
-                        dc.Project.Save();
-                    }
+                    dc.Project.Save();
                 }
             }
             catch (Exception e)
@@ -297,9 +292,9 @@ namespace SelsaRen.Enforce.Gui
 
                 case (int)DialogResult.Abort:
                 case (int)DialogResult.Cancel:
-                    // An ID of -1 means no resultset was created for this run. In that case there
+                    // An unchanged ID means no resultset was created for this run. In that case there
                     // is nothing to remove and the ID counter must not be reduced.
-                    if (dc.CurrentResultsetID != -1)
+                    if (dc.CurrentResultsetID != executor.OldResultsetID)
                     {
                         dc.Resultsets.Remove(dc.CurrentResultsetID);
                         dc.CurrentResultsetID = executor.OldResultsetID;

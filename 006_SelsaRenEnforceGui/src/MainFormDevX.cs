@@ -184,7 +184,7 @@ namespace SelsaRen.Enforce.Gui
 				CurrentSessionLastExportFolder = dc.Options.ExportFolder.RunningValue;
 				CurrentSessionLastImportFolder = dc.Options.ImportFolder.RunningValue;
 
-				CurrentSessionLastRulesetExportFolder = dc.Options.RulebasesFolder.ConfigValue;
+				CurrentSessionLastRulesetExportFolder = CurrentSessionLastExportFolder + "\\Export\\";
 				EnforceApplicationObject.ShowDefaultSchemaQualification = dc.Options.ShowDefaultQualification.ConfigValue;
 			}
 
@@ -201,7 +201,7 @@ namespace SelsaRen.Enforce.Gui
 
 		/// <summary>
 		/// On Cancel the close is aborted before base.OnClosing runs, so the form stays open. On No
-		/// the unsaved rule set is dropped silently. On Yes ShowProjectSave(true) runs, and the
+		/// the unsaved rule set is dropped silently. On Yes ShowProjectSave(false) runs, and the
 		/// close continues even though its outcome is not checked here.
 		/// </summary>
 		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
@@ -220,7 +220,7 @@ namespace SelsaRen.Enforce.Gui
 				{
 					using (new WaitingOperation(this))
 					{
-						ShowProjectSave(true);
+						ShowProjectSave(false);
 					}
 				}
 			}
@@ -356,7 +356,7 @@ namespace SelsaRen.Enforce.Gui
 				string currentServer = string.Format("{0} ({1}.{2})", dc.Server.Name, dc.Server.Information.Version.Major, dc.Server.Information.Version.Minor);
 				statusSever.Caption = " " + currentServer.Replace("[", "").Replace("]", "");
 				statusSever.Glyph = Icons.SqlServerConnected.Status();
-				statusSever.Visibility = BarItemVisibility.Never;
+				statusSever.Visibility = BarItemVisibility.Always;
 			}
 			else
 			{

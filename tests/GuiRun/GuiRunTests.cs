@@ -1,0 +1,323 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraGrid.Views.Grid;
+using DevExpress.XtraTreeList;
+using SelsaRen.Common.UI.Forms;
+using SelsaRen.Enforce.Gui;
+using SelsaRen.Enforce.Gui.UserControls;
+using SelsaRen.Enforce.Model;
+using SelsaRen.Enforce.SqlMetaData;
+using SelsaRen.Enforce.Tests.Model;
+using SqlServerStandIn;
+using Xunit;
+
+namespace SelsaRen.Enforce.Tests.GuiRun
+{
+    /// <summary>
+    /// Behind the licence check: the main window runs rules on a database of the SQL Server stand-in and works with
+    /// the results, driven through its own command handlers; its modal dialogs are filled and closed from a timer.
+    /// </summary>
+    [Collection("WinForms")]
+    public class GuiRunTests : IClassFixture<ModelFixture>, IDisposable
+    {
+        private const string Catalog = @"
+CREATE DATABASE Sales
+GO
+USE Sales
+GO
+CREATE TABLE dbo.Customers (CustomerID int NOT NULL CONSTRAINT PK_Customers PRIMARY KEY, Name nvarchar(100) NOT NULL)
+GO
+CREATE TABLE dbo.tblOrders (OrderID int NOT NULL, CustomerID int NOT NULL)
+GO
+CREATE TABLE dbo.tblNotes (NoteID int NOT NULL)
+GO
+";
+        private const string PrefixRule = "if (ActiveObject.Name.StartsWith(\"tbl\")) RaiseViolation(\"Prefix tbl\");";
+        private const string SlowRule = "AppDomain.CurrentDomain.SetData(\"slow\", (int)(AppDomain.CurrentDomain.GetData(\"slow\") ?? 0) + 1); System.Threading.Thread.Sleep(400);";
+
+        private readonly string folder;
+        private readonly StandInServer server;
+        private readonly Controller dc;
+        private readonly MainFormDevX form;
+        private readonly int earlier;
+
+        public GuiRunTests(ModelFixture fixture)
+        {
+            folder = Path.Combine(fixture.Folder, Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "guirun.sql"), Catalog);
+            Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", folder);
+            server = StandInServer.Start("guirun", 0);
+            DropClosedWindows();
+            dc = ModelFixture.NewRulebase(("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule), ("Slow", SqlObjectTypeScope.Table, SlowRule),
+                ("View", SqlObjectTypeScope.View, ""));
+            dc.Update(dc.Rules["Slow"], false, true);
+            dc.Update(dc.Rules["View"], false, true);
+            dc.Project.Save(Path.Combine(folder, "checks.axrb"));
+            dc.Options.IgnoredRulesFolder.RunningValue = folder;
+            dc.Options.LogFolder.RunningValue = Path.Combine(folder, "logs");
+            dc.Options.ShowResultSummary.ConfigValue = dc.Options.ShowResultSummary.RunningValue = false;
+            // Shown maximized: a normal window under Xvfb waits forever for the map of OnLoad's second Show.
+            earlier = dc.Resultsets.Count;
+            form = new MainFormDevX { WindowState = FormWindowState.Maximized };
+            form.Show();
+            Application.DoEvents();
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+            DropClosedWindows();
+            server.Stop();
+        }
+
+        /// <summary>
+        /// The windows' controls listen to the one Controller for the program's life: the handlers of windows that
+        /// tests have closed are taken off it.
+        /// </summary>
+        private static void DropClosedWindows()
+        {
+            foreach (FieldInfo field in typeof(Controller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+            {
+                Delegate handlers = (Delegate)field.GetValue(Controller.Instance);
+                foreach (Delegate handler in handlers?.GetInvocationList() ?? new Delegate[0])
+                    if ((handler.Target as Control)?.IsDisposed == true)
+                        handlers = Delegate.Remove(handlers, handler);
+                field.SetValue(Controller.Instance, handlers);
+            }
+        }
+
+        private static object Field(object owner, string name)
+        {
+            return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        /// <summary>Clicks the form's command item of that name, as the ribbon or a menu does.</summary>
+        private void Click(string name)
+        {
+            BarItem item = typeof(MainFormDevX).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(f => f.GetValue(form)).OfType<BarItem>().First(i => i.Name == name);
+            typeof(BarItem).GetMethod("PerformClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(item, new object[] { null });
+        }
+
+        /// <summary>Runs the action on the next dialog of that type once it is shown.</summary>
+        private static void WhenShown<T>(Action<T> action, string typeName = null) where T : Form
+        {
+            Timer timer = new Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && (typeName == null || f.GetType().Name == typeName));
+                if (dialog == null)
+                    return;
+                timer.Dispose();
+                action(dialog);
+            };
+            timer.Start();
+        }
+
+        /// <summary>Fills the connect dialog with the stand-in, SQL authentication and the Sales database, then OK.</summary>
+        private void Connect(string script = "")
+        {
+            WhenShown<RunRulesDevX>(d =>
+            {
+                ((TextBox)Field(d, "txtServer")).Text = "127.0.0.1," + server.Port;
+                ((TextBox)Field(d, "txtLogin")).Text = "sa";
+                ((TextBox)Field(d, "txtPassword")).Text = "x";
+                ((TextBox)Field(d, "txtDatabase")).Text = "Sales";
+                ((Button)Field(d, "buttonLoadScript")).Text = script;
+                d.AcceptButton.PerformClick();
+            });
+        }
+
+        private RulesListView Rules
+        {
+            get { return (RulesListView)Field(form, "usrRules"); }
+        }
+
+        private GridView Results
+        {
+            get { return (GridView)Field(Rules.CurrentRunControl, "gridView1"); }
+        }
+
+        /// <summary>
+        /// The checked rules, then a type's checked rules, each open a tab of results with their icons and positions; a
+        /// row fills the details. A run with no objects and a cancelled run (which stops the controller) keep the
+        /// earlier result sets.
+        /// </summary>
+        [Fact]
+        public void RunRules_CheckedTypeAndCancelled_OpenResultTabsWithDetails()
+        {
+            Connect();
+            Click("barRun");
+
+            Assert.Equal(BarItemVisibility.Always, ((BarItem)Field(form, "statusSever")).Visibility);
+            Assert.Equal(3, Results.DataRowCount);
+            Results.FocusedRowHandle = Enumerable.Range(0, 3).Single(h => ((ResultsetItem)Results.GetRow(h)).GridDisplayName.Contains("tblOrders"));
+            string details = ((Control)Field(form, "usrResult")).Controls[0].Text;
+            Assert.Contains("No tbl prefix", details);
+            Assert.Contains("tblOrders", details);
+            Assert.Contains("Result: Fail", details);
+            string position = null;
+            Results.CustomDrawCell += (s, e) =>
+            {
+                if (e.Column.Caption == "Line:col" && e.RowHandle == Results.FocusedRowHandle)
+                    position = e.DisplayText;
+            };
+            Control grid = ((Control)Field(Rules.CurrentRunControl, "gexRun")).Controls.OfType<DataGridView>().Single();
+            grid.DrawToBitmap(new System.Drawing.Bitmap(grid.Width, grid.Height), grid.ClientRectangle);
+            Assert.Matches(@"^\d+:\d+$", position);
+            Assert.NotNull(((DevExpress.XtraEditors.Repository.RepositoryItemTextEdit)Field(Rules.CurrentRunControl, "repositoryItemTextEdit1")).ContextImage);
+
+            TreeList tree = (TreeList)Field(Field(form, "usrObjectTypes"), "treeListExplorer");
+            tree.FocusedNode = new[] { tree.Nodes[0].FirstNode, tree.Nodes[0].LastNode }.Single(n => ((SqlObjectType)n.Tag).ObjectTypeValue == SqlObjectTypeScope.Table);
+            Connect();
+            Click("run_checked_objtype_rules1");
+            Assert.Equal(earlier + 2, dc.Resultsets.Count);
+            Assert.Equal(3, Results.DataRowCount);
+            int second = dc.CurrentResultsetID;
+
+            dc.CurrentRule = dc.Rules["View"];
+            Connect();
+            WhenShown<Form>(f => f.Controls.OfType<Button>().Single().PerformClick(), "MessageBoxForm");
+            Click("run_rule1");
+            Assert.Equal(second, dc.CurrentResultsetID);
+            Assert.Equal(3, ((TabControl)Field(Rules, "tabs")).TabPages.Count);
+
+            dc.CurrentRule = dc.Rules["Slow"];
+            Connect();
+            WhenShown<ProgressForm>(p => p.Controls.OfType<Button>().Single().PerformClick());
+            Click("run_rule1");
+
+            Assert.True((int)AppDomain.CurrentDomain.GetData("slow") < 3);
+            Assert.Equal(second, dc.CurrentResultsetID);
+            Assert.Equal(earlier + 2, dc.Resultsets.Count);
+        }
+
+        /// <summary>
+        /// After a run the summary shows the result, severity and category charts, the shares, the verdict and the
+        /// impact; unticking "show after each run" saves the option.
+        /// </summary>
+        [Fact]
+        public void ResultSummary_ShowsChartsVerdictAndImpact_AndSavesItsOption()
+        {
+            dc.Options.ShowResultSummary.ConfigValue = dc.Options.ShowResultSummary.RunningValue = true;
+            string[] labels = null;
+            int[] points = null;
+            WhenShown<ResultSummaryFormDevX>(f =>
+            {
+                labels = new[] { "lblPassResult", "lblFailResult", "lblHighResult", "lblResultScore", "lblImpactScoreResult" }.Select(n => ((Control)Field(f, n)).Text).ToArray();
+                points = new[] { "axPieChartResult", "axChartSeverity", "axChartCategory" }.Select(n => ((DevExpress.XtraCharts.ChartControl)Field(f, n)).Series[0].Points.Count).ToArray();
+                ((CheckBox)Field(f, "chkShowFuture")).Checked = false;
+                f.Close();
+            });
+            Connect();
+            Click("barRun");
+
+            Assert.Equal(new[] { "33.3%", "66.7%", "100.0%", "Fail", "20" }, labels);
+            Assert.Equal(new[] { 2, 1, 1 }, points);
+            Assert.False(dc.Options.ShowResultSummary.ConfigValue);
+            Assert.Matches(@"<ShowResultSummary>\s*<ConfigValue>false<", File.ReadAllText(Options.Filename));
+        }
+
+        /// <summary>Right-clicks the row of the object in the current results, as the user does before an ignore command.</summary>
+        private void RightClick(string objectName)
+        {
+            int handle = Enumerable.Range(0, Results.DataRowCount).Single(h => ((ResultsetItem)Results.GetRow(h)).GridDisplayName.Contains(objectName));
+            DataGridView table = ((Control)Field(Rules.CurrentRunControl, "gexRun")).Controls.OfType<DataGridView>().Single();
+            Results.FocusedRowHandle = handle;
+            System.Drawing.Rectangle cell = table.GetCellDisplayRectangle(1, table.Rows.Cast<DataGridViewRow>().Single(r => (int)r.Tag == handle).Index, false);
+            Results.GetType().GetMethod("TableMouseUp", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(Results, new object[] { table, new MouseEventArgs(MouseButtons.Right, 1, cell.X + 4, cell.Y + 4, 0) });
+        }
+
+        private void IgnoreWithReason(string command, string reason)
+        {
+            WhenShown<IgnoreFormDevX>(f =>
+            {
+                f.GetIgnoreControl.GetMemoEdit.Text = reason;
+                f.AcceptButton.PerformClick();
+            });
+            Click(command);
+        }
+
+        private RunResultScope Result(string objectName)
+        {
+            return Enumerable.Range(0, Results.DataRowCount).Select(h => (ResultsetItem)Results.GetRow(h)).Single(i => i.GridDisplayName.Contains(objectName)).EvalResult;
+        }
+
+        /// <summary>
+        /// Ignoring a result, editing its reason, ignoring an object and unignoring write the database's ignore file,
+        /// which the next run reads back.
+        /// </summary>
+        [Fact]
+        public void Ignore_ResultObjectReasonAndUnignore_WriteTheIgnoreFileThatTheNextRunReads()
+        {
+            string file = Path.Combine(folder, "Sales.xml");
+            Connect();
+            Click("barRun");
+
+            RightClick("tblOrders");
+            IgnoreWithReason("ignore_result", "Legacy");
+            Assert.Equal(RunResultScope.Ignore, Result("tblOrders"));
+            Assert.Contains("<Reason>Legacy</Reason>", File.ReadAllText(file));
+            RightClick("tblOrders");
+            IgnoreWithReason("edit_result", "Legacy name");
+            Assert.Contains("<Reason>Legacy name</Reason>", File.ReadAllText(file));
+            RightClick("tblNotes");
+            Click("ignore_object");
+            Assert.Equal(RunResultScope.Ignore, Result("tblNotes"));
+            Assert.Contains("<IgnoredObject>", File.ReadAllText(file));
+            RightClick("tblOrders");
+            Click("unignore_result");
+            Assert.Equal(RunResultScope.Fail, Result("tblOrders"));
+            Assert.DoesNotContain("<IgnoredResult>", File.ReadAllText(file));
+
+            Connect();
+            Click("barRun");
+            Assert.Equal(RunResultScope.Ignore, Result("tblNotes"));
+            Assert.Equal(RunResultScope.Fail, Result("tblOrders"));
+        }
+
+        /// <summary>Clicks the command and answers Yes to the question it asks.</summary>
+        private void ClickYes(string command)
+        {
+            WhenShown<Form>(f => f.Controls.OfType<Button>().Single(b => b.Text == "Yes").PerformClick(), "MessageBoxForm");
+            Click(command);
+        }
+
+        /// <summary>The DDL of a result's object opens positioned on it; result tabs close one, all but this, and all.</summary>
+        [Fact]
+        public void ViewDdl_ShowsTheObjectInItsScript_AndResultTabsClose()
+        {
+            for (int run = 0; run < 3; run++)
+            {
+                Connect();
+                Click("barRun");
+            }
+            Results.FocusedRowHandle = Enumerable.Range(0, 3).Single(h => ((ResultsetItem)Results.GetRow(h)).GridDisplayName.Contains("tblOrders"));
+            string script = null, selected = null;
+            WhenShown<ScriptShower>(f =>
+            {
+                SelsaRen.Common.UI.Controls.SqlEditor editor = (SelsaRen.Common.UI.Controls.SqlEditor)f.Controls[0];
+                script = editor.Text;
+                selected = editor.Document.SelectedText;
+                f.Close();
+            });
+            Click("view_ddl1");
+
+            Assert.Contains("CREATE TABLE", script);
+            Assert.Equal("tblOrders", selected);
+            ClickYes("resultset_close2");
+            Assert.Equal(earlier + 2, dc.Resultsets.Count);
+            ClickYes("resultset_close_all_except_this1");
+            Assert.Equal(earlier + 1, dc.Resultsets.Count);
+            Assert.NotNull(dc.CurrentResultset);
+            ClickYes("resultset_close_all2");
+            Assert.Equal(earlier, dc.Resultsets.Count);
+            Assert.Null(Rules.CurrentRunControl);
+        }
+    }
+}
