@@ -68,6 +68,9 @@ namespace SelsaRen.Enforce.Tests.Gui
         [Fact]
         public void MainFormShowsTheRulebase()
         {
+            // As at the program's start: no server (earlier tests leave the controller on a stand-in that has stopped), no result sets.
+            typeof(Controller).GetField("server", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Controller.Instance, null);
+            Controller.Instance.Resultsets.Clear();
             Controller dc = ModelFixture.NewRulebase(("Table names", SqlObjectTypeScope.Table, "return true;"),
                 ("Column names", SqlObjectTypeScope.Column, "return true;"));
             string file = Path.Combine(fixture.Folder, "gui.axrb");
@@ -87,6 +90,7 @@ namespace SelsaRen.Enforce.Tests.Gui
                 Assert.Contains("Column (1, 1)", names);
                 form.Close();
             }
+            GuiRules.GuiRulesTests.DropHandlersOfClosedWindows();
         }
 
         private static object Field(object owner, string name)

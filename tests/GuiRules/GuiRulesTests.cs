@@ -37,7 +37,7 @@ namespace SelsaRen.Enforce.Tests.GuiRules
         }
 
         /// <summary>A closed window is gone, but the one controller still calls its handlers: those go.</summary>
-        private static void DropHandlersOfClosedWindows()
+        internal static void DropHandlersOfClosedWindows()
         {
             foreach (FieldInfo field in typeof(Controller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
             {
