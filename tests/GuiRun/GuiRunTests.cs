@@ -22,7 +22,7 @@ namespace SelsaRen.Enforce.Tests.GuiRun
     /// the results, driven through its own command handlers; its modal dialogs are filled and closed from a timer.
     /// </summary>
     [Collection("WinForms")]
-    public class GuiRunTests : IClassFixture<ModelFixture>, IDisposable
+    public class GuiRunTests : IDisposable
     {
         private const string Catalog = @"
 CREATE DATABASE Sales
@@ -45,9 +45,9 @@ GO
         private readonly MainFormDevX form;
         private readonly int earlier;
 
-        public GuiRunTests(ModelFixture fixture)
+        public GuiRunTests()
         {
-            folder = Path.Combine(fixture.Folder, Guid.NewGuid().ToString("N"));
+            folder = Path.Combine(Path.GetTempPath(), "enforce-guirun-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "guirun.sql"), Catalog);
             Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", folder);
@@ -73,6 +73,7 @@ GO
             form.Dispose();
             DropClosedWindows();
             server.Stop();
+            Directory.Delete(folder, true);
         }
 
         /// <summary>
