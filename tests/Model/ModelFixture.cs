@@ -18,19 +18,27 @@ namespace SelsaRen.Enforce.Tests.Model
 
     public class ModelFixture : IDisposable
     {
-        public readonly string Folder = Path.Combine(Path.GetTempPath(), "enforce-model-" + Guid.NewGuid().ToString("N"));
+        /// <summary>
+        /// One home for the whole test run: the options and logs remember their folder the first time they are used, so
+        /// it stays until the process ends.
+        /// </summary>
+        private static readonly string Home = CreateHome();
 
-        public ModelFixture()
+        public readonly string Folder = Home;
+
+        private static string CreateHome()
         {
-            Directory.CreateDirectory(Folder);
-            Environment.SetEnvironmentVariable("HOME", Folder);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Folder, "data"));
-            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Path.Combine(Folder, "docs"));
+            string folder = Path.Combine(Path.GetTempPath(), "enforce-model-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("HOME", folder);
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(folder, "data"));
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Path.Combine(folder, "docs"));
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(folder, true);
+            return folder;
         }
 
         public void Dispose()
         {
-            Directory.Delete(Folder, true);
         }
 
         /// <summary>
