@@ -54,6 +54,9 @@ namespace SelsaRen.Enforce.Tests.GuiReports
         private void Open()
         {
             DropWindowHandlers();
+            // As at the program's start: no server (earlier tests leave the controller on a stand-in that has stopped), no result sets.
+            typeof(Controller).GetField("server", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Controller.Instance, null);
+            Controller.Instance.Resultsets.Clear();
             dc = ModelFixture.NewRulebase(("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule), ("Named", SqlObjectTypeScope.Table, "return;"));
             dc.Project.Save(Path.Combine(folder, "checks.axrb"));
             Assert.True(dc.LoadProject(Path.Combine(folder, "checks.axrb")));

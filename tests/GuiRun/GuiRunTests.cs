@@ -47,6 +47,9 @@ GO
 
         public GuiRunTests()
         {
+            // As at the program's start: no server (earlier tests leave the controller on a stand-in that has stopped), no result sets.
+            typeof(Controller).GetField("server", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Controller.Instance, null);
+            Controller.Instance.Resultsets.Clear();
             folder = Path.Combine(Path.GetTempPath(), "enforce-guirun-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "guirun.sql"), Catalog);
