@@ -77,11 +77,13 @@ namespace SelsaRen.Enforce.Tests.Gui
             dc.Project.Save(file);
             dc.StartNewProject();
             // The rulebase opens as the program opens one given at the start.
-            typeof(MainFormDevX).Assembly.GetType("SelsaRen.Enforce.Gui.Program").GetField("StartupProjectName").SetValue(null, file);
+            FieldInfo startup = typeof(MainFormDevX).Assembly.GetType("SelsaRen.Enforce.Gui.Program").GetField("StartupProjectName");
+            startup.SetValue(null, file);
             using (MainFormDevX form = new MainFormDevX())
             {
                 form.Show();
                 Application.DoEvents();
+                startup.SetValue(null, null);
                 RulesListView rules = (RulesListView)Field(form, "usrRules");
                 Assert.Equal(2, ((GridView)rules.GetCurrentGrid().MainView).DataRowCount);
                 TreeList tree = (TreeList)Field(Field(form, "usrObjectTypes"), "treeListExplorer");
