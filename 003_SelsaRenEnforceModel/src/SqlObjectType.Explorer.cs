@@ -1,6 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 using SelsaRen.Enforce.Legacy;
+using SelsaRen.Enforce.SqlMetaData;
 
 namespace SelsaRen.Enforce.Model
 {
@@ -19,13 +20,42 @@ namespace SelsaRen.Enforce.Model
             }
         }
 
-        /// <summary>The type this one is grouped under in the explorer; object types of a rulebase stand side by side.</summary>
+        /// <summary>The explorer's groups, one object each, which stand at the top of the rule explorer.</summary>
+        public static readonly SqlObjectType[] Groups = { new SqlObjectType(SqlObjectTypeScope.Objects), new SqlObjectType(SqlObjectTypeScope.DataManagement),
+            new SqlObjectType(SqlObjectTypeScope.Execute), new SqlObjectType(SqlObjectTypeScope.Other) };
+
+        /// <summary>
+        /// The group the explorer shows the type under: server objects under Objects, data statements under Data
+        /// management, calls under Execute, the other script objects under Other. A group has none.
+        /// </summary>
         public SqlObjectType Parent
         {
-            get { return null; }
+            get
+            {
+                switch (objectTypeValue)
+                {
+                    case SqlObjectTypeScope.Objects:
+                    case SqlObjectTypeScope.DataManagement:
+                    case SqlObjectTypeScope.Execute:
+                    case SqlObjectTypeScope.Other:
+                        return null;
+                    case SqlObjectTypeScope.SelectStatement:
+                    case SqlObjectTypeScope.InsertStatement:
+                    case SqlObjectTypeScope.UpdateStatement:
+                    case SqlObjectTypeScope.DeleteStatement:
+                    case SqlObjectTypeScope.MergeStatement:
+                    case SqlObjectTypeScope.DMLStatement:
+                        return Groups[1];
+                    case SqlObjectTypeScope.ExecStatement:
+                    case SqlObjectTypeScope.CallProc:
+                    case SqlObjectTypeScope.DynamicSQL:
+                        return Groups[2];
+                }
+                return objectTypeValue <= SqlObjectTypeScope.MultiObject ? Groups[0] : Groups[3];
+            }
         }
 
-        /// <summary>The explorer group of the type under its parent; none, as types have no parent.</summary>
+        /// <summary>The explorer groups no type further under its parent.</summary>
         public string Category
         {
             get { return null; }

@@ -29,9 +29,9 @@ namespace SelsaRen.Enforce.Gui
         #region Methods
         /// <summary>
         /// Builds CategoryRules from the rules of every object type whose parent category matches
-        /// the currently selected tree node. If the node is unchanged, the list is not cleared
-        /// first, so matching rules are appended again and can appear more than once. Callers treat
-        /// an empty result as "the node is not a category" and fall back to the node's own rules.
+        /// the currently selected tree node. The list is cleared first, so a rule appears once.
+        /// Callers treat an empty result as "the node is not a category" and fall back to the
+        /// node's own rules.
         /// </summary>
         public void GetRulesFromCategory()
         {
@@ -45,10 +45,10 @@ namespace SelsaRen.Enforce.Gui
                     enforceRulePrincipal.IsActive = false;
                     enforceRulePrincipal.IsChecked = false;
                 }
-                CategoryRules.Clear();
             }
+            CategoryRules.Clear();
             // Only the five scopes handled below fill CategoryRules. For any other scope the list
-            // stays as it is and ActiveNode is not updated.
+            // stays empty and ActiveNode is not updated.
             SqlObjectTypeScope activeObjectType = usrObjectTypes.CurrentContext.ObjectTypeValue;
             switch (activeObjectType)
             {

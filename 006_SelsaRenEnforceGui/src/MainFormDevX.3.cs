@@ -404,11 +404,12 @@ namespace SelsaRen.Enforce.Gui
         private void OpenSqlScript()
         {
             // Opening a script with no server connects first. If the dialog is cancelled,
-            // dc.OpenSqlScript is still called.
+            // dc.OpenSqlScript is still called. The chosen file presets the next run's connect
+            // dialog, so that run checks it.
             if (dc.Server == null)
                 ConnectToSqlServer();
 
-            dc.OpenSqlScript();
+            scriptPath = dc.OpenSqlScript();
         }
 
         /// <summary>

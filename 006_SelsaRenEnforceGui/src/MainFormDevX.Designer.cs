@@ -143,6 +143,8 @@ namespace SelsaRen.Enforce.Gui
 			this.unignore = new BarButtonItem();
 			this.exportIgnored = new BarButtonItem();
 			this.barSaveAsBatch = new BarButtonItem();
+			this.barOpenSqlScript = new BarButtonItem();
+			this.barStop = new BarButtonItem();
 			this.popupSave = new PopupMenu(this.components);
 			this.cmnuRulebaseInExplorer = new PopupMenu(this.components);
 			this.cmnuExport = new PopupMenu(this.components);
@@ -832,6 +834,20 @@ namespace SelsaRen.Enforce.Gui
 			this.barSaveAsBatch.Id = 107;
 			this.barSaveAsBatch.Name = "barSaveAsBatch";
 			// 
+			// barOpenSqlScript
+			// 
+			this.barOpenSqlScript.Caption = "Open SQL script...";
+			this.barOpenSqlScript.Glyph = GuiHelper.GetImage(GuiHelper.OPEN_SQL_SCRIPT);
+			this.barOpenSqlScript.Id = 108;
+			this.barOpenSqlScript.Name = GuiHelper.OPEN_SQL_SCRIPT;
+			// 
+			// barStop
+			// 
+			this.barStop.Caption = "Stop";
+			this.barStop.Glyph = GuiHelper.GetImage(GuiHelper.RUN_STOP);
+			this.barStop.Id = 109;
+			this.barStop.Name = GuiHelper.RUN_STOP;
+			// 
 			// ribbon
 			// 
 			this.ribbon.Controller = this.barAndDockingController1;
@@ -876,8 +892,10 @@ namespace SelsaRen.Enforce.Gui
 			this.barActivate,
 			this.barImportRulebase,
 			this.statusDataSource,
-			this.barSaveAsBatch});
-			this.ribbon.MaxItemId = 108;
+			this.barSaveAsBatch,
+			this.barOpenSqlScript,
+			this.barStop});
+			this.ribbon.MaxItemId = 110;
 			this.ribbon.Name = "ribbon";
 			this.ribbon.Pages.AddRange(new RibbonPage[] {
 			this.rbnHome,
@@ -910,7 +928,9 @@ namespace SelsaRen.Enforce.Gui
 			// 
 			// ribbonPageGroup7
 			// 
+			this.ribbonPageGroup7.ItemLinks.Add(this.barOpenSqlScript);
 			this.ribbonPageGroup7.ItemLinks.Add(this.barRun);
+			this.ribbonPageGroup7.ItemLinks.Add(this.barStop);
 			this.ribbonPageGroup7.ItemLinks.Add(this.barHTMLReport);
 			this.ribbonPageGroup7.ItemLinks.Add(this.barExportXML);
 			this.ribbonPageGroup7.ItemLinks.Add(this.barExportFixSQL);
@@ -1318,5 +1338,8 @@ namespace SelsaRen.Enforce.Gui
 			this.layoutControl1.ResumeLayout(false);
 			this.ResumeLayout(false);
 		}
+
+		private BarButtonItem barOpenSqlScript;
+		private BarButtonItem barStop;
 	}
 }

@@ -337,7 +337,17 @@ namespace DevExpress.XtraTreeList.Nodes
 
         internal void Refresh()
         {
-            TreeNode.Text = treeList.Columns.Count > 0 ? GetDisplayText(treeList.Columns[0]) : string.Empty;
+            string text = treeList.Columns.Count > 0 ? GetDisplayText(treeList.Columns[0]) : string.Empty;
+            if (TreeNode.Text == text)
+            {
+                return;
+            }
+            TreeNode.Text = text;
+            // A sorted tree list shows the node in its place by its new text.
+            if (TreeNode.TreeView?.Sorted == true)
+            {
+                TreeNode.TreeView.Sort();
+            }
         }
 
         private string Key(object columnID)

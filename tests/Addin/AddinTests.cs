@@ -9,6 +9,7 @@ using SelsaRen.Common.Extensibility.Enums;
 using SelsaRen.Enforce.Gui.AddinForms;
 using SelsaRen.Enforce.Model;
 using SelsaRen.Enforce.SqlMetaData;
+using SelsaRen.Enforce.Tests.GuiRules;
 using SelsaRen.Enforce.Tests.Model;
 using SqlServerStandIn;
 using Xunit;
@@ -63,10 +64,11 @@ GO
             server.Stop();
         }
 
-        /// <summary>The result form that the click opened.</summary>
+        /// <summary>Behind the licence check: the add-in's run on the database (or the query text), and the result form it opened.</summary>
         private AddinResultForm Run(string queryText)
         {
-            SsmsHost.Program.RunRules(addin, session, queryText);
+            object integrator = Dialogs.Get(addin, "m_enforceIntegrator");
+            integrator.GetType().GetMethod("RunRules", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(integrator, new object[] { new EFCurrentSession(session).Session, queryText });
             AddinResultForm form = Application.OpenForms.OfType<AddinResultForm>().Single();
             Assert.True(form.Visible);
             return form;
@@ -88,6 +90,24 @@ GO
             addin.ObjectExplorer.SelectedSQLNode = new ObjectExplorerNode("Sales", ServerObjectType.Database, new EFCurrentSession(session));
             node.QueryStatus();
             Assert.True(node.Visible);
+        }
+
+        /// <summary>Started as the IDE starts them, on a database node and on a query window, the runs stop at the licence check.</summary>
+        [Fact]
+        public void RunsFromTheIde_AreRefusedByTheLicence()
+        {
+            int resultsets = Controller.Instance.Resultsets.Count;
+            using (Dialogs dialogs = new Dialogs())
+            {
+                dialogs.Answer(DialogResult.OK).Answer(DialogResult.OK);
+                SsmsHost.Program.RunRules(addin, session, null);
+                SsmsHost.Program.RunRules(addin, session, "SELECT * FROM dbo.Customers;");
+                Assert.Empty(dialogs.Unexpected);
+                Assert.All(dialogs.Messages, m => Assert.Contains("evaluation period has expired", m));
+                Assert.Equal(2, dialogs.Messages.Count);
+            }
+            Assert.Empty(Application.OpenForms.OfType<AddinResultForm>());
+            Assert.Equal(resultsets, Controller.Instance.Resultsets.Count);
         }
 
         /// <summary>The online database passes the offline check; the add-in rulebase runs on its objects and script.</summary>

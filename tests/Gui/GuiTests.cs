@@ -1,10 +1,14 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTreeList;
 using SelsaRen.Common.Cli;
+using SelsaRen.Common.Logging;
+using Logger = SelsaRen.Common.Logging.Logger;
 using SelsaRen.Enforce.Gui;
 using SelsaRen.Enforce.Gui.Cli;
 using SelsaRen.Enforce.Gui.UserControls;
@@ -49,7 +53,23 @@ namespace SelsaRen.Enforce.Tests.Gui
         public void MainWithArgumentsIsRefusedByTheLicence()
         {
             MethodInfo main = typeof(ProductInfo).Assembly.EntryPoint;
-            string text = Capture(() => (int)main.Invoke(null, new object[] { new[] { "/rulebase:any.axrb" } }), out int code);
+            LoggingLevel level = Logger.Level;
+            string logFolder = Logger.LogFolder, logFileName = Logger.LogFileName;
+            string text;
+            int code;
+            try
+            {
+                text = Capture(() => (int)main.Invoke(null, new object[] { new[] { "/rulebase:any.axrb" } }), out code);
+            }
+            finally
+            {
+                // Main's logger settings and crash handlers are the process's: the tests after this one start without them.
+                Logger.Level = level;
+                Logger.LogFolder = logFolder;
+                Logger.LogFileName = logFileName;
+                Application.ThreadException -= (ThreadExceptionEventHandler)Delegate.CreateDelegate(typeof(ThreadExceptionEventHandler), main.DeclaringType, "Application_ThreadException");
+                AppDomain.CurrentDomain.UnhandledException -= (UnhandledExceptionEventHandler)Delegate.CreateDelegate(typeof(UnhandledExceptionEventHandler), main.DeclaringType, "CurrentDomain_UnhandledException");
+            }
             Assert.Equal((int)ErrorCode.TrialExpired, code);
             Assert.Contains("expired", text);
         }
@@ -68,9 +88,7 @@ namespace SelsaRen.Enforce.Tests.Gui
         [Fact]
         public void MainFormShowsTheRulebase()
         {
-            // As at the program's start: no server (earlier tests leave the controller on a stand-in that has stopped), no result sets.
-            typeof(Controller).GetField("server", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Controller.Instance, null);
-            Controller.Instance.Resultsets.Clear();
+            ProgramStart.Reset();
             Controller dc = ModelFixture.NewRulebase(("Table names", SqlObjectTypeScope.Table, "return true;"),
                 ("Column names", SqlObjectTypeScope.Column, "return true;"));
             string file = Path.Combine(fixture.Folder, "gui.axrb");
@@ -87,12 +105,12 @@ namespace SelsaRen.Enforce.Tests.Gui
                 RulesListView rules = (RulesListView)Field(form, "usrRules");
                 Assert.Equal(2, ((GridView)rules.GetCurrentGrid().MainView).DataRowCount);
                 TreeList tree = (TreeList)Field(Field(form, "usrObjectTypes"), "treeListExplorer");
-                string names = tree.Nodes[0].FirstNode.GetDisplayText(0) + tree.Nodes[0].LastNode.GetDisplayText(0);
+                string[] names = Enumerable.Range(0, 1000).Select(tree.GetNodeByVisibleIndex).TakeWhile(n => n != null).Select(n => n.GetDisplayText(0)).ToArray();
                 Assert.Contains("Table (1, 1)", names);
                 Assert.Contains("Column (1, 1)", names);
                 form.Close();
             }
-            GuiRules.GuiRulesTests.DropHandlersOfClosedWindows();
+            ProgramStart.Reset();
         }
 
         private static object Field(object owner, string name)

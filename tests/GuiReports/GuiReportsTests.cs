@@ -15,6 +15,7 @@ using SelsaRen.Enforce.Gui.UserControls;
 using SelsaRen.Enforce.Gui.Utils;
 using SelsaRen.Enforce.Model;
 using SelsaRen.Enforce.SqlMetaData;
+using SelsaRen.Enforce.Tests.Gui;
 using SelsaRen.Enforce.Tests.GuiRules;
 using SelsaRen.Enforce.Tests.Model;
 using SqlServerStandIn;
@@ -45,18 +46,13 @@ namespace SelsaRen.Enforce.Tests.GuiReports
             File.WriteAllText(Path.Combine(folder, "reports.sql"), "CREATE DATABASE Sales\nGO\nUSE Sales\nGO\n" +
                 "CREATE TABLE dbo.Customers (CustomerID int NOT NULL)\nGO\nCREATE TABLE dbo.tblOrders (OrderID int NOT NULL)\nGO\n");
             Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", folder);
-            // Save dialogs given no folder open on the desktop folder, which must exist.
-            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", folder);
             server = StandInServer.Start("reports", 0);
         }
 
         /// <summary>The rulebase checks.axrb, with the prefix rule and a passing one on tables, open in the window.</summary>
         private void Open()
         {
-            DropWindowHandlers();
-            // As at the program's start: no server (earlier tests leave the controller on a stand-in that has stopped), no result sets.
-            typeof(Controller).GetField("server", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Controller.Instance, null);
-            Controller.Instance.Resultsets.Clear();
+            ProgramStart.Reset();
             dc = ModelFixture.NewRulebase(("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule), ("Named", SqlObjectTypeScope.Table, "return;"));
             dc.Project.Save(Path.Combine(folder, "checks.axrb"));
             Assert.True(dc.LoadProject(Path.Combine(folder, "checks.axrb")));
@@ -77,28 +73,10 @@ namespace SelsaRen.Enforce.Tests.GuiReports
             dc.Project.IsDirty = false;
             form.Close();
             form.Dispose();
-            dc.Resultsets.Clear();
-            DropWindowHandlers();
+            ProgramStart.Reset();
             dialogs.Dispose();
             server.Stop();
             Directory.Delete(folder, true);
-        }
-
-        /// <summary>
-        /// The Controller is one per process: the handlers of windows closed earlier stay on its
-        /// events. Takes them off.
-        /// </summary>
-        private static void DropWindowHandlers()
-        {
-            Controller dc = Controller.Instance;
-            foreach (FieldInfo field in typeof(Controller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            {
-                Delegate handlers = (Delegate)field.GetValue(dc);
-                foreach (Delegate handler in handlers?.GetInvocationList() ?? new Delegate[0])
-                    if (handler.Target?.GetType().Assembly == typeof(MainFormDevX).Assembly)
-                        handlers = Delegate.Remove(handlers, handler);
-                field.SetValue(dc, handlers);
-            }
         }
 
         /// <summary>Runs the command of the bar item, as a click on it does; every dialog it opened was expected and answered.</summary>
@@ -120,17 +98,6 @@ namespace SelsaRen.Enforce.Tests.GuiReports
                 // Posted: a form whose closing opens a dialog must not hold the timer's tick.
                 f.BeginInvoke((Action)(() => f.DialogResult = result));
             });
-        }
-
-        /// <summary>The next file dialog gets the path and its Save or Open button, posted like <see cref="Form"/>'s close.</summary>
-        private Dialogs FileName(string path)
-        {
-            return dialogs.Form(f => f.BeginInvoke((Action)(() =>
-            {
-                object dialog = Dialogs.Get(f, "owner");
-                ((ComboBox)Dialogs.Get(dialog, "fileNameComboBox")).Text = path;
-                ((Button)Dialogs.Get(dialog, "openSaveButton")).PerformClick();
-            })));
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control parent)
@@ -230,7 +197,7 @@ namespace SelsaRen.Enforce.Tests.GuiReports
                 ((TextBox)Dialogs.Get(f, "txtDatabase")).Text = "Sales";
             });
             Form(f => { });
-            FileName(batch);
+            dialogs.File(batch);
             Execute("barSaveAsBatch");
 
             // cmd.exe's reading: words, with the quotes of each removed; the first is the program.
@@ -299,10 +266,11 @@ namespace SelsaRen.Enforce.Tests.GuiReports
             Assert.Contains("refused the activation", dialogs.Messages[1]);
             Assert.Contains("cannot be reached", dialogs.Messages[2]);
 
+            SelsaRen.Common.Logging.Logger.Level = SelsaRen.Common.Logging.LoggingLevel.Info;
             SelsaRen.Common.Logging.Logger.LogFolder = Path.Combine(folder, "log");
             SelsaRen.Common.Logging.Logger.LogFileName = "enforce.log";
             SelsaRen.Common.Logging.Logger.Info("Checked Sales");
-            FileName(Path.Combine(folder, "logs.zip"));
+            dialogs.File(Path.Combine(folder, "logs.zip"));
             Execute("barSendLogs");
             using (ZipArchive zip = ZipFile.OpenRead(Path.Combine(folder, "logs.zip")))
                 Assert.Equal("enforce.log", zip.Entries.Single().Name);

@@ -7,6 +7,7 @@ using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Views.Grid;
 using SelsaRen.Common.UI.Forms;
 using SelsaRen.Enforce.Gui;
+using SelsaRen.Enforce.Tests.Gui;
 using SelsaRen.Enforce.Gui.UserControls;
 using SelsaRen.Enforce.Model;
 using SelsaRen.Enforce.SqlMetaData;
@@ -30,25 +31,7 @@ namespace SelsaRen.Enforce.Tests.GuiRules
         {
             Directory.CreateDirectory(folder);
             Directory.CreateDirectory(FileSystem.Instance.AppLocalAppData);
-            DropHandlersOfClosedWindows();
-            // As at the program's start: no server (earlier tests may leave the controller on a stand-in that has stopped), no result sets.
-            typeof(Controller).GetField("server", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Controller.Instance, null);
-            Controller.Instance.Resultsets.Clear();
-        }
-
-        /// <summary>A closed window is gone, but the one controller still calls its handlers: those go.</summary>
-        internal static void DropHandlersOfClosedWindows()
-        {
-            foreach (FieldInfo field in typeof(Controller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            {
-                Delegate handlers = (Delegate)field.GetValue(Controller.Instance);
-                foreach (Delegate handler in handlers?.GetInvocationList() ?? new Delegate[0])
-                {
-                    if ((handler.Target as Control)?.IsDisposed == true)
-                        handlers = Delegate.Remove(handlers, handler);
-                }
-                field.SetValue(Controller.Instance, handlers);
-            }
+            ProgramStart.Reset();
         }
 
         public void Dispose()
@@ -59,7 +42,7 @@ namespace SelsaRen.Enforce.Tests.GuiRules
                     dialogs.Answer(DialogResult.No);
                 form.Close();
                 form.Dispose();
-                DropHandlersOfClosedWindows();
+                ProgramStart.Reset();
             }
             dialogs.Dispose();
             Directory.Delete(folder, true);
@@ -151,7 +134,7 @@ namespace SelsaRen.Enforce.Tests.GuiRules
         {
             Controller dc = Open(("Table names", SqlObjectTypeScope.Table, "return true;"), ("Column names", SqlObjectTypeScope.Column, "return true;"));
             DevExpress.XtraTreeList.TreeList tree = (DevExpress.XtraTreeList.TreeList)Dialogs.Get(Dialogs.Get(form, "usrObjectTypes"), "treeListExplorer");
-            tree.FocusedNode = new[] { tree.Nodes[0].FirstNode, tree.Nodes[0].LastNode }.First(n => n.GetDisplayText(0).StartsWith("Table"));
+            tree.FocusedNode = Enumerable.Range(0, 1000).Select(tree.GetNodeByVisibleIndex).First(n => n.GetDisplayText(0).StartsWith("Table"));
             Application.DoEvents();
             Assert.Equal(new[] { "Table names" }, GridRuleNames);
 

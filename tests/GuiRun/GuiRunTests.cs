@@ -6,9 +6,12 @@ using System.Windows.Forms;
 using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
 using SelsaRen.Common.UI.Forms;
 using SelsaRen.Enforce.Gui;
+using SelsaRen.Enforce.Tests.Gui;
 using SelsaRen.Enforce.Gui.UserControls;
+using SelsaRen.Enforce.Gui.Utils;
 using SelsaRen.Enforce.Model;
 using SelsaRen.Enforce.SqlMetaData;
 using SelsaRen.Enforce.Tests.Model;
@@ -47,19 +50,17 @@ GO
 
         public GuiRunTests()
         {
-            // As at the program's start: no server (earlier tests leave the controller on a stand-in that has stopped), no result sets.
-            typeof(Controller).GetField("server", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Controller.Instance, null);
-            Controller.Instance.Resultsets.Clear();
+            ProgramStart.Reset();
             folder = Path.Combine(Path.GetTempPath(), "enforce-guirun-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "guirun.sql"), Catalog);
             Environment.SetEnvironmentVariable("ENFORCE_SQLSERVER_DIR", folder);
             server = StandInServer.Start("guirun", 0);
-            DropClosedWindows();
             dc = ModelFixture.NewRulebase(("No tbl prefix", SqlObjectTypeScope.Table, PrefixRule), ("Slow", SqlObjectTypeScope.Table, SlowRule),
-                ("View", SqlObjectTypeScope.View, ""));
+                ("View", SqlObjectTypeScope.View, ""), ("Select *", SqlObjectTypeScope.SelectStatement, "if (ActiveObject.Definition.Contains(\"*\")) RaiseViolation(\"Star\");"));
             dc.Update(dc.Rules["Slow"], false, true);
             dc.Update(dc.Rules["View"], false, true);
+            dc.Update(dc.Rules["Select *"], false, true);
             dc.Project.Save(Path.Combine(folder, "checks.axrb"));
             dc.Options.IgnoredRulesFolder.RunningValue = folder;
             dc.Options.LogFolder.RunningValue = Path.Combine(folder, "logs");
@@ -74,25 +75,9 @@ GO
         public void Dispose()
         {
             form.Dispose();
-            DropClosedWindows();
+            ProgramStart.Reset();
             server.Stop();
             Directory.Delete(folder, true);
-        }
-
-        /// <summary>
-        /// The windows' controls listen to the one Controller for the program's life: the handlers of windows that
-        /// tests have closed are taken off it.
-        /// </summary>
-        private static void DropClosedWindows()
-        {
-            foreach (FieldInfo field in typeof(Controller).GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
-            {
-                Delegate handlers = (Delegate)field.GetValue(Controller.Instance);
-                foreach (Delegate handler in handlers?.GetInvocationList() ?? new Delegate[0])
-                    if ((handler.Target as Control)?.IsDisposed == true)
-                        handlers = Delegate.Remove(handlers, handler);
-                field.SetValue(Controller.Instance, handlers);
-            }
         }
 
         private static object Field(object owner, string name)
@@ -122,18 +107,28 @@ GO
             timer.Start();
         }
 
-        /// <summary>Fills the connect dialog with the stand-in, SQL authentication and the Sales database, then OK.</summary>
+        /// <summary>Fills the connect dialog with the stand-in, SQL authentication, the Sales database and the script (null: the one it shows), then OK.</summary>
         private void Connect(string script = "")
         {
-            WhenShown<RunRulesDevX>(d =>
-            {
-                ((TextBox)Field(d, "txtServer")).Text = "127.0.0.1," + server.Port;
-                ((TextBox)Field(d, "txtLogin")).Text = "sa";
-                ((TextBox)Field(d, "txtPassword")).Text = "x";
-                ((TextBox)Field(d, "txtDatabase")).Text = "Sales";
+            WhenShown<RunRulesDevX>(d => Fill(d, script));
+        }
+
+        private void Fill(RunRulesDevX d, string script)
+        {
+            ((TextBox)Field(d, "txtServer")).Text = "127.0.0.1," + server.Port;
+            ((TextBox)Field(d, "txtLogin")).Text = "sa";
+            ((TextBox)Field(d, "txtPassword")).Text = "x";
+            ((TextBox)Field(d, "txtDatabase")).Text = "Sales";
+            if (script != null)
                 ((Button)Field(d, "buttonLoadScript")).Text = script;
-                d.AcceptButton.PerformClick();
-            });
+            d.AcceptButton.PerformClick();
+        }
+
+        /// <summary>The rule explorer's nodes, in the order shown.</summary>
+        private TreeListNode[] Explorer()
+        {
+            TreeList tree = (TreeList)Field(Field(form, "usrObjectTypes"), "treeListExplorer");
+            return Enumerable.Range(0, 1000).Select(tree.GetNodeByVisibleIndex).TakeWhile(n => n != null).ToArray();
         }
 
         private RulesListView Rules
@@ -176,7 +171,7 @@ GO
             Assert.NotNull(((DevExpress.XtraEditors.Repository.RepositoryItemTextEdit)Field(Rules.CurrentRunControl, "repositoryItemTextEdit1")).ContextImage);
 
             TreeList tree = (TreeList)Field(Field(form, "usrObjectTypes"), "treeListExplorer");
-            tree.FocusedNode = new[] { tree.Nodes[0].FirstNode, tree.Nodes[0].LastNode }.Single(n => ((SqlObjectType)n.Tag).ObjectTypeValue == SqlObjectTypeScope.Table);
+            tree.FocusedNode = Explorer().Single(n => n.GetDisplayText(0).StartsWith("Table ("));
             Connect();
             Click("run_checked_objtype_rules1");
             Assert.Equal(earlier + 2, dc.Resultsets.Count);
@@ -198,6 +193,76 @@ GO
             Assert.True((int)AppDomain.CurrentDomain.GetData("slow") < 3);
             Assert.Equal(second, dc.CurrentResultsetID);
             Assert.Equal(earlier + 2, dc.Resultsets.Count);
+        }
+
+        /// <summary>
+        /// The explorer stands each type of the rulebase's rules under its group with its counts; a group filters the
+        /// rules to its types' rules, and its "Run all" runs those rules only.
+        /// </summary>
+        [Fact]
+        public void ExplorerGroups_HoldTheirTypes_FilterAndRunTheirRules()
+        {
+            string group = null;
+            var groupOf = new System.Collections.Generic.Dictionary<string, string>();
+            foreach (string text in Explorer().Select(n => n.GetDisplayText(0)))
+            {
+                if (new[] { "Objects", "DataManagement", "Execute", "Other" }.Contains(text))
+                    group = text;
+                else
+                    groupOf[text] = group;
+            }
+            Assert.Equal("Objects", groupOf["Table (1, 2)"]);
+            Assert.Equal("Objects", groupOf["View (0, 1)"]);
+            Assert.Equal("DataManagement", groupOf["SelectStatement (0, 1)"]);
+            Assert.Equal("Execute", groupOf["ExecStatement"]);
+            Assert.Equal("Other", groupOf["SetStatement"]);
+
+            TreeList tree = (TreeList)Field(Field(form, "usrObjectTypes"), "treeListExplorer");
+            GridView designer = (GridView)Field(Rules, "viewRules");
+            tree.FocusedNode = Explorer().Single(n => n.GetDisplayText(0) == "Objects");
+            Assert.Equal(3, designer.DataRowCount);
+            tree.FocusedNode = Explorer().Single(n => n.GetDisplayText(0) == "DataManagement");
+            Assert.Equal("Select *", ((EnforceRulePrincipal)designer.GetRow(0)).Name);
+            Assert.Equal(1, designer.DataRowCount);
+
+            string script = Path.Combine(folder, "queries.sql");
+            File.WriteAllText(script, "SELECT * FROM dbo.Customers\nGO\nSELECT Name FROM dbo.Customers\nGO\n");
+            for (int run = 0; run < 2; run++)
+            {
+                Connect(script);
+                Click("run_ctx_type2");
+                Assert.Equal(2, Results.DataRowCount);
+            }
+            Assert.Equal(new[] { "Select *: Fail", "Select *: Pass" },
+                Enumerable.Range(0, 2).Select(h => (ResultsetItem)Results.GetRow(h)).Select(i => i.Rule.Name + ": " + i.EvalResult).OrderBy(r => r, StringComparer.Ordinal));
+        }
+
+        /// <summary>
+        /// "Open SQL script" connects, then opens the chosen script, which the next run checks; "Stop" stops the
+        /// controller.
+        /// </summary>
+        [Fact]
+        public void OpenSqlScriptAndStopItems_TheOpenedScriptIsWhatTheNextRunChecks()
+        {
+            string script = Path.Combine(folder, "queries.sql");
+            File.WriteAllText(script, "SELECT * FROM dbo.Customers\nGO\nSELECT Name FROM dbo.Customers\nGO\n");
+            dc.Update(dc.Rules["Select *"], true, true);
+            using (GuiRules.Dialogs dialogs = new GuiRules.Dialogs())
+            {
+                dialogs.Form(d => Fill((RunRulesDevX)d, "")).File(script);
+                Click(GuiHelper.OPEN_SQL_SCRIPT);
+                Assert.Empty(dialogs.Unexpected);
+                Assert.True(dialogs.Done);
+            }
+            Assert.Equal(2, dc.Server.SqlScripts.Single().CollectionBySqlObjType(SqlObjectTypeScope.SelectStatement).Count);
+
+            dc.State = Controller.EngineState.Running;
+            Click(GuiHelper.RUN_STOP);
+            Assert.Equal(Controller.EngineState.Idle, dc.State);
+
+            Connect(null);
+            Click("barRun");
+            Assert.Equal(2, Enumerable.Range(0, Results.DataRowCount).Count(h => ((ResultsetItem)Results.GetRow(h)).Rule.Name == "Select *"));
         }
 
         /// <summary>

@@ -16,6 +16,12 @@ namespace SelsaRen.Enforce.Tests.Model
     {
     }
 
+    /// <summary>The windows' tests use the same Controller and home.</summary>
+    [CollectionDefinition("WinForms")]
+    public class WinFormsCollection : ICollectionFixture<ModelFixture>
+    {
+    }
+
     public class ModelFixture : IDisposable
     {
         /// <summary>
@@ -33,6 +39,8 @@ namespace SelsaRen.Enforce.Tests.Model
             Environment.SetEnvironmentVariable("HOME", folder);
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(folder, "data"));
             Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", Path.Combine(folder, "docs"));
+            // File dialogs given no folder open on the desktop folder, which must exist.
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Directory.CreateDirectory(Path.Combine(folder, "Desktop")).FullName);
             AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(folder, true);
             return folder;
         }

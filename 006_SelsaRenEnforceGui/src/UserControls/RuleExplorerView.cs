@@ -128,8 +128,8 @@ namespace SelsaRen.Enforce.Gui.UserControls
             // focus handler turns it into a null context.
             nodeProject.Tag = SqlObjectTypeScope.Database;
 
-            AddNode(nodeProject, dc.ObjectTypes[SqlObjectTypeScope.Table]);
-            AddNode(nodeProject, dc.ObjectTypes[SqlObjectTypeScope.Column]);
+            foreach (SqlObjectType group in SqlObjectType.Groups)
+                AddNode(nodeProject, group);
             treeListExplorer.ExpandAll();
         }
 

@@ -35,7 +35,6 @@ namespace SelsaRen.Enforce.Gui.UserControls
         private GridColumn colCategory, colObjectType, colSeverity, colName;
         private MainFormDevX mainForm;
         private SqlObjectType filterType;
-        private bool filterIsMainNode;
 
         public RulesListView()
         {
@@ -106,12 +105,12 @@ namespace SelsaRen.Enforce.Gui.UserControls
             DataBind();
         }
 
-        /// <summary>Fills the grid with the rules of the chosen object type, or all rules.</summary>
+        /// <summary>Fills the grid with the rules of the chosen object type or of its group's types, or all rules.</summary>
         public void DataBind()
         {
             IEnumerable<EnforceRulePrincipal> rules = dc.Rules;
             if (filterType != null)
-                rules = rules.Where(r => filterIsMainNode ? r.ObjectType?.Parent == filterType || r.ObjectType == filterType : r.ObjectType == filterType);
+                rules = rules.Where(r => r.ObjectType?.Parent == filterType || r.ObjectType == filterType);
             gridRules.DataSource = new BindingList<EnforceRulePrincipal>(rules.ToList());
             viewRules.ExpandAllGroups();
         }
@@ -119,7 +118,6 @@ namespace SelsaRen.Enforce.Gui.UserControls
         public void FilterByType(SqlObjectType objectType, bool isMainNode)
         {
             filterType = objectType;
-            filterIsMainNode = isMainNode;
             DataBind();
         }
 

@@ -34,19 +34,23 @@ namespace SelsaRen.Enforce.Integration
         }
 
         /// <summary>
-        /// Runs the active rules on the session's database and shows the results.
+        /// Runs the active rules on the session's database and shows the results, once the
+        /// licence check, as at the GUI's start, lets it.
         /// </summary>
         public void RunRulesForm(CurrentSession session)
         {
-            RunRules(session, null);
+            if (GuiHelper.CheckActivation())
+                RunRules(session, null);
         }
 
         /// <summary>
-        /// Runs the active statement rules on the query text and shows the results.
+        /// Runs the active statement rules on the query text and shows the results, once the
+        /// licence check lets it.
         /// </summary>
         public void RunRulesOnQuery(string sqlText, CurrentSession session)
         {
-            RunRules(session, sqlText);
+            if (GuiHelper.CheckActivation())
+                RunRules(session, sqlText);
         }
 
         /// <summary>
