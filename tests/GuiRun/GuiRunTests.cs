@@ -227,6 +227,7 @@ GO
 
             string script = Path.Combine(folder, "queries.sql");
             File.WriteAllText(script, "SELECT * FROM dbo.Customers\nGO\nSELECT Name FROM dbo.Customers\nGO\n");
+            // A second run of the same group runs each of its rules once again, not twice.
             for (int run = 0; run < 2; run++)
             {
                 Connect(script);
