@@ -115,6 +115,7 @@ namespace SelsaRen.Common.UI.Forms.Editors
 			}
 		}
 
+		[XmlIgnore]
 		public ICollection<String> Keys
 		{
 			get { return dic.Keys; }
