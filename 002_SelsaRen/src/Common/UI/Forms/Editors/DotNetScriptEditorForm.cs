@@ -21,7 +21,7 @@ namespace SelsaRen.Common.UI.Forms.Editors
 	    private const string LanguagePanelKey = "Lang";
 		private const string LanguagePanelFmt = "Language: {0}";
 
-		private DotNetProjectResolver resolver;
+		private DotNetProjectResolver resolver = new DotNetProjectResolver();
 
 		private bool useCSharp;
 		private static CSharpSyntaxLanguage languageCSharp;
@@ -121,7 +121,8 @@ namespace SelsaRen.Common.UI.Forms.Editors
 			base.OnLoad(e);
 			// A resolver is created even when IntelliPrompt is off, because the document's
 			// LanguageData below always needs one.
-			resolver = new DotNetProjectResolver();
+			if (resolver == null)
+				resolver = new DotNetProjectResolver();
 			if (EditorBaseFormDevX.CurrentBaseOptions.IntelliPropmtEnabled)
 			{
 				if (!String.IsNullOrEmpty(resolverCachePath))
