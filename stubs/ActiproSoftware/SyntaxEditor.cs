@@ -148,16 +148,8 @@ namespace ActiproSoftware.SyntaxEditor
         /// <summary>Prints the text; showDialog asks for the printer first.</summary>
         public void Print(bool showDialog)
         {
-            using (var print = new PrintDocument { DocumentName = PrintSettings.DocumentTitle })
+            using (var print = CreatePrintDocument())
             {
-                int next = 0;
-                print.PrintPage += (s, e) =>
-                {
-                    float y = e.MarginBounds.Top, h = Font.GetHeight(e.Graphics);
-                    for (; next < Document.Lines.Count && y + h <= e.MarginBounds.Bottom; next++, y += h)
-                        e.Graphics.DrawString(Document.Lines[next].Text, Font, Brushes.Black, e.MarginBounds.Left, y);
-                    e.HasMorePages = next < Document.Lines.Count;
-                };
                 using (var dialog = new PrintDialog { Document = print })
                 {
                     if (showDialog && dialog.ShowDialog(this) != DialogResult.OK)
@@ -165,6 +157,29 @@ namespace ActiproSoftware.SyntaxEditor
                     print.Print();
                 }
             }
+        }
+
+        /// <summary>Shows the pages that Print would print.</summary>
+        public void PrintPreview()
+        {
+            using (var print = CreatePrintDocument())
+            using (var dialog = new PrintPreviewDialog { Document = print })
+                dialog.ShowDialog(this);
+        }
+
+        private PrintDocument CreatePrintDocument()
+        {
+            var print = new PrintDocument { DocumentName = PrintSettings.DocumentTitle };
+            int next = 0;
+            print.BeginPrint += (s, e) => next = 0;
+            print.PrintPage += (s, e) =>
+            {
+                float y = e.MarginBounds.Top, h = Font.GetHeight(e.Graphics);
+                for (; next < Document.Lines.Count && y + h <= e.MarginBounds.Bottom; next++, y += h)
+                    e.Graphics.DrawString(Document.Lines[next].Text, Font, Brushes.Black, e.MarginBounds.Left, y);
+                e.HasMorePages = next < Document.Lines.Count;
+            };
+            return print;
         }
 
         /// <summary>Replaces a range of the document as one undoable change and puts the caret after it.</summary>

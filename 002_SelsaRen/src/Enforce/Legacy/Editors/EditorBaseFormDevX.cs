@@ -828,6 +828,10 @@ namespace SelsaRen.Enforce.Legacy.Editors
 				{
 					CurrentEditor.Print(true);
 				}
+				else
+				{
+					CurrentEditor.PrintPreview();
+				}
 			}
 			catch (Win32Exception ex)
 			{
@@ -1057,9 +1061,8 @@ namespace SelsaRen.Enforce.Legacy.Editors
 					}
 				}
 			}
-			// Shows a new, empty PopupMenu, not the designer's popupMenu1, at the current mouse
-			// position.
-			new PopupMenu().ShowPopup(Control.MousePosition);
+			// Shows the designer's popupMenu1 at the current mouse position.
+			popupMenu1.ShowPopup(Control.MousePosition);
 		}
 
 		/// <summary>
