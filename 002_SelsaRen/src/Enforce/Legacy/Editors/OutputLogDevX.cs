@@ -80,8 +80,7 @@ namespace SelsaRen.Enforce.Legacy.Editors
 
         /// <summary>
         /// Returns false for an empty log; otherwise the answer is whatever the handlers leave in
-        /// Cancel. BeforeGoToLocation is raised without a null check, so at least one handler must
-        /// be attached before the menu opens.
+        /// Cancel. With no BeforeGoToLocation handler attached, the answer is true.
         /// </summary>
         private bool OnBeforeGoToLocation()
         {
@@ -89,7 +88,11 @@ namespace SelsaRen.Enforce.Legacy.Editors
             if (current != null)
             {
                 CanHandleTaggedLineEventArgs e = new CanHandleTaggedLineEventArgs(current.Text, current.Tag);
-                BeforeGoToLocation(this, e);
+                EventHandler<CanHandleTaggedLineEventArgs> handler = BeforeGoToLocation;
+                if (handler != null)
+                {
+                    handler(this, e);
+                }
                 return !e.Cancel;
             }
             return false;
