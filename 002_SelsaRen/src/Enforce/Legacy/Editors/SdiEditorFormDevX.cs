@@ -286,7 +286,7 @@ namespace SelsaRen.Enforce.Legacy.Editors
             string tag = (string)cmd.Tag;
             if (tag == SdiEditorFormDevX.CmdViewOutput)
             {
-                (cmd as BarCheckItem).Checked = (this.pnlOutput.Visibility != DevExpress.XtraLayout.Utils.LayoutVisibility.Always);
+                (cmd as BarCheckItem).Checked = (this.pnlOutput.Visibility == DevExpress.XtraLayout.Utils.LayoutVisibility.Always);
             }
             else
             {
