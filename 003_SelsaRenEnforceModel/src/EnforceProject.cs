@@ -199,13 +199,17 @@ namespace SelsaRen.Enforce.Model
         {
             get
             {
-                // On first access the object types are written into the dataset and committed at
-                // once, so they do not show up as pending dataset edits.
+                // On first access the object types are written into the dataset and, when no other
+                // edits are pending, committed at once so they do not show up as pending edits.
                 if (objectTypes == null)
                 {
+                    bool hadPendingEdits = Rulebase.IsDirty;
                     objectTypes = new SqlObjectTypes();
                     objectTypes.Save(Rulebase);
-                    Rulebase.AcceptChanges();
+                    if (!hadPendingEdits)
+                    {
+                        Rulebase.AcceptChanges();
+                    }
                 }
 
                 return objectTypes;
@@ -347,6 +351,9 @@ namespace SelsaRen.Enforce.Model
             // A fresh dataset is used for every read, so rows from an earlier document cannot mix
             // in.
             rulebase = new DsRulebase();
+            categories = null;
+            severities = null;
+            objectTypes = null;
             using (StringReader sr = new StringReader(RulebaseNode.InnerXml))
             {
                 Rulebase.ReadXml(sr);
