@@ -153,7 +153,7 @@ namespace SelsaRen.Enforce.Model
                 // value stays. Callers that need the reason must call Validate themselves.
                 if (Validate(value, out message))
                 {
-                    currentValue = value;
+                    currentValue = value ?? string.Empty;
                 }
             }
         }
