@@ -27,14 +27,14 @@ namespace SelsaRen.Enforce.Model
 
         /// <summary>
         /// Only the parameterless constructor sets the two folder names; the path constructor
-        /// leaves them empty, so the folder getters then resolve to the bare special folders.
+        /// leaves them empty, and the folder getters then return the stored paths instead.
         /// </summary>
         private readonly string m_localAppDataFolderName = string.Empty;
         private readonly string m_myDocumentsFolderName = string.Empty;
         private readonly string m_localAppDataFolderPath = string.Empty;
         /// <summary>
-        /// Not readonly because the AppMyDocuments setter writes it, but no getter reads this
-        /// field.
+        /// Not readonly because the AppMyDocuments setter writes it; the getter returns it when
+        /// it is set.
         /// </summary>
         private string m_myDocumentsFolderPath = string.Empty;
         private readonly string m_logFolderPath = string.Empty;
@@ -65,8 +65,8 @@ namespace SelsaRen.Enforce.Model
         /// <param name="log">Log folder</param>
         private FileSystem(string appData, string myDocs, string log)
         {
-            // These paths are stored, but the public properties build their paths from the folder
-            // names and special folders instead.
+            // These paths are stored, and the public properties return them in place of the
+            // folder names and special folders.
             m_localAppDataFolderPath = appData;
             m_myDocumentsFolderPath = myDocs;
             m_logFolderPath = log;
@@ -105,6 +105,10 @@ namespace SelsaRen.Enforce.Model
         {
             get
             {
+                if (!string.IsNullOrEmpty(m_localAppDataFolderPath))
+                {
+                    return m_localAppDataFolderPath;
+                }
                 // Computed on every read, so it follows the current user's special folder rather
                 // than a cached value.
                 return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
@@ -120,12 +124,16 @@ namespace SelsaRen.Enforce.Model
         {
             get
             {
+                if (!string.IsNullOrEmpty(m_myDocumentsFolderPath))
+                {
+                    return m_myDocumentsFolderPath;
+                }
                 return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal),
                     MyDocumentsFolderName);
             }
             set
             {
-                // Setting this has no effect on the getter, which always recomputes from Personal
+                // The getter returns this value when set, otherwise it recomputes from Personal
                 // and the folder name.
                 m_myDocumentsFolderPath = value;
             }
@@ -140,6 +148,10 @@ namespace SelsaRen.Enforce.Model
             {
                 // The log folder sits under local app data, while trace logs sit under my
                 // documents.
+                if (!string.IsNullOrEmpty(m_logFolderPath))
+                {
+                    return m_logFolderPath;
+                }
                 return Path.Combine(AppLocalAppData, LogFolder);
             }
         }
