@@ -512,7 +512,7 @@ namespace SelsaRen.Enforce.Model
             // recent projects and last used databases are left as they are.
             foreach (OptionBase option in items.Values)
             {
-                option.ResetToDefaultValue();
+                option.ResetToConfigValue();
             }
         }
 
