@@ -348,9 +348,9 @@ namespace SelsaRen.Enforce.ScriptingHost
         /// <returns></returns>
         private CompilerParameters GetCompilerParameters()
         {
-            // The cache is rebuilt when it is missing, after a language change, or after a new
-            // code object is added.
-            if (compilerParameters == null || updateCompilerParameters)
+            // The cache is rebuilt when it is missing, after a language change, after a new
+            // code object is added, or after a new referenced assembly is added.
+            if (compilerParameters == null || updateCompilerParameters || ReferencesMissing())
             {
                 compilerParameters = CreateCompilerParameters();
 
@@ -404,6 +404,21 @@ namespace SelsaRen.Enforce.ScriptingHost
 
             return compilerParameters;
 
+        }
+
+        /// <summary>
+        /// Returns true when a user referenced assembly is not in the cached parameters.
+        /// </summary>
+        private bool ReferencesMissing()
+        {
+            foreach (string assemblyPath in referencedAssemblies)
+            {
+                if (!compilerParameters.ReferencedAssemblies.Contains(assemblyPath))
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         /// <summary>
