@@ -149,14 +149,14 @@ namespace SelsaRen.Enforce.ScriptingHost
                 namespaceHost.Imports.Add(new CodeNamespaceImport(type.Namespace));
 
                 // Nested and generic types have FullName values such as "Outer+Inner" that are not
-                // valid in source.
-                string typeFullName = type.FullName;
+                // valid in source, so the provider renders the type name.
+                string typeFullName = provider.GetTypeOutput(new CodeTypeReference(type));
                 //Add the parameter to the constructor
                 codeClass.Members.Add(CreateField(memberName, typeFullName));
                 // Parameters are named _p0, _p1 and so on, which avoids clashing with the field
                 // names used in the assignment.
                 string paramName = string.Format("_p{0}", counter);
-                constructor.Parameters.Add(new CodeParameterDeclarationExpression(typeFullName, paramName));
+                constructor.Parameters.Add(new CodeParameterDeclarationExpression(new CodeTypeReference(type), paramName));
                 // The field is referenced by its member name, so the name must be a valid
                 // identifier in the script language.
                 constructor.Statements.Add(new CodeAssignStatement(new CodeFieldReferenceExpression(new CodeThisReferenceExpression(), memberName), new CodeSnippetExpression(paramName)));
