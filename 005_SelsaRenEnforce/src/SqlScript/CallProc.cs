@@ -60,11 +60,12 @@ namespace SelsaRen.Enforce.SqlScript
           }
           var parm_expr = stick.Text();
           parameters_expressions.Add(parm_expr);
-          // Value is unquoted here, unlike in ExecStatement, so quoted literals never equal the
-          // full expression.
-          var parm_val = stick.Text("all_expression_except_select").Unquoted();
+          // Stored value is unquoted here, unlike in ExecStatement; the mode check uses the raw
+          // value text.
+          var parm_raw = stick.Text("all_expression_except_select");
+          var parm_val = parm_raw.Unquoted();
           parameters_vals.Add(parm_val);
-          if (ProcedureCallMode != ProcedureCallMode.NamedParameters && parm_expr != parm_val && parm_expr.EndsWith(parm_val))
+          if (ProcedureCallMode != ProcedureCallMode.NamedParameters && parm_expr != parm_raw && parm_expr.EndsWith(parm_raw))
           {
             ProcedureCallMode = ProcedureCallMode.NamedParameters;
           }
