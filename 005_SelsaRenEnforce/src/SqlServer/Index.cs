@@ -166,9 +166,13 @@ namespace SelsaRen.Enforce.SqlServer
 
         public bool HasCompressedPartitions
         {
-            // Unlike most SMO-backed properties, this one has no version check and always loads
-            // the SMO index.
-            get { return this.SmoIndex.HasCompressedPartitions; }
+            get
+            {
+                if (!this.Parent.Parent.Parent.IsSql2008OrGreater)
+                    return false;
+
+                return this.SmoIndex.HasCompressedPartitions;
+            }
         }
 
         public bool HasFilter
