@@ -42,7 +42,7 @@ namespace SelsaRen.Enforce.SqlServer
 		{
 			get
 			{
-				return this.SmoXmlSchemaCollection.CreateDate;
+				return this.SmoXmlSchemaCollection.DateLastModified;
 			}
 		}
 		
