@@ -89,6 +89,15 @@ namespace SelsaRen.Enforce.Tests.SqlServer
         }
 
         [Fact]
+        public void SymmetricKey_GivesItsAlgorithm()
+        {
+            SymmetricKey key = Sales.SymmetricKeys.Cast<SymmetricKey>().Single();
+
+            Assert.Equal(SymmetricKeyEncryptionAlgorithm.TripleDes3Key, key.EncryptionAlgorithm);
+            Assert.Contains("CREATE SYMMETRIC KEY [SalesKey] AUTHORIZATION [dbo] WITH ALGORITHM = TRIPLE_DES_3KEY", Sales.rawScript);
+        }
+
+        [Fact]
         public void RawScript_CreatesEveryObject()
         {
             string script = Sales.rawScript;

@@ -34,6 +34,8 @@ CREATE VIEW dbo.BigOrders AS SELECT OrderID, Quantity FROM dbo.Orders WHERE Quan
 GO
 CREATE PROCEDURE dbo.GetOrders @CustomerID int, @From datetime = NULL AS SELECT OrderID FROM dbo.Orders WHERE CustomerID = @CustomerID
 GO
+CREATE SYMMETRIC KEY SalesKey WITH ALGORITHM = TRIPLE_DES_3KEY ENCRYPTION BY PASSWORD = 'x'
+GO
 ";
         private readonly string folder;
         private readonly StandInServer server;

@@ -36,7 +36,7 @@ namespace SelsaRen.Enforce.SqlServer
 
     public enum AsymmetricKeyEncryptionAlgorithm { Rsa512 = 0, Rsa1024 = 1, Rsa2048 = 2, Unknown = 3 }
 
-    public enum SymmetricKeyEncryptionAlgorithm { RC2 = 0, RC4 = 1, Des = 2, TripleDes = 3, DesX = 4, Aes128 = 5, Aes192 = 6, Aes256 = 7 }
+    public enum SymmetricKeyEncryptionAlgorithm { RC2 = 0, RC4 = 1, Des = 2, TripleDes = 3, DesX = 4, Aes128 = 5, Aes192 = 6, Aes256 = 7, TripleDes3Key = 8 }
 
     public enum PageVerify { None = 0, TornPageDetection = 1, Checksum = 2 }
 

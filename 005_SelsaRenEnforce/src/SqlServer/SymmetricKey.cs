@@ -56,6 +56,8 @@ namespace SelsaRen.Enforce.SqlServer
                         return SymmetricKeyEncryptionAlgorithm.Des;
                     case "D3":
                         return SymmetricKeyEncryptionAlgorithm.TripleDes;
+                    case "DT":
+                        return SymmetricKeyEncryptionAlgorithm.TripleDes3Key;
                     case "DX":
                         return SymmetricKeyEncryptionAlgorithm.DesX;
                     case "A1":

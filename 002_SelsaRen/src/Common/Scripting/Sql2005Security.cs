@@ -250,13 +250,14 @@ namespace SelsaRen.Common.Scripting
                 case Smo.SymmetricKeyEncryptionAlgorithm.RC4: KeyAlgorithm = "R4"; break;
                 case Smo.SymmetricKeyEncryptionAlgorithm.Des: KeyAlgorithm = "D"; break;
                 case Smo.SymmetricKeyEncryptionAlgorithm.TripleDes: KeyAlgorithm = "D3"; break;
+                case Smo.SymmetricKeyEncryptionAlgorithm.TripleDes3Key: KeyAlgorithm = "DT"; break;
                 case Smo.SymmetricKeyEncryptionAlgorithm.DesX: KeyAlgorithm = "DX"; break;
                 case Smo.SymmetricKeyEncryptionAlgorithm.Aes128: KeyAlgorithm = "A1"; break;
                 case Smo.SymmetricKeyEncryptionAlgorithm.Aes192: KeyAlgorithm = "A2"; break;
                 case Smo.SymmetricKeyEncryptionAlgorithm.Aes256: KeyAlgorithm = "A3"; break;
                 default: KeyAlgorithm = k.EncryptionAlgorithm.ToString(); break;
             }
-            algorithm = k.EncryptionAlgorithm.ToString().ToUpperInvariant().Replace("AES", "AES_").Replace("TRIPLEDES", "TRIPLE_DES");
+            algorithm = k.EncryptionAlgorithm.ToString().ToUpperInvariant().Replace("AES", "AES_").Replace("TRIPLEDES", "TRIPLE_DES").Replace("3KEY", "_3KEY");
         }
 
         private readonly string algorithm;
@@ -264,7 +265,7 @@ namespace SelsaRen.Common.Scripting
         public DateTime ModifyDate { get; private set; }
 
         /// <summary>
-        /// The algorithm's code: R2, R4, D, D3, DX, A1, A2 or A3.
+        /// The algorithm's code: R2, R4, D, D3, DT, DX, A1, A2 or A3.
         /// </summary>
         public string KeyAlgorithm { get; private set; }
         public Guid KeyGuid { get; private set; }
