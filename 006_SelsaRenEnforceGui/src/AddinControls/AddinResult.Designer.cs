@@ -344,7 +344,7 @@ namespace SelsaRen.Enforce.Gui.AddinControls
 		/// <returns>Position of the given statement</returns>
 		private string GetPositionForItem(ResultsetItem resultsetItem)
 		{
-			string script = string.Empty;
+			List<string> scripts = new List<string>();
 
 			try
 			{
@@ -353,15 +353,13 @@ namespace SelsaRen.Enforce.Gui.AddinControls
 				{
 					foreach (var sqlScript in this.dc.Server.SqlScripts)
 					{
-						script = sqlScript.Script();
+						scripts.Add(sqlScript.Script());
 					}
 				}
 				else // get script from DB.
 				{
-					script = Enforce.GetDdlScript(resultsetItem.SqlObject);
+					scripts.Add(Enforce.GetDdlScript(resultsetItem.SqlObject));
 				}
-
-				string[] linesArray = script.Split('\n');
 
 				//removes the database name hence taking the table name and index name only
 				var objectName = resultsetItem.SqlObjectName.Remove(0, resultsetItem.SqlObjectName.LastIndexOf(".") + 1);
@@ -369,12 +367,17 @@ namespace SelsaRen.Enforce.Gui.AddinControls
 				// removes first line of multiline objects and removes the schema name
 				string objectNameFirstLine = objectName.ToLines()[0];
 
-				for (int line = 0; line < linesArray.Length; line++)
+				foreach (string script in scripts)
 				{
-					//finds first occurrence of scanned object
-					if (linesArray[line].Contains(objectNameFirstLine))
+					string[] linesArray = script.Split('\n');
+
+					for (int line = 0; line < linesArray.Length; line++)
 					{
-						return (line + 1).ToString() + ":" + linesArray[line].IndexOf(objectNameFirstLine).ToString();
+						//finds first occurrence of scanned object
+						if (linesArray[line].Contains(objectNameFirstLine))
+						{
+							return (line + 1).ToString() + ":" + linesArray[line].IndexOf(objectNameFirstLine).ToString();
+						}
 					}
 				}
 			}
