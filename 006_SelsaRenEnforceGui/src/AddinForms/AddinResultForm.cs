@@ -211,14 +211,13 @@ namespace SelsaRen.Enforce.Gui.AddinForms
 
                     foreach (var item in IgnoreRuleFromResultset)
                     {
-                        // The duplicate check uses selectedItem's rule and position, but the new
-                        // entry takes item's, so entries for other rules of the same object can be
-                        // skipped when one already matches the selected row.
+                        // The duplicate check uses item's rule and position, the same ones the new
+                        // entry takes.
                         if (item.SqlObjectName == objName && !RowsForIgnoreUnignore.Contains(item.ID))
                         {
                             // if item doesn't exists add it
-                            if (KeyValueIgnoredRows.FirstOrDefault(r => r.RuleGuid == selectedItem.Rule.GUID && r.ObjectName == selectedItem.SqlObjectName
-                                && (string.IsNullOrEmpty(r.Position) || r.Position == selectedItem.GetPositionForItem)) == null)
+                            if (KeyValueIgnoredRows.FirstOrDefault(r => r.RuleGuid == item.Rule.GUID && r.ObjectName == item.SqlObjectName
+                                && (string.IsNullOrEmpty(r.Position) || r.Position == item.GetPositionForItem)) == null)
                             {
                                 var ignoreItem = new IgnoreResultItem();
                                 ignoreItem.RuleGuid = item.Rule.GUID;
@@ -317,7 +316,8 @@ namespace SelsaRen.Enforce.Gui.AddinForms
                 foreach (var item in KeyValueIgnoredRows)
                 {
                     // Exported object with specific ignore message
-                    if (removedItem.Rule.GUID == item.RuleGuid && removedItem.SqlObjectName == item.ObjectName)
+                    if (removedItem.Rule.GUID == item.RuleGuid && removedItem.SqlObjectName == item.ObjectName
+                        && (string.IsNullOrEmpty(item.Position) || item.Position == removedItem.GetPositionForItem))
                     {
                         XmlElement resultsetItem = XmlResultsetItemElements(xmlDoc, removedItem, false, item);
                         resultset.AppendChild(resultsetItem);
