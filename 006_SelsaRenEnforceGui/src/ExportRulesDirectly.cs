@@ -54,7 +54,13 @@ namespace SelsaRen.Enforce.Gui
 
             // The save dialog starts in the current directory, which is restored to the startup
             // path right after.
-            Environment.CurrentDirectory = mainForm.CurrentSessionLastExportFolder;
+            try
+            {
+                Environment.CurrentDirectory = mainForm.CurrentSessionLastExportFolder;
+            }
+            catch
+            {
+            }
             string saveFileName = DialogHelper.ShowSaveFileDialog(this, GuiStrings.SaveExportedRules, "XML (*.xml)|*.xml|All files (*.*)|*.*", "SelsaRen Enforce Rules.xml", mainForm.CurrentSessionLastExportFolder);
             Environment.CurrentDirectory = Application.StartupPath;
 
