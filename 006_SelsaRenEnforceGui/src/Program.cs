@@ -372,10 +372,10 @@ Please, rerun the application from a writable folder.");
             catch
             { }
 
-            if (aRule != null)
+            if (aRule != null && tOptions.DocumentElement != null)
                 tOptions.DocumentElement.AppendChild(aRule.ToXmlNode(tOptions));
 
-            if (server != null)
+            if (server != null && tOptions.DocumentElement != null)
             {
                 XmlElement sTAG = tOptions.CreateElement("server");
                 XmlNode sATT = tOptions.CreateAttribute("name");
