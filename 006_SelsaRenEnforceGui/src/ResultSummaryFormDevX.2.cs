@@ -501,8 +501,8 @@ namespace SelsaRen.Enforce.Gui
             lblServerResult.Text = "["+dc.Server.Name+"]";
             lblDatabaseResult.Text = "["+dc.Server.Databases.Selected[0].Name+"]";
             // Drops everything from the last dot on, e.g. "Core.rules" becomes "Core". A name
-            // without a dot makes LastIndexOf return -1, and Substring then throws.
-            lblRulabseResult.Text = dc.Project.ProjectName.Substring(0, dc.Project.ProjectName.LastIndexOf("."));
+            // without a dot is shown whole.
+            lblRulabseResult.Text = dc.Project.ProjectName.LastIndexOf(".") < 0 ? dc.Project.ProjectName : dc.Project.ProjectName.Substring(0, dc.Project.ProjectName.LastIndexOf("."));
             lblResultScore.Text = SummaryResultset.GetRunResultByDatabase(dc.Server.Databases.Selected[0].Name, SummaryResultset.GetAllResults()).ToString();
             // The icon is chosen from the run result before any abort override below, so "Abort"
             // does not change it.

@@ -274,11 +274,13 @@ GO
         public void ResultSummary_ShowsChartsVerdictAndImpact_AndSavesItsOption()
         {
             dc.Options.ShowResultSummary.ConfigValue = dc.Options.ShowResultSummary.RunningValue = true;
+            // Not saved under a file name: the rulebase's name has no dot.
+            dc.Project.FileName = null;
             string[] labels = null;
             int[] points = null;
             WhenShown<ResultSummaryFormDevX>(f =>
             {
-                labels = new[] { "lblPassResult", "lblFailResult", "lblHighResult", "lblResultScore", "lblImpactScoreResult" }.Select(n => ((Control)Field(f, n)).Text).ToArray();
+                labels = new[] { "lblRulabseResult", "lblPassResult", "lblFailResult", "lblHighResult", "lblResultScore", "lblImpactScoreResult" }.Select(n => ((Control)Field(f, n)).Text).ToArray();
                 points = new[] { "axPieChartResult", "axChartSeverity", "axChartCategory" }.Select(n => ((DevExpress.XtraCharts.ChartControl)Field(f, n)).Series[0].Points.Count).ToArray();
                 ((CheckBox)Field(f, "chkShowFuture")).Checked = false;
                 f.Close();
@@ -286,7 +288,7 @@ GO
             Connect();
             Click("barRun");
 
-            Assert.Equal(new[] { "33.3%", "66.7%", "100.0%", "Fail", "20" }, labels);
+            Assert.Equal(new[] { "New rulebase", "33.3%", "66.7%", "100.0%", "Fail", "20" }, labels);
             Assert.Equal(new[] { 2, 1, 1 }, points);
             Assert.False(dc.Options.ShowResultSummary.ConfigValue);
             Assert.Matches(@"<ShowResultSummary>\s*<ConfigValue>false<", File.ReadAllText(Options.Filename));
