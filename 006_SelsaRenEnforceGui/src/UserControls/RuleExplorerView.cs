@@ -180,10 +180,8 @@ namespace SelsaRen.Enforce.Gui.UserControls
                     // display text.
                     if (nodeCategory == null || nodeCategory.GetDisplayText("name") != cObj.Category)
                     {
-                        // A category node is attached to the root's last or first child depending
-                        // on whether any rule targets the Rulebase scope, not to the node being
-                        // built; this call scans every rule once per new category.
-                        nodeCategory = treeListExplorer.AppendNode(null, SetRulebaseIconIndex() ? parent.LastNode : parent.FirstNode);
+                        // A category node is attached to the node being built.
+                        nodeCategory = treeListExplorer.AppendNode(null, nodeNew);
                         nodeCategory.SetValue("name", cObj.Category);
                         nodeCategory.SelectImageIndex =
                             nodeCategory.ImageIndex = 143;
