@@ -122,13 +122,13 @@ namespace SelsaRen.Enforce.Gui.UserControls
             try
             {
                 // When the server holds scripted objects, the DDL comes from them and not from the
-                // selected item. Each script overwrites the last one, so only the final script's
-                // text is shown.
+                // selected item. Each script is appended in turn, so the text of every script is
+                // shown.
                 if (dc.Server.SqlScripts.Count() > 0)
                 {
                     foreach (SQLScript sqlScript in dc.Server.SqlScripts)
                     {
-                        ddl = sqlScript.Script();
+                        ddl += (ddl.Length > 0 ? Environment.NewLine : string.Empty) + sqlScript.Script();
                     }
                 }
                 else
@@ -333,7 +333,7 @@ namespace SelsaRen.Enforce.Gui.UserControls
                 {
                     foreach (SQLScript sqlScript in dc.Server.SqlScripts)
                     {
-                        ddl = sqlScript.Script();
+                        ddl += (ddl.Length > 0 ? Environment.NewLine : string.Empty) + sqlScript.Script();
                     }
                 }
                 else
