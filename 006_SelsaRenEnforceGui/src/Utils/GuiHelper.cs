@@ -358,6 +358,10 @@ namespace SelsaRen.Enforce.Gui.Utils
                     image = Images.Instance[Png16.SERVER];
                 break;
 
+                case GuiHelper.CHECK:
+                    image = Images.Instance[Png16.PASS];
+                    break;
+
                 case GuiHelper.SELECT_ALL:
                     image = IconsExtensions.Small(Icons.SelectAll, BackColorType.Default);
                     break;
