@@ -43,17 +43,17 @@ namespace SelsaRen.Enforce.ScriptingHost
             BaseAdd(objectName, instance);
 
             //Find the Assembly
-            Assembly thisAssembly = instance.GetType().Assembly;
+            Assembly instanceAssembly = instance.GetType().Assembly;
 
             //Extract the filename for referene to CompilerParameters Object
-            string assemblyFileName = Path.GetFileName(thisAssembly.Location);
+            string assemblyFileName = Path.GetFileName(instanceAssembly.Location);
             // Only the file name is kept. The compiler resolves it through the matching directory
             // added to AssemblyLocations, which ScriptHost passes as /lib or /libpath.
             if (!referencedAssemblies.Contains(assemblyFileName))
                 referencedAssemblies.Add(assemblyFileName);
 
             //Extract the directory for referene to CompilerParameters Object
-            string locationDirectory = Path.GetDirectoryName(thisAssembly.Location);
+            string locationDirectory = Path.GetDirectoryName(instanceAssembly.Location);
             // Each directory is stored once, so two objects from the same folder produce one
             // search path entry.
             if (!assemblyLocations.Contains(locationDirectory))

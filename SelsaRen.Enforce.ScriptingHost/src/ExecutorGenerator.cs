@@ -49,19 +49,19 @@ namespace SelsaRen.Enforce.ScriptingHost
             codeClass.BaseTypes.Add(interfaceType);
 
             //Create Execute method (private implementation)
-            CodeMemberMethod evaluator = new CodeMemberMethod();
+            CodeMemberMethod executeMethod = new CodeMemberMethod();
             // This is an explicit interface implementation of IExecutor.Execute. No return type is
             // set, so the method is void.
-            evaluator.PrivateImplementationType = new CodeTypeReference(interfaceType);
-            evaluator.Name = "Execute";
+            executeMethod.PrivateImplementationType = new CodeTypeReference(interfaceType);
+            executeMethod.Name = "Execute";
 
             //Method Body
             CodeSnippetStatement statement = new CodeSnippetStatement(methodBody);
             // Compiler errors report the class name as the file, counted from line 1.
             statement.LinePragma = new CodeLinePragma(codeClass.Name, 1);
 
-            evaluator.Statements.Add(statement);
-            codeClass.Members.Add(evaluator);
+            executeMethod.Statements.Add(statement);
+            codeClass.Members.Add(executeMethod);
         }
     }
 }

@@ -170,10 +170,10 @@ namespace SelsaRen.Enforce.ScriptingHost
         /// It calls specific constructor depending on number of code objects in the collection.
         /// </summary>
         /// <param name="script">script-specific source code</param>
-        /// <param name="returnValue">specific return code</param>
-        private object CreateInstance(string script, Type returnValue)
+        /// <param name="returnType">specific return code</param>
+        private object CreateInstance(string script, Type returnType)
         {
-            CompilerResults results = Compile(script, returnValue);
+            CompilerResults results = Compile(script, returnType);
             // A non-zero native return value means the compile failed. Errors is then thrown as a
             // CompilerErrorException.
             if (results.NativeCompilerReturnValue != 0)
@@ -392,9 +392,9 @@ namespace SelsaRen.Enforce.ScriptingHost
                     // CreateCompilerParameters, so they are added only once per rebuild.
                     compilerParameters.CompilerOptions += builder.ToString();
 
-                    foreach (string assemblyLocation in codeObjects.ReferencedAssemblies)
+                    foreach (string assemblyFileName in codeObjects.ReferencedAssemblies)
                     {
-                        compilerParameters.ReferencedAssemblies.Add(assemblyLocation);
+                        compilerParameters.ReferencedAssemblies.Add(assemblyFileName);
                     }
                 }
                 // The flag is cleared only after a full rebuild. A language change alone relies on

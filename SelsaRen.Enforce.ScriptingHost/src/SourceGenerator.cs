@@ -176,13 +176,13 @@ namespace SelsaRen.Enforce.ScriptingHost
             }
 
             //Script Text/Code body.
-            CodeSnippetStatement method = new CodeSnippetStatement(scriptText);
+            CodeSnippetStatement scriptBody = new CodeSnippetStatement(scriptText);
             // Errors are reported against "Script.cs" or "Script.vb", counted from line 1 of the
             // user text.
-            method.LinePragma = new CodeLinePragma(Path.ChangeExtension(this.scriptFileName, provider.FileExtension), 1);
+            scriptBody.LinePragma = new CodeLinePragma(Path.ChangeExtension(this.scriptFileName, provider.FileExtension), 1);
 
             //Add script body.
-            runMethod.Statements.Add(method);
+            runMethod.Statements.Add(scriptBody);
 
             //Add method body to class body.
             codeClass.Members.Add(runMethod);

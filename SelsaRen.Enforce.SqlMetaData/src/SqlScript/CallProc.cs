@@ -77,24 +77,24 @@ namespace SelsaRen.Enforce.SqlScript
       {
         // Fallback takes the first word after EXEC or EXECUTE as the procedure; e.g. "EXEC dbo.p
         // 1" gives dbo.p.
-        var vals = builder.stick.Text().NormalizeSpaces();
-        if (vals.StartsWith("EXECUTE ", System.StringComparison.InvariantCultureIgnoreCase))
+        var statementText = builder.stick.Text().NormalizeSpaces();
+        if (statementText.StartsWith("EXECUTE ", System.StringComparison.InvariantCultureIgnoreCase))
         {
-          vals = vals.Substring(8);
+          statementText = statementText.Substring(8);
         }
-        else if (vals.StartsWith("EXEC ", System.StringComparison.InvariantCultureIgnoreCase))
+        else if (statementText.StartsWith("EXEC ", System.StringComparison.InvariantCultureIgnoreCase))
         {
-          vals = vals.Substring(5);
+          statementText = statementText.Substring(5);
         }
-        var ind = vals.IndexOf(' ');
+        var ind = statementText.IndexOf(' ');
 
         if (ind == -1)
         {
-          Procedure = vals;
+          Procedure = statementText;
         }
         else
         {
-          Procedure = vals.Substring(0, ind);
+          Procedure = statementText.Substring(0, ind);
         }
       }
     }

@@ -28,7 +28,7 @@ namespace SelsaRen.Enforce.SqlScript
     {
     }
 
-    private FromClause LazyLoadedFormClause()
+    private FromClause LazyLoadedFromClause()
     {
       // Alternation lets one lookup serve both SELECT and INSERT/UPDATE/DELETE trees; whichever
       // path exists becomes the FROM clause.
@@ -68,7 +68,7 @@ namespace SelsaRen.Enforce.SqlScript
 
     public WhereClause WhereClause => LazyLoadedWhereClause();
 
-    public FromClause FromClause => LazyLoadedFormClause();
+    public FromClause FromClause => LazyLoadedFromClause();
 
     /// <summary>
     /// List tables e.g. in FROM and JOIN clauses

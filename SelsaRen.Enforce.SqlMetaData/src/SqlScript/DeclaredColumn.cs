@@ -72,7 +72,7 @@ namespace SelsaRen.Enforce.SqlScript
 
         TypeInfo LazyLoadedColumnType()
         {
-            return new TypeInfo(Statement as Statement,
+            return new TypeInfo(Statement,
                                                     Stick.SingleStick(".//sql_type"),
                                                     this);
         }

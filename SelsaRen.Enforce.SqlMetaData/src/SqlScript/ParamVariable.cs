@@ -111,33 +111,33 @@ namespace SelsaRen.Enforce.SqlScript
         /// </summary>
         public Statement Assignment { get { return CalcAssignment(); } }
 
-        Statement assignVarExpr;
+        Statement assignment;
         protected virtual Statement CalcAssignment()
         {
-            if (assignVarExpr == null)
+            if (assignment == null)
             {
                 // An initialised variable counts its own declaration as the assignment, and later
                 // SET or SELECT statements are not searched.
                 if (Inited)
-                    assignVarExpr = Statement;
+                    assignment = Statement;
                 else
                 {
                     // Only the first assignment in the batch is kept.
                     foreach (AssignVarExpr stmt in Batch.AssignVarExpressions)
                     {
-                        foreach (string var in stmt.VariableNames)
-                            if (Name.IsEqual(var))
+                        foreach (string variableName in stmt.VariableNames)
+                            if (Name.IsEqual(variableName))
                             {
-                                assignVarExpr = stmt;
+                                assignment = stmt;
                                 break;
                             }
-                        if (assignVarExpr != null)
+                        if (assignment != null)
                             break;
                     }
                 }//not inited
             }
 
-            return assignVarExpr;
+            return assignment;
         }
     }
 

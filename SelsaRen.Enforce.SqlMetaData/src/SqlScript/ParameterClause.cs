@@ -35,7 +35,7 @@ namespace SelsaRen.Enforce.SqlScript
             }
         }
 
-        public Module Module { get {return ((CreateParametrizedModuleStatement)Statement).Module; } }
+        public Module Module { get {return Statement.Module; } }
 
         /// <summary>
         /// Parent statement, typically CREATE PROC
@@ -87,8 +87,8 @@ namespace SelsaRen.Enforce.SqlScript
                 return Statement;
 
             foreach (AssignVarExpr stmt in Module.AssignVarExpressions)
-                foreach (string var in stmt.VariableNames)
-                    if (Name.IsEqual(var))
+                foreach (string variableName in stmt.VariableNames)
+                    if (Name.IsEqual(variableName))
                         return stmt;
             return null;
         }

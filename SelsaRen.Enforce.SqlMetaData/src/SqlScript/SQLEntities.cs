@@ -20,7 +20,7 @@ namespace SelsaRen.Enforce.SqlScript
         /// Hint type
         /// </summary>
         public HintKind HintKind { get { return LazyLoadedHintKind(); } }
-        private string fullvalue, rawvalue;
+        private string fullvalue, hintName;
         /// <summary>
         /// Hint arguments
         /// </summary>
@@ -39,7 +39,7 @@ namespace SelsaRen.Enforce.SqlScript
 			// e.g. "INDEX(IX_A)" gives "INDEX" with parameters "IX_A". A hint with neither
 			// character keeps its full text untrimmed and in its original case, and its parameters
 			// are empty.
-			rawvalue = parpos == -1 ? fullvalue : fullvalue.Left((uint)parpos).Trim().ToUpper();
+			hintName = parpos == -1 ? fullvalue : fullvalue.Left((uint)parpos).Trim().ToUpper();
             Parameters = parpos == -1 ? "" : fullvalue.Substring(parpos + 1).Trim();
             // The trailing ")" is stripped only when the split was made at '('. After '=' the
             // argument text is kept as written.
@@ -53,7 +53,7 @@ namespace SelsaRen.Enforce.SqlScript
         /// </summary>
         private HintKind LazyLoadedHintKind()
         {
-            return (HintKind)Enum.Parse(typeof(HintKind), rawvalue, true);
+            return (HintKind)Enum.Parse(typeof(HintKind), hintName, true);
         }
     }
 
@@ -292,18 +292,18 @@ namespace SelsaRen.Enforce.SqlScript
                 return SelectedColumnStyle.AsStyle;
             else
             {
-                var second_pl = second_expression_stick?.Text();
-                if (!String.IsNullOrEmpty(second_pl))
+                var secondExpressionText = second_expression_stick?.Text();
+                if (!String.IsNullOrEmpty(secondExpressionText))
                 {
-                    var first_pl = expression_stick.Text();
+                    var firstExpressionText = expression_stick.Text();
                     // EqualStyle requires the text to start with the first expression and to
                     // contain an "=" in the gap between the first and second expressions. For "a =
                     // t.b" the gap is " = ". The length test stops Substring from getting a
                     // negative length.
                     if (
-                        AllExpression.Length > first_pl.Length + second_pl.Length &&
-                        AllExpression.StartsWith(first_pl) &&
-                        AllExpression.Substring(first_pl.Length, AllExpression.Length - first_pl.Length - second_pl.Length).Trim().IndexOf("=") >= 0)
+                        AllExpression.Length > firstExpressionText.Length + secondExpressionText.Length &&
+                        AllExpression.StartsWith(firstExpressionText) &&
+                        AllExpression.Substring(firstExpressionText.Length, AllExpression.Length - firstExpressionText.Length - secondExpressionText.Length).Trim().IndexOf("=") >= 0)
                         return SelectedColumnStyle.EqualStyle;
                 }
                 // No alias and no "=" between the two expressions means the column is unaliased.
@@ -521,14 +521,14 @@ namespace SelsaRen.Enforce.SqlScript
             string[] vars = Stick.Text(".//variable_list").Split(',').TrimAll();
             for (int i = 0; i < vars.Length; ++i)
             {
-                var var = vars[i];
+                var variableName = vars[i];
                 // Every declaration in the batch is searched, so a name declared more than once is
                 // added once per match. Names with no declaration are left out.
                 Batch.Declarations.ForEach((decl) =>
                 {
                     decl.Variables.ForEach((vr) =>
                     {
-                        if (var.IsEqual(vr.Name))
+                        if (variableName.IsEqual(vr.Name))
                             result.Add(vr);
                     });
                 });
@@ -634,7 +634,7 @@ namespace SelsaRen.Enforce.SqlScript
                 DBCC_COMMAND val = (DBCC_COMMAND)Enum.Parse(typeof(DBCC_COMMAND), cmd, true);
                 // Enum.Parse also accepts numeric strings and comma lists, so values that are not
                 // defined members are mapped to Unrecognized.
-                return Enum.IsDefined(typeof(DBCC_COMMAND), val) ? (DBCC_COMMAND)val : DBCC_COMMAND.Unrecognized;
+                return Enum.IsDefined(typeof(DBCC_COMMAND), val) ? val : DBCC_COMMAND.Unrecognized;
             }
             catch (Exception)
             {
@@ -779,8 +779,7 @@ namespace SelsaRen.Enforce.SqlScript
                 return null;
 
 
-            var failsafe = Stick.SingleStick("..");
-            var pred = failsafe;
+            var pred = Stick.SingleStick("..");
             // The walk goes up the ancestors until it reaches a "predicate" node. Reaching any
             // "...statement" ancestor first means the subquery is not part of a predicate.
             while(pred != null && pred.Name != "predicate")

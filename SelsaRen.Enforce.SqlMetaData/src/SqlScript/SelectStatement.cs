@@ -108,10 +108,10 @@ namespace SelsaRen.Enforce.SqlScript
     {
       var lst = new List<SelectedColumn>();
       // Columns are numbered from 1 in document order, counting only this query's own select list.
-      var ai = 0;
+      var columnNumber = 0;
       Stick.ForEachSubStick("./query_specification/select_list/select_body", stick =>
       {
-        lst.Add(new SelectedColumn(this, stick, ++ai));
+        lst.Add(new SelectedColumn(this, stick, ++columnNumber));
       });
 
       return lst;

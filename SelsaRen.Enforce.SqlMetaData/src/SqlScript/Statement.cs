@@ -78,7 +78,7 @@ namespace SelsaRen.Enforce.SqlScript
         /// makes the cast throw.
         /// </summary>
         public override SQLScript SqlScript
-            => Parent != null ? Parent.SqlScript : (SQLScript)(object)this;
+            => Parent != null ? Parent.SqlScript : (SQLScript)this;
 
         public string[] UsedObjectsList
         {
@@ -127,7 +127,7 @@ namespace SelsaRen.Enforce.SqlScript
         /// <summary>
         /// Holds one list per statement type, filled with empty lists by the static constructor.
         /// </summary>
-        private static IDictionary<Type, List<Statement>> lst = new Dictionary<Type, List<Statement>>();
+        private static IDictionary<Type, List<Statement>> statementsByType = new Dictionary<Type, List<Statement>>();
 
         private class Mapping
         {
@@ -260,14 +260,14 @@ namespace SelsaRen.Enforce.SqlScript
         };
 
         /// <summary>
-        /// Runs after the static field initialisers above, which it depends on, so lst gets an
+        /// Runs after the static field initialisers above, which it depends on, so statementsByType gets an
         /// entry for every distinct mapped type.
         /// </summary>
         static Statement()
         {
             foreach (Type type in SqlScriptStatementTypes)
-                if (!lst.ContainsKey(type))
-                    lst.Add(type, new List<Statement>());
+                if (!statementsByType.ContainsKey(type))
+                    statementsByType.Add(type, new List<Statement>());
         }
 
         /// <summary>
@@ -295,7 +295,7 @@ namespace SelsaRen.Enforce.SqlScript
             StatementBuilder init_builder = new StatementBuilder(statementsHolder.Server
                                                     , statementsHolder.SqlScript
                                                     , batch
-                                                    , statementsHolder as Statement
+                                                    , statementsHolder
                                                     , SqlObjectTypeScope.None
                                                     , null);
             foreach (var pair in map)
@@ -498,9 +498,7 @@ namespace SelsaRen.Enforce.SqlScript
                 // statement, so that nested modules are not counted twice.
                 if (level == 1)
                 {
-                    var create_module_stmt = (stmt as CreateModuleStatement);
-                    Module mod_stmt = create_module_stmt.Module;
-                    complexity += CalcComplexity(mod_stmt, level + 1);
+                    complexity += CalcComplexity((stmt as CreateModuleStatement).Module, level + 1);
                 }
             }
             return complexity;
@@ -515,8 +513,7 @@ namespace SelsaRen.Enforce.SqlScript
                 // like dbo.T contributes both its parts.
                 foreach (var part_index in Enumerable.Range(1, 4))
                 {
-                    var decom_size = (uint)part_index;
-                    var parsed_name = item.ParseName(decom_size);
+                    var parsed_name = item.ParseName((uint)part_index);
                     if (!string.IsNullOrWhiteSpace(parsed_name))
                     {
                         lst.AddUnique(parsed_name);
@@ -542,9 +539,9 @@ namespace SelsaRen.Enforce.SqlScript
 
         double? LazyLoadedEstimatedExecutionCost()
         {
-            // Batch.ExecutionPlan must be loaded, because GetPlanSatetementsEl reads its
+            // Batch.ExecutionPlan must be loaded, because GetPlanStatementsElement reads its
             // DocumentElement without a null check.
-            XmlElement el_statements = this.GetPlanSatetementsEl();
+            XmlElement el_statements = this.GetPlanStatementsElement();
             if (el_statements != null)
             {
                 foreach (var node_stmt in  el_statements.ChildNodes)
@@ -567,7 +564,7 @@ namespace SelsaRen.Enforce.SqlScript
 
         int? LazyLoadedEstimatedExecutionRows()
         {
-            XmlElement el_statements = this.GetPlanSatetementsEl();
+            XmlElement el_statements = this.GetPlanStatementsElement();
             if (el_statements != null)
             {
                 foreach (var node_stmt in el_statements.ChildNodes)
@@ -585,7 +582,7 @@ namespace SelsaRen.Enforce.SqlScript
             return null;
         }
 
-        private XmlElement GetPlanSatetementsEl()
+        private XmlElement GetPlanStatementsElement()
         {
             // Only the first BatchSequence/Batch/Statements path is used; later batches in the
             // plan are ignored.
