@@ -260,7 +260,7 @@ namespace SelsaRen.Common.GrammarParser
                     e = Add(p, "merge_statement", m);
                     Walk(e, m.WithCtesAndXmlNamespaces, m);
                     var target = spec.Target is NamedTableReference ? ((NamedTableReference)spec.Target).SchemaObject : (TSqlFragment)spec.Target;
-                    var dest = Add(e, "merge_table_destination", target, (TSqlFragment)spec.TableAlias ?? target);
+                    var dest = Add(e, "merge_table_destination", target, spec.TableAlias ?? target);
                     Name(Add(dest, "object_name_or_variable", target), "object_name", target, (target as MultiPartIdentifier)?.Identifiers ?? new Identifier[0]);
                     if (spec.TableAlias != null)
                         Add(dest, "table_alias", spec.TableAlias);
@@ -355,9 +355,9 @@ namespace SelsaRen.Common.GrammarParser
                         Token(e, "clustered_or_nonclustered_tag_opt", tag);
                     Name(e, "object_name", ci.Name);
                     Name(e, "object_name", ci.OnName);
-                    var list1 = Add(e, "column_with_modificator_list", ci.Columns[0], ci.Columns.Last());
+                    var columnList = Add(e, "column_with_modificator_list", ci.Columns[0], ci.Columns.Last());
                     foreach (var x in ci.Columns)
-                        Kids(Add(list1, "column_with_modificator", x), x);
+                        Kids(Add(columnList, "column_with_modificator", x), x);
                     return;
                 case DropObjectsStatement dr:
                     e = Add(p, "drop_statement", dr);
@@ -485,9 +485,9 @@ namespace SelsaRen.Common.GrammarParser
                     e = Add(p, cs is OpenCursorStatement ? "open_cursor_statement" : cs is CloseCursorStatement ? "close_cursor_statement"
                         : cs is DeallocateCursorStatement ? "deallocate_cursor_statement" : "fetch_cursor_statement", cs);
                     Add(e, "object_name_base", cs.Cursor.Name);
-                    var into1 = (cs as FetchCursorStatement)?.IntoVariables;
-                    if (into1 != null && into1.Count > 0)
-                        Add(e, "variable_list", into1[0], into1.Last());
+                    var intoVariables = (cs as FetchCursorStatement)?.IntoVariables;
+                    if (intoVariables != null && intoVariables.Count > 0)
+                        Add(e, "variable_list", intoVariables[0], intoVariables.Last());
                     return;
 
                 // ---- SET

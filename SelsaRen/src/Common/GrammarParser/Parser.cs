@@ -26,7 +26,7 @@ namespace SelsaRen.Common.GrammarParser
         /// <summary>
         /// Offset of the parsed piece in the script; fragment and token offsets are relative to it.
         /// </summary>
-        private int B;
+        private int pieceOffset;
         private IList<TSqlParserToken> toks;
 
         private static readonly HashSet<string> statementWords = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
@@ -61,34 +61,34 @@ namespace SelsaRen.Common.GrammarParser
             SetPosition(root, 0, src.Length);
             IList<ParseError> errors;
             var tokens = new TSql160Parser(true).GetTokenStream(new StringReader(src), out errors);
-            int bs = -1, be = 0;
+            int batchStart = -1, batchEnd = 0;
             var comments = new List<TSqlParserToken>();
             foreach (var t in tokens)
             {
                 if (t.TokenType == TSqlTokenType.Go)
                 {
-                    if (bs >= 0)
-                        Batch(root, bs, be);
-                    bs = -1;
+                    if (batchStart >= 0)
+                        Batch(root, batchStart, batchEnd);
+                    batchStart = -1;
                     continue;
                 }
                 if (t.TokenType == TSqlTokenType.WhiteSpace || t.TokenType == TSqlTokenType.EndOfFile)
                     continue;
                 if (t.TokenType == TSqlTokenType.SingleLineComment || t.TokenType == TSqlTokenType.MultilineComment)
                     comments.Add(t);
-                if (bs < 0)
-                    bs = t.Offset;
-                be = t.Offset + t.Text.Length;
+                if (batchStart < 0)
+                    batchStart = t.Offset;
+                batchEnd = t.Offset + t.Text.Length;
             }
             // Text the tokenizer gave up on (an open quote, say) still belongs to the last batch.
-            if (src.TrimEnd().Length > be)
+            if (src.TrimEnd().Length > batchEnd)
             {
-                if (bs < 0)
-                    bs = be + (src.Length - be - src.Substring(be).TrimStart().Length);
-                be = src.TrimEnd().Length;
+                if (batchStart < 0)
+                    batchStart = batchEnd + (src.Length - batchEnd - src.Substring(batchEnd).TrimStart().Length);
+                batchEnd = src.TrimEnd().Length;
             }
-            if (bs >= 0)
-                Batch(root, bs, be);
+            if (batchStart >= 0)
+                Batch(root, batchStart, batchEnd);
             foreach (var c in comments)
             {
                 var host = root;
@@ -131,21 +131,21 @@ namespace SelsaRen.Common.GrammarParser
             string text = src.Substring(start, end - start);
             if (text.Trim() == "")
                 return;
-            IList<ParseError> first = null;
+            IList<ParseError> firstErrors = null;
             foreach (TSqlParser parser in new TSqlParser[] { new TSql160Parser(true), new TSql100Parser(true) })
             {
                 IList<ParseError> errors;
                 var script = parser.Parse(new StringReader(text), out errors) as TSqlScript;
                 if (errors.Count == 0 && script != null)
                 {
-                    B = start;
+                    pieceOffset = start;
                     toks = script.ScriptTokenStream;
                     foreach (var b in script.Batches)
                         foreach (var st in b.Statements)
                             WalkStatement(batch, st, b);
                     return;
                 }
-                first = first ?? errors;
+                firstErrors = firstErrors ?? errors;
             }
 
             IList<ParseError> tokenErrors;
@@ -158,7 +158,7 @@ namespace SelsaRen.Common.GrammarParser
                 if (depth == 0 && t.TokenType == TSqlTokenType.Semicolon) bounds.Add(start + t.Offset + 1);
                 if (depth == 0 && statementWords.Contains(t.Text)) bounds.Add(start + t.Offset);
             }
-            int at = start + Math.Max(0, Math.Min(first[0].Offset, text.Length));
+            int at = start + Math.Max(0, Math.Min(firstErrors[0].Offset, text.Length));
             int prev = bounds.Where(x => x <= at).DefaultIfEmpty(start).Max();
             int next = bounds.Where(x => x > Math.Max(at, prev)).DefaultIfEmpty(end).Min();
             if (prev > start)
@@ -168,7 +168,7 @@ namespace SelsaRen.Common.GrammarParser
             if (bad.Trim() != "")
             {
                 var el = doc.CreateElement("error");
-                el.SetAttribute("message", first[0].Message);
+                el.SetAttribute("message", firstErrors[0].Message);
                 batch.AppendChild(el);
                 SetPosition(el, prev + lead, prev + bad.TrimEnd().Length);
             }
@@ -212,7 +212,7 @@ namespace SelsaRen.Common.GrammarParser
         {
             var el = doc.CreateElement(name);
             parent.AppendChild(el);
-            SetPosition(el, B + start, B + Math.Max(start, end));
+            SetPosition(el, pieceOffset + start, pieceOffset + Math.Max(start, end));
             return el;
         }
 

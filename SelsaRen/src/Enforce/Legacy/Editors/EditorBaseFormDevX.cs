@@ -195,12 +195,12 @@ namespace SelsaRen.Enforce.Legacy.Editors
 			base.OnActivated(e);
 			if ((findForm != null) && (!findForm.IsDisposed))
 			{
-				findForm.Owner = (Form)this;
+				findForm.Owner = this;
 				findForm.SyntaxEditor = currentEditor;
 			}
 			if ((findReplaceForm != null) && (!findReplaceForm.IsDisposed))
 			{
-				findReplaceForm.Owner = (Form)this;
+				findReplaceForm.Owner = this;
 				findReplaceForm.SyntaxEditor = currentEditor;
 			}
 		}
@@ -801,12 +801,12 @@ namespace SelsaRen.Enforce.Legacy.Editors
 		/// <param name="preview">if set to <c>true</c> opens the printer dialog.</param>
 		protected void Print(bool preview)
 		{
-			int num;
+			int printerCount;
 			try
 			{
 				// InstalledPrinters queries the spooler and can throw Win32Exception, for example
 				// when the spooler service is stopped.
-				num = PrinterSettings.InstalledPrinters.Count;
+				printerCount = PrinterSettings.InstalledPrinters.Count;
 			}
 			catch (Win32Exception ex)
 			{
@@ -814,7 +814,7 @@ namespace SelsaRen.Enforce.Legacy.Editors
 				return;
 			}
 			// With zero printers installed, the user gets a warning and print is never attempted.
-			if (num == 0)
+			if (printerCount == 0)
 			{
 				MetroMessage.Warning(this, "No printers are installed.", MessageBoxButtons.OK);
 				return;
@@ -859,17 +859,17 @@ namespace SelsaRen.Enforce.Legacy.Editors
 			{
 				// The dialog works with 1-based line numbers and the editor with 0-based indices.
 				// For example, caret index 9 is shown as 10, and an entry of 10 goes to index 9.
-				int number = CurrentEditor.Document.Lines.Count;
+				int lineCount = CurrentEditor.Document.Lines.Count;
 			    var lineIndex = CurrentEditor.SelectedView.CurrentDocumentLine.Index;
-                form.Caption = $"Line number (1 - {number}):";
+                form.Caption = $"Line number (1 - {lineCount}):";
                 form.Value = (uint)lineIndex + 1;
 				if (DialogResult.OK == form.ShowDialog())
 				{
-					// The entry is clamped to 1..number. On a 50-line document, 80 becomes 50 and
+					// The entry is clamped to 1..lineCount. On a 50-line document, 80 becomes 50 and
 					// 0 becomes 1. The value is unsigned, so a negative entry cannot reach here.
-					if (form.Value > number)
+					if (form.Value > lineCount)
 					{
-						form.Value = (uint)number;
+						form.Value = (uint)lineCount;
 					}
 					if (form.Value == 0)
 					{
@@ -1534,10 +1534,10 @@ namespace SelsaRen.Enforce.Legacy.Editors
 		{
 			if ((sender != null) && (sender is Form))
 			{
-                Form findForm = (Form)sender;
-				if (findForm.Owner != null)
+                Form dialog = (Form)sender;
+				if (dialog.Owner != null)
 				{
-					findForm.Owner.Select();
+					dialog.Owner.Select();
 				}
 			}
 		}
@@ -1704,32 +1704,32 @@ namespace SelsaRen.Enforce.Legacy.Editors
 			e.ShowCustomizationMenu = false;
 		}
 
-		private void barButtonItem2_ItemClick(object sender, ItemClickEventArgs e)
+		private void barCompile_ItemClick(object sender, ItemClickEventArgs e)
 		{
 		}
 
 		/// <summary>
 		/// Applies the CES options to the instance of EditorBaseFormDevX
 		/// </summary>
-		/// <param name="s">Options</param>
-		protected internal void SetBaseOptionsInternal(EditorBaseOptions s)
+		/// <param name="baseOptions">Options</param>
+		protected internal void SetBaseOptionsInternal(EditorBaseOptions baseOptions)
 		{
 			foreach (SyntaxEditor editor in editors)
 			{
 				// A null font resets each editor to its default font.
-				if (s.Font == null)
+				if (baseOptions.Font == null)
 				{
 					editor.ResetFont();
 				}
 				else
 				{
-					editor.Font = s.Font;
+					editor.Font = baseOptions.Font;
 				}
-				editor.BracketHighlightingVisible = s.BracketHighlighting;
-				editor.Document.TabSize = s.TabSize;
-				editor.Document.AutoConvertTabsToSpaces = s.AutoConvertTabsToSpaces;
-				editor.AutoReplaceTriggersEnabled = s.EnableAutoReplace;
-				editor.Document.SemanticParsingEnabled = s.IntelliPropmtEnabled;
+				editor.BracketHighlightingVisible = baseOptions.BracketHighlighting;
+				editor.Document.TabSize = baseOptions.TabSize;
+				editor.Document.AutoConvertTabsToSpaces = baseOptions.AutoConvertTabsToSpaces;
+				editor.AutoReplaceTriggersEnabled = baseOptions.EnableAutoReplace;
+				editor.Document.SemanticParsingEnabled = baseOptions.IntelliPropmtEnabled;
 			}
 		}
 
@@ -1983,7 +1983,7 @@ namespace SelsaRen.Enforce.Legacy.Editors
 			barCompile.Name = "barCompile";
 			barCompile.RibbonStyle = RibbonItemStyles.Large;
 			barCompile.Tag = "cmdCompile";
-			barCompile.ItemClick += barButtonItem2_ItemClick;
+			barCompile.ItemClick += barCompile_ItemClick;
 			// 
 			// barButtonItem1
 			// 

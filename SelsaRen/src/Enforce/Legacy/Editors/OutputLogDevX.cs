@@ -60,8 +60,7 @@ namespace SelsaRen.Enforce.Legacy.Editors
             // AppendLine stored.
             if (GoToLocation != null)
             {
-                TaggedLineEventArgs e = new TaggedLineEventArgs(line.Text, line.Tag);
-                GoToLocation(this, e);
+                GoToLocation(this, new TaggedLineEventArgs(line.Text, line.Tag));
             }
         }
         private void edtOutput_DoubleClick(object sender, EventArgs e)

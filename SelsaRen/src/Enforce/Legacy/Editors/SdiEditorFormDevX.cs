@@ -259,7 +259,7 @@ namespace SelsaRen.Enforce.Legacy.Editors
         /// Update status bar when the value of line and column change
         /// </summary>
         /// <param name="e"></param>
-        private void data_KeyTyped(object sender, KeyTypedEventArgs e)
+        private void editor_KeyTyped(object sender, KeyTypedEventArgs e)
         {
             UpdateStatusBar();
         }
@@ -343,7 +343,7 @@ namespace SelsaRen.Enforce.Legacy.Editors
             this.editor.Size = new System.Drawing.Size(968, 309);
             this.editor.SplitType = ActiproSoftware.SyntaxEditor.SyntaxEditorSplitType.None;
             this.editor.TabIndex = 3;
-            this.editor.KeyTyped += new ActiproSoftware.SyntaxEditor.KeyTypedEventHandler(this.data_KeyTyped);
+            this.editor.KeyTyped += new ActiproSoftware.SyntaxEditor.KeyTypedEventHandler(this.editor_KeyTyped);
             this.editor.MouseClick += new System.Windows.Forms.MouseEventHandler(this.editor_MouseClick);
             // 
             // outputLog

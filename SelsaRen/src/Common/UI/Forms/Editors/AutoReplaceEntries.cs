@@ -140,11 +140,9 @@ namespace SelsaRen.Common.UI.Forms.Editors
 			if (String.IsNullOrEmpty(findText))
 				throw new ArgumentException("Text to find must not be empty.");
 
-			var text = findText;
-
-			for (var i = 0; i < text.Length; i++)
+			for (var i = 0; i < findText.Length; i++)
 			{
-				if (Char.IsWhiteSpace(text[i]))
+				if (Char.IsWhiteSpace(findText[i]))
 					throw new ArgumentException("Text to find must not contain a white space.");
 			}
 		}
