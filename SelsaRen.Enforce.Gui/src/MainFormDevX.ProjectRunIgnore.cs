@@ -629,8 +629,8 @@ namespace SelsaRen.Enforce.Gui
         /// </summary>
         public List<String> ObjectForIgnore
         {
-            get { return ignoreSelectedObject; }
-            set { ignoreSelectedObject = value; }
+            get { return ignoredObjectNames; }
+            set { ignoredObjectNames = value; }
         }
 
         /// <summary>
@@ -669,8 +669,8 @@ namespace SelsaRen.Enforce.Gui
         /// </summary>
         public List<IgnoreResultItem> KeyValueIgnoredRows
         {
-            get { return keyValueGuidSqlonNotes; }
-            set { keyValueGuidSqlonNotes = value; }
+            get { return ignoredResults; }
+            set { ignoredResults = value; }
         }
 
         /// <summary>

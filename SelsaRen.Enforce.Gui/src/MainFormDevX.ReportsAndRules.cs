@@ -133,8 +133,8 @@ namespace SelsaRen.Enforce.Gui
 
             // Takes the ignore lists stored with the current result set. Nothing is applied to the
             // grid here; the lists take effect when IgnoreDataBind runs.
-            keyValueGuidSqlonNotes = dc.CurrentResultset.KeyValueIgnoredRows;
-            ignoreSelectedObject = dc.CurrentResultset.ObjectForIgnore;
+            ignoredResults = dc.CurrentResultset.KeyValueIgnoredRows;
+            ignoredObjectNames = dc.CurrentResultset.ObjectForIgnore;
 
 
         }

@@ -56,8 +56,8 @@ namespace SelsaRen.Enforce.Gui
 			Theming.ApplyThemes(dc.Options);
 			initialDirectory = dc.Options.RulebasesFolder.ConfigValue;
 
-			keyValueGuidSqlonNotes = new List<IgnoreResultItem>();
-			ignoreSelectedObject = new List<string>();
+			ignoredResults = new List<IgnoreResultItem>();
+			ignoredObjectNames = new List<string>();
 
 			GuiHelper.ChangeGroupHeader();
 		}
@@ -569,8 +569,8 @@ namespace SelsaRen.Enforce.Gui
 			LogFilesCollector.PackLogFiles(this, null, null);
 		}
 
-		private System.Collections.Generic.List<string> ignoreSelectedObject;
-		private System.Collections.Generic.List<IgnoreResultItem> keyValueGuidSqlonNotes;
+		private System.Collections.Generic.List<string> ignoredObjectNames;
+		private System.Collections.Generic.List<IgnoreResultItem> ignoredResults;
 		private bool isRunning;
 		private GridView gridView;
 		private bool loginFormXorCancel;

@@ -19,7 +19,7 @@ namespace SelsaRen.Enforce.Model
         /// <summary>
         /// -1 marks an item that has no row yet. Save replaces it with the row id.
         /// </summary>
-        internal int id = -1;
+        internal int id = Controller.NEW_ID;
         protected string name = string.Empty;
         
         internal ModelObject()

@@ -140,11 +140,11 @@ namespace SelsaRen.Enforce.Model
             entries.Add("SERVER............: " + Server.Name);
             // The first selected database goes on the labelled line. The rest are indented 20
             // spaces, the width of "DATABASES.........: ", so they align under it.
-            bool firstDb = false;
+            bool firstDbWritten = false;
             foreach (SelsaRen.Enforce.SqlServer.Database db in Server.Databases.Selected)
-                if (!firstDb)
+                if (!firstDbWritten)
                 {
-                    firstDb = true;
+                    firstDbWritten = true;
                     entries.Add("DATABASES.........: " + db.Name);
                 }
                 else
@@ -2052,8 +2052,7 @@ namespace SelsaRen.Enforce.Model
                 }
                 sb.AppendLine();
                 string baseClass = "GenericEnforceRule<" + objectTypeName + ">";
-                string classDeclaration = string.Format("public class MyRule : {0}, {1}", baseClass, typeof(IExecutor).FullName);
-                sb.AppendLine(classDeclaration);
+                sb.AppendLine(string.Format("public class MyRule : {0}, {1}", baseClass, typeof(IExecutor).FullName));
                 sb.AppendLine("{");
                 sb.AppendLine("/// <summary>Active object. Rule's condition checked against this object.</summary>");
                 sb.AppendLine("public readonly " + objectTypeName + " ActiveObject;");
@@ -2716,7 +2715,7 @@ namespace SelsaRen.Enforce.Model
         {
             aRule.IsActive = newIsActive;
             Project.IsDirty = true;
-            aRule.Save((DataSet)Project.Rulebase, false);
+            aRule.Save(Project.Rulebase, false);
             aRule.ObjectType.UpdateRules();
             if (!batchMode)
                 SignalRuleChanged(aRule);

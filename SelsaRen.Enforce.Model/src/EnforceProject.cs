@@ -326,15 +326,15 @@ namespace SelsaRen.Enforce.Model
             get
             {
                 // Creates the rulebase element on first use, so callers always get a node.
-                XmlNode rbn = doc.DocumentElement.SelectSingleNode("rulebase");
+                XmlNode rulebaseNode = doc.DocumentElement.SelectSingleNode("rulebase");
 
-                if (rbn == null)
+                if (rulebaseNode == null)
                 {
-                    rbn = doc.CreateElement("rulebase");
-                    xe.AppendChild(rbn);
+                    rulebaseNode = doc.CreateElement("rulebase");
+                    xe.AppendChild(rulebaseNode);
                 }
 
-                return rbn;
+                return rulebaseNode;
             }
         }
         

@@ -629,7 +629,7 @@ namespace SelsaRen.Enforce.Model
             _description = ruleRow.rule_desc;
             _advice = ruleRow.rule_advice;
             _condition = ruleRow.rule_script;
-            this.m_ScriptLang = (ConditionLanguage)(ruleRow.rule_script_lang == 0 ? ScriptLanguage.CSharp : ScriptLanguage.VB);
+            this.m_ScriptLang = (ConditionLanguage)(ruleRow.rule_script_lang == (int)ConditionLanguage.CSharp ? ScriptLanguage.CSharp : ScriptLanguage.VB);
             this._dateCreated = ruleRow.Isrule_date_createdNull() ? DateTime.Now : ruleRow.rule_date_created;
             this._dateUpdated = ruleRow.Isrule_date_updatedNull() ? DateTime.Now : ruleRow.rule_date_updated;
             this._mssql70 = ruleRow.rule_sql7;
@@ -843,9 +843,9 @@ namespace SelsaRen.Enforce.Model
 			attributeSeverity.Value = SeverityValue == null ? "null" : SeverityValue.Name;
 			root.Attributes.Append(attributeSeverity);
 
-			XmlAttribute attributeCondict = xmlDoc.CreateAttribute("condition");
-			attributeCondict.Value = Condition;
-			root.Attributes.Append(attributeCondict);
+			XmlAttribute attributeCondition = xmlDoc.CreateAttribute("condition");
+			attributeCondition.Value = Condition;
+			root.Attributes.Append(attributeCondition);
 
 			XmlAttribute attributeDesc = xmlDoc.CreateAttribute("description");
 			attributeDesc.Value = Description;
@@ -984,7 +984,7 @@ namespace SelsaRen.Enforce.Model
 
             // With id -1 and a new GUID, saving the clone inserts a new row instead of overwriting
             // the source.
-            cloneRule.id = -1;
+            cloneRule.id = Controller.NEW_ID;
             cloneRule._guid = global::System.Guid.NewGuid();
             cloneRule.m_Executor = null;
             cloneRule._dateCreated = DateTime.Now;

@@ -108,10 +108,10 @@ namespace SelsaRen.Enforce.Model
         public EnforceRulePrincipal GetByGuid(Guid aGuid)
         {
             EnforceRulePrincipal rulePrincipal = null;
-            foreach (EnforceRulePrincipal rP in this)
-                if (rP.GUID == aGuid)
+            foreach (EnforceRulePrincipal rule in this)
+                if (rule.GUID == aGuid)
                 {
-                    rulePrincipal = rP;
+                    rulePrincipal = rule;
                     break;
                 }
             return rulePrincipal;
@@ -150,12 +150,12 @@ namespace SelsaRen.Enforce.Model
                 {
                     // The current row is remembered so a failure can name the rule that caused it.
                     ruleRow = ruleR;
-                    EnforceRulePrincipal eRP = this.NewItem;
-                    eRP.LoadFromProject(ruleR,project);
-                    this.Add(eRP);
-                    eRP.ObjectType.UpdateRules();
-                    eRP.Category.UpdateRules();
-                    eRP.SeverityValue.UpdateRules();
+                    EnforceRulePrincipal rule = this.NewItem;
+                    rule.LoadFromProject(ruleR,project);
+                    this.Add(rule);
+                    rule.ObjectType.UpdateRules();
+                    rule.Category.UpdateRules();
+                    rule.SeverityValue.UpdateRules();
                 }
 
                 // The cached active and inactive sets are dropped only after every rule is loaded.
@@ -520,7 +520,7 @@ namespace SelsaRen.Enforce.Model
             if ((exportFlags & ResultsetExportFlags.ParentType) == ResultsetExportFlags.ParentType)
             {
                 System.Xml.XmlElement elem = anXmlDoc.CreateElement("parentType");
-                elem.InnerText = parent is IRuledObjectBase ? ((IRuledObjectBase)parent).GetType().Name : string.Empty;
+                elem.InnerText = parent is IRuledObjectBase ? parent.GetType().Name : string.Empty;
                 rootElem.AppendChild(elem);
             }
             if ((exportFlags & ResultsetExportFlags.ParentName) == ResultsetExportFlags.ParentName)
@@ -826,7 +826,7 @@ namespace SelsaRen.Enforce.Model
         }
 
         //[owner].[tableName].[someField]
-        private string ObjectOrOwner(bool oName, String identifier)
+        private string ObjectOrOwner(bool wantObjectName, String identifier)
         {
             // Brackets are split away and empty pieces dropped; the dots stay. Example:
             // "[dbo].[Orders].[Id]" gives dbo . Orders . Id, so index 0 is the owner and index 2
@@ -835,11 +835,11 @@ namespace SelsaRen.Enforce.Model
 
             // A single unbracketed or one-part name counts as an object name but not as an owner;
             // exactly two parts yield "n/a" for both.
-            if (oName && objNameOwner.Length == 1)
+            if (wantObjectName && objNameOwner.Length == 1)
                 identifier = objNameOwner[0];
-            else if (oName && objNameOwner.Length > 2)
+            else if (wantObjectName && objNameOwner.Length > 2)
                 identifier = objNameOwner[2];
-            else if (!oName && objNameOwner.Length > 2)
+            else if (!wantObjectName && objNameOwner.Length > 2)
                 identifier = objNameOwner[0];
             else identifier = "n/a";
 

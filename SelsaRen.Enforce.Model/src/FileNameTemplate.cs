@@ -122,7 +122,7 @@ namespace SelsaRen.Enforce.Model
                 // path). The object itself is discarded.
                 try
                 {
-                    FileInfo fi = new FileInfo(file);
+                    new FileInfo(file);
                 }
                 catch (Exception e)
                 {
@@ -232,7 +232,7 @@ namespace SelsaRen.Enforce.Model
             int prevIndex = 0;
 
             int index = -1;
-            int previndex = -1;
+            int closingIndex = -1;
 
             do
             {
@@ -249,11 +249,11 @@ namespace SelsaRen.Enforce.Model
 
                     // The closing '%' is searched from the character after the opening one. With
                     // no closing '%', the rest of the string is appended after the loop.
-                    previndex = currentValue.IndexOf('%', index + 1);
-                    if (previndex != -1)
+                    closingIndex = currentValue.IndexOf('%', index + 1);
+                    if (closingIndex != -1)
                     {
-                        string tag = currentValue.Substring(index, previndex - index + 1);
-                        bool bacceptedtag = false;
+                        string tag = currentValue.Substring(index, closingIndex - index + 1);
+                        bool isAcceptedTag = false;
                         // Recognized Tag
                         foreach (string accepted in AcceptedTags)
                         {
@@ -264,17 +264,17 @@ namespace SelsaRen.Enforce.Model
                             {                                
                                 tag = Replace(tag.ToLower(), aServerName, aDatabaseName, aRulebaseName);
 
-                                bacceptedtag = true;
+                                isAcceptedTag = true;
                                 break;
                             }
                         }
 
-                        if (bacceptedtag)
+                        if (isAcceptedTag)
                         {
                             sb.Append(tag);
                             // Skips past the closing '%' so that it is not read again as the
                             // opener of the next tag.
-                            prevIndex = previndex + 1;
+                            prevIndex = closingIndex + 1;
                         }
                         else
                         {
@@ -288,7 +288,7 @@ namespace SelsaRen.Enforce.Model
                 }
             }
             while (index != -1 &&
-                   previndex != -1 &&
+                   closingIndex != -1 &&
                    prevIndex < currentValue.Length);
 
             // Appends any text after the last '%' pair, or the whole template if it has no '%' at

@@ -82,13 +82,13 @@ namespace SelsaRen.Enforce.Model
                     // The file is created at the path from the options, while AppendInfo writes to
                     // FolderName plus the stored name. These two paths only match when the caller
                     // passes the option values.
-                    FileInfo filer = new FileInfo(GetFilename());
-                    if (!filer.Directory.Exists)
+                    FileInfo logFile = new FileInfo(GetFilename());
+                    if (!logFile.Directory.Exists)
                     {
-                        filer.Directory.Create();
+                        logFile.Directory.Create();
                     }
 
-                    if (filer.Exists && filer.IsReadOnly)
+                    if (logFile.Exists && logFile.IsReadOnly)
                     {
                         // Fails early, before logging starts, rather than losing every entry later
                         // to the silent catch in AppendInfo.
@@ -97,7 +97,7 @@ namespace SelsaRen.Enforce.Model
 
                     // Writing an empty line creates the file if needed and checks that it can be
                     // written. Override mode empties the file first; append mode keeps it.
-                    using (StreamWriter sw = operationType == LoggerOperationType.OverrideLogFile ? filer.CreateText() : filer.AppendText())
+                    using (StreamWriter sw = operationType == LoggerOperationType.OverrideLogFile ? logFile.CreateText() : logFile.AppendText())
                     {
                         sw.WriteLine();
                         sw.Close();

@@ -103,7 +103,7 @@ namespace SelsaRen.Enforce.Model
         /// </summary>
         /// <param name="sender">Sender object</param>
         /// <param name="e">Event parameters</param>
-        private void multi_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+        private void txtValue_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             // Escape closes without setting DialogResult. A modally shown form closed this way
             // reports Cancel.
@@ -114,7 +114,7 @@ namespace SelsaRen.Enforce.Model
         /// <summary>
         /// Resize memoEdit size on text change
         /// </summary>
-        private void memoEdit1_TextChanged(object sender, EventArgs e)
+        private void txtValue_TextChanged(object sender, EventArgs e)
         {
             // Measures the height the current text needs at the editor's text width. A vertical
             // scrollbar is shown only when that height exceeds the fixed 136-pixel editor height.
@@ -219,8 +219,8 @@ namespace SelsaRen.Enforce.Model
             txtValue.Size = new Size(449, 136);
             txtValue.StyleController = layoutControl1;
             txtValue.TabIndex = 1;
-            txtValue.KeyDown += multi_KeyDown;
-            txtValue.TextChanged += memoEdit1_TextChanged;
+            txtValue.KeyDown += txtValue_KeyDown;
+            txtValue.TextChanged += txtValue_TextChanged;
             // 
             // layoutControlGroup1
             // 

@@ -546,18 +546,18 @@ namespace SelsaRen.Enforce.Model
             // Starts true and stops at the first option that differs from its default. The result
             // is therefore true only when every option is at its default, and true for an empty
             // collection.
-            bool hasChanges = true;
+            bool isDefault = true;
 
             foreach (OptionBase item in items.Values)
             {
                 if (!item.IsDefault)
                 {
-                    hasChanges = false;
+                    isDefault = false;
                     break;
                 }
             }
 
-            return hasChanges;
+            return isDefault;
         }
 
         /// <summary>

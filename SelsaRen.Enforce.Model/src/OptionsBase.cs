@@ -190,10 +190,9 @@ namespace SelsaRen.Enforce.Model
             // which the next load rejects as null and replaces with defaults.
             using (StreamWriter writer = new StreamWriter(Filename))
             {
-                Type t = GetType();
                 // Serializes the runtime type, so the same type must be passed to CreateFromFile
                 // when loading.
-                XmlSerializer s = new XmlSerializer(t);
+                XmlSerializer s = new XmlSerializer(GetType());
                 s.Serialize(writer, this);
             }
         }

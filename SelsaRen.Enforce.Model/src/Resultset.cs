@@ -26,12 +26,12 @@ namespace SelsaRen.Enforce.Model
         /// Shared by every Resultset in the process, so IDs are numbered across all instances and
         /// start at 1.
         /// </summary>
-        static int lastSessionId = 1;
+        static int nextResultsetId = 1;
         public readonly Server Server;
         List<IRuledObjectBase> distinctObjects = new List<IRuledObjectBase>();
         List<EnforceRulePrincipal> distinctRules = new List<EnforceRulePrincipal>();
-        List<IgnoreResultItem> keyValueGuidSqlonNotes;
-        List<string> ignoreSelectedObject;
+        List<IgnoreResultItem> ignoredResults;
+        List<string> ignoredObjectNames;
 
         uint impactScore;
 
@@ -107,8 +107,7 @@ namespace SelsaRen.Enforce.Model
             violationCount = 0;
             distinctObjects = new List<IRuledObjectBase>();
             distinctRules = new List<EnforceRulePrincipal>();
-            var items = GetAllResults();
-            foreach (var item in items)
+            foreach (var item in GetAllResults())
             {
                 switch (item.EvalResult)
                 {
@@ -302,8 +301,7 @@ namespace SelsaRen.Enforce.Model
             //ADD ALL ITEMS
             foreach (var item in theItems)
             {
-                XmlElement itemNode = item.ToXmlElement(result, exportFlags);
-                newElement.AppendChild(itemNode);
+                newElement.AppendChild(item.ToXmlElement(result, exportFlags));
             }
 
             return result;
@@ -315,9 +313,9 @@ namespace SelsaRen.Enforce.Model
         /// </summary>
         public List<ResultsetItem> GetFixSQL()
         {
-            var l = new List<ResultsetItem>(this.Items);
-            l.Sort(CompareItemsByDatabase);
-            return l;
+            var sorted = new List<ResultsetItem>(this.Items);
+            sorted.Sort(CompareItemsByDatabase);
+            return sorted;
         }
 
         /// <summary>
@@ -346,7 +344,7 @@ namespace SelsaRen.Enforce.Model
 
         internal static int GetResultsetId()
         {
-            return lastSessionId++;
+            return nextResultsetId++;
         }
 
         /// <summary>
@@ -355,7 +353,7 @@ namespace SelsaRen.Enforce.Model
         /// </summary>
         public static void ReduceResultsetId()
         {
-            lastSessionId--;
+            nextResultsetId--;
         }
 
         /// <summary>
@@ -645,14 +643,12 @@ namespace SelsaRen.Enforce.Model
         /// </summary>
         public string GetRunResultByDatabase(string databaseName, IList<ResultsetItem> items)
         {
-            var result = GetDatabaseVerdict(databaseName, items);
-            return result == RunResultScope.Success ? "Pass" : "Fail";
+            return GetDatabaseVerdict(databaseName, items) == RunResultScope.Success ? "Pass" : "Fail";
         }
 
         public string GetRunResultBySqlScript(IList<ResultsetItem> items)
         {
-            var result = GetSqlScriptVerdict(items);
-            return result == RunResultScope.Success ? "Pass" : "Fail";
+            return GetSqlScriptVerdict(items) == RunResultScope.Success ? "Pass" : "Fail";
         }
 
         public int GetNumberOfViolationsForServer()
@@ -709,18 +705,18 @@ namespace SelsaRen.Enforce.Model
 
         public int GetNumberOfProcessedRulesByDatabase(string databaseName, IList<ResultsetItem> items)
         {
-            List<EnforceRulePrincipal> n = new List<EnforceRulePrincipal>();
+            List<EnforceRulePrincipal> processedRules = new List<EnforceRulePrincipal>();
             foreach (var item in items)
             {
                 if (!item.Rule.IsServerRelated() && item.Database != null && item.Database.Name == databaseName)
                 {
-                    if (!n.Contains(item.Rule))
+                    if (!processedRules.Contains(item.Rule))
                     {
-                        n.Add(item.Rule);
+                        processedRules.Add(item.Rule);
                     }
                 }
             }
-            return n.Count;
+            return processedRules.Count;
         }
 
 
@@ -731,15 +727,15 @@ namespace SelsaRen.Enforce.Model
 
         public int GetNumberOfReviewedObjectsByDatabase(string databaseName, IList<ResultsetItem> items)
         {
-            Dictionary<IRuledObjectBase, IRuledObjectBase> n = new Dictionary<IRuledObjectBase, IRuledObjectBase>();
+            Dictionary<IRuledObjectBase, IRuledObjectBase> reviewedObjects = new Dictionary<IRuledObjectBase, IRuledObjectBase>();
             foreach (var item in items)
             {
-                if (!item.Rule.IsServerRelated() && item.Database != null && item.Database.Name == databaseName && !n.ContainsKey(item.SqlObject))
+                if (!item.Rule.IsServerRelated() && item.Database != null && item.Database.Name == databaseName && !reviewedObjects.ContainsKey(item.SqlObject))
                 {
-                    n.Add(item.SqlObject, item.SqlObject);
+                    reviewedObjects.Add(item.SqlObject, item.SqlObject);
                 }
             }
-            return n.Count;
+            return reviewedObjects.Count;
         }
 
 
@@ -781,14 +777,14 @@ namespace SelsaRen.Enforce.Model
 
         public List<string> ObjectForIgnore
         {
-            get{ return ignoreSelectedObject; }
-            set{ ignoreSelectedObject = value;}
+            get{ return ignoredObjectNames; }
+            set{ ignoredObjectNames = value;}
         }
 
         public List<IgnoreResultItem> KeyValueIgnoredRows
         {
-             get{ return keyValueGuidSqlonNotes; }
-             set { keyValueGuidSqlonNotes = value; }
+             get{ return ignoredResults; }
+             set { ignoredResults = value; }
         }
 
         /// <summary>
@@ -799,8 +795,8 @@ namespace SelsaRen.Enforce.Model
         /// </summary>
         public void ReadIgnoredRulesFromXml()
         {
-            keyValueGuidSqlonNotes = new List<IgnoreResultItem>();
-            ignoreSelectedObject = new List<string>();
+            ignoredResults = new List<IgnoreResultItem>();
+            ignoredObjectNames = new List<string>();
             string ignoreFile = dc.Options.IgnoredRulesFolder.RunningValue + "\\" + dc.Server.Databases.Selected[0].Name +
                           ".xml";
             if (File.Exists(ignoreFile))

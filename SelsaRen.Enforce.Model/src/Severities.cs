@@ -40,15 +40,15 @@ namespace SelsaRen.Enforce.Model
         /// </summary>
         public SeverityModel GetByID(int anID)
         {
-            SeverityModel tbr = null;
+            SeverityModel found = null;
             foreach(SeverityModel sm in this){
                 if (sm.ID == anID)
                 {
-                    tbr = sm;
+                    found = sm;
                     break;
                 }
             }
-            return tbr;
+            return found;
         }
 
         internal override void Save(DataSet ds)

@@ -31,10 +31,10 @@ namespace SelsaRen.Enforce.Gui.AddinForms
         /// </summary>
         private bool newResultsert = false;
         private List<int> ignoreSelectedRows;
-        private List<string> ignoreSelectedObject;
+        private List<string> ignoredObjectNames;
         private Resultset currentResultset;
         private DevExpress.XtraGrid.Views.Grid.GridView gridView;
-        private List<IgnoreResultItem> keyValueGuidSqlonNotes;
+        private List<IgnoreResultItem> ignoredResults;
 
         private System.ComponentModel.IContainer components = null;
         private SelsaRen.Enforce.Gui.Utils.LayoutWrapper layoutWrapper1;
@@ -81,8 +81,8 @@ namespace SelsaRen.Enforce.Gui.AddinForms
         /// </summary>
         public List<IgnoreResultItem> KeyValueIgnoredRows
         {
-            set { this.keyValueGuidSqlonNotes = value; }
-            get { return keyValueGuidSqlonNotes; }
+            set { this.ignoredResults = value; }
+            get { return ignoredResults; }
         }
 
         /// <summary>
@@ -120,8 +120,8 @@ namespace SelsaRen.Enforce.Gui.AddinForms
         /// </summary>
         public List<string> ObjectForIgnore
         {
-            set { this.ignoreSelectedObject = value; }
-            get { return ignoreSelectedObject; }
+            set { this.ignoredObjectNames = value; }
+            get { return ignoredObjectNames; }
         }
 
         /// <summary>
