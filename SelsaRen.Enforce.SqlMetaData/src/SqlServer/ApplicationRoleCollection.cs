@@ -16,11 +16,11 @@ namespace SelsaRen.Enforce.SqlServer
         internal ApplicationRoleCollection(Database db)
         {
             parent = db;
-            // Roles arrive from the scripter mixed together. Only those whose ObjectClass equals
-            // 512 are wrapped as ApplicationRole; all others are skipped. An empty Roles list
-            // yields an empty collection.
+            // Roles arrive from the scripter mixed together. Only application roles are wrapped as
+            // ApplicationRole; all others are skipped. An empty Roles list yields an empty
+            // collection.
             foreach(Sql2005Role r in db.Scripter.Roles)
-                if ((long)r.ObjectClass == 512)
+                if (r.ObjectClass == SqlObjClass.sbApplicationRole)
                     this.Add(new ApplicationRole(r, db));
         }
 

@@ -54,11 +54,11 @@ namespace SelsaRen.Enforce.SqlServer
                 // match is by reference against the database's default list.
                 if (dbDefault == null && scripterColumn.Default is AS.SqlDefault)
                 {
-                    foreach (Default rule in Database.Defaults)
+                    foreach (Default databaseDefault in Database.Defaults)
                     {
-                        if (scripterColumn.Default == rule.ScripterDefault)
+                        if (scripterColumn.Default == databaseDefault.ScripterDefault)
                         {
-                            dbDefault = rule;
+                            dbDefault = databaseDefault;
                             break;
                         }
                     }

@@ -44,16 +44,14 @@ namespace SelsaRen.Enforce.SqlServer
                     {
                         // The owner's Parent is passed where the other constructor passes the
                         // Database.
-                        Column col = new Column(c, this.parent, t.Parent);
-                        this.Add(col);
+                        this.Add(new Column(c, this.parent, t.Parent));
                     }
                 }
                 else
                 {
                     foreach (APEX.Sql2005Column c in (t as View).ScripterView.Columns)
                     {
-                        Column col = new Column(c, this.parent, t.Parent);
-                        this.Add(col);
+                        this.Add(new Column(c, this.parent, t.Parent));
                     }
                 }
             }
@@ -68,8 +66,7 @@ namespace SelsaRen.Enforce.SqlServer
             this.parent = p;
             foreach (APEX.Sql2005Column c in columns)
             {
-                Column col = new Column(c, this.parent, db);
-                this.Add(col);
+                this.Add(new Column(c, this.parent, db));
             }
         }
 
@@ -77,17 +74,17 @@ namespace SelsaRen.Enforce.SqlServer
         /// Initializes a new instance with columns 
         /// parent is Table or View
         /// </summary>
-        internal ColumnCollection(TableViewBase aTableOrView, IndexedColumnCollection smoColumns)
+        internal ColumnCollection(TableViewBase aTableOrView, IndexedColumnCollection indexedColumns)
         {
             this.parent = aTableOrView;
-            foreach (IndexedColumn column in smoColumns)
+            foreach (IndexedColumn indexedColumn in indexedColumns)
             {
                 foreach (Column col in aTableOrView.Columns)
                 {
                     // Index columns are matched to the owner's columns by their ToString text, so
                     // the result follows index order and holds the owner's existing Column
                     // objects, not new ones.
-                    if (column.ToString() == col.ToString())
+                    if (indexedColumn.ToString() == col.ToString())
                     {
                         this.Add(col);
                     }

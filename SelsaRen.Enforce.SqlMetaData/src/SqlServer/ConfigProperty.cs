@@ -15,7 +15,7 @@ namespace SelsaRen.Enforce.SqlServer
         {
             // This is a thin wrapper. Every property reads through to the wrapped SMO object on
             // each access, so values are not snapshotted.
-            this.aSmoConfigProperty = aSmoConfigProperty;
+            this.smoConfigProperty = aSmoConfigProperty;
         }
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace SelsaRen.Enforce.SqlServer
         {
             // ConfigValue is the configured value. It can differ from RunValue until the setting
             // takes effect.
-            get { return aSmoConfigProperty.ConfigValue; }
+            get { return smoConfigProperty.ConfigValue; }
         }
 
         /// <summary>
@@ -33,7 +33,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// </summary>
         public bool IsAdvanced
         {
-            get { return aSmoConfigProperty.IsAdvanced; }
+            get { return smoConfigProperty.IsAdvanced; }
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// </summary>
         public bool IsDynamic
         {
-            get { return aSmoConfigProperty.IsDynamic; }
+            get { return smoConfigProperty.IsDynamic; }
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace SelsaRen.Enforce.SqlServer
         public int Maximum
         {
             // Maximum and Minimum give the allowed range for ConfigValue, as reported by SMO.
-            get { return aSmoConfigProperty.Maximum; }
+            get { return smoConfigProperty.Maximum; }
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// </summary>
         public int Minimum
         {
-            get { return aSmoConfigProperty.Minimum; }
+            get { return smoConfigProperty.Minimum; }
         }
 
         /// <summary>
@@ -68,9 +68,9 @@ namespace SelsaRen.Enforce.SqlServer
         {
             // RunValue is the value currently in effect. It can lag behind ConfigValue for
             // settings that are not dynamic.
-            get { return aSmoConfigProperty.RunValue; }
+            get { return smoConfigProperty.RunValue; }
         }
 
-        private readonly Microsoft.SqlServer.Management.Smo.ConfigProperty aSmoConfigProperty;
+        private readonly Microsoft.SqlServer.Management.Smo.ConfigProperty smoConfigProperty;
     }
 }

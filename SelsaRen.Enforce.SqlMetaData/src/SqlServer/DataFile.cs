@@ -30,7 +30,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// Casts the file held by the base class; the constructor only accepts an SMO DataFile, so
         /// this is not null for objects built here.
         /// </summary>
-        internal Microsoft.SqlServer.Management.Smo.DataFile smoDataFile
+        internal Microsoft.SqlServer.Management.Smo.DataFile SmoDataFile
         {
             get { return SmoDatabaseFile as Microsoft.SqlServer.Management.Smo.DataFile; }
         }
@@ -48,7 +48,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// </summary>
         public double AvailableSpace
         {
-            get { return smoDataFile.AvailableSpace; }
+            get { return SmoDataFile.AvailableSpace; }
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// </summary>
         public string FileName
         {
-            get { return smoDataFile.FileName; }
+            get { return SmoDataFile.FileName; }
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// </summary>
         public double Growth
         {
-            get { return smoDataFile.Growth; }
+            get { return SmoDataFile.Growth; }
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// </summary>
         public Enforce.SqlMetaData.FileGrowthType GrowthType
         {
-            get { return (SqlMetaData.FileGrowthType)smoDataFile.GrowthType; }
+            get { return (SqlMetaData.FileGrowthType)SmoDataFile.GrowthType; }
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// </summary>
         public int ID
         {
-            get { return smoDataFile.ID; }
+            get { return SmoDataFile.ID; }
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace SelsaRen.Enforce.SqlServer
             {
                 // Parent.Parent.Parent walks from filegroup to database to server. Before SQL
                 // Server 2005 the value reads as false instead of querying SMO.
-                return Parent.Parent.Parent.IsSql2005OrGreater ? smoDataFile.IsOffline : false;
+                return Parent.Parent.Parent.IsSql2005OrGreater ? SmoDataFile.IsOffline : false;
             }
         }
 
@@ -101,7 +101,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// </summary>
         public bool IsPrimaryFile
         {
-            get { return smoDataFile.IsPrimaryFile; }
+            get { return SmoDataFile.IsPrimaryFile; }
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace SelsaRen.Enforce.SqlServer
             get
             {
                 // Same version gate as IsOffline: servers older than 2005 always report false.
-                return Parent.Parent.Parent.IsSql2005OrGreater ? smoDataFile.IsReadOnly : false;
+                return Parent.Parent.Parent.IsSql2005OrGreater ? SmoDataFile.IsReadOnly : false;
             }
         }
 
@@ -124,7 +124,7 @@ namespace SelsaRen.Enforce.SqlServer
             get
             {
                 // Same version gate as IsOffline: servers older than 2005 always report false.
-                return Parent.Parent.Parent.IsSql2005OrGreater ? smoDataFile.IsReadOnlyMedia : false;
+                return Parent.Parent.Parent.IsSql2005OrGreater ? SmoDataFile.IsReadOnlyMedia : false;
             }
         }
 
@@ -136,7 +136,7 @@ namespace SelsaRen.Enforce.SqlServer
             get
             {
                 // Same version gate as IsOffline: servers older than 2005 always report false.
-                return Parent.Parent.Parent.IsSql2005OrGreater ? smoDataFile.IsSparse : false;
+                return Parent.Parent.Parent.IsSql2005OrGreater ? SmoDataFile.IsSparse : false;
             }
         }
 
@@ -147,7 +147,7 @@ namespace SelsaRen.Enforce.SqlServer
         {
             // The SMO value is returned unchanged, including any sentinel SMO uses for unlimited
             // growth.
-            get { return smoDataFile.MaxSize; }
+            get { return SmoDataFile.MaxSize; }
         }
 
         /// <summary>
@@ -155,7 +155,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// </summary>
         public double Size
         {
-            get { return smoDataFile.Size; }
+            get { return SmoDataFile.Size; }
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// </summary>
         public double UsedSpace
         {
-            get { return smoDataFile.UsedSpace; }
+            get { return SmoDataFile.UsedSpace; }
         }       
     }
 }

@@ -15,8 +15,7 @@ namespace SelsaRen.Enforce.SqlServer
             this.parent = aFileGroup;
             foreach (Microsoft.SqlServer.Management.Smo.DataFile d in aFileGroup.SmoFileGroup.Files)
             {
-                DataFile df = new DataFile(d, aFileGroup, aDatabase);
-                this.Add(df);
+                this.Add(new DataFile(d, aFileGroup, aDatabase));
             }
         }
 

@@ -94,7 +94,7 @@ namespace SelsaRen.Enforce.SqlServer
                     // An XML column bound to a schema collection takes the collection's name and
                     // schema. Untyped XML keeps the native name "xml".
                     if (column.XmlCollectionId > 0)
-                        InitializeNameAndSchemaFromXmlSchemaCollectio(column.XmlCollectionId, db);
+                        InitializeNameAndSchemaFromXmlSchemaCollection(column.XmlCollectionId, db);
                     else
                         this.name = column.NativeTypeName;
                 }
@@ -111,34 +111,34 @@ namespace SelsaRen.Enforce.SqlServer
         /// Default XML constraint. isUnicode is set before the branches because MaximumLength
         /// relies on it for every path.
         /// </summary>
-        internal DataType(Sql2005Parameter column, Database db)
+        internal DataType(Sql2005Parameter parameter, Database db)
         {
-            this.scripterObject = column;
-            this.maximumLength = column.MaxLength;
-            this.numericPrecision = GetPrecisionFromDataType(column.NativeTypeName, column.Precision);
-            this.numericScale = column.Scale;
+            this.scripterObject = parameter;
+            this.maximumLength = parameter.MaxLength;
+            this.numericPrecision = GetPrecisionFromDataType(parameter.NativeTypeName, parameter.Precision);
+            this.numericScale = parameter.Scale;
 
-            this.isUnicode = IsUnicodeDataType(column.NativeTypeName);
+            this.isUnicode = IsUnicodeDataType(parameter.NativeTypeName);
 
             //fix buggy SYSTEM_DATATYPE_NAMES field of [sysname] column type
-            if (((string.Compare(column.UserTypeName, WrappedSysName, true) == 0) &&
-                    (string.Compare(column.NativeTypeName, NVarChar, true) == 0)))
+            if (((string.Compare(parameter.UserTypeName, WrappedSysName, true) == 0) &&
+                    (string.Compare(parameter.NativeTypeName, NVarChar, true) == 0)))
             {
                 this.name = SysName;
                 this.schema = string.Empty;
                 this.sqlDataType = SelsaRen.Enforce.SqlServer.SqlDataType.SysName;
             }
-            else if (column.NativeTypeId != column.UserTypeId)
+            else if (parameter.NativeTypeId != parameter.UserTypeId)
             {
                 this.name = null;
                 this.schema = null;
-                InitializeNameAndSchemaFromUDDT(column.UserTypeId, column.NativeTypeId, db);
+                InitializeNameAndSchemaFromUDDT(parameter.UserTypeId, parameter.NativeTypeId, db);
             }
             else
             {
-                this.name = column.NativeTypeName;
+                this.name = parameter.NativeTypeName;
                 this.schema = string.Empty;
-                this.sqlDataType = ParseSqlDataType(column);
+                this.sqlDataType = ParseSqlDataType(parameter);
             }
         }
         #endregion
@@ -315,7 +315,7 @@ namespace SelsaRen.Enforce.SqlServer
                                                                 userTypeId, this.scripterObject.ObjectClassName, this.scripterObject.Name));
         }
 
-        private void InitializeNameAndSchemaFromXmlSchemaCollectio(int schemaId, Database db)
+        private void InitializeNameAndSchemaFromXmlSchemaCollection(int schemaId, Database db)
         {
             foreach (Sql2005XmlSchemaCollection schemaCollection in db.Scripter.XmlSchemaCollections)
             {

@@ -34,7 +34,7 @@ namespace SelsaRen.Enforce.SqlServer
 				{
 					// Reading IsSystemObject serves as a probe; any exception here means the
 					// database's metadata cannot be loaded, so it is left out.
-					bool s = db.IsSystemObject;
+					_ = db.IsSystemObject;
 				}
 				catch
 				{
@@ -50,8 +50,7 @@ namespace SelsaRen.Enforce.SqlServer
                 {
                     //SQL 2000 does not support the IsAccessible property.
                 }
-				Database d = new Database(db, Server);
-				Add(d);
+				Add(new Database(db, Server));
 			}
 		}
 		#endregion

@@ -62,7 +62,7 @@ namespace SelsaRen.Enforce.SqlServer
         /// An array of Smo.DatabaseMapping objects to use when creating the objects.
         /// </param>
         /// <returns>The created DatabaseMapping array.</returns>
-        static internal DatabaseMapping[] CreatesFromSmo(
+        static internal DatabaseMapping[] CreateFromSmo(
             Microsoft.SqlServer.Management.Smo.DatabaseMapping[] smoMappings)
         {
             // A null input gives an empty array rather than null, so callers can always enumerate

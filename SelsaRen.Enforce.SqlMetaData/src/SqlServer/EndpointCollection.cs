@@ -22,9 +22,9 @@ namespace SelsaRen.Enforce.SqlServer
                 return;
             }
 
-            foreach (Microsoft.SqlServer.Management.Smo.Endpoint c in s.SmoServer.Endpoints)
+            foreach (Microsoft.SqlServer.Management.Smo.Endpoint endpoint in s.SmoServer.Endpoints)
             {
-                Add(new Endpoint(c, s));
+                Add(new Endpoint(endpoint, s));
             }
         }
 

@@ -46,11 +46,11 @@ namespace SelsaRen.Enforce.SqlServer
             {
                 if (referencedColumn == null)
                 {
-                    foreach (SqlReferenceColumn t in parent.ScripterForeignKey.RefColumns)
+                    foreach (SqlReferenceColumn refColumn in parent.ScripterForeignKey.RefColumns)
                     {
-                        if (t.KeyNo == fkColumn.KeyNo)
+                        if (refColumn.KeyNo == fkColumn.KeyNo)
                         {
-                            referencedColumn = t.Name;
+                            referencedColumn = refColumn.Name;
                             break;
                         }
                     }

@@ -13,9 +13,9 @@ namespace SelsaRen.Enforce.SqlServer
         internal FullTextIndexColumnCollection(FullTextIndex index)
         {
             parent = index;
-            foreach (Sql2005FulltextIndexColumn ind in index.ScripterIndex.Columns)
+            foreach (Sql2005FulltextIndexColumn column in index.ScripterIndex.Columns)
             {
-                Add(new FullTextIndexColumn(ind, index));
+                Add(new FullTextIndexColumn(column, index));
             }
         }
 

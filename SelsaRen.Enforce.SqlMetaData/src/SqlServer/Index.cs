@@ -8,7 +8,7 @@ namespace SelsaRen.Enforce.SqlServer
         private Microsoft.SqlServer.Management.Smo.Index smoIndex;
 
         private readonly SqlIndexedConstraint scripterConstraint;
-        private readonly TableViewBase tvb;
+        private readonly TableViewBase parent;
 
         private ExtendedPropertyCollection extendedProperties;
         private IndexedColumnCollection indexedColumns;
@@ -18,7 +18,7 @@ namespace SelsaRen.Enforce.SqlServer
         internal Index(SqlIndexedConstraint sic, TableViewBase parent) : base(parent.Database, sic)
         {
             this.scripterConstraint = sic;
-            this.tvb = parent;
+            this.parent = parent;
         }
         #endregion
 
@@ -97,12 +97,12 @@ namespace SelsaRen.Enforce.SqlServer
         {
             // The scripter exposes Allow flags, so they are negated here to match the Disallow
             // naming.
-            get { return !((ISql2005IndexedConstraint)scripterConstraint).AllowPageLocks; }
+            get { return !scripterConstraint.AllowPageLocks; }
         }
 
         public bool DisallowRowLocks
         {
-            get { return !((ISql2005IndexedConstraint)scripterConstraint).AllowRowLocks; }
+            get { return !scripterConstraint.AllowRowLocks; }
         }
 
         public ExtendedPropertyCollection ExtendedProperties
@@ -363,7 +363,7 @@ namespace SelsaRen.Enforce.SqlServer
 
         public TableViewBase Parent
         {
-            get { return tvb; }
+            get { return parent; }
         }
 
         public string ParentXmlIndex
@@ -435,7 +435,7 @@ namespace SelsaRen.Enforce.SqlServer
         #region Protected properties
         protected override SelsaRen.Enforce.SqlMetaData.RuledObjectBase ParentSqlObject
         {
-            get { return this.tvb; }
+            get { return this.parent; }
         }
         #endregion
 
@@ -463,17 +463,17 @@ namespace SelsaRen.Enforce.SqlServer
                 // the next access.
                 if (this.smoIndex == null)
                 {
-                    var smoTable = this.tvb as Table;
-                    if (smoTable != null)
+                    var table = this.parent as Table;
+                    if (table != null)
                     {
-                        this.smoIndex = smoTable.SmoTable.Indexes[this.Name];
+                        this.smoIndex = table.SmoTable.Indexes[this.Name];
                         return smoIndex;
                     }
 
-                    var smoView = this.tvb as View;
-                    if (smoView != null)
+                    var view = this.parent as View;
+                    if (view != null)
                     {
-                        this.smoIndex = smoView.SmoView.Indexes[this.Name];
+                        this.smoIndex = view.SmoView.Indexes[this.Name];
                         return smoIndex;
                     }
                 }

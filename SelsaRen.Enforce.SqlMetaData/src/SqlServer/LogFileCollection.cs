@@ -14,8 +14,7 @@ namespace SelsaRen.Enforce.SqlServer
 			// leaves the collection empty.
 			foreach(Microsoft.SqlServer.Management.Smo.LogFile file in aDatabase.SmoDatabase.LogFiles)
 			{
-				LogFile logFile = new LogFile(file, aDatabase);
-				this.Add(logFile);
+				this.Add(new LogFile(file, aDatabase));
 			}
 		}
 

@@ -199,7 +199,7 @@ namespace SelsaRen.Enforce.SqlServer
 		{
 			// Each call queries SMO again and builds fresh wrappers, so results are not cached
 			// between calls.
-			return DatabaseMapping.CreatesFromSmo(SmoLogin.EnumDatabaseMappings());
+			return DatabaseMapping.CreateFromSmo(SmoLogin.EnumDatabaseMappings());
 		}
 
 		/// <summary>

@@ -14,8 +14,7 @@ namespace SelsaRen.Enforce.SqlServer
 			// seen.
 			foreach(Microsoft.SqlServer.Management.Smo.Login smoLogin in aServer.SmoServer.Logins)
 			{
-				Login login = new Login(smoLogin, aServer);
-				this.Add(login);
+				this.Add(new Login(smoLogin, aServer));
 			}
 		}
 

@@ -97,9 +97,9 @@ namespace SelsaRen.Enforce.SqlServer
             {
                 object[] result = new object[scripterFunction.BoundaryValues.Count];
                 int i = 0;
-                foreach (Sql2005PartitionFunctionValue kvp in this.ScripterFunction.BoundaryValues)
+                foreach (Sql2005PartitionFunctionValue boundary in this.ScripterFunction.BoundaryValues)
                 {
-                    result[i] = kvp.BoundaryValue;
+                    result[i] = boundary.BoundaryValue;
                     i++;
                 }
                 return result;

@@ -35,13 +35,13 @@ namespace SelsaRen.Enforce.SqlServer
 		/// </summary>
 		internal bool AddPermissionList(StringBuilder sb)
 		{
-			bool bItems = true;
+			bool isFirst = true;
 			for(int i = 0; i < m_storage.Count; i++)
 			{
 				if(m_storage[i])
 				{
-					if(bItems == true)
-						bItems = false;
+					if(isFirst == true)
+						isFirst = false;
 					else
 						sb.Append(", ");
 
@@ -49,7 +49,7 @@ namespace SelsaRen.Enforce.SqlServer
 				}
 			}
 
-			return !bItems;
+			return !isFirst;
 		}
 		internal bool IsOverlappedWith(PermissionSetBase anotherSet)
 		{

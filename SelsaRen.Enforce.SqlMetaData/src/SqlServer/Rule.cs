@@ -35,9 +35,9 @@ namespace SelsaRen.Enforce.SqlServer
         {
             get
             {
-                if ((smoRule) == null)
+                if (smoRule == null)
                     smoRule = Database.SmoDatabase.Rules[Name, scripterRule.SchemaName];
-                return (Microsoft.SqlServer.Management.Smo.Rule)(smoRule);
+                return smoRule;
             }
         }
 

@@ -32,12 +32,12 @@ namespace SelsaRen.Enforce.SqlServer
         /// Produces one wrapper per SMO entry, in the same order; an empty input gives an empty
         /// array, and a null input throws when Length is read.
         /// </summary>
-        internal static ServerPermissionInfo[] CreateFromSmo(Microsoft.SqlServer.Management.Smo.ServerPermissionInfo[] pi)
+        internal static ServerPermissionInfo[] CreateFromSmo(Microsoft.SqlServer.Management.Smo.ServerPermissionInfo[] infos)
         {
-            ServerPermissionInfo[] retVal= new ServerPermissionInfo[pi.Length];
-            for (int i = 0; i < pi.Length; i++)
+            ServerPermissionInfo[] retVal= new ServerPermissionInfo[infos.Length];
+            for (int i = 0; i < infos.Length; i++)
             {
-                retVal[i] =new ServerPermissionInfo( pi[i]);
+                retVal[i] =new ServerPermissionInfo( infos[i]);
             }
             return retVal;
         }

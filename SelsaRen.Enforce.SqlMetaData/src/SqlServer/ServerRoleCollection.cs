@@ -16,8 +16,7 @@ namespace SelsaRen.Enforce.SqlServer
             // from the scripter.
             foreach (Microsoft.SqlServer.Management.Smo.ServerRole smoServerRole in aServer.SmoServer.Roles)
             {
-                ServerRole r = new ServerRole(smoServerRole, aServer);
-                Add(r);
+                Add(new ServerRole(smoServerRole, aServer));
             }
         }
 

@@ -155,9 +155,9 @@ namespace SelsaRen.Enforce.SqlServer
                 if (smoStatistic == null)
                 {
                     if (parent is Table)
-                        smoStatistic = (((Table)this.parent).SmoTable as Microsoft.SqlServer.Management.Smo.TableViewBase).Statistics[this.Name];
+                        smoStatistic = ((Table)this.parent).SmoTable.Statistics[this.Name];
                     else if (parent is View)
-                        smoStatistic = (((View)this.parent).SmoView as Microsoft.SqlServer.Management.Smo.TableViewBase).Statistics[this.Name];
+                        smoStatistic = ((View)this.parent).SmoView.Statistics[this.Name];
                 }
                 return smoStatistic;
             }

@@ -17,18 +17,18 @@ namespace SelsaRen.Enforce.SqlServer
         {
             parent = t;
             // Wraps each scripter statistic of the table, in the scripter's order.
-            foreach (SelsaRen.Common.Scripting.SqlStatistics idx in t.ScripterTable.Statistics) 
+            foreach (SelsaRen.Common.Scripting.SqlStatistics statistic in t.ScripterTable.Statistics) 
             {
-                Add(new Statistic(idx,t));
+                Add(new Statistic(statistic,t));
             }
         }
 
         internal StatisticCollection(View v)
         {
             parent = v;
-            foreach (SelsaRen.Common.Scripting.SqlStatistics idx in v.ScripterView.Statistics)
+            foreach (SelsaRen.Common.Scripting.SqlStatistics statistic in v.ScripterView.Statistics)
             {
-                Add(new Statistic(idx, v));
+                Add(new Statistic(statistic, v));
             }
         }
 

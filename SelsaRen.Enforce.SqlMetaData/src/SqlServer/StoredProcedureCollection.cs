@@ -22,8 +22,7 @@ namespace SelsaRen.Enforce.SqlServer
                 // Only user procedures are wrapped; system procedures are skipped.
                 if (p.IsSystemObject == false)
                 {
-                    StoredProcedure sp = new StoredProcedure(p, aDatabase);
-                    Add(sp);
+                    Add(new StoredProcedure(p, aDatabase));
                 }
             }
         }

@@ -450,7 +450,7 @@ namespace SelsaRen.Enforce.SqlServer
 		{
 			get
 			{
-				return ((SelsaRen.Common.Scripting.Sql2005Table)this.ScripterTable).IsQuotedIdentifierOn;
+				return this.ScripterTable.IsQuotedIdentifierOn;
 			}
 		}
 
@@ -549,7 +549,7 @@ namespace SelsaRen.Enforce.SqlServer
 		/// </summary>
 		public ObjectPermissionInfo[] EnumColumnPermissions()
 		{
-			return ObjectPermissionInfo.CreateFromSmo(this.SmoTable.EnumColumnPermissions(), (ObjectPermissionSet)null);
+			return ObjectPermissionInfo.CreateFromSmo(this.SmoTable.EnumColumnPermissions(), null);
 		}
 		
 		public ObjectPermissionInfo[] EnumColumnPermissions(ObjectPermissionSet permissions)
@@ -559,7 +559,7 @@ namespace SelsaRen.Enforce.SqlServer
 
 		public ObjectPermissionInfo[] EnumColumnPermissions(string granteeName)
 		{
-			return ObjectPermissionInfo.CreateFromSmo(this.SmoTable.EnumColumnPermissions(granteeName), (ObjectPermissionSet)null);
+			return ObjectPermissionInfo.CreateFromSmo(this.SmoTable.EnumColumnPermissions(granteeName), null);
 		}
 		
 		public ObjectPermissionInfo[] EnumColumnPermissions(string granteeName, ObjectPermissionSet permissions)
@@ -572,12 +572,12 @@ namespace SelsaRen.Enforce.SqlServer
 		/// </summary>
 		public ObjectPermissionInfo[] EnumObjectPermissions()
 		{
-			return ObjectPermissionInfo.CreateFromSmo(this.SmoTable.EnumObjectPermissions(), (ObjectPermissionSet)null);
+			return ObjectPermissionInfo.CreateFromSmo(this.SmoTable.EnumObjectPermissions(), null);
 		}
 
 		public ObjectPermissionInfo[] EnumObjectPermissions(string granteeName)
 		{
-			return ObjectPermissionInfo.CreateFromSmo(this.SmoTable.EnumObjectPermissions(granteeName), (ObjectPermissionSet)null);
+			return ObjectPermissionInfo.CreateFromSmo(this.SmoTable.EnumObjectPermissions(granteeName), null);
 		}
 		
 		public ObjectPermissionInfo[] EnumObjectPermissions(ObjectPermissionSet permissions)

@@ -29,8 +29,7 @@ namespace SelsaRen.Enforce.SqlServer
                     // never appear in the collection.
                     if (!table.IsSystemObject && !table.Name.StartsWith("#"))
                     {
-                        Table t = new Table(table, aDatabase);
-                        Add(t);
+                        Add(new Table(table, aDatabase));
                     }
                 }
             }

@@ -19,9 +19,7 @@ namespace SelsaRen.Enforce.SqlServer
         {
             this.parent = table;
 
-            // The cast assumes the table's scripter object is a SqlTable; otherwise it throws
-            // InvalidCastException.
-            foreach (Sql2005Trigger t in ((SqlTable)table.ScripterTable).Triggers)
+            foreach (Sql2005Trigger t in table.ScripterTable.Triggers)
             {
                 Add(new Trigger(t, table));
             }
@@ -31,8 +29,8 @@ namespace SelsaRen.Enforce.SqlServer
         {
             this.parent = v;
 
-            // Same as for tables, but the view's scripter object must be a SqlView.
-            foreach (Sql2005Trigger t in ((SqlView)v.ScripterView).Triggers)
+            // Same as for tables.
+            foreach (Sql2005Trigger t in v.ScripterView.Triggers)
             {
                 Add(new Trigger(t, v));
             }

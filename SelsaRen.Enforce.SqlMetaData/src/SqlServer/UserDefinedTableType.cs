@@ -103,13 +103,13 @@ namespace SelsaRen.Enforce.SqlServer
         internal UserDefinedTableTypeCollection(Database aDatabase)
         {
             parent = aDatabase;
-            foreach (AS.Sql2005Type c in aDatabase.Scripter.DataTypes)
+            foreach (AS.Sql2005Type type in aDatabase.Scripter.DataTypes)
             {
                 // An entry must be the 2008 scripter type and flagged as a table type; older type
                 // entries never qualify.
-                if (c is AS.Sql2008Type && (c as AS.Sql2008Type).IsTableType)
+                if (type is AS.Sql2008Type && (type as AS.Sql2008Type).IsTableType)
                 {
-                    this.Add(new UserDefinedTableType(c as AS.Sql2008Type, aDatabase));
+                    this.Add(new UserDefinedTableType(type as AS.Sql2008Type, aDatabase));
                 }
             }
         }

@@ -23,12 +23,10 @@ namespace SelsaRen.Enforce.SqlServer
             else
             {
                 // enum all the views in the specified database
-                foreach (SelsaRen.Common.Scripting.Sql2005View netView in aDatabase.Scripter.Views)
+                foreach (SelsaRen.Common.Scripting.Sql2005View scripterView in aDatabase.Scripter.Views)
                 {
-                    // create managed View object based on scripter object
-                    View managedView = new View(netView, aDatabase);
-                    // add the object to the collection
-                    this.Add(managedView);
+                    // create managed View object based on scripter object and add it to the collection
+                    this.Add(new View(scripterView, aDatabase));
                 }
             }
         }

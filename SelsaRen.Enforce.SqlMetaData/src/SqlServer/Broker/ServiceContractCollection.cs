@@ -20,9 +20,9 @@ namespace SelsaRen.Enforce.SqlServer.Broker
 
             // Every contract is wrapped at construction; no filtering, so system contracts are
             // included, and an empty scripter list gives an empty collection.
-            foreach (Sql2005Contract d in b.Parent.Scripter.Contracts)
+            foreach (Sql2005Contract contract in b.Parent.Scripter.Contracts)
             {
-                Add(new ServiceContract(d, b));
+                Add(new ServiceContract(contract, b));
             }
         }
 

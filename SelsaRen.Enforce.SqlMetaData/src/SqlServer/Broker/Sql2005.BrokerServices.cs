@@ -161,8 +161,7 @@ namespace SelsaRen.Enforce.SqlServer.Broker
                     // is returned as that same instance.
                     if (broker.ServiceContracts.Contains(c.Contract.Name))
                     {
-                        ServiceContract con = broker.ServiceContracts[c.Contract.Name];
-                        collection.Add(con);
+                        collection.Add(broker.ServiceContracts[c.Contract.Name]);
                     }
                     else
                     {
