@@ -14,7 +14,7 @@ namespace SelsaRen.Enforce.Gui
     internal class EnforceProgressBar : IProgressInfo
     {
         public List<string> reportingSteps;
-        private ProgressForm progressBar;
+        private ProgressForm progressForm;
 
         //for Cancel
         bool stopProcess;
@@ -22,7 +22,7 @@ namespace SelsaRen.Enforce.Gui
         //hold type of progress
         ProgressType task;
 
-        private RuleExecutor ruleExecGlob;
+        private RuleExecutor ruleExecutor;
 
         public IProgressUpdate ProgressUpdate { get; set; }
 
@@ -35,12 +35,12 @@ namespace SelsaRen.Enforce.Gui
             EnforceProgressBar progress = new EnforceProgressBar();
             // The dialog calls back into this object for its steps, its work and its cancellation,
             // so it must be built from this instance.
-            progress.progressBar = new ProgressForm(progress, true);
+            progress.progressForm = new ProgressForm(progress, true);
 
             // On working areas shorter than 2000 pixels the dialog is fixed at 550 pixels wide.
             if (Screen.PrimaryScreen.WorkingArea.Height < 2000)
             {
-                progress.progressBar.Width = 550;
+                progress.progressForm.Width = 550;
             }
 
             progress.reportingSteps = new List<string>
@@ -48,8 +48,8 @@ namespace SelsaRen.Enforce.Gui
                 "Executing rules..."
             };
             progress.task = ProgressType.RuleExecute;
-            progress.ruleExecGlob = ruleExec;
-            DialogResult result = progress.progressBar.ShowDialog(owner);
+            progress.ruleExecutor = ruleExec;
+            DialogResult result = progress.progressForm.ShowDialog(owner);
 
             // stopProcess is set only through CancelWork, so a cancelled run always reports Cancel
             // even if the dialog closed with OK.
@@ -73,7 +73,7 @@ namespace SelsaRen.Enforce.Gui
             {
                 // Hands this object to the executor so it can report progress and check for
                 // cancellation. Only a run that ends OK closes the dialog with OK.
-                return ruleExecGlob.ShowEventHandler(this) == (int)Enums.RuleRunReturnValue.RULE_RUN_OK;
+                return ruleExecutor.ShowEventHandler(this) == (int)Enums.RuleRunReturnValue.RULE_RUN_OK;
             }
             return false;
         }
@@ -86,7 +86,7 @@ namespace SelsaRen.Enforce.Gui
         public void CancelWork()
         {
             stopProcess = true;
-            ruleExecGlob.CancelEventHandler();
+            ruleExecutor.CancelEventHandler();
         }
 
         /// <summary>

@@ -35,8 +35,7 @@ namespace SelsaRen.Enforce.Gui
             // export.
             if (mainForm.CurrentSessionLastExportFolder == dc.Options.ExportFolder.RunningValue && !Directory.Exists(dc.Options.ExportFolder.RunningValue))
             {
-                string question = string.Format(GuiStrings.ExportFolderCreateQuestion, dc.Options.ExportFolder.RunningValue);
-                if (MetroMessage.Question(this, question) != DialogResult.Yes)
+                if (MetroMessage.Question(this, string.Format(GuiStrings.ExportFolderCreateQuestion, dc.Options.ExportFolder.RunningValue)) != DialogResult.Yes)
                     return;
                 else
                 {

@@ -20,7 +20,6 @@ using DevExpress.XtraBars;
 using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraLayout;
 using DevExpress.XtraLayout.Utils;
-using Project = SelsaRen.Common.Misc.Project;
 
 namespace SelsaRen.Enforce.Gui
 {
@@ -136,8 +135,7 @@ namespace SelsaRen.Enforce.Gui
         {
             // Commands are dispatched on the bar item's Name. Renaming a ribbon or menu item in
             // the designer silently disconnects it from its case here.
-            string key = item.Name;
-            switch (key)
+            switch (item.Name)
             {
                 case "barImportRulebase":
                     ImportRulebase();
@@ -730,12 +728,11 @@ namespace SelsaRen.Enforce.Gui
             }
 
 
-            Project project = dc.Project;
             // The rulebase switch always points at the project file currently loaded, so the batch
             // call runs against the saved rulebase on disk.
-            scriptContent = scriptContent + " /rulebase:" + GuiStrings.Quotes + project.FileName + GuiStrings.Quotes;
+            scriptContent = scriptContent + " /rulebase:" + GuiStrings.Quotes + dc.Project.FileName + GuiStrings.Quotes;
 
-            List<object> activeRules = new List<object>();
+            List<EnforceRulePrincipal> activeRules = new List<EnforceRulePrincipal>();
             // The rule IDs come from dc.Rules.ActiveRules, not from the list passed in. The
             // parameter only feeds the connection dialog.
             foreach (EnforceRulePrincipal rulePrincipal in dc.Rules.ActiveRules)
@@ -744,7 +741,7 @@ namespace SelsaRen.Enforce.Gui
             }
 
             string ruleIds = string.Empty;
-            foreach (EnforceRulePrincipal enforceRulePrincipal in activeRules.Cast<EnforceRulePrincipal>())
+            foreach (EnforceRulePrincipal enforceRulePrincipal in activeRules)
             {
                 // Each ID is its prefix plus its number, followed by a '.' separator. The trailing
                 // separator is removed below.

@@ -69,22 +69,21 @@ namespace SelsaRen.Enforce.Gui
             {
             }
 
-            var namespaceName = ((System.Data.DataSet)(rulebase)).Namespace.ToUpper();
+            var namespaceName = rulebase.Namespace.ToUpper();
             
             int newCategories = 0;
             int newSeverities = 0;
             int newRules = 0;
-            int overwritedRules = 0;
+            int overwrittenRules = 0;
             int skippedRules = 0;
 
             var initialCategoryCount = dc.Categories.Count;
             var initialSeverityCount = dc.Severities.Count;
             var initialRulesCount = dc.Rules.Count;
 
-            string xmlFile = filename;
-            string importFilenamNamespace = getImportXmlFileNamespace(xmlFile).ToString().ToUpper();
+            string importFileNamespace = getImportXmlFileNamespace(filename).ToString().ToUpper();
 
-            if (namespaceName != importFilenamNamespace)
+            if (namespaceName != importFileNamespace)
             {
                 string message = string.Format(Properties.GuiStrings.InvalidImportRulesFile, filename);
                 Logger.Warning(message);
@@ -93,7 +92,7 @@ namespace SelsaRen.Enforce.Gui
             }
             try
             {
-                ((System.Data.DataSet)(rulebase)).ReadXml(filename, System.Data.XmlReadMode.Auto);
+                rulebase.ReadXml(filename, System.Data.XmlReadMode.Auto);
             }
             catch (Exception exception)
             {
@@ -204,7 +203,7 @@ namespace SelsaRen.Enforce.Gui
                         }
                         else
                         {
-                            overwritedRules++;
+                            overwrittenRules++;
                         }
 
                         dc.Update(
@@ -285,12 +284,12 @@ namespace SelsaRen.Enforce.Gui
                 newCategories > 0
                 || newSeverities > 0
                 || newRules > 0
-                || overwritedRules > 0
+                || overwrittenRules > 0
                )
             {
                 string newCategoriesText = "";
                 string newSeveritiesText = "";
-                string overwritedRulesText = "";
+                string overwrittenRulesText = "";
                 string skippedRulesText = "";
                 string newRulesText = "";
 
@@ -304,9 +303,9 @@ namespace SelsaRen.Enforce.Gui
                     newSeveritiesText = string.Format("\n{0}", string.Format(Properties.GuiStrings.ImportSummaryNewSeverities, newSeverities));
                 }
 
-                if (overwritedRules > 0)
+                if (overwrittenRules > 0)
                 {
-                    overwritedRulesText = string.Format("\n{0}", string.Format(Properties.GuiStrings.ImportSummaryOverwrittenRules, overwritedRules));
+                    overwrittenRulesText = string.Format("\n{0}", string.Format(Properties.GuiStrings.ImportSummaryOverwrittenRules, overwrittenRules));
                 }
 
                 if (skippedRules > 0)
@@ -320,7 +319,7 @@ namespace SelsaRen.Enforce.Gui
                 }
                 
                 sb.AppendLine(string.Format("\n{0}{1}{2}{3}{4}{5}", Properties.GuiStrings.ImportedObjects,
-                                             newCategoriesText, newSeveritiesText, overwritedRulesText, skippedRulesText, newRulesText));
+                                             newCategoriesText, newSeveritiesText, overwrittenRulesText, skippedRulesText, newRulesText));
 
                 ResultForm showImportStatus = new ResultForm(sb.ToString());
                 showImportStatus.Text = "Import Complete";
@@ -332,17 +331,17 @@ namespace SelsaRen.Enforce.Gui
 
         private object getImportXmlFileNamespace(string importFilename)
         {
-            string importFilenamNamespace = "";
+            string importFileNamespace = "";
             try //problem Openning XML file; fi XML data are wrong
             {
                 XmlDocument xmlDoc = new XmlDocument();
                 xmlDoc.XmlResolver = null;
                 xmlDoc.Load(importFilename);
-                importFilenamNamespace = xmlDoc.DocumentElement.NamespaceURI;
+                importFileNamespace = xmlDoc.DocumentElement.NamespaceURI;
             }
             catch { }
 
-            return importFilenamNamespace;
+            return importFileNamespace;
 
         }
 
@@ -429,17 +428,17 @@ namespace SelsaRen.Enforce.Gui
                 {
                     using (var dlgImportRulesCompare = new RulebaseCompareForm())
                     {
-                        var importForm =
+                        var compareControl =
                             new RulebaseCompareControl(openFileDialog.InitialDirectory + @openFileDialog.FileName);
 
-                        if (importForm.EmptyRulebaseLoaded())
+                        if (compareControl.EmptyRulebaseLoaded())
                         {
                             MetroMessage.Info(this, "There are no rules to import in the chosen rulebase");
                             return;
                         }
 
-                        importForm.Dock = DockStyle.Fill;
-                        dlgImportRulesCompare.Controls.Add(importForm);
+                        compareControl.Dock = DockStyle.Fill;
+                        dlgImportRulesCompare.Controls.Add(compareControl);
 
                         if (DialogResult.OK == dlgImportRulesCompare.ShowDialog(this))
                         {

@@ -430,7 +430,7 @@ namespace SelsaRen.Enforce.Gui
                     // This flag tells RunRules(list) that the dialog was cancelled, so a server
                     // that is still connected from an earlier session is not used to run the
                     // rules. RunRules resets the flag afterwards.
-                    loginFormXorCancel = true;
+                    connectDialogCancelled = true;
                     return;
                 }
 
@@ -491,7 +491,7 @@ namespace SelsaRen.Enforce.Gui
             // The log checks run only after a connection has been made and the dialog was
             // confirmed. If they fail, the run is abandoned, and the flag is not reset on that
             // path.
-            if (dc.Server != null && loginFormXorCancel == false)
+            if (dc.Server != null && connectDialogCancelled == false)
             {
                 if (CheckLogFiles() == false)
                     return;
@@ -503,7 +503,7 @@ namespace SelsaRen.Enforce.Gui
             }
             // The flag is cleared on every path except an early return after a failed log check,
             // so a cancel only affects the run that caused it.
-            loginFormXorCancel = false;
+            connectDialogCancelled = false;
         }
 
         /// <summary>
@@ -561,7 +561,7 @@ namespace SelsaRen.Enforce.Gui
         /// </summary>
         private void ReportTraceLog()
         {
-            bool seenRule = false;
+            bool logOpened = false;
 
             if (dc.CurrentResultset == null)
             {
@@ -580,21 +580,21 @@ namespace SelsaRen.Enforce.Gui
             string[] fileNames = Directory.GetFiles(dc.Options.LogFolder.RunningValue);
             // ReplaceArgs is called with ConfigValue, not RunningValue, so the template in the
             // saved options decides which file is looked for.
-            string temp = ReplaceArgs(dc.Options.LogFilenameTemplate.ConfigValue);
+            string logName = ReplaceArgs(dc.Options.LogFilenameTemplate.ConfigValue);
 
             foreach (var fileName in fileNames)
             {
                 // The expected log name is built from the configured template, with backslashes
                 // turned into dashes and ".log" added. For example, a template that expands to
                 // "Db\\Rule" matches the file "Db-Rule.log". Only an exact name match is opened.
-                if (Path.GetFileName(fileName) == temp.Replace("\\", "-") + ".log")
+                if (Path.GetFileName(fileName) == logName.Replace("\\", "-") + ".log")
                 {
                     try
                     {
                         if (File.Exists(fileName))
                         {
                             Process.Start(fileName);
-                            seenRule = true;
+                            logOpened = true;
                         }
                     }
                     catch (Exception ex)
@@ -605,7 +605,7 @@ namespace SelsaRen.Enforce.Gui
                 }
             }
 
-            if (!seenRule)
+            if (!logOpened)
             {
                 Logger.Warning(GuiStrings.TraceLogNothingRecorded);
                 MetroMessage.Warning(this, GuiStrings.TraceLogNothingRecorded, MessageBoxButtons.OK);
@@ -693,10 +693,10 @@ namespace SelsaRen.Enforce.Gui
         /// </summary>
         private string FindIgnoreMessage()
         {
-            foreach (int results in RowsForIgnoreUnignore)
+            foreach (int rowIndex in RowsForIgnoreUnignore)
             {
                 // The loop always returns on its first pass.
-                return IgnoreRuleFromResultset[results].Notes.ToString();
+                return IgnoreRuleFromResultset[rowIndex].Notes.ToString();
             }
             return "";
         }
@@ -706,17 +706,17 @@ namespace SelsaRen.Enforce.Gui
         /// </summary>
         public IList<ResultsetItem> GetIgnoredItems()
         {
-            var temp = new List<ResultsetItem>();
+            var ignoredItems = new List<ResultsetItem>();
             // The resultset is scanned in full on every call. The owner lookups call this once for
             // each exported entry.
             foreach (ResultsetItem result in IgnoreRuleFromResultset)
             {
                 if (result.EvalResult == RunResultScope.Ignore)
                 {
-                    temp.Add(result);
+                    ignoredItems.Add(result);
                 } 
             }
-            return temp;
+            return ignoredItems;
         }
 
         /// <summary>
@@ -750,13 +750,11 @@ namespace SelsaRen.Enforce.Gui
             // keeps its own insertion order.
             foreach (IgnoreResultItem key in KeyValueIgnoredRows)
             {
-                XmlElement ignored = XmlIgnoredResultElements(xmlDoc, key);
-                xmlRoot.AppendChild(ignored);
+                xmlRoot.AppendChild(XmlIgnoredResultElements(xmlDoc, key));
             }
             foreach (string objectName in ObjectForIgnore)
             {
-                XmlElement ignoredObject = XmlIgnoredObjectElements(xmlDoc, objectName);
-                xmlRoot.AppendChild(ignoredObject);
+                xmlRoot.AppendChild(XmlIgnoredObjectElements(xmlDoc, objectName));
             }
             return xmlDoc;
         }
@@ -818,7 +816,7 @@ namespace SelsaRen.Enforce.Gui
         /// </summary>
         private string ReturnOwnerSchemaForKeyVal(IgnoreResultItem key)
         {
-            string temp = "";
+            string owner = "";
             IList<ResultsetItem> ignoredResultsetItems = GetIgnoredItems();
             foreach (var item in ignoredResultsetItems)
             {
@@ -826,10 +824,10 @@ namespace SelsaRen.Enforce.Gui
                 // unlike in ReturnOwnerSchemaForObjectVal, and the Position is not compared.
                 if(key.RuleGuid == item.Rule.GUID && key.ObjectName == item.SqlObjectName)
                 {
-                    temp = item.Owner;
+                    owner = item.Owner;
                 }
             }
-            return temp;
+            return owner;
         }
 
         /// <summary>
@@ -837,7 +835,7 @@ namespace SelsaRen.Enforce.Gui
         /// </summary>
         private string ReturnOwnerSchemaForObjectVal(string objectName)
         {
-            string temp = "";
+            string owner = "";
             IList<ResultsetItem> ignoredResultsetItems = GetIgnoredItems();
             foreach (var item in ignoredResultsetItems)
             {
@@ -845,11 +843,11 @@ namespace SelsaRen.Enforce.Gui
                 // returned when no ignored item matches.
                 if (objectName == item.SqlObjectName)
                 {
-                    temp = item.Owner;
+                    owner = item.Owner;
                     break;
                 }
             }
-            return temp;
+            return owner;
         }
 
         /// <summary>
@@ -874,13 +872,13 @@ namespace SelsaRen.Enforce.Gui
                         RefreshGrid.RefreshData();
                     }
                     ResultsetItem ignoredResultsetItem = IgnoreRuleFromResultset[index];
-                    string cachedString = ignoredResultsetItem.SqlObjectName;
-                    if (ObjectForIgnore.Contains(cachedString))
+                    string objectName = ignoredResultsetItem.SqlObjectName;
+                    if (ObjectForIgnore.Contains(objectName))
                     {
-                        ObjectForIgnore.Remove(cachedString);
+                        ObjectForIgnore.Remove(objectName);
                         foreach (var item in IgnoreRuleFromResultset)
                         {
-                            if (item.SqlObjectName == cachedString)
+                            if (item.SqlObjectName == objectName)
                             {
                                 if (!RowsForIgnoreUnignore.Contains(item.ID))
                                 {
@@ -890,11 +888,11 @@ namespace SelsaRen.Enforce.Gui
                                                     && (string.IsNullOrEmpty(r.Position) || r.Position == ignoredResultsetItem.GetPositionForItem));
                                     if(checkedForInsert == null)
                                     {
-                                        IgnoreResultItem temp = new IgnoreResultItem();
-                                        temp.RuleGuid = item.Rule.GUID;
-                                        temp.ObjectName = item.SqlObjectName;
-                                        temp.Position = item.GetPositionForItem;
-                                        KeyValueIgnoredRows.Add(temp);
+                                        IgnoreResultItem ignoreItem = new IgnoreResultItem();
+                                        ignoreItem.RuleGuid = item.Rule.GUID;
+                                        ignoreItem.ObjectName = item.SqlObjectName;
+                                        ignoreItem.Position = item.GetPositionForItem;
+                                        KeyValueIgnoredRows.Add(ignoreItem);
                                     }
                                 }
                             }
@@ -944,12 +942,12 @@ namespace SelsaRen.Enforce.Gui
                                                     && (string.IsNullOrEmpty(r.Position) || r.Position == ignoredResultsetItem.GetPositionForItem));
                     if (checkedForInsert == null)
                     {
-                        IgnoreResultItem temp = new IgnoreResultItem();
-                        temp.RuleGuid = ignoredResultsetItem.Rule.GUID;
-                        temp.ObjectName = ignoredResultsetItem.SqlObjectName;
-                        temp.Position = ignoredResultsetItem.GetPositionForItem;
-                        temp.Reason = memoText;
-                        KeyValueIgnoredRows.Add(temp);
+                        IgnoreResultItem ignoreItem = new IgnoreResultItem();
+                        ignoreItem.RuleGuid = ignoredResultsetItem.Rule.GUID;
+                        ignoreItem.ObjectName = ignoredResultsetItem.SqlObjectName;
+                        ignoreItem.Position = ignoredResultsetItem.GetPositionForItem;
+                        ignoreItem.Reason = memoText;
+                        KeyValueIgnoredRows.Add(ignoreItem);
                     }
                 }
             }

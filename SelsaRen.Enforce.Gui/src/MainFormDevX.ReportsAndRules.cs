@@ -71,7 +71,7 @@ namespace SelsaRen.Enforce.Gui
                     // Once the whole object is ignored, any per-rule ignore entries for that
                     // object are removed. From then on the object-level entry alone covers every
                     // result of that object.
-                    KeyValueIgnoredRows.RemoveAll(wa => { return wa.ObjectName == SqlObjName; });
+                    KeyValueIgnoredRows.RemoveAll(entry => { return entry.ObjectName == SqlObjName; });
 
 
                 }
@@ -176,11 +176,11 @@ namespace SelsaRen.Enforce.Gui
             // Applied after the per-rule pass, so results of an ignored object end up Ignored even
             // when no per-rule entry matched them. Notes already set by the first pass are left as
             // they are.
-            foreach (var obj1 in this.ObjectForIgnore)
+            foreach (var objectName in this.ObjectForIgnore)
             {
                 foreach (var res in this.IgnoreRuleFromResultset)
                 {
-                    if (obj1 == res.SqlObjectName)
+                    if (objectName == res.SqlObjectName)
                     {
                         IgnoreRuleFromResultset[res.ID].EvalResult = RunResultScope.Ignore;
                         RefreshGrid.RefreshData();
@@ -345,17 +345,17 @@ namespace SelsaRen.Enforce.Gui
             currentSession.TrustedConnection = dc.CurrentResultset.Server.LoginSecure;
             currentSession.Login = dc.CurrentResultset.Server.TrueLogin;
             currentSession.Password = dc.CurrentResultset.Server.Password;
-            var customApplicationDataFolder = this.CurrentSessionLastRulesetExportFolder;
-            if (!System.IO.Directory.Exists(customApplicationDataFolder))
-                System.IO.Directory.CreateDirectory(customApplicationDataFolder);
+            var exportFolder = this.CurrentSessionLastRulesetExportFolder;
+            if (!System.IO.Directory.Exists(exportFolder))
+                System.IO.Directory.CreateDirectory(exportFolder);
 
             // Builds the default file name from the result set ID and a local timestamp. For
             // example, ID 3 at 14:05:09 on 2 March 2024 gives "Resultset
             // 3_03_02_2024_14_05_09.xml", or ".html" for any non-XML report.
             string defaultTargetPath = string.Format("{0}Resultset {1}_{2}{3}",
-                   customApplicationDataFolder,
+                   exportFolder,
                    dc.CurrentResultsetID, DateTime.Now.ToString("MM_dd_yyyy_HH_mm_ss"),
-                    (int)typeOfReport == (int)ReportType.Xml ? ".xml" : ".html");
+                    typeOfReport == ReportType.Xml ? ".xml" : ".html");
 
             string targetFilePath = defaultTargetPath;
             IList<ResultsetItem> xmlExportItems = null;
@@ -374,12 +374,12 @@ namespace SelsaRen.Enforce.Gui
                     }
                     targetFilePath = DialogHelper.ShowSaveFileDialog(this,
                        "Report resultset to XML file", "XML (*.xml)|*.xml|All files (*.*)|*.*",
-                       Path.GetFileName(defaultTargetPath), customApplicationDataFolder);
+                       Path.GetFileName(defaultTargetPath), exportFolder);
                     break;
                 case ReportType.Html:
                     targetFilePath = DialogHelper.ShowSaveFileDialog(this,
                        "Report resultset to HTML file", "HTML (*.html)|*.html|All files (*.*)|*.*",
-                       Path.GetFileName(defaultTargetPath), customApplicationDataFolder);
+                       Path.GetFileName(defaultTargetPath), exportFolder);
                     break;
             }
 

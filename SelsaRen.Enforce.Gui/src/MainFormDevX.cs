@@ -42,7 +42,7 @@ namespace SelsaRen.Enforce.Gui
 		public string CurrentSessionLastExportFolder = string.Empty;
 		public string CurrentSessionLastImportFolder = string.Empty;
 		public string CurrentSessionLastRulesetExportFolder = string.Empty;
-		private int currentResultsetId = -1;
+		private int currentResultsetId = Controller.NEW_ID;
 
 		public MainFormDevX()
 		{
@@ -573,7 +573,7 @@ namespace SelsaRen.Enforce.Gui
 		private System.Collections.Generic.List<IgnoreResultItem> ignoredResults;
 		private bool isRunning;
 		private GridView gridView;
-		private bool loginFormXorCancel;
+		private bool connectDialogCancelled;
 		private System.Collections.Generic.List<int> ignoreSelectedRows;
 		private Resultset currentResultset;
 

@@ -359,38 +359,38 @@ Please, rerun the application from a writable folder.");
         /// </summary>
         public static string GetOptions(EnforceRulePrincipal aRule, Enforce.SqlServer.Server server)
         {
-            XmlDocument tOptions = new XmlDocument();
+            XmlDocument optionsDocument = new XmlDocument();
             // No resolver is set, so external entities and DTDs in the options file are not
             // fetched.
-            tOptions.XmlResolver = null;
+            optionsDocument.XmlResolver = null;
             try
             {
                 // A missing or unreadable options file is ignored, which leaves the document
                 // without a root element.
-                tOptions.Load(OptionsBase.Filename);
+                optionsDocument.Load(OptionsBase.Filename);
             }
             catch
             { }
 
-            if (aRule != null && tOptions.DocumentElement != null)
-                tOptions.DocumentElement.AppendChild(aRule.ToXmlNode(tOptions));
+            if (aRule != null && optionsDocument.DocumentElement != null)
+                optionsDocument.DocumentElement.AppendChild(aRule.ToXmlNode(optionsDocument));
 
-            if (server != null && tOptions.DocumentElement != null)
+            if (server != null && optionsDocument.DocumentElement != null)
             {
-                XmlElement sTAG = tOptions.CreateElement("server");
-                XmlNode sATT = tOptions.CreateAttribute("name");
-                sATT.Value = server.Name;
-                sTAG.Attributes.SetNamedItem(sATT);
+                XmlElement serverElement = optionsDocument.CreateElement("server");
+                XmlNode nameAttribute = optionsDocument.CreateAttribute("name");
+                nameAttribute.Value = server.Name;
+                serverElement.Attributes.SetNamedItem(nameAttribute);
 
                 if (server.Databases.ActiveDatabase != null)
                 {
-                    XmlNode sATT2 = tOptions.CreateAttribute("database");
-                    sATT2.Value = server.Databases.ActiveDatabase.Name;
-                    sTAG.Attributes.SetNamedItem(sATT2);
+                    XmlNode databaseAttribute = optionsDocument.CreateAttribute("database");
+                    databaseAttribute.Value = server.Databases.ActiveDatabase.Name;
+                    serverElement.Attributes.SetNamedItem(databaseAttribute);
                 }
-                tOptions.DocumentElement.AppendChild(sTAG);
+                optionsDocument.DocumentElement.AppendChild(serverElement);
             }
-            return tOptions.InnerXml;
+            return optionsDocument.InnerXml;
         }
 
         public static bool IsInGuiMode = true;

@@ -121,13 +121,13 @@ namespace SelsaRen.Enforce.Gui
             // severity, the result set is scanned again on every call.
             if (m_lowRulesCount==0)
             {
-                foreach (ResultsetItem rulesGroup in SummaryResultset)
+                foreach (ResultsetItem item in SummaryResultset)
                 {
-                    if (rulesGroup.Severity.Name == "Low")
+                    if (item.Severity.Name == "Low")
                     {
                         // Only failed items count as violations. Items with any other result are
                         // ignored.
-                        if (rulesGroup.EvalResult.ToString() == "Fail")
+                        if (item.EvalResult.ToString() == "Fail")
                         {
                             m_lowRulesCount ++;
                         }
@@ -168,11 +168,11 @@ namespace SelsaRen.Enforce.Gui
             // Same caching rule as the low count: zero means the scan runs again.
             if (m_mediumRulesCount==0)
             {
-                foreach (ResultsetItem rulesGroup in SummaryResultset)
+                foreach (ResultsetItem item in SummaryResultset)
                 {
-                    if (rulesGroup.Severity.Name == "Medium")
+                    if (item.Severity.Name == "Medium")
                     {
-                        if (rulesGroup.EvalResult.ToString() == "Fail")
+                        if (item.EvalResult.ToString() == "Fail")
                         {
                             m_mediumRulesCount ++;
                         }
@@ -201,11 +201,11 @@ namespace SelsaRen.Enforce.Gui
             // Same caching rule as the low count: zero means the scan runs again.
             if (m_highRulesCount == 0)
             {
-                foreach (ResultsetItem rulesGroup in SummaryResultset)
+                foreach (ResultsetItem item in SummaryResultset)
                 {
-                    if (rulesGroup.Severity.Name == "High")
+                    if (item.Severity.Name == "High")
                     {
-                        if (rulesGroup.EvalResult.ToString() == "Fail")
+                        if (item.EvalResult.ToString() == "Fail")
                         {
                             m_highRulesCount++;
                         }
@@ -310,11 +310,11 @@ namespace SelsaRen.Enforce.Gui
         {
             // Collects each category name once, then sorts them so the chart and legend list
             // categories alphabetically.
-            foreach (var rulesGroup in SummaryResultset)
+            foreach (var item in SummaryResultset)
             {
-                if (!processed_categories.Contains(rulesGroup.Category.Name))
+                if (!processed_categories.Contains(item.Category.Name))
                 {
-                    processed_categories.Add(rulesGroup.Category.Name);
+                    processed_categories.Add(item.Category.Name);
                 }
             }
             processed_categories.Sort();
@@ -326,11 +326,11 @@ namespace SelsaRen.Enforce.Gui
         private void ReturnProcessedObjectTypes()
         {
             // Collects each object type name once, in sorted order.
-            foreach (var rulesGroup in SummaryResultset)
+            foreach (var item in SummaryResultset)
             {
-                if (!processed_object_types.Contains(rulesGroup.ObjectType.Name))
+                if (!processed_object_types.Contains(item.ObjectType.Name))
                 {
-                    processed_object_types.Add(rulesGroup.ObjectType.Name);
+                    processed_object_types.Add(item.ObjectType.Name);
                 }
             }
             processed_object_types.Sort();
@@ -348,11 +348,11 @@ namespace SelsaRen.Enforce.Gui
             // call.
             foreach (string category in processed_categories)
             {
-                foreach (var rulesGroup in SummaryResultset)
+                foreach (var item in SummaryResultset)
                 {
-                    if (category == rulesGroup.Category.Name)
+                    if (category == item.Category.Name)
                     {
-                        if (rulesGroup.EvalResult.ToString() == "Fail")
+                        if (item.EvalResult.ToString() == "Fail")
                         {
                             lCategoryFailCount++;
                         }
@@ -378,12 +378,12 @@ namespace SelsaRen.Enforce.Gui
         /// </summary>
         /// <param name="categoryCount">Category failed violation count</param>
         /// <returns>Category failed violations in percent</returns>
-        private string GetCategoryiolationPercent(int categoryCount)
+        private string GetCategoryViolationPercent(int categoryCount)
         {
             // Same basis as the severity percentages: the share of all failed rules, e.g. 2 of 8
             // gives "25.0".
-            double passValuePercent = (((double)(categoryCount)/ (double)(FailRulesCount)) * 100);
-            return string.Format("{0:F1}", passValuePercent);
+            double categoryViolationPercent = (((double)(categoryCount)/ (double)(FailRulesCount)) * 100);
+            return string.Format("{0:F1}", categoryViolationPercent);
         }
 
         /// <summary>
@@ -400,8 +400,8 @@ namespace SelsaRen.Enforce.Gui
 
             // Legend swatch colours are read from this palette by index. Only indices 0–9 are
             // used, so the palette needs at least ten entries.
-            Palette paletteCategory = (Palette)axChartCategory.PaletteRepository["AxChartPalette"];
-            int j = 0;
+            Palette paletteCategory = axChartCategory.PaletteRepository["AxChartPalette"];
+            int colorIndex = 0;
             LayoutControlGroup layoutControlGroupCategory = layoutControlGroup4;
             
             #region  Add elements in chart and legend
@@ -414,17 +414,17 @@ namespace SelsaRen.Enforce.Gui
                     {
                         // Colour index wraps after ten categories, so the eleventh shown category
                         // reuses the first swatch colour.
-                        if (j == 10)
+                        if (colorIndex == 10)
                         {
-                            j = 0;
+                            colorIndex = 0;
                         }
 
-                        series1.Points.Add(new SeriesPoint(category.Key, new double[] { Double.Parse(GetCategoryiolationPercent(category.Value)) }));
+                        series1.Points.Add(new SeriesPoint(category.Key, new double[] { Double.Parse(GetCategoryViolationPercent(category.Value)) }));
 
                         // Each legend row is built left to right: swatch, category name, spacer,
                         // percentage. Each item is moved to the right of the previous one.
-                        DevExpress.XtraLayout.LayoutControlItem buttonLayoutControlItem14 = layoutControlGroupCategory.AddItem();
-                        PictureEdit pictureHigh = new PictureEdit()
+                        DevExpress.XtraLayout.LayoutControlItem swatchItem = layoutControlGroupCategory.AddItem();
+                        PictureEdit swatch = new PictureEdit()
                         {
                                 Cursor = Cursors.Default,
                                 Properties = { Appearance = {BackColor = Color.Transparent} },
@@ -432,46 +432,45 @@ namespace SelsaRen.Enforce.Gui
                                 BorderStyle = DevXControl.BorderStyles.NoBorder,
                                 StyleController = SeverityLayoutWrapper,
                         };
-                        pictureHigh.Properties.NullText = " ";
-                        pictureHigh.Properties.SizeMode = DevXControl.PictureSizeMode.Clip;
+                        swatch.Properties.NullText = " ";
+                        swatch.Properties.SizeMode = DevXControl.PictureSizeMode.Clip;
 
-                        PaletteEntry paletteEntry = paletteCategory[j];
-                        pictureHigh.BackColor = paletteEntry.Color;
-                        pictureHigh.Properties.AllowFocused = false;
-                        pictureHigh.Size = pbHigh.Size;
-                        pictureHigh.MaximumSize = new System.Drawing.Size(24, 20);
-                        pictureHigh.MinimumSize = new System.Drawing.Size(24, 20);
+                        swatch.BackColor = paletteCategory[colorIndex].Color;
+                        swatch.Properties.AllowFocused = false;
+                        swatch.Size = pbHigh.Size;
+                        swatch.MaximumSize = new System.Drawing.Size(24, 20);
+                        swatch.MinimumSize = new System.Drawing.Size(24, 20);
                         // An empty context menu replaces the editor's default menu on the swatch.
-                        pictureHigh.Properties.ContextMenuStrip = new ContextMenuStrip();
-                        buttonLayoutControlItem14.Control = pictureHigh;
+                        swatch.Properties.ContextMenuStrip = new ContextMenuStrip();
+                        swatchItem.Control = swatch;
 
-                        DevExpress.XtraLayout.LayoutControlItem lowLayoutControlItem9 = new DevExpress.XtraLayout.LayoutControlItem(layoutControlGroupCategory);
-                        LabelControl lblLow = new DevExpress.XtraEditors.LabelControl()
+                        DevExpress.XtraLayout.LayoutControlItem nameItem = new DevExpress.XtraLayout.LayoutControlItem(layoutControlGroupCategory);
+                        LabelControl lblCategoryName = new DevExpress.XtraEditors.LabelControl()
                         {
                             Text = category.Key,
                             Padding = new Padding(4, 4, 2, 2)
                         };
-                        lowLayoutControlItem9.Control = lblLow;
+                        nameItem.Control = lblCategoryName;
 
-                        lowLayoutControlItem9.Move(buttonLayoutControlItem14, InsertType.Right);
+                        nameItem.Move(swatchItem, InsertType.Right);
 
-                        EmptySpaceItem emptySpaceItem5Dynamic = new EmptySpaceItem(layoutControlGroupCategory);
-                        emptySpaceItem5Dynamic.Move(lowLayoutControlItem9, InsertType.Right);
-                        emptySpaceItem5Dynamic.Name = "emptySpaceItem5";
-                        emptySpaceItem5Dynamic.Size = new System.Drawing.Size(59, 24);
+                        EmptySpaceItem spacerItem = new EmptySpaceItem(layoutControlGroupCategory);
+                        spacerItem.Move(nameItem, InsertType.Right);
+                        spacerItem.Name = "emptySpaceItem5";
+                        spacerItem.Size = new System.Drawing.Size(59, 24);
 
-                        DevExpress.XtraLayout.LayoutControlItem lowLayoutControlItem10 = new DevExpress.XtraLayout.LayoutControlItem(layoutControlGroupCategory);
-                        LabelControl lblLowResult = new DevExpress.XtraEditors.LabelControl()
+                        DevExpress.XtraLayout.LayoutControlItem percentItem = new DevExpress.XtraLayout.LayoutControlItem(layoutControlGroupCategory);
+                        LabelControl lblCategoryPercent = new DevExpress.XtraEditors.LabelControl()
                         {
-                            Text = GetCategoryiolationPercent(category.Value) + "%",
+                            Text = GetCategoryViolationPercent(category.Value) + "%",
                         };
-                        lowLayoutControlItem10.Control = lblLowResult;
+                        percentItem.Control = lblCategoryPercent;
 
-                        lowLayoutControlItem10.Move(emptySpaceItem5Dynamic, InsertType.Right);
+                        percentItem.Move(spacerItem, InsertType.Right);
 
                         // The swatch row shows only the coloured box, without a caption.
-                        buttonLayoutControlItem14.TextVisible = false;
-                        j++;
+                        swatchItem.TextVisible = false;
+                        colorIndex++;
                     }
                 }
             }
@@ -510,12 +509,12 @@ namespace SelsaRen.Enforce.Gui
 
             lblImpactScoreResult.Text = SummaryResultset.ImpactScore.ToString("N0");
 
-            DatabaseRunInfo osummary = null;
-            // Run info may be absent for the database. In that case osummary stays null and the
+            DatabaseRunInfo runInfo = null;
+            // Run info may be absent for the database. In that case runInfo stays null and the
             // abort section is skipped.
             if(SummaryResultset.RunInfoNamed.ContainsKey(dc.Server.Databases.Selected[0].Name))
             {
-                osummary = (DatabaseRunInfo)SummaryResultset.RunInfoNamed[dc.Server.Databases.Selected[0].Name];
+                runInfo = (DatabaseRunInfo)SummaryResultset.RunInfoNamed[dc.Server.Databases.Selected[0].Name];
             }
 
             lblRuleProcessedResult.Text = dc.ActiveRules.Count.ToString("N0");
@@ -525,7 +524,7 @@ namespace SelsaRen.Enforce.Gui
 
             // The threshold message only appears when the score strictly exceeds the threshold.
             // Equal scores show nothing.
-            if ((long)(ulong)SummaryResultset.ImpactScore > dc.Options.FailThreshold.ConfigValue)
+            if (SummaryResultset.ImpactScore > dc.Options.FailThreshold.ConfigValue)
             {
 
                 lblAttributionResult.Text = "Impact score is higher than "+dc.Options.FailThreshold.ConfigValue.ToString("N0");
@@ -535,7 +534,7 @@ namespace SelsaRen.Enforce.Gui
 
             // Runs after the threshold check, so an abort reason replaces any threshold message in
             // the same label.
-            if(null != osummary && osummary.Suspended)
+            if(null != runInfo && runInfo.Suspended)
             {
                 lblResultScore.Text = "Abort";
                 lblAttribution.Text = "Abort reason";
@@ -543,7 +542,7 @@ namespace SelsaRen.Enforce.Gui
                 attributionControlItem.Visibility = LayoutVisibility.Always;
                 attributionControlItemResult.Visibility = LayoutVisibility.Always;
 
-                switch (osummary.SuspendReason)
+                switch (runInfo.SuspendReason)
                 {
                     case RunInfoBase.SuspendReasonTypes.Errors:
                         lblAttributionResult.Text = string.Format(GuiStrings.SuspendedReasonMaxErrorsReached, dc.Options.ErrorCount.ConfigValue);

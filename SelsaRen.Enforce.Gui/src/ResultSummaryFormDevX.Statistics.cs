@@ -14,35 +14,35 @@ namespace SelsaRen.Enforce.Gui
 	public partial class ResultSummaryFormDevX : EnforceForm
 	{
 		/// <summary>
-		/// Builds one row per entry of category_statistics across eight column groups. lc must hold
+		/// Builds one row per entry of category_statistics across eight column groups. columnGroups must hold
 		/// at least eight groups in this order: name, total, fail, pass, ignore, error, total %,
 		/// fail %.
 		/// </summary>
-		private void DynamicalyAddingControlsInCategoryStatistics(params LayoutControlGroup[] lc)
+		private void DynamicalyAddingControlsInCategoryStatistics(params LayoutControlGroup[] columnGroups)
 		{
 			// The first entry is the header row added by SetCategoryStatistics, so only that row
 			// gets the bold font. The flag is cleared at the end of the first pass.
-			bool italic = true;
+			bool isHeaderRow = true;
 
 			foreach (CategoryObjectTypeStatistics item in category_statistics)
 			{
-				LayoutControlItem layoutColumnName = lc[0].AddItem();
+				LayoutControlItem layoutColumnName = columnGroups[0].AddItem();
 				layoutColumnName.ControlAlignment = ContentAlignment.MiddleLeft;
 				LabelControl colName = new LabelControl();
 				colName.Text = item.Name;
 
-				if (italic)
+				if (isHeaderRow)
 				{
 					colName.Font = new Font(colName.Font.FontFamily, colName.Font.Size, FontStyle.Bold);
 				}
 
-				// Every name, header included, is collected so AlighntPosition can size the name
+				// Every name, header included, is collected so AlignPosition can size the name
 				// column by its longest text.
-				alighnColumn.Add(item.Name);
+				alignColumn.Add(item.Name);
 
 				layoutColumnName.Control = colName;
 				// **************************************************************************************
-				LayoutControlItem layoutTotal = lc[1].AddItem();
+				LayoutControlItem layoutTotal = columnGroups[1].AddItem();
 				layoutTotal.ControlAlignment = ContentAlignment.MiddleCenter;
 				LabelControl total = new LabelControl();
 				// A header cell is recognised by its text equalling the column title. Any other
@@ -50,55 +50,55 @@ namespace SelsaRen.Enforce.Gui
 				// so 12345 shows as "12,345" in an en-US culture.
 				total.Text = item.Total == "Total" ? item.Total : int.Parse(item.Total).ToString("N0");
 
-				if (italic)
+				if (isHeaderRow)
 				{
 					total.Font = new Font(total.Font.FontFamily, total.Font.Size, FontStyle.Bold);
 				}
 
 				layoutTotal.Control = total;
 				// *****************************************************************************************
-				LayoutControlItem layoutFail = lc[2].AddItem();
+				LayoutControlItem layoutFail = columnGroups[2].AddItem();
 				layoutFail.ControlAlignment = ContentAlignment.MiddleCenter;
 				LabelControl fail = new LabelControl();
 				fail.Text = item.Fail == "Fail" ? item.Fail : int.Parse(item.Fail).ToString("N0");
 
-				if (italic)
+				if (isHeaderRow)
 				{
 					fail.Font = new Font(fail.Font.FontFamily, fail.Font.Size, FontStyle.Bold);
 				}
 
 				layoutFail.Control = fail;
 				// *****************************************************************************************
-				LayoutControlItem layoutPass = lc[3].AddItem();
+				LayoutControlItem layoutPass = columnGroups[3].AddItem();
 				layoutPass.ControlAlignment = ContentAlignment.MiddleCenter;
 				LabelControl pass = new LabelControl();
 				pass.Text = item.Pass == "Pass" ? item.Pass : int.Parse(item.Pass).ToString("N0");
 
-				if (italic)
+				if (isHeaderRow)
 				{
 					pass.Font = new Font(pass.Font.FontFamily, pass.Font.Size, FontStyle.Bold);
 				}
 
 				layoutPass.Control = pass;
 				// *****************************************************************************************
-				LayoutControlItem layoutIgnore = lc[4].AddItem();
+				LayoutControlItem layoutIgnore = columnGroups[4].AddItem();
 				layoutIgnore.ControlAlignment = ContentAlignment.MiddleCenter;
 				LabelControl ignore = new LabelControl();
 				ignore.Text = item.Ignore == "Ignore" ? item.Ignore : int.Parse(item.Ignore).ToString("N0");
 
-				if (italic)
+				if (isHeaderRow)
 				{
 					ignore.Font = new Font(ignore.Font.FontFamily, ignore.Font.Size, FontStyle.Bold);
 				}
 
 				layoutIgnore.Control = ignore;
 				// *****************************************************************************************
-				LayoutControlItem layoutError = lc[5].AddItem();
+				LayoutControlItem layoutError = columnGroups[5].AddItem();
 				layoutError.ControlAlignment = ContentAlignment.MiddleCenter;
 				LabelControl error = new LabelControl();
 				error.Text = item.Error == "Error" ? item.Error : int.Parse(item.Error).ToString("N0");
 
-				if (italic)
+				if (isHeaderRow)
 				{
 					error.Font = new Font(error.Font.FontFamily, error.Font.Size, FontStyle.Bold);
 				}
@@ -106,32 +106,32 @@ namespace SelsaRen.Enforce.Gui
 				layoutError.Control = error;
 				// *****************************************************************************************
 				// *****************************************************************************************
-				LayoutControlItem layoutTotalPercent = lc[6].AddItem();
+				LayoutControlItem layoutTotalPercent = columnGroups[6].AddItem();
 				layoutTotalPercent.ControlAlignment = ContentAlignment.MiddleCenter;
 				LabelControl totalPercent = new LabelControl();
 				// Percent values are stored without the sign, so "12.5" is shown as "12.5%".
 				totalPercent.Text = item.TotalPercent == "Total (%)" ? item.TotalPercent : item.TotalPercent + "%";
 
-				if (italic)
+				if (isHeaderRow)
 				{
 					totalPercent.Font = new Font(totalPercent.Font.FontFamily, totalPercent.Font.Size, FontStyle.Bold);
 				}
 
 				layoutTotalPercent.Control = totalPercent;
 				// *****************************************************************************************
-				LayoutControlItem layoutFailPercent = lc[7].AddItem();
+				LayoutControlItem layoutFailPercent = columnGroups[7].AddItem();
 				layoutFailPercent.ControlAlignment = ContentAlignment.MiddleCenter;
 				LabelControl failPercent = new LabelControl();
 				failPercent.Text = item.FailPercent == "Fail (%)" ? item.FailPercent : item.FailPercent + "%";
 
-				if (italic)
+				if (isHeaderRow)
 				{
 					failPercent.Font = new Font(failPercent.Font.FontFamily, failPercent.Font.Size, FontStyle.Bold);
 				}
 
 				layoutFailPercent.Control = failPercent;
 
-				italic = false;
+				isHeaderRow = false;
 			}
 
 			// Emptied after rendering so a later SetCategoryStatistics call starts with only its
@@ -154,11 +154,9 @@ namespace SelsaRen.Enforce.Gui
 		/// </summary>
 		private void SetCategoryStatistics(string name = "Category")
 		{
-			string nameValue = name;
-
 			CategoryObjectTypeStatistics data = new CategoryObjectTypeStatistics();
 
-			data.Name = nameValue;
+			data.Name = name;
 			data.Fail = "Fail";
 			data.Pass = "Pass";
 			data.Ignore = "Ignore";
@@ -257,10 +255,10 @@ namespace SelsaRen.Enforce.Gui
 			return count.ToString();
 		}
 
-		private void AlighntPosition()
+		private void AlignPosition()
 		{
-			// This is null when alighnColumn is empty.
-			string longest_item = alighnColumn.OrderByDescending(s => s.Length).FirstOrDefault();
+			// This is null when alignColumn is empty.
+			string longest_item = alignColumn.OrderByDescending(s => s.Length).FirstOrDefault();
 
 			// Hidden labels holding the longest name are added to both groups so the two name
 			// columns take the same width.

@@ -29,7 +29,7 @@ namespace SelsaRen.Enforce.Gui
         /// </summary>
         protected override void OnLoad(EventArgs e)
         {
-            using (var wo = new SelsaRen.Common.UI.WaitingOperation(this))
+            using (new SelsaRen.Common.UI.WaitingOperation(this))
             {
                 base.OnLoad(e);
                 DataBind();
@@ -77,7 +77,7 @@ namespace SelsaRen.Enforce.Gui
         /// </summary>
         private int m_passRulesCount = 0, m_ignoreRulesCount = 0, m_failRulesCount = 0, m_errorRulesCount = 0;
         private int m_lowRulesCount=0, m_mediumRulesCount=0, m_highRulesCount=0;
-        private List<string> alighnColumn = new List<string>();
+        private List<string> alignColumn = new List<string>();
         private List<string> randomColorName = new List<string>();
         private List<string> processed_categories = new List<string>();
         private List<string> processed_object_types = new List<string>();
@@ -457,7 +457,7 @@ namespace SelsaRen.Enforce.Gui
             #endregion
 
             // This runs last so that it sees every control added above.
-            AlighntPosition();
+            AlignPosition();
         }
 
         private void ShowSummary()

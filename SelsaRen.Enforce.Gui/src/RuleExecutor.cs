@@ -20,12 +20,12 @@ namespace SelsaRen.Enforce.Gui
 
         private string errorMessage = string.Empty;
         private int executionResult = (int)Enums.RuleRunReturnValue.RULE_RUN_OK;
-        private int oldResultsetID = -1;
+        private int oldResultsetID = Controller.NEW_ID;
 
         private List<EnforceRulePrincipal> theRules;
         private EnforceRulePrincipal currentRule;
         private EnforceProgressBar progBar;
-        private Form gowner;
+        private Form ownerForm;
         #endregion
 
         #region Initialization
@@ -65,7 +65,7 @@ namespace SelsaRen.Enforce.Gui
         /// <returns>RULE_RUN_OK if successful</returns>
         public int ShowProgress(Form owner)
         {
-            gowner = owner;
+            ownerForm = owner;
             return EnforceProgressBar.RuleExecutorProgressBar(owner, this);
         }
 
@@ -76,8 +76,8 @@ namespace SelsaRen.Enforce.Gui
         /// <returns>RULE_RUN_OK if successful</returns>
         public int ShowEventHandler(EnforceProgressBar bar)
         {
-            List<string> duplicationRuleList = new List<string>();
-            List<EnforceRulePrincipal> temp_rules;
+            List<string> listedRuleNames = new List<string>();
+            List<EnforceRulePrincipal> rulesWithObjects;
 
             progBar = bar;
             // Save the old result set id
@@ -85,35 +85,34 @@ namespace SelsaRen.Enforce.Gui
             // Cleared so labels from an earlier run are not carried over.
             progBar.reportingSteps.Clear();
 
-            int theCount;
+            int resultItemCount;
             try
             {
                 // Subscribed before counting so scan events arrive during GetResultItemsCount. The
                 // finally block detaches it on every path.
                 dc.OnResultsetCountChanged += new EventHandler<ResultsetItemScanEventArgs>(dc_OnResultsetCountChanged);
-                theCount = (int)dc.GetResultItemsCount(theRules);
-                temp_rules = new List<EnforceRulePrincipal>();
+                resultItemCount = dc.GetResultItemsCount(theRules);
+                rulesWithObjects = new List<EnforceRulePrincipal>();
 
                 foreach (EnforceRulePrincipal rule in theRules)
                 {
                     // Rules with no objects are neither listed as steps nor run.
                     if (rule.ObjectsCount > 0)
                     {
-                        temp_rules.Add(rule);
+                        rulesWithObjects.Add(rule);
 
                         // Names of 45 characters or more are cut to their first 45 characters plus
                         // "...", so a 60-character name shows as 48 characters. Each full name
                         // gets one step even if several rules share it.
-                        if (rule.Name.Length < 45 && !duplicationRuleList.Contains(rule.Name))
+                        if (rule.Name.Length < 45 && !listedRuleNames.Contains(rule.Name))
                         {
                             progBar.reportingSteps.Add(rule.Name);
-                            duplicationRuleList.Add(rule.Name);
+                            listedRuleNames.Add(rule.Name);
                         }
-                        else if (rule.Name.Length >= 45 && !duplicationRuleList.Contains(rule.Name))
+                        else if (rule.Name.Length >= 45 && !listedRuleNames.Contains(rule.Name))
                         {
-                            String shortenName = rule.Name.Substring(0, 45);
-                            progBar.reportingSteps.Add(shortenName + "...");
-                            duplicationRuleList.Add(rule.Name);
+                            progBar.reportingSteps.Add(rule.Name.Substring(0, 45) + "...");
+                            listedRuleNames.Add(rule.Name);
                         }
                     }
                 }
@@ -125,7 +124,7 @@ namespace SelsaRen.Enforce.Gui
 
                 // Replaced only after the whole loop succeeds. On an exception the original list
                 // stays.
-                theRules = temp_rules;
+                theRules = rulesWithObjects;
             }
             catch (System.Threading.ThreadAbortException)
             {
@@ -145,10 +144,10 @@ namespace SelsaRen.Enforce.Gui
                 dc.OnResultsetCountChanged -= dc_OnResultsetCountChanged;
             }
             // A count of -1 marks a failed count. Zero means there is nothing to evaluate.
-            if (theCount == -1)
+            if (resultItemCount == -1)
                 return (int)Enums.RuleRunReturnValue.RULE_RUN_FAILED;
 
-            if (theCount == 0)
+            if (resultItemCount == 0)
             {
                 errorMessage = "There are no relevant database objects selected to evaluate against the currently selected rules."
                     + Environment.NewLine + Environment.NewLine +
@@ -165,7 +164,7 @@ namespace SelsaRen.Enforce.Gui
                 dc.OnAfterRunRule += new EventHandler<ResultsetItemEventArgs>(dc_OnAfterRunRule);
 
                 // Create new result set, and run rules
-                dc.AddNewResultset(theCount);
+                dc.AddNewResultset(resultItemCount);
                 dc.RunRules(theRules);
                 // Statistics are computed only after RunRules returns normally.
                 dc.CurrentResultset.ComputeStatistics();
@@ -213,7 +212,6 @@ namespace SelsaRen.Enforce.Gui
 
         private void dc_OnResultsetCountChanged(object sender, ResultsetItemScanEventArgs e)
         {
-            string msg = string.Format("{0}: {1}", SelectingObjectsMsg, e.Count);
             if (currentRule != e.Rule)
             {
                 currentRule = e.Rule;

@@ -46,7 +46,7 @@ namespace SelsaRen.Enforce.Gui
             lastSavedScript = aScript;
             UseCSharp = ((ScriptLanguage)aLanguage == ScriptLanguage.CSharp);
 
-            var cmd = popupMenu1;
+            var popupMenu = popupMenu1;
 
             cmdInsertObject = new BarSubItem
             {
@@ -106,10 +106,10 @@ namespace SelsaRen.Enforce.Gui
             cmdInsertObject.AddItems(new BarItem[] { cmdEnforce, cmdRule, cmdObj, cmdRaiseViolation, cmdIgnore, cmdTraceLog });
 
             //add submenu to right click menu
-            cmd.Manager.Items.Add(cmdInsertObject);
+            popupMenu.Manager.Items.Add(cmdInsertObject);
             // Position 1 puts the Insert submenu second in the right-click menu; the true argument
             // starts a group with a separator before it.
-            cmd.LinksPersistInfo.Insert(1, new LinkPersistInfo(cmdInsertObject, true));
+            popupMenu.LinksPersistInfo.Insert(1, new LinkPersistInfo(cmdInsertObject, true));
         }
 
         private ConditionLanguage ActiveLanguage
@@ -288,10 +288,10 @@ namespace SelsaRen.Enforce.Gui
                     ++errorCount;
                 }
 
-                var sb = string.Format("{0}({1},{2}): {3} {4}: {5}", className, err.Line, err.Column,
+                var message = string.Format("{0}({1},{2}): {3} {4}: {5}", className, err.Line, err.Column,
                    err.IsWarning ? "warning" : "error", err.ErrorNumber, err.ErrorText);
 
-                AddMessageToOutput(sb, err);
+                AddMessageToOutput(message, err);
             }
 
             AddMessageToOutput(string.Empty);

@@ -430,7 +430,7 @@ namespace SelsaRen.Enforce.Gui.AddinControls
 						//This is used for showing settings/profile results in the grid of the add-in
 						e.DisplayText = resultsetItem.GetPositionForItem;
 						if (e.DisplayText == null)
-							e.DisplayText = GetPositionForItem((ResultsetItem)this.gridView1.GetRow(e.RowHandle));
+							e.DisplayText = GetPositionForItem(resultsetItem);
 					}
 					return;
 			}

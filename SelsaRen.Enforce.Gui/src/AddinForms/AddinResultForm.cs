@@ -25,11 +25,11 @@ namespace SelsaRen.Enforce.Gui.AddinForms
     public partial class AddinResultForm : DevExpress.XtraEditors.XtraForm
     {
         /// <summary>
-        /// The field name is kept as spelled; it backs IsNewResultset, which starts false and is
+        /// Backs IsNewResultset, which starts false and is
         /// reset to false after every completed ignore so the replace prompt only appears before
         /// the first save.
         /// </summary>
-        private bool newResultsert = false;
+        private bool newResultset = false;
         private List<int> ignoreSelectedRows;
         private List<string> ignoredObjectNames;
         private Resultset currentResultset;
@@ -72,8 +72,8 @@ namespace SelsaRen.Enforce.Gui.AddinForms
         /// </summary>
         public bool IsNewResultset
         {
-            set { this.newResultsert = value; }
-            get { return newResultsert; }
+            set { this.newResultset = value; }
+            get { return newResultset; }
         }
 
         /// <summary>
@@ -319,8 +319,7 @@ namespace SelsaRen.Enforce.Gui.AddinForms
                     if (removedItem.Rule.GUID == item.RuleGuid && removedItem.SqlObjectName == item.ObjectName
                         && (string.IsNullOrEmpty(item.Position) || item.Position == removedItem.GetPositionForItem))
                     {
-                        XmlElement resultsetItem = XmlResultsetItemElements(xmlDoc, removedItem, false, item);
-                        resultset.AppendChild(resultsetItem);
+                        resultset.AppendChild(XmlResultsetItemElements(xmlDoc, removedItem, false, item));
                         ignoredItems.Remove(removedItem);
 
                         break;
@@ -330,8 +329,7 @@ namespace SelsaRen.Enforce.Gui.AddinForms
             // Export rest of ignoredItems objects
             foreach (var item in ignoredItems)
             {
-                XmlElement resultsetItem = XmlResultsetItemElements(xmlDoc, item, true, null);
-                resultset.AppendChild(resultsetItem);
+                resultset.AppendChild(XmlResultsetItemElements(xmlDoc, item, true, null));
             }
             return xmlDoc;
         }
@@ -366,9 +364,9 @@ namespace SelsaRen.Enforce.Gui.AddinForms
                 guid.InnerText = item.Rule.GUID.ToString();
                 resultsetItem.AppendChild(guid);
 
-                XmlElement sqlObjecte = xmlDoc.CreateElement("objectName");
-                sqlObjecte.InnerText = item.SqlObjectName;
-                resultsetItem.AppendChild(sqlObjecte);
+                XmlElement objectNameElement = xmlDoc.CreateElement("objectName");
+                objectNameElement.InnerText = item.SqlObjectName;
+                resultsetItem.AppendChild(objectNameElement);
 
                 XmlElement owner = xmlDoc.CreateElement("ownerOrSchema");
                 owner.InnerText = item.Owner;

@@ -39,42 +39,42 @@ namespace SelsaRen.Enforce.Gui.Cli
 
         protected override void InitializeAndValidateOptions(CliSwitchCollection switches)
         {
-            EnforceSwitches lawSwitches = (EnforceSwitches)switches;
-            ValidateSwitches(lawSwitches);
-            InitializeSwitches(lawSwitches);
-            OutputVerboseInfo(lawSwitches);
-            PostValidate(lawSwitches);
+            EnforceSwitches enforceSwitches = (EnforceSwitches)switches;
+            ValidateSwitches(enforceSwitches);
+            InitializeSwitches(enforceSwitches);
+            OutputVerboseInfo(enforceSwitches);
+            PostValidate(enforceSwitches);
         }
 
-        private void ValidateSwitches(EnforceSwitches lawSwitches)
+        private void ValidateSwitches(EnforceSwitches enforceSwitches)
         {
-            if (!lawSwitches.Rulebase.IsApplied)
-                throw new CliException(5, CliStrings.ValidatingRulebaseMissing);
+            if (!enforceSwitches.Rulebase.IsApplied)
+                throw new CliException((int)ErrorCode.InvalidSwitch, CliStrings.ValidatingRulebaseMissing);
 
-            if (!lawSwitches.Database.IsApplied)
-                throw new CliException(5, CliStrings.ValidatingDatabaseMissing);
+            if (!enforceSwitches.Database.IsApplied)
+                throw new CliException((int)ErrorCode.InvalidSwitch, CliStrings.ValidatingDatabaseMissing);
 
             // Username and Password must be given together: XOR is true when exactly one is
             // applied.
-            if (lawSwitches.Username.IsApplied ^ lawSwitches.Password.IsApplied)
-                throw new CliException(5, string.Format(CliStrings.ValidatingSwitchXor, new object[]
+            if (enforceSwitches.Username.IsApplied ^ enforceSwitches.Password.IsApplied)
+                throw new CliException((int)ErrorCode.InvalidSwitch, string.Format(CliStrings.ValidatingSwitchXor, new object[]
                 {
-                    lawSwitches.Username.FullName, lawSwitches.Username.ShortName,
-                    lawSwitches.Password.FullName, lawSwitches.Password.ShortName
+                    enforceSwitches.Username.FullName, enforceSwitches.Username.ShortName,
+                    enforceSwitches.Password.FullName, enforceSwitches.Password.ShortName
                 }));
         }
 
-        private void InitializeSwitches(EnforceSwitches lawSwitches)
+        private void InitializeSwitches(EnforceSwitches enforceSwitches)
         {
-            if (lawSwitches.OutputFormat.IsApplied)
-                outputFormat = (CliOutputFormat)lawSwitches.OutputFormat.Value;
+            if (enforceSwitches.OutputFormat.IsApplied)
+                outputFormat = (CliOutputFormat)enforceSwitches.OutputFormat.Value;
 
             // Only the console format (CLI) writes to screen; every other format writes a file.
             // The default outputFormat is used when the switch is absent.
             outputToFile = outputFormat != CliOutputFormat.CLI;
-            if (outputToFile && lawSwitches.OutputName.IsApplied)
+            if (outputToFile && enforceSwitches.OutputName.IsApplied)
             {
-                outputName = (string)lawSwitches.OutputName.Value;
+                outputName = (string)enforceSwitches.OutputName.Value;
             }
             else
             {
@@ -98,49 +98,49 @@ namespace SelsaRen.Enforce.Gui.Cli
                 }
             }
 
-            if (lawSwitches.OutputScope.IsApplied)
-                outputScope = (CliOutputScope)lawSwitches.OutputScope.Value;
+            if (enforceSwitches.OutputScope.IsApplied)
+                outputScope = (CliOutputScope)enforceSwitches.OutputScope.Value;
         }
 
-        private void OutputVerboseInfo(EnforceSwitches lawSwitches)
+        private void OutputVerboseInfo(EnforceSwitches enforceSwitches)
         {
             // These separator lines go through WriteVerboseLine before the Verbose check, so they
             // are written whenever that method writes.
             WriteVerboseLine("---------------------------------------------------------");
             WriteVerboseLine(" ");
-            if (!lawSwitches.Verbose)
+            if (!enforceSwitches.Verbose)
                 return;
 
-            if (!lawSwitches.Server.IsApplied)
+            if (!enforceSwitches.Server.IsApplied)
                 WriteVerboseLine(CliStrings.VerboseInitServer);
 
-            if (!lawSwitches.Username.IsApplied)
+            if (!enforceSwitches.Username.IsApplied)
             {
                 WriteVerboseLine(CliStrings.VerboseInitWinAuth);
                 WriteVerboseLine(" ");
             }
 
-            if (!lawSwitches.OutputFormat.IsApplied)
+            if (!enforceSwitches.OutputFormat.IsApplied)
                 WriteVerboseLine(CliStrings.VerboseInitOutputFormat);
 
-            if (outputToFile && !lawSwitches.OutputName.IsApplied)
-                WriteVerboseLine(string.Format(CliStrings.VerboseInitOutputName, (object)GetCleanName(outputName)));
+            if (outputToFile && !enforceSwitches.OutputName.IsApplied)
+                WriteVerboseLine(string.Format(CliStrings.VerboseInitOutputName, GetCleanName(outputName)));
 
-            if (!lawSwitches.OutputScope.IsApplied)
+            if (!enforceSwitches.OutputScope.IsApplied)
                 WriteVerboseLine(CliStrings.VerboseInitOutputScope);
 
             WriteVerboseLine(" ");
         }
 
-        private void PostValidate(EnforceSwitches lawSwitches)
+        private void PostValidate(EnforceSwitches enforceSwitches)
         {
             // Only one database per run is accepted, because later steps index
             // Database.StringArray[0].
-            if (lawSwitches.Database.StringArray.Count() > 1)
+            if (enforceSwitches.Database.StringArray.Count() > 1)
                 throw new CliException(3, CliStrings.ErrorMultipleDatabase);
 
-            if (!outputToFile && lawSwitches.OutputName.IsApplied)
-                throw new CliException(5, CliStrings.ValidatingOutputNameAndConsole);
+            if (!outputToFile && enforceSwitches.OutputName.IsApplied)
+                throw new CliException((int)ErrorCode.InvalidSwitch, CliStrings.ValidatingOutputNameAndConsole);
 
             if (outputScope == 0)
                 throw new CliException(7, CliStrings.ValidatingOutputScopeIsNone);
@@ -150,8 +150,8 @@ namespace SelsaRen.Enforce.Gui.Cli
 
             // Checked here as a fast failure and again in ExportToFile, because the file can
             // appear while the rules run.
-            if (outputToFile && File.Exists(outputName) && !lawSwitches.ForceOverwrite)
-                throw new CliException(16, string.Format(CliStrings.ErrorFileExists, (object)GetCleanName(outputName)));
+            if (outputToFile && File.Exists(outputName) && !enforceSwitches.ForceOverwrite)
+                throw new CliException(16, string.Format(CliStrings.ErrorFileExists, GetCleanName(outputName)));
 
             // The order puts File.Exists first, so it runs even when the switch is absent; the
             // IsApplied test only decides whether to throw.
@@ -192,7 +192,7 @@ namespace SelsaRen.Enforce.Gui.Cli
 
             // Switch-selected rules must be activated before the ActiveRules count check below, or
             // a rulebase with no saved active rules would be rejected.
-            SetActiveURules();
+            SetActiveRules();
 
             // Without Runall, at least one active rule is required; with Runall every rule runs
             // regardless of IsActive.
@@ -309,7 +309,7 @@ namespace SelsaRen.Enforce.Gui.Cli
         /// Only reports whether "&lt;folder&gt;\&lt;first database&gt;.xml" exists. It reads
         /// Database.StringArray[0], so it needs at least one database name.
         /// </summary>
-        private void IsIgnoreLoaded(string path)
+        private void ReportIgnoreFile(string path)
         {
             path = path + "\\" + cliSwitches.Database.StringArray[0] + ".xml";
             if (File.Exists(path))
@@ -323,21 +323,21 @@ namespace SelsaRen.Enforce.Gui.Cli
         /// prefix, which is stripped out. Each listed ID turns on the first rule with that ID.
         /// Rules already active stay active.
         /// </summary>
-        private void SetActiveURules()
+        private void SetActiveRules()
         {
-            String RunParam = cliSwitches.RunChecked.StringValue ?? string.Empty;
+            String checkedRuleIds = cliSwitches.RunChecked.StringValue ?? string.Empty;
 
             // Removing RulePrefix lets IDs be given with or without the prefix; every occurrence
             // is removed, not just a leading one.
             if (!string.IsNullOrEmpty(dc.Options.RulePrefix.RunningValue))
-                RunParam = RunParam.Replace(dc.Options.RulePrefix.RunningValue, "");
+                checkedRuleIds = checkedRuleIds.Replace(dc.Options.RulePrefix.RunningValue, "");
 
-            if (string.IsNullOrEmpty(RunParam))
+            if (string.IsNullOrEmpty(checkedRuleIds))
                 return;
             {
                 // int.Parse throws on any non-numeric piece, including the empty piece left by a
                 // doubled or trailing dot.
-                foreach (int ruleNum in RunParam.Split('.').Select(int.Parse).ToArray())
+                foreach (int ruleNum in checkedRuleIds.Split('.').Select(int.Parse).ToArray())
                 {
                     for (int i = 0; i < dc.Rules.Count; i++)
                     {
@@ -355,11 +355,11 @@ namespace SelsaRen.Enforce.Gui.Cli
         {
             WriteVerboseLine(CliStrings.VerboseProcCounting);
 
-            List<EnforceRulePrincipal> LRules = new List<EnforceRulePrincipal>();
+            List<EnforceRulePrincipal> rulesToRun = new List<EnforceRulePrincipal>();
 
-            foreach (EnforceRulePrincipal LRule in cliSwitches.Runall.IsApplied ? dc.Rules : dc.Rules.ActiveRules)
+            foreach (EnforceRulePrincipal rule in cliSwitches.Runall.IsApplied ? dc.Rules : dc.Rules.ActiveRules)
             {
-                LRules.Add(LRule);
+                rulesToRun.Add(rule);
             }
 
             // Without a script, the query text comes from the first selected database, the one
@@ -371,19 +371,19 @@ namespace SelsaRen.Enforce.Gui.Cli
 
             // The total is computed before IgnoredRulesFolder is set, so it is taken from the rule
             // list before ignore settings are applied.
-            totalResultCount = dc.GetResultItemsCount(LRules);
+            totalResultCount = dc.GetResultItemsCount(rulesToRun);
 
             // Without the IgnoredRules switch, ignore files are looked up in the executable's
             // folder.
             dc.Options.IgnoredRulesFolder.RunningValue = cliSwitches.IgnoredRules.IsApplied ? cliSwitches.IgnoredRules.StringValue : Path.GetDirectoryName(Application.ExecutablePath);
-            IsIgnoreLoaded(dc.Options.IgnoredRulesFolder.RunningValue);
+            ReportIgnoreFile(dc.Options.IgnoredRulesFolder.RunningValue);
 
-            int activeRulesNumber = LRules.Count;
-            if (activeRulesNumber == 1)
-                WriteVerboseLine(string.Format(CliStrings.VerboseProcRunningRule, LRules[0].Name));
+            int ruleCount = rulesToRun.Count;
+            if (ruleCount == 1)
+                WriteVerboseLine(string.Format(CliStrings.VerboseProcRunningRule, rulesToRun[0].Name));
             else
                 WriteVerboseLine(string.Format(cliSwitches.Runall.IsApplied ? CliStrings.VerboseProcRunningRulesAll
-                    : CliStrings.VerboseProcRunningRules, activeRulesNumber.ToString()));
+                    : CliStrings.VerboseProcRunningRules, ruleCount.ToString()));
 
             // The handler is attached only for this run and detached afterwards, so verbose
             // progress lines appear only during RunRules.
@@ -393,7 +393,7 @@ namespace SelsaRen.Enforce.Gui.Cli
             // dc.CurrentResultset.
             dc.AddNewResultset(0);
 
-            dc.RunRules(dc.SeparateMulties(LRules));
+            dc.RunRules(dc.SeparateMulties(rulesToRun));
             dc.CurrentResultset.ComputeStatistics();
 
             dc.OnBeforeRunRule -= dc_OnBeforeRunRule;
@@ -459,7 +459,7 @@ namespace SelsaRen.Enforce.Gui.Cli
                         break;
                 }
 
-                WriteVerboseLine(string.Format(verbose, (object)GetCleanName(outputName)));
+                WriteVerboseLine(string.Format(verbose, GetCleanName(outputName)));
                 ExportToFile();
             }
             else
@@ -526,7 +526,7 @@ namespace SelsaRen.Enforce.Gui.Cli
                     break;
             }
 
-            WriteVerboseLine(string.Format(verbose, (object)GetCleanName(outputName)));
+            WriteVerboseLine(string.Format(verbose, GetCleanName(outputName)));
         }
 
         private void ExportToConsole()
@@ -695,10 +695,10 @@ namespace SelsaRen.Enforce.Gui.Cli
         /// </summary>
         private string GetTableWord(string text, int length)
         {
-            // The minimum of 2 keeps Remove(colunmLength - 1) from getting a negative or
+            // The minimum of 2 keeps Remove(columnLength - 1) from getting a negative or
             // zero-width start.
-            int colunmLength = length < 2 ? 2 : length;
-            return text.PadRight(colunmLength).Remove(colunmLength - 1).PadRight(colunmLength);
+            int columnLength = length < 2 ? 2 : length;
+            return text.PadRight(columnLength).Remove(columnLength - 1).PadRight(columnLength);
         }
 
         /// <summary>

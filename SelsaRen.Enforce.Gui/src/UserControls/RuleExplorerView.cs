@@ -123,7 +123,7 @@ namespace SelsaRen.Enforce.Gui.UserControls
         {
             TreeListNode nodeProject = treeListExplorer.AppendNode(null, null);
             nodeProject.SetValue("name", dc.Project.Name);
-            nodeProject.ImageIndex = nodeProject.SelectImageIndex = 91;
+            nodeProject.ImageIndex = nodeProject.SelectImageIndex = (int)Png16.SERVER_DETAILS;
             // The root's tag is a scope value rather than a SqlObjectType, so the "as" cast in the
             // focus handler turns it into a null context.
             nodeProject.Tag = SqlObjectTypeScope.Database;
@@ -152,18 +152,18 @@ namespace SelsaRen.Enforce.Gui.UserControls
             List<SqlObjectType> categoryChildren = null;
             for (int i = 0; i < dc.ObjectTypes.Count; i++)
             {
-                SqlObjectType x = dc.ObjectTypes[i];
+                SqlObjectType child = dc.ObjectTypes[i];
                 // Children are matched by ObjectTypeValue of the parent rather than by reference,
                 // so every type sharing that value collects the same children.
-                if (x.Parent != null && obj.ObjectTypeValue == x.Parent.ObjectTypeValue)
+                if (child.Parent != null && obj.ObjectTypeValue == child.Parent.ObjectTypeValue)
                 {
-                    if (string.IsNullOrEmpty(x.Category))
-                        children.Add(x);
+                    if (string.IsNullOrEmpty(child.Category))
+                        children.Add(child);
                     else
                     {
                         if (categoryChildren == null)
                             categoryChildren = new List<SqlObjectType>();
-                        categoryChildren.Add(x);
+                        categoryChildren.Add(child);
                     }
                 }
             }
@@ -184,7 +184,7 @@ namespace SelsaRen.Enforce.Gui.UserControls
                         nodeCategory = treeListExplorer.AppendNode(null, nodeNew);
                         nodeCategory.SetValue("name", cObj.Category);
                         nodeCategory.SelectImageIndex =
-                            nodeCategory.ImageIndex = 143;
+                            nodeCategory.ImageIndex = (int)Png16.FOLDER_CLOSE;
                     }
                     AddNode(nodeCategory, cObj);
                 }

@@ -55,15 +55,15 @@ namespace SelsaRen.Enforce.Gui.UserControls
 
         internal List<ResultsetItem> GetFilteredDataSource()
         {
-            List<ResultsetItem> tempResultsetItems = new List<ResultsetItem>();
+            List<ResultsetItem> matchedItems = new List<ResultsetItem>();
 
             foreach (ResultsetItem rii in Resultset)
             {
                 if (rii.Matched)
-                    tempResultsetItems.Add(rii);
+                    matchedItems.Add(rii);
             }
 
-            return tempResultsetItems;
+            return matchedItems;
         }
 
         internal void RunRules(List<EnforceRulePrincipal> theRules)
@@ -141,14 +141,14 @@ namespace SelsaRen.Enforce.Gui.UserControls
                 StringCollection messages = new StringCollection();
                 messages.Add(ex.Message);
 
-                Exception i;
+                Exception inner;
                 // Walks the whole inner-exception chain and skips repeated messages, so a wrapped
                 // error that repeats its cause is reported only once.
-                for (i = ex.InnerException; i != null; i = i.InnerException)
+                for (inner = ex.InnerException; inner != null; inner = inner.InnerException)
                 {
-                    if (!messages.Contains(i.Message))
+                    if (!messages.Contains(inner.Message))
                     {
-                        messages.Add(i.Message);
+                        messages.Add(inner.Message);
                     }
                 }
 
@@ -317,7 +317,7 @@ namespace SelsaRen.Enforce.Gui.UserControls
                         // on every paint of the cell.
                         e.DisplayText = ri.GetPositionForItem;
                         if (e.DisplayText == null)
-                            e.DisplayText = GetPositionForItem((ResultsetItem)gridView1.GetRow(e.RowHandle));
+                            e.DisplayText = GetPositionForItem(ri);
                     }
                     return;
             }
@@ -347,16 +347,16 @@ namespace SelsaRen.Enforce.Gui.UserControls
                 string[] ddlLines = ddl.Split('\n');
                 // Uses the same last-segment rule as ViewDDL and keeps only the first line of it,
                 // so a multi-line object name is matched by its first line alone.
-                string resultsetText = resultsetItem.SqlObjectName.Remove(0, resultsetItem.SqlObjectName.LastIndexOf(".") + 1).ToLines()[0];
+                string objectName = resultsetItem.SqlObjectName.Remove(0, resultsetItem.SqlObjectName.LastIndexOf(".") + 1).ToLines()[0];
 
                 for (int i = 0; i < ddlLines.Length; i++)
                 {
-                    if (ddlLines[i].Contains(resultsetText))
+                    if (ddlLines[i].Contains(objectName))
                     {
                         // The line is 1-based but the column is the 0-based IndexOf, so a match at
                         // the start of line 3 shows as "3:0". The first line that contains the
                         // name wins, even if the name occurs later as well.
-                        return (i + 1).ToString() + ":" + ddlLines[i].IndexOf(resultsetText);
+                        return (i + 1).ToString() + ":" + ddlLines[i].IndexOf(objectName);
                     }
                 }
             }

@@ -815,18 +815,18 @@ namespace SelsaRen.Enforce.Gui.Utils
         /// </summary>
         public static void ChangeGroupHeader()
         {
-            string full_path = GridSkins.SkinGridGroupPanel;
-            string full_path_skin_gridcontrol_header = GridSkins.SkinHeader;
+            string groupPanelElementName = GridSkins.SkinGridGroupPanel;
+            string headerElementName = GridSkins.SkinHeader;
 
             // retrieve an initialized skin
-            Skin s = GridSkins.GetSkin(UserLookAndFeel.Default.ActiveLookAndFeel);
+            Skin skin = GridSkins.GetSkin(UserLookAndFeel.Default.ActiveLookAndFeel);
 
             //Change the group header label
 
-            SkinElement skinHeader = s[full_path_skin_gridcontrol_header];
+            SkinElement skinHeader = skin[headerElementName];
             // Gives the grid group panel text the same foreground as the column headers in the
             // active skin.
-            s[full_path].Color.ForeColor = skinHeader.Color.ForeColor;
+            skin[groupPanelElementName].Color.ForeColor = skinHeader.Color.ForeColor;
 
             //Refresh the look and feel by calling this method:
             LookAndFeelHelper.ForceDefaultLookAndFeelChanged();

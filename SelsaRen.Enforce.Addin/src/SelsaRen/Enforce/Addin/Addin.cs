@@ -379,7 +379,7 @@ namespace SelsaRen.Enforce.Addin
         /// </summary>
         private bool IsDatabaseOffline(CurrentSession session)
         {
-            ArrayList databases = new ArrayList();
+            ArrayList offlineDatabases = new ArrayList();
             SqlDataReader reader = null;
             Database db = new Database();
             try
@@ -396,8 +396,7 @@ namespace SelsaRen.Enforce.Addin
 
                 while (reader.Read())
                 {
-                    DBName db1 = new DBName(reader.GetString(0), reader.GetByte(1));
-                    databases.Add(db1);
+                    offlineDatabases.Add(new DBName(reader.GetString(0), reader.GetByte(1)));
                 }
             }
             catch { }
@@ -408,11 +407,11 @@ namespace SelsaRen.Enforce.Addin
                 db.CloseConnection();
             }
 
-            if (databases.Count != 0)
+            if (offlineDatabases.Count != 0)
             {
                 // Compares each entry's ToString output with the node name, so DBName's ToString
                 // must return the database name.
-                foreach (var item in databases)
+                foreach (var item in offlineDatabases)
                     if (item.ToString() == ObjectExplorer.SelectedSQLNode.Name)
                         return true;
             }
@@ -498,11 +497,11 @@ namespace SelsaRen.Enforce.Addin
             }
 
             // Any IDE other than Visual Studio or SSMS keeps Unknown, which hides the item.
-            ServerObjectType selectedNode = ServerObjectType.Unknown;
+            ServerObjectType selectedNodeType = ServerObjectType.Unknown;
 
             if (IDE == IDE.VisualStudio)
             {
-                selectedNode = ObjectExplorer.SelectedNodeType;
+                selectedNodeType = ObjectExplorer.SelectedNodeType;
             }
 
             if (IDE == IDE.SSMS)
@@ -510,15 +509,15 @@ namespace SelsaRen.Enforce.Addin
                 // With nothing selected in SSMS the item is hidden.
                 if (ObjectExplorer.SelectedSQLNode == null)
                 {
-                    selectedNode = ServerObjectType.Unknown;
+                    selectedNodeType = ServerObjectType.Unknown;
                 }
                 else
                 {
-                    selectedNode = ObjectExplorer.SelectedSQLNode.ObjType;
+                    selectedNodeType = ObjectExplorer.SelectedSQLNode.ObjType;
                 }
             }
 
-            if (selectedNode == ServerObjectType.Database)
+            if (selectedNodeType == ServerObjectType.Database)
             {
                 item.Visible = true;
             }
