@@ -349,9 +349,8 @@ namespace DevExpress.XtraBars.Ribbon
             {
                 if (page.Visible)
                 {
-                    RibbonPage shown = page;
                     ToolStripButton tab = new ToolStripButton(page.Text) { Checked = page == selectedPage };
-                    tab.Click += (sender, e) => SelectedPage = shown;
+                    tab.Click += (sender, e) => SelectedPage = page;
                     headers.Items.Add(tab);
                 }
             }

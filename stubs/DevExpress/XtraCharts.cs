@@ -273,11 +273,11 @@ namespace DevExpress.XtraCharts
                 CustomDrawSeriesPoint?.Invoke(this, args);
                 double middle = (start + sweep / 2) * Math.PI / 180;
                 PointF edge = new PointF(pie.X + diameter / 2f + (float)Math.Cos(middle) * diameter / 2f, pie.Y + diameter / 2f + (float)Math.Sin(middle) * diameter / 2f);
-                Size text = TextRenderer.MeasureText(args.LabelText, Font);
+                Size textSize = TextRenderer.MeasureText(args.LabelText, Font);
                 bool right = Math.Cos(middle) >= 0;
-                float x = twoColumns ? (right ? pie.Right + 10 : pie.Left - 10 - text.Width) : edge.X + (right ? 6 : -6 - text.Width);
-                float y = edge.Y - text.Height / 2f;
-                g.DrawLine(SystemPens.GrayText, edge, new PointF(right ? x : x + text.Width, edge.Y));
+                float x = twoColumns ? (right ? pie.Right + 10 : pie.Left - 10 - textSize.Width) : edge.X + (right ? 6 : -6 - textSize.Width);
+                float y = edge.Y - textSize.Height / 2f;
+                g.DrawLine(SystemPens.GrayText, edge, new PointF(right ? x : x + textSize.Width, edge.Y));
                 TextRenderer.DrawText(g, args.LabelText, Font, new Point((int)x, (int)y), ForeColor);
                 start += sweep;
             }

@@ -453,9 +453,8 @@ namespace DevExpress.XtraEditors.ViewInfo
 
         int IHeightAdaptable.CalcHeight(GraphicsCache cache, int width)
         {
-            Size size = TextRenderer.MeasureText(cache.Graphics, owner.Text + " ", owner.Font, new Size(width, int.MaxValue),
-                TextFormatFlags.WordBreak | TextFormatFlags.TextBoxControl);
-            return size.Height;
+            return TextRenderer.MeasureText(cache.Graphics, owner.Text + " ", owner.Font, new Size(width, int.MaxValue),
+                TextFormatFlags.WordBreak | TextFormatFlags.TextBoxControl).Height;
         }
     }
 }

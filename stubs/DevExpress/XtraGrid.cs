@@ -666,9 +666,8 @@ namespace DevExpress.XtraGrid.Views.Grid
                     IOrderedEnumerable<object> order = null;
                     foreach (GridColumn column in sorts)
                     {
-                        GridColumn c = column;
-                        Func<object, object> key = r => SortKey(r, c);
-                        bool descending = c.SortOrder == ColumnSortOrder.Descending;
+                        Func<object, object> key = r => SortKey(r, column);
+                        bool descending = column.SortOrder == ColumnSortOrder.Descending;
                         order = order == null ? (descending ? rows.OrderByDescending(key, Comparer<object>.Default) : rows.OrderBy(key, Comparer<object>.Default))
                             : (descending ? order.ThenByDescending(key, Comparer<object>.Default) : order.ThenBy(key, Comparer<object>.Default));
                     }
@@ -794,10 +793,10 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
             RowCellCustomDrawEventArgs args = new RowCellCustomDrawEventArgs(handle, column, e.Value, e.Value?.ToString() ?? "");
             CustomDrawCell?.Invoke(this, args);
-            Rectangle text = e.CellBounds;
+            Rectangle textBounds = e.CellBounds;
             if (column.ColumnEdit is RepositoryItemCheckEdit && e.Value is bool)
             {
-                ControlPaint.DrawCheckBox(e.Graphics, text.X + (text.Width - 13) / 2, text.Y + (text.Height - 13) / 2, 13, 13,
+                ControlPaint.DrawCheckBox(e.Graphics, textBounds.X + (textBounds.Width - 13) / 2, textBounds.Y + (textBounds.Height - 13) / 2, 13, 13,
                     (bool)e.Value ? ButtonState.Checked | ButtonState.Flat : ButtonState.Flat);
                 e.Handled = true;
                 return;
@@ -805,10 +804,10 @@ namespace DevExpress.XtraGrid.Views.Grid
             Image image = (column.ColumnEdit as RepositoryItemTextEdit)?.ContextImage;
             if (image != null)
             {
-                e.Graphics.DrawImage(image, text.X + 2, text.Y + (text.Height - 16) / 2, 16, 16);
-                text = Rectangle.FromLTRB(text.Left + 20, text.Top, text.Right, text.Bottom);
+                e.Graphics.DrawImage(image, textBounds.X + 2, textBounds.Y + (textBounds.Height - 16) / 2, 16, 16);
+                textBounds = Rectangle.FromLTRB(textBounds.Left + 20, textBounds.Top, textBounds.Right, textBounds.Bottom);
             }
-            TextRenderer.DrawText(e.Graphics, args.DisplayText, e.CellStyle.Font, text, fore,
+            TextRenderer.DrawText(e.Graphics, args.DisplayText, e.CellStyle.Font, textBounds, fore,
                 TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
             e.Handled = true;
         }

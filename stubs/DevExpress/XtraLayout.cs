@@ -588,17 +588,17 @@ namespace DevExpress.XtraLayout
             cell.Inflate(-2, -2);
             if (item.TextVisible && !string.IsNullOrEmpty(item.Text))
             {
-                Size text = item.TextSize.IsEmpty ? TextRenderer.MeasureText(item.Text, Font) : item.TextSize;
+                Size textSize = item.TextSize.IsEmpty ? TextRenderer.MeasureText(item.Text, Font) : item.TextSize;
                 Rectangle caption;
                 if (item.TextLocation == Locations.Top)
                 {
-                    caption = new Rectangle(cell.X, cell.Y, cell.Width, text.Height);
-                    cell = Rectangle.FromLTRB(cell.Left, cell.Top + text.Height + 2, cell.Right, cell.Bottom);
+                    caption = new Rectangle(cell.X, cell.Y, cell.Width, textSize.Height);
+                    cell = Rectangle.FromLTRB(cell.Left, cell.Top + textSize.Height + 2, cell.Right, cell.Bottom);
                 }
                 else
                 {
-                    caption = new Rectangle(cell.X, cell.Y, text.Width, cell.Height);
-                    cell = Rectangle.FromLTRB(cell.Left + text.Width + 5, cell.Top, cell.Right, cell.Bottom);
+                    caption = new Rectangle(cell.X, cell.Y, textSize.Width, cell.Height);
+                    cell = Rectangle.FromLTRB(cell.Left + textSize.Width + 5, cell.Top, cell.Right, cell.Bottom);
                 }
                 captions.Add(Tuple.Create(caption, item.Text, false));
             }

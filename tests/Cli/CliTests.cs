@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using SelsaRen.Common.Cli;
 using SelsaRen.Enforce.Gui.Cli;
 using SelsaRen.Enforce.Model;
 using SelsaRen.Enforce.SqlMetaData;
@@ -186,10 +187,10 @@ namespace SelsaRen.Enforce.Tests.Cli
             SaveRulebase(0, 1);
             string server = "/server:127.0.0.1," + this.server.Port;
             string text = Run(out int code, server, "/database:Sales", "/user:sa", "/rulebase:" + rulebase);
-            Assert.Equal(5, code);
+            Assert.Equal((int)ErrorCode.InvalidSwitch, code);
             Assert.Contains("must be given together", text);
             Run(out code, server, "/database:Sales", "/password:x", "/rulebase:" + rulebase);
-            Assert.Equal(5, code);
+            Assert.Equal((int)ErrorCode.InvalidSwitch, code);
             Run(out code, server, "/database:Sales", "/user:sa", "/password:", "/rulebase:" + rulebase);
             Assert.Equal(102, code);
 
@@ -252,13 +253,13 @@ namespace SelsaRen.Enforce.Tests.Cli
             Assert.Contains("missing.axrb does not exist", Run(out int code, server, "/d:Sales", "/u:sa", "/p:x", "/rb:missing.axrb"));
             Assert.Equal(16, code);
             Assert.Contains("/database switch is required", Run(out code, server, "/u:sa", "/p:x", "/rb:" + rulebase));
-            Assert.Equal(5, code);
+            Assert.Equal((int)ErrorCode.InvalidSwitch, code);
             Assert.Contains("Only one database", RunOnSales(out code, "/database:Other"));
             Assert.Equal(3, code);
             Assert.Contains("The database Other was not found", Run(out code, server, "/d:Other", "/u:sa", "/p:x", "/rb:" + rulebase));
             Assert.Equal(16, code);
             Assert.Contains("cannot be given with console output", RunOnSales(out code, "/output_name:out.txt"));
-            Assert.Equal(5, code);
+            Assert.Equal((int)ErrorCode.InvalidSwitch, code);
         }
     }
 }

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace SelsaRen.Enforce.Tests.Editors
 {
-    /// <summary>The condition editor as 006's ScriptEditorForm uses it: through its protected members.</summary>
+    /// <summary>The condition editor as the GUI's ScriptEditorForm uses it: through its protected members.</summary>
     public class ConditionEditor : DotNetScriptEditorForm
     {
         public SyntaxEditor Editor { get { return CurrentEditor; } }
