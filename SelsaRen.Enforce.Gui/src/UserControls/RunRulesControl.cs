@@ -121,20 +121,7 @@ namespace SelsaRen.Enforce.Gui.UserControls
             // instead of taking scripts from resultset item.
             try
             {
-                // When the server holds scripted objects, the DDL comes from them and not from the
-                // selected item. Each script is appended in turn, so the text of every script is
-                // shown.
-                if (dc.Server.SqlScripts.Count() > 0)
-                {
-                    foreach (SQLScript sqlScript in dc.Server.SqlScripts)
-                    {
-                        ddl += (ddl.Length > 0 ? Environment.NewLine : string.Empty) + sqlScript.Script();
-                    }
-                }
-                else
-                {
-                    ddl = SqlMetaData.Enforce.GetDdlScript(dc.CurrentResultsetItem.SqlObject);
-                }
+                ddl = GetDdl(dc.CurrentResultsetItem);
             }
             catch (Exception ex)
             {
@@ -323,23 +310,32 @@ namespace SelsaRen.Enforce.Gui.UserControls
             }
         }
 
-        private string GetPositionForItem(ResultsetItem resultsetItem)
+        /// <summary>
+        /// When the server holds scripted objects, the DDL comes from them and not from the item.
+        /// Each script is appended in turn, so the text of every script is given.
+        /// </summary>
+        private string GetDdl(ResultsetItem resultsetItem)
         {
             string ddl = string.Empty;
+            if (dc.Server.SqlScripts.Count() > 0)
+            {
+                foreach (SQLScript sqlScript in dc.Server.SqlScripts)
+                {
+                    ddl += (ddl.Length > 0 ? Environment.NewLine : string.Empty) + sqlScript.Script();
+                }
+            }
+            else
+            {
+                ddl = SqlMetaData.Enforce.GetDdlScript(resultsetItem.SqlObject);
+            }
+            return ddl;
+        }
 
+        private string GetPositionForItem(ResultsetItem resultsetItem)
+        {
             try
             {
-                if (dc.Server.SqlScripts.Count() > 0)
-                {
-                    foreach (SQLScript sqlScript in dc.Server.SqlScripts)
-                    {
-                        ddl += (ddl.Length > 0 ? Environment.NewLine : string.Empty) + sqlScript.Script();
-                    }
-                }
-                else
-                {
-                    ddl = SqlMetaData.Enforce.GetDdlScript(resultsetItem.SqlObject);
-                }
+                string ddl = GetDdl(resultsetItem);
 
                 // Lines are split on '\n' only, so with CRLF scripts each line keeps its trailing
                 // '\r'. The column stays correct because IndexOf counts from the start of the
