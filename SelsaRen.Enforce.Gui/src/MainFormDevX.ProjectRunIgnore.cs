@@ -883,9 +883,9 @@ namespace SelsaRen.Enforce.Gui
                                 if (!RowsForIgnoreUnignore.Contains(item.ID))
                                 {
                                     IgnoreResultItem checkedForInsert = KeyValueIgnoredRows.
-                                                    FirstOrDefault(r => r.RuleGuid == ignoredResultsetItem.Rule.GUID
-                                                    && r.ObjectName == ignoredResultsetItem.SqlObjectName
-                                                    && (string.IsNullOrEmpty(r.Position) || r.Position == ignoredResultsetItem.GetPositionForItem));
+                                                    FirstOrDefault(r => r.RuleGuid == item.Rule.GUID
+                                                    && r.ObjectName == item.SqlObjectName
+                                                    && (string.IsNullOrEmpty(r.Position) || r.Position == item.GetPositionForItem));
                                     if(checkedForInsert == null)
                                     {
                                         IgnoreResultItem ignoreItem = new IgnoreResultItem();
