@@ -429,10 +429,11 @@ namespace SelsaRen.Enforce.Gui
                 {
                     // This flag tells RunRules(list) that the dialog was cancelled, so a server
                     // that is still connected from an earlier session is not used to run the
-                    // rules. RunRules resets the flag afterwards.
+                    // rules. RunRules resets the flag afterwards, and a confirmed dialog clears it.
                     connectDialogCancelled = true;
                     return;
                 }
+                connectDialogCancelled = false;
 
                 if (dc.Server != null)
                 {

@@ -3235,8 +3235,8 @@ namespace SelsaRen.Enforce.Model
         }
 
         /// <summary>
-        /// On cancel, FileName stays empty and no script is opened; the name is returned either
-        /// way.
+        /// On cancel, FileName stays empty and no script is opened; with no server the chosen
+        /// script is not opened either. The name is returned either way.
         /// </summary>
         public string OpenSqlScript()
         {
@@ -3244,7 +3244,7 @@ namespace SelsaRen.Enforce.Model
             dialog.Filter = "SQL script files (*.sql)|*.sql|All files (*.*)|*.*";
             dialog.FilterIndex = 1;
             dialog.RestoreDirectory = true;
-            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK && Server != null)
                 Server.OpenSqlScript(dialog.FileName);
             return dialog.FileName;
         }

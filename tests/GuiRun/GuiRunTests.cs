@@ -266,6 +266,27 @@ GO
             Assert.Equal(2, Enumerable.Range(0, Results.DataRowCount).Count(h => ((ResultsetItem)Results.GetRow(h)).Rule.Name == "Select *"));
         }
 
+        /// <summary>A connect dialog cancelled on "Open SQL script" keeps the chosen script, and the next confirmed run checks it.</summary>
+        [Fact]
+        public void OpenSqlScript_ConnectCancelled_TheNextConfirmedRunChecksTheScript()
+        {
+            string script = Path.Combine(folder, "queries.sql");
+            File.WriteAllText(script, "SELECT * FROM dbo.Customers\nGO\n");
+            dc.Update(dc.Rules["Select *"], true, true);
+            using (GuiRules.Dialogs dialogs = new GuiRules.Dialogs())
+            {
+                dialogs.Form(d => d.DialogResult = DialogResult.Cancel).File(script);
+                Click(GuiHelper.OPEN_SQL_SCRIPT);
+                Assert.Empty(dialogs.Unexpected);
+                Assert.True(dialogs.Done);
+            }
+
+            Connect(null);
+            Click("barRun");
+            Assert.Equal(earlier + 1, dc.Resultsets.Count);
+            Assert.Equal(RunResultScope.Fail, Enumerable.Range(0, Results.DataRowCount).Select(h => (ResultsetItem)Results.GetRow(h)).Single(i => i.Rule.Name == "Select *").EvalResult);
+        }
+
         /// <summary>
         /// After a run the summary shows the result, severity and category charts, the shares, the verdict and the
         /// impact; unticking "show after each run" saves the option.
