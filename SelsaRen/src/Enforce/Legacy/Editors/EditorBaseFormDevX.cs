@@ -65,10 +65,10 @@ namespace SelsaRen.Enforce.Legacy.Editors
 		/// </summary>
 		private static EditorOptions options = new EditorOptions();
 		/// <summary>
-		/// One options object per form, shared by its find dialog, its replace dialog and the
+		/// One options object for all forms, shared like the find and replace dialogs, and by the
 		/// find-next/previous commands. Search text and flags therefore carry over between them.
 		/// </summary>
-		private ActiproSoftware.SyntaxEditor.FindReplaceOptions m_objFindReplaceOptions = new ActiproSoftware.SyntaxEditor.FindReplaceOptions();
+		private static ActiproSoftware.SyntaxEditor.FindReplaceOptions m_objFindReplaceOptions = new ActiproSoftware.SyntaxEditor.FindReplaceOptions();
 		/// <summary>
 		/// A single find dialog and a single replace dialog serve all editor forms. OnActivated
 		/// moves them to whichever form is active, and they are disposed only when the last form
@@ -1484,8 +1484,7 @@ namespace SelsaRen.Enforce.Legacy.Editors
 		{
 			if (!IsFormAlive(findForm))
 			{
-				// The dialog is created once and reused for every form. Its options object comes
-				// from whichever form opened it first.
+				// The dialog is created once and reused for every form, with the shared options.
 				findForm = new FindFormDevX(editor, m_objFindReplaceOptions);
 				findForm.FormBorderStyle = FormBorderStyle.FixedToolWindow;
 				findForm.TopLevel = true;
