@@ -238,6 +238,21 @@ GO
                 Enumerable.Range(0, 2).Select(h => (ResultsetItem)Results.GetRow(h)).Select(i => i.Rule.Name + ": " + i.EvalResult).OrderBy(r => r, StringComparer.Ordinal));
         }
 
+        /// <summary>Checks the "Select *" rule and clicks "Open SQL script": the connect dialog gets the answer, the file dialog a script of the text.</summary>
+        private void OpenSqlScript(string text, Action<Form> connect)
+        {
+            string script = Path.Combine(folder, "queries.sql");
+            File.WriteAllText(script, text);
+            dc.Update(dc.Rules["Select *"], true, true);
+            using (GuiRules.Dialogs dialogs = new GuiRules.Dialogs())
+            {
+                dialogs.Form(connect).File(script);
+                Click(GuiHelper.OPEN_SQL_SCRIPT);
+                Assert.Empty(dialogs.Unexpected);
+                Assert.True(dialogs.Done);
+            }
+        }
+
         /// <summary>
         /// "Open SQL script" connects, then opens the chosen script, which the next run checks; "Stop" stops the
         /// controller.
@@ -245,16 +260,7 @@ GO
         [Fact]
         public void OpenSqlScriptAndStopItems_TheOpenedScriptIsWhatTheNextRunChecks()
         {
-            string script = Path.Combine(folder, "queries.sql");
-            File.WriteAllText(script, "SELECT * FROM dbo.Customers\nGO\nSELECT Name FROM dbo.Customers\nGO\n");
-            dc.Update(dc.Rules["Select *"], true, true);
-            using (GuiRules.Dialogs dialogs = new GuiRules.Dialogs())
-            {
-                dialogs.Form(d => Fill((RunRulesDevX)d, "")).File(script);
-                Click(GuiHelper.OPEN_SQL_SCRIPT);
-                Assert.Empty(dialogs.Unexpected);
-                Assert.True(dialogs.Done);
-            }
+            OpenSqlScript("SELECT * FROM dbo.Customers\nGO\nSELECT Name FROM dbo.Customers\nGO\n", d => Fill((RunRulesDevX)d, ""));
             Assert.Equal(2, dc.Server.SqlScripts.Single().CollectionBySqlObjType(SqlObjectTypeScope.SelectStatement).Count);
 
             dc.State = Controller.EngineState.Running;
@@ -270,16 +276,7 @@ GO
         [Fact]
         public void OpenSqlScript_ConnectCancelled_TheNextConfirmedRunChecksTheScript()
         {
-            string script = Path.Combine(folder, "queries.sql");
-            File.WriteAllText(script, "SELECT * FROM dbo.Customers\nGO\n");
-            dc.Update(dc.Rules["Select *"], true, true);
-            using (GuiRules.Dialogs dialogs = new GuiRules.Dialogs())
-            {
-                dialogs.Form(d => d.DialogResult = DialogResult.Cancel).File(script);
-                Click(GuiHelper.OPEN_SQL_SCRIPT);
-                Assert.Empty(dialogs.Unexpected);
-                Assert.True(dialogs.Done);
-            }
+            OpenSqlScript("SELECT * FROM dbo.Customers\nGO\n", d => d.DialogResult = DialogResult.Cancel);
 
             Connect(null);
             Click("barRun");
